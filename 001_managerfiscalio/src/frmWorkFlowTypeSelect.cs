@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using util.fiscal.io;
+using screen.fiscal.io;
+using BrightIdeasSoftware;
+using data.fiscal.io;
+
+namespace manager.fiscal.io
+{
+    public partial class frmWorkFlowTypeSelect : Form
+    {
+
+        data.fiscal.io.clsDataWorkFlow varclsDataWorkFlow = new data.fiscal.io.clsDataWorkFlow();
+        bool _ColumnsLoaded;
+
+        private clsObjectType _clsWorkFlowType;
+
+        string _WorkType = String.Empty;
+
+        public frmWorkFlowTypeSelect(string pWorkType, List<WorkFlow> pExclusionList)
+        {
+            InitializeComponent();
+            _WorkType = pWorkType;
+
+            // The column handlers return early while this flag is false, so layout changes made
+            // while the saved configuration is applied are not written back as user changes.
+            _ColumnsLoaded = false;
+            funcSetListViewConfig(lsvWorkFlowType);
+            _ColumnsLoaded = true;
+
+            funcDefineListViewFeatures();
+            funcLoadWorkFlowType(pExclusionList);
+
+            // Somente o Administrador poderá atualizar as propriedades de cada campo das telas do Manager
+            if (clsFunction.IsAdmin)
+            {
+                // Refreshing the field dictionary is limited to administrators.
+                clsScreenGeral.funcCheckListViewDdic(typeof(clsObjectType), lsvWorkFlowType);
+            }
+
+            // Saving runs when the list handle is destroyed, which comes before the form's
+            // Dispose, while the columns still hold their final order.
+            lsvWorkFlowType.HandleDestroyed += new EventHandler(lsvWorkFlow_HandleDestroyed);
+        }
+
+        /// <summary>
+        /// Returns an empty string when nothing was confirmed or the dialog was cancelled.
+        /// </summary>
+        public string funcGetWorkFlowType()
+        {
+            if (_clsWorkFlowType == null)
+                return String.Empty;
+
+            return _clsWorkFlowType.Value;
+        }
+
+        private void lsvWorkFlow_HandleDestroyed(object sender, EventArgs e)
+        {
+            // IMPORTANTE: TEMOS QUE SALVAR AS CONFIGURAÇÕES DAS COLUNAS ANTES DO EVENTO "DISPOSE" E/OU "CLOSE" DA TELA!
+            if (!_ColumnsLoaded || lsvWorkFlowType == null) return;
+            clsListViewUtils.funcSaveColumnsOrderAsDisplayed(lsvWorkFlowType, Name, false);
+        }
+
+        private void funcSetListViewConfig(ObjectListView pListView)
+        {
+            clsScreenGeral.funcSetColumnsObjectListView(this, pListView);
+
+            // Column Header
+            pListView.ColumnReordered += ObjListView_ColumnReordered;
+            pListView.ColumnWidthChanged += ObjListView_ColumnWidthChanged;
+
+            foreach (OLVColumn olvc in pListView.AllColumns)
+            {
+                olvc.VisibilityChanged += OlvColumn_VisibilityChanged;
+            }
+        }
+
+        public clsReturn funcLoadWorkFlowType(List<WorkFlow> pExclusionList)
+        {
+            clsReturn clsRet = new clsReturn();
+            try
+            {
+                lsvWorkFlowType.BeginUpdate();
+                lsvWorkFlowType.SuspendLayout();
+
+                // 1. Carregamos a lista completa
+                List<clsObjectType> lstWfType = varclsDataWorkFlow.funcGetEfpIcmsIpiFlowTypeListDesc();
+
+                // 2. Se a lista de exclusão foi fornecida e não está vazia
+                if (pExclusionList != null && pExclusionList.Any())
+                {
+                    // Criamos um HashSet com os workTypes a excluir para busca eficiente (O(1))
+                    HashSet<string> excludedWorkTypes = new HashSet<string>(pExclusionList.Select(workflow => workflow.WorkType));
+
+                    // Filtramos a lista original, mantendo apenas os itens cujo Value não está no HashSet de exclusão
+                    List<clsObjectType> filteredWfTypeList = lstWfType.Where(item => !excludedWorkTypes.Contains(item.Value)).ToList();
+
+                    // Atualizamos a lista a ser exibida com os itens filtrados
+                    lsvWorkFlowType.SetObjects(filteredWfTypeList);
+                }
+                else
+                {
+                    // Se a lista de exclusão não foi fornecida ou está vazia, exibimos todos os itens
+                    lsvWorkFlowType.SetObjects(lstWfType);
+                }
+
+                lsvWorkFlowType.EndUpdate();
+                lsvWorkFlowType.ResumeLayout();
+            }
+            catch (Exception ex)
+            {
+                // Failures are collected in the returned object instead of being thrown.
+                clsRet.AddException(ex);
+            }
+            return clsRet;
+        }
+
+        private void funcDefineListViewFeatures()
+        {
+            // Every row shows the first image of the image list in the select column.
+            olvWfSelect.ImageGetter = (x) => 0;
+        }
+
+        private void ListView_DoubleClick(object sender, EventArgs e)
+        {
+            _clsWorkFlowType = (clsObjectType)lsvWorkFlowType.SelectedObject;
+        }
+
+        private void ObjListView_ColumnReordered(object sender, ColumnReorderedEventArgs e)
+        {
+            if (!_ColumnsLoaded) return;
+
+            var list = (ObjectListView)sender;
+            if (list == null) return;
+
+            // IMPORTANTE: NÃO PODEMOS USAR "Name" PORQUE EM ALGUNS CASOS A ORDEM ALTERADA É SALVA SEM NOME, OU SEJA, TEMOS UM VALOR NULO.
+            string strColumnName = clsScreenGeral.funcGetColumnName(list.AllColumns[e.Header.Index]);
+            if (String.IsNullOrEmpty(strColumnName)) return;
+
+            // The key joins form name, list name and column name, so the same column on another
+            // form or list is stored separately. Example: column "Tipo" moved to position 0 stores
+            // "0" under "frmWorkFlowTypeSelect-lsvWorkFlowType-Tipo-Order".
+            clsFunction.funcSetRegisterValue($"{Name}-{list.Name}-{strColumnName}-Order", e.NewDisplayIndex.ToString(), false);
+        }
+
+        private void ObjListView_ColumnWidthChanged(object sender, ColumnWidthChangedEventArgs e)
+        {
+            if (!_ColumnsLoaded) return;
+
+            var list = (ObjectListView)sender;
+            if (list == null) return;
+
+            var clmTemp = list.AllColumns[e.ColumnIndex];
+            string strColumnName = clsScreenGeral.funcGetColumnName(clmTemp);
+            if (String.IsNullOrEmpty(strColumnName)) return;
+
+            clsFunction.funcSetRegisterValue($"{Name}-{list.Name}-{strColumnName}-Width", clmTemp.Width.ToString(), false);
+        }
+
+        private void OlvColumn_VisibilityChanged(object sender, EventArgs e)
+        {
+            if (!_ColumnsLoaded) return;
+
+            var clmTemp = (OLVColumn)sender;
+            if (clmTemp == null) return;
+
+            string strColumnName = clsScreenGeral.funcGetColumnName(clmTemp);
+            // A column that is not attached to a list falls back to this form's list, so the key
+            // still gets a list name.
+            var lstRef = clmTemp.ListView;
+            if (lstRef == null)
+                lstRef = lsvWorkFlowType;
+
+            if (lstRef == null) return;
+            if (String.IsNullOrEmpty(strColumnName)) return;
+
+            // A hidden column stores "X", and a visible one stores an empty string instead of
+            // removing the key.
+            string strKey = $"{Name}-{lstRef.Name}-{strColumnName}-Hidden";
+            if (!clmTemp.IsVisible)
+            {
+                clsFunction.funcSetRegisterValue(strKey, "X", false);
+                return;
+            }
+
+            clsFunction.funcSetRegisterValue(strKey, String.Empty, false);
+        }
+
+        private void btCancelar_Click(object sender, EventArgs e)
+        {
+            _clsWorkFlowType = null;
+            Close();
+        }
+
+        private void btConfirmar_Click(object sender, EventArgs e)
+        {
+            _clsWorkFlowType = (clsObjectType)lsvWorkFlowType.SelectedObject;
+            // The form stays open when nothing is selected; the user must pick a row or cancel.
+            if (_clsWorkFlowType == null)
+            {
+                MessageBox.Show("Nenhum Tipo de Fluxo foi selecionado.", "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                // This overrides the button's designer DialogResult of OK, so with no selection
+                // the caller sees Cancel.
+                this.DialogResult = DialogResult.Cancel;
+                return;
+            }
+            Close();
+        }
+    }
+}

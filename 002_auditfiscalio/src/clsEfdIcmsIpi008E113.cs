@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Threading.Tasks;
+
+using audit.fiscal.io;
+using data.fiscal.io;
+using util.fiscal.io;
+
+namespace audit.fiscal.io
+{
+	/// <summary>
+	/// Validates one ledger record of type E113 against the stored electronic document it
+	/// references. Records whose model is not a coupon model are skipped without any audit entry.
+	/// </summary>
+	public class clsEfdIcmsIpi008E113: clsAbsEfdIcmsIpiRoles, intValRole
+	{
+		public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine, long pLinePos)
+		{
+			var varReturn = new clsReturn();
+			try
+			{
+				_LinePos = pLinePos.ToString();
+				strDocLine varDocLine = funcGetDocLine(pDocLine);
+				// Only coupon models are checked here. Any other model returns an empty result, so
+				// no further lookup is done.
+				if (!clsFunction.funcIsCFeSat(varDocLine.DocModel)) return varReturn;
+				varReturn = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
+				Document varDoc = varReturn.GetObject<Document>("DocHeader");
+				// A missing stored document ends the run with the existence check's result. The
+				// later checks all need the header.
+				if (varDoc == null) return varReturn;
+				List<DocItem> varItens = varReturn.GetObject<List<DocItem>>("ItemList");
+				if (varItens == null) varItens = new List<DocItem>();
+				// DUPLICIDADE
+				varReturn = await this.funcAbsCheckDocDuplicateAsync(pclsFisc, varDoc, string.Empty);
+				// CHECA TOTAIS
+				varReturn = await this.funcCheckDocValuesAsync(pclsFisc, varDoc, varDocLine);
+				// CHECA SE ARQUIVO DESTE DOCUMENTO FOI FORMALMENTE RECEBIDO POR ESTE ESTABELECIMENTO
+				varReturn = await this.funcAbsCheckDocInManifestAsync(pclsFisc, varDoc);
+				// CHECA DOCUMENTO NO PERIODO DE EMISSÃO ALEGADO = PRESENTE NO DOC FISCAL ORIGINADOR
+				varReturn = await this.funcCheckDocOutManifestAsync(pclsFisc, varDoc, varDocLine);
+				// SALVA VÍNCULO DO BLOCO C ATUAL, COM BLOCO D DO DOCUMENTO ORIGINADOR (SE DISPONÍVEL)
+				varReturn = await this.funcAbsSaveDocLinkAsync(pclsFisc, varDoc, string.Empty);
+				return varReturn;
+			}
+			catch (Exception ex)
+			{
+				varReturn.AddException(ex);
+				return varReturn;
+			}
+		}
+
+		public string funcGetProposal()
+		{
+			return "Validando conteúdo do Bloco " + funcObjPart() + " ...";
+		}
+
+		public bool funcIsMine(string pDocPart)
+		{
+			return pDocPart.Equals(funcObjPart());
+		}
+
+		private async Task<clsReturn> funcCheckDocValuesAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
+		{
+			clsReturn varReturn = new clsReturn();
+			try
+			{
+				if (!clsFunction.IsEqual(pDocLine.DocModel, pclsDoc.Model))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-MODEL", pDocLine.DocModel, pclsDoc.Model);
+				}
+				// Stored numbers are zero-padded to nine digits so they compare with the ledger
+				// value, which funcGetDocLine pads the same way. For example, 1234 becomes
+				// 000001234.
+				string varDocNum = clsFunction.funcGetValue(pclsDoc.Num).PadLeft(9, '0');
+				if (!clsFunction.IsEqual(pDocLine.DocNum, varDocNum))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DOCNUM", pDocLine.DocNum, varDocNum);
+				}
+				// The series is padded to three digits, so 1 becomes 001. The ledger series is not
+				// padded, so it matches only if the ledger already carries the leading zeros.
+				string varDocSerie = clsFunction.funcGetValue(pclsDoc.Serie).PadLeft(3, '0');
+				if (!clsFunction.IsEqual(pDocLine.DocSerie, varDocSerie))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-SERIE", pDocLine.DocSerie, varDocSerie);
+				}
+				// validação de XML
+				if (clsFunction.IsEmpty(pclsDoc.HasXml)) return varReturn;
+				// Both dates are reduced to yyyy-MM-dd, so a difference only in the time of day is
+				// not reported.
+				string varDocDate = clsFunction.funcGetDate(pDocLine.DocDate).ToString("yyyy-MM-dd");
+				string varDocDtEmi = clsAuditGeral.funcGetDate(pclsDoc.DtEmi).ToString("yyyy-MM-dd");
+				if (!clsFunction.IsEqual(varDocDate, varDocDtEmi))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DTEMIT", varDocDate, varDocDtEmi);
+				}
+				return varReturn;
+			}
+			catch (Exception ex)
+			{
+				varReturn.AddException(ex);
+				return varReturn;
+			}
+		}
+
+		private async Task<clsReturn> funcCheckDocOutManifestAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
+		{
+			clsReturn varReturn = new clsReturn();
+			try
+			{
+				// Only documents marked as issued need a link from their C100 record to a D100
+				// record. A missing link is logged with empty expected and found values.
+				if (clsFunction.IsEmpty(pclsDoc.Emitida)) return varReturn;
+				DocFiscLink varDocLink = await varclsDataDocFiscLink.funcGetItemByDocTypeDocKeyDocPart(pclsFisc, pclsDoc.Chave, "C100", "D100");
+				if (varDocLink == null) await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "DOC-REFR-WHT-MAIN", string.Empty, string.Empty, true);
+				return varReturn;
+			}
+			catch (Exception ex)
+			{
+				varReturn.AddException(ex);
+				return varReturn;
+			}
+		}
+
+		protected override string funcObjPart()
+		{
+			return "E113";
+		}
+
+		protected override string funcLinePos()
+		{
+			return this._LinePos;
+		}
+
+		private string _LinePos = string.Empty;
+
+		protected struct strDocLine
+		{
+			public string CodPart;
+			public string DocModel;
+			public string DocSerie;
+			public string DocNum;
+			public string DocDate;
+			public string DocKey;
+		}
+		/// <summary>
+		/// Fields are taken by position within the line: 2 participant, 3 model, 4 series, 6
+		/// number, 7 date and 10 key. Position 5 is not read.
+		/// </summary>
+		private strDocLine funcGetDocLine(string pLine)
+		{
+			strDocLine varReturn;
+			varReturn.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
+			varReturn.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
+			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+			varReturn.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
+			varReturn.DocNum = varReturn.DocNum.PadLeft(9, '0');
+			varReturn.DocDate = clsAuditGeral.funcGetValue(pLine, 7);
+			varReturn.DocKey = clsAuditGeral.funcGetValue(pLine, 10);
+			return varReturn;
+		}
+	}
+}

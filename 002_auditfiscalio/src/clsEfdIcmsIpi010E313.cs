@@ -1,0 +1,164 @@
+namespace audit.fiscal.io
+{
+    using data.fiscal.io;
+    using System;
+    using System.Collections.Generic;
+    using System.Threading.Tasks;
+    using util.fiscal.io;
+
+    /// <summary>
+    /// Validates one E313 line against the stored invoice; unlike G130 and E531 it only requires a
+    /// non empty key rather than a valid invoice key.
+    /// </summary>
+    public class clsEfdIcmsIpi010E313 : clsAbsEfdIcmsIpiRoles, intValRole
+    {
+        private string _LinePos = string.Empty;
+
+        protected override string funcObjPart() => "E313";
+
+        protected override string funcLinePos() => this._LinePos;
+
+        /// <summary>
+        /// Results are overwritten step by step; the caller sees only the final link save result,
+        /// while findings go to the audit store.
+        /// </summary>
+        public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine, long pLinePos)
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+            try
+            {
+                this._LinePos = pLinePos.ToString();
+                strDocLine varDocLine = this.funcGetDocLine(pDocLine);
+                // Any non empty key goes on to the existence lookup, so malformed keys are
+                // reported by that check instead of being skipped.
+                if (clsFunction.IsEmpty(varDocLine.DocKey))
+                {
+                    return varclsReturnFunc;
+                }
+                varclsReturnFunc = await base.funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
+                Document varclsDoc = varclsReturnFunc.GetObject<Document>("DocHeader");
+                // No stored invoice means no comparison and no link; the existence result is
+                // returned as is.
+                if (varclsDoc == null)
+                {
+                    return varclsReturnFunc;
+                }
+                // The item list is defaulted to empty and then never read.
+                List<DocItem> varLstItemDoc = varclsReturnFunc.GetObject<List<DocItem>>("ItemList");
+                if (varLstItemDoc == null)
+                {
+                    varLstItemDoc = new List<DocItem>();
+                }
+                varclsReturnFunc = await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
+                varclsReturnFunc = await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
+                varclsReturnFunc = await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
+                varclsReturnFunc = await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
+                varclsReturnFunc = await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty);
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddException(ex);
+            }
+            return varclsReturnFunc;
+        }
+
+        public string funcGetProposal() => ("Validando conteúdo do Bloco " + this.funcObjPart() + " ...");
+
+        public bool funcIsMine(string pDocPart) => pDocPart.Equals(this.funcObjPart());
+
+        /// <summary>
+        /// Number and series on the stored side are padded to 9 and 3 zeros, e.g. series 2 becomes
+        /// 002, while the line series stays unpadded, so it must already be three characters to
+        /// match.
+        /// </summary>
+        private async Task<clsReturn> funcCheckDocValuesAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+            try
+            {
+                if (!clsFunction.IsEqual(pDocLine.DocModel, pclsDoc.Model))
+                {
+                    await base.funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-MODEL", pDocLine.DocModel, pclsDoc.Model, false);
+                }
+                string varDocNumTmp = clsFunction.funcGetValue(pclsDoc.Num, "").PadLeft(9, '0');
+                if (!clsFunction.IsEqual(pDocLine.DocNum, varDocNumTmp))
+                {
+                    await base.funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DOCNUM", pDocLine.DocNum, varDocNumTmp, false);
+                }
+                string varDocSerieTmp = clsFunction.funcGetValue(pclsDoc.Serie, "").PadLeft(3, '0');
+                if (!clsFunction.IsEqual(pDocLine.DocSerie, varDocSerieTmp))
+                {
+                    await base.funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-SERIE", pDocLine.DocSerie, varDocSerieTmp, false);
+                }
+                // The date check requires the stored invoice to have its XML and ignores time of
+                // day.
+                if (!clsFunction.IsEmpty(pclsDoc.HasXml))
+                {
+                    DateTime varDtEmitLine = clsFunction.funcGetDate(pDocLine.DocDate);
+                    DateTime varDtEmitDoc = clsAuditGeral.funcGetDate(pclsDoc.DtEmi);
+                    if (!clsFunction.IsEqual(varDtEmitLine.ToString("yyyy-MM-dd"), varDtEmitDoc.ToString("yyyy-MM-dd")))
+                    {
+                        await base.funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DTEMIT", varDtEmitLine.ToString("yyyy-MM-dd"), varDtEmitDoc.ToString("yyyy-MM-dd"), false);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddException(ex);
+            }
+            return varclsReturnFunc;
+        }
+
+        /// <summary>
+        /// An issued invoice passes if it is linked under C100, D100 or C800; otherwise a finding
+        /// is recorded.
+        /// </summary>
+        private async Task<clsReturn> funcCheckDocOutManifestAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+            try
+            {
+                if (!clsFunction.IsEmpty(pclsDoc.Emitida))
+                {
+                    DocFiscLink varDocLink = await base.varclsDataDocFiscLink.funcGetItemByDocTypeDocKeyDocPart(pclsFisc, pclsDoc.Chave, "C100", "D100", "C800");
+                    if (varDocLink == null)
+                    {
+                        await base.funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "DOC-REFR-WHT-MAIN", "", "", true);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddException(ex);
+            }
+            return varclsReturnFunc;
+        }
+
+        /// <summary>
+        /// Positions: 2 participant, 3 model, 4 series, 6 number, 7 key, 8 date; key and date order
+        /// differ from E240 and E531.
+        /// </summary>
+        private strDocLine funcGetDocLine(string pLine)
+        {
+            strDocLine varDocLine;
+            varDocLine.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
+            varDocLine.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
+            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+            varDocLine.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
+            varDocLine.DocNum = varDocLine.DocNum.PadLeft(9, '0');
+            varDocLine.DocKey = clsAuditGeral.funcGetValue(pLine, 7);
+            varDocLine.DocDate = clsAuditGeral.funcGetValue(pLine, 8);
+            return varDocLine;
+        }
+
+        protected struct strDocLine
+        {
+            public string CodPart;
+            public string DocModel;
+            public string DocSerie;
+            public string DocNum;
+            public string DocKey;
+            public string DocDate;
+        }
+    }
+}

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SqlClient;
+using System.Threading.Tasks;
+
+using audit.fiscal.io;
+using data.fiscal.io;
+using util.fiscal.io;
+
+namespace audit.fiscal.io
+{
+	/// <summary>
+	/// Validates a 1923 record. Only keys that funcIsNFe accepts are checked, and the others return
+	/// an empty result.
+	/// </summary>
+	public class clsEfdIcmsIpi0151923: clsAbsEfdIcmsIpiRoles, intValRole
+	{
+		public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine, long pLinePos)
+		{
+			var varReturn = new clsReturn();
+			try
+			{
+				_LinePos = pLinePos.ToString();
+				strDocLine varDocLine = funcGetDocLine(pDocLine);
+				if (!clsFunction.funcIsNFe(varDocLine.DocKey)) return varReturn;
+				varReturn = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
+				Document varDoc = varReturn.GetObject<Document>("DocHeader");
+				if (varDoc == null) return varReturn;
+				List<DocItem> varItens = varReturn.GetObject<List<DocItem>>("ItemList");
+				if (varItens == null) varItens = new List<DocItem>();
+				// DUPLICIDADE
+				varReturn = await this.funcAbsCheckDocDuplicateAsync(pclsFisc, varDoc, string.Empty);
+				// CHECA TOTAIS
+				varReturn = await this.funcCheckDocValuesAsync(pclsFisc, varDoc, varDocLine);
+				// CHECA SE ARQUIVO DESTE DOCUMENTO FOI FORMALMENTE RECEBIDO POR ESTE ESTABELECIMENTO
+				varReturn = await this.funcAbsCheckDocInManifestAsync(pclsFisc, varDoc);
+				// CHECA DOCUMENTO NO PERIODO DE EMISSÃO ALEGADO = PRESENTE NO DOC FISCAL ORIGINADOR
+				varReturn = await this.funcCheckDocOutManifestAsync(pclsFisc, varDoc, varDocLine);
+				// SALVA VÍNCULO DO BLOCO C ATUAL, COM BLOCO D DO DOCUMENTO ORIGINADOR (SE DISPONÍVEL)
+				varReturn = await this.funcAbsSaveDocLinkAsync(pclsFisc, varDoc, string.Empty);
+				return varReturn;
+			}
+			catch (Exception ex)
+			{
+				varReturn.AddException(ex);
+				return varReturn;
+			}
+		}
+
+		public string funcGetProposal()
+		{
+			return "Validando conteúdo do Bloco " + funcObjPart() + " ...";
+		}
+
+		public bool funcIsMine(string pDocPart)
+		{
+			return pDocPart.Equals(funcObjPart());
+		}
+
+		private async Task<clsReturn> funcCheckDocValuesAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
+		{
+			clsReturn varReturn = new clsReturn();
+			try
+			{
+				if (!clsFunction.IsEqual(pDocLine.DocModel, pclsDoc.Model))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-MODEL", pDocLine.DocModel, pclsDoc.Model);
+				}
+				// The stored number is padded to nine digits to match the padded ledger number, so
+				// 1234 becomes 000001234.
+				string varDocNum = clsFunction.funcGetValue(pclsDoc.Num).PadLeft(9, '0');
+				if (!clsFunction.IsEqual(pDocLine.DocNum, varDocNum))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DOCNUM", pDocLine.DocNum, varDocNum);
+				}
+				// The stored series is padded to three digits, but the ledger series is not
+				// padded, so 1 and 001 compare as different.
+				string varDocSerie = clsFunction.funcGetValue(pclsDoc.Serie).PadLeft(3, '0');
+				if (!clsFunction.IsEqual(pDocLine.DocSerie, varDocSerie))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-SERIE", pDocLine.DocSerie, varDocSerie);
+				}
+				// validação de XML
+				if (clsFunction.IsEmpty(pclsDoc.HasXml)) return varReturn;
+				string varDocDate = clsFunction.funcGetDate(pDocLine.DocDate).ToString("yyyy-MM-dd");
+				// Both sides are formatted as yyyy-MM-dd, so a difference in the time of day does
+				// not count as a mismatch.
+				string varDocDtEmi = clsAuditGeral.funcGetDate(pclsDoc.DtEmi).ToString("yyyy-MM-dd");
+				if (!clsFunction.IsEqual(varDocDate, varDocDtEmi))
+				{
+					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DTEMIT", varDocDate, varDocDtEmi);
+				}
+				return varReturn;
+			}
+			catch (Exception ex)
+			{
+				varReturn.AddException(ex);
+				return varReturn;
+			}
+		}
+
+		private async Task<clsReturn> funcCheckDocOutManifestAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
+		{
+			clsReturn varReturn = new clsReturn();
+			try
+			{
+				// The check for a link from C100 to D100 applies only to documents flagged as
+				// issued.
+				if (clsFunction.IsEmpty(pclsDoc.Emitida)) return varReturn;
+				DocFiscLink varDocLink = await varclsDataDocFiscLink.funcGetItemByDocTypeDocKeyDocPart(pclsFisc, pclsDoc.Chave, "C100", "D100");
+				if (varDocLink == null) await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "DOC-REFR-WHT-MAIN", string.Empty, string.Empty, true);
+				return varReturn;
+			}
+			catch (Exception ex)
+			{
+				varReturn.AddException(ex);
+				return varReturn;
+			}
+		}
+
+		protected override string funcObjPart()
+		{
+			return "1923";
+		}
+
+		protected override string funcLinePos()
+		{
+			return this._LinePos;
+		}
+
+		private string _LinePos = string.Empty;
+
+		protected struct strDocLine
+		{
+			public string CodPart;
+			public string DocModel;
+			public string DocSerie;
+			public string DocNum;
+			public string DocKey;
+			public string DocDate;
+		}
+		/// <summary>
+		/// This layout matches E113: 2 participant, 3 model, 4 series, 6 number, 7 date and 10 key.
+		/// </summary>
+		private strDocLine funcGetDocLine(string pLine)
+		{
+			strDocLine varReturn;
+			varReturn.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
+			varReturn.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
+			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+			varReturn.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
+			varReturn.DocNum = varReturn.DocNum.PadLeft(9, '0');
+			varReturn.DocDate = clsAuditGeral.funcGetValue(pLine, 7);
+			varReturn.DocKey = clsAuditGeral.funcGetValue(pLine, 10);
+			return varReturn;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace model.audit.fiscal.io
+{
+    /// <summary>
+    /// Holds one document line from the E531 record, with every field kept as the raw text read
+    /// from the file.
+    /// </summary>
+    public class clsEfdIcmsIpi011E531DocLine
+    {
+        public string CodPart;
+        public string DocModel;
+        public string DocSerie;
+        public string DocNum;
+        public string DocDate;
+        public string DocKey;
+    }
+}
