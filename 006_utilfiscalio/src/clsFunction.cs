@@ -26,6 +26,37 @@ namespace util.fiscal.io
             return pValue?.ToString() ?? pDefault;
         }
 
+        /// <summary>
+        /// True when the text contains any of the parts (null counts as "").
+        /// </summary>
+        public static bool Contains(string pValue, params string[] pPartList)
+        {
+            foreach (string varPart in pPartList)
+            {
+                if (!IsEmpty(varPart) && (pValue ?? string.Empty).Contains(varPart))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The path with this system's separator and no doubled one (C:\x\\y gives C:\x\y); quotes
+        /// around it and the leading pair of a network path stay.
+        /// </summary>
+        public static string funcFixFilePath(string pPath)
+        {
+            char varSep = System.IO.Path.DirectorySeparatorChar;
+            string varPath = funcGetValue(pPath, "").Replace('\\', varSep).Replace('/', varSep);
+            string varDouble = new string(varSep, 2);
+            int varIni = varPath.StartsWith("\"") ? 1 : 0;
+            bool varNetwork = varPath.Length > varIni + 1 && varPath.Substring(varIni, 2) == varDouble;
+
+            while (varPath.Contains(varDouble))
+                varPath = varPath.Replace(varDouble, varSep.ToString());
+
+            return varNetwork ? varPath.Insert(varIni, varSep.ToString()) : varPath;
+        }
+
         #endregion
 
         #region [COMPARISON]
@@ -65,6 +96,23 @@ namespace util.fiscal.io
 
         #endregion
 
+        #region [DATABASE]
+
+        private static bool _SqlTracer;
+        private static int _DbaCommandTimeout = 600;
+
+        public static void funcEnableSqlTracer() { _SqlTracer = true; }
+        public static void funcDisableSqlTracer() { _SqlTracer = false; }
+        public static bool funcIsSqlTracerEnabled() { return _SqlTracer; }
+
+        /// <summary>
+        /// The command timeout, in seconds, of every database command of the process.
+        /// </summary>
+        public static void funcSetDbaCommandTimeout(int pSeconds) { _DbaCommandTimeout = pSeconds; }
+        public static int funcGetDbaCommandTimeout() { return _DbaCommandTimeout; }
+
+        #endregion
+
         #region [CONVERSION]
 
         public static int funcConvStrToInt(string pValue)
@@ -100,6 +148,23 @@ namespace util.fiscal.io
                 throw new FormatException($"Valor numérico inválido: {pValue}");
 
             return 0;
+        }
+
+        #endregion
+
+        #region [NETWORK]
+
+        /// <summary>
+        /// Security protocols to try, in order: the given one, then TLS 1.2, 1.1 and 1.0.
+        /// </summary>
+        public static System.Collections.Generic.List<System.Net.SecurityProtocolType> funcGetProtocolTypeList(System.Net.SecurityProtocolType pProtocol)
+        {
+            var varList = new System.Collections.Generic.List<System.Net.SecurityProtocolType> { pProtocol };
+            foreach (var varProtocol in new[] { System.Net.SecurityProtocolType.Tls12, System.Net.SecurityProtocolType.Tls11, System.Net.SecurityProtocolType.Tls })
+            {
+                if (!varList.Contains(varProtocol)) { varList.Add(varProtocol); }
+            }
+            return varList;
         }
 
         #endregion
