@@ -27,5 +27,45 @@ namespace util.fiscal.io
             Directory.CreateDirectory(varFolder);
             return varFolder;
         }
+
+        #region [STARTUP]
+
+        /// <summary>
+        /// Atalho da pasta Inicializar do usuário (vazia quando a máquina não tem essa pasta).
+        /// </summary>
+        private static string funcGetStartUpLink()
+        {
+            string varFolder = Environment.GetFolderPath(Environment.SpecialFolder.Startup);
+            return clsFunction.IsEmpty(varFolder) ? string.Empty : Path.Combine(varFolder, clsStartUpManager.consAppName + ".url");
+        }
+
+        public static void AddApplicationToStartup()
+        {
+            string varLink = funcGetStartUpLink();
+            if (clsFunction.IsEmpty(varLink)) { return; }
+            File.WriteAllText(varLink, "[InternetShortcut]\r\nURL=" + new Uri(System.Windows.Forms.Application.ExecutablePath).AbsoluteUri + "\r\n");
+        }
+
+        public static void RemoveApplicationFromStartup()
+        {
+            string varLink = funcGetStartUpLink();
+            if (!clsFunction.IsEmpty(varLink) && File.Exists(varLink)) { File.Delete(varLink); }
+        }
+
+        /// <summary>
+        /// Remove o atalho antigo das áreas de trabalho.
+        /// </summary>
+        public static void funcRemoveOldDesktopLink()
+        {
+            foreach (var varFolder in new[] { Environment.SpecialFolder.Desktop, Environment.SpecialFolder.DesktopDirectory, Environment.SpecialFolder.CommonDesktopDirectory })
+            {
+                string varPath = Environment.GetFolderPath(varFolder);
+                if (clsFunction.IsEmpty(varPath)) { continue; }
+                string varLink = Path.Combine(varPath, "Monitor de Documentos Fiscais.lnk");
+                if (File.Exists(varLink)) { File.Delete(varLink); }
+            }
+        }
+
+        #endregion
     }
 }

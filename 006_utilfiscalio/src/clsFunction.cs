@@ -96,6 +96,33 @@ namespace util.fiscal.io
 
         #endregion
 
+        #region [DFE]
+
+        /// <summary>
+        /// The model inside a 44-digit access key (positions 21-22), "" for anything else.
+        /// </summary>
+        public static string funcGetDFeModel(string pAccessKey)
+        {
+            string varKey = funcGetValue(pAccessKey).Trim();
+            return varKey.Length == 44 ? varKey.Substring(20, 2) : string.Empty;
+        }
+
+        // The model tests take a model code or a whole access key.
+        private static bool funcIsModel(string pModelOrKey, string pModel)
+        {
+            string varModel = funcGetValue(pModelOrKey).Trim();
+            return IsEqual(varModel.Length == 44 ? funcGetDFeModel(varModel) : varModel, pModel);
+        }
+
+        public static bool funcIsNFe(string pModelOrKey) { return funcIsModel(pModelOrKey, "55"); }
+        public static bool funcIsNFCe(string pModelOrKey) { return funcIsModel(pModelOrKey, "65"); }
+        public static bool funcIsCTe(string pModelOrKey) { return funcIsModel(pModelOrKey, "57"); }
+        public static bool funcIsCTeOs(string pModelOrKey) { return funcIsModel(pModelOrKey, "67"); }
+        public static bool funcIsBPe(string pModelOrKey) { return funcIsModel(pModelOrKey, "63"); }
+        public static bool funcIsCFeSat(string pModelOrKey) { return funcIsModel(pModelOrKey, "59"); }
+
+        #endregion
+
         #region [DATABASE]
 
         private static bool _SqlTracer;
@@ -148,6 +175,83 @@ namespace util.fiscal.io
                 throw new FormatException($"Valor numérico inválido: {pValue}");
 
             return 0;
+        }
+
+        #endregion
+
+        #region [REGISTRY]
+
+        public const string consRegKey = @"SOFTWARE\fiscal.io";
+
+        /// <summary>
+        /// Writes a value of the program's registry key: pScope true for the machine, false for
+        /// the user. A scope the user may not write is skipped.
+        /// </summary>
+        public static void funcSetRegisterValue(string pKey, string pValue, bool pScope = false)
+        {
+            try
+            {
+                using (Microsoft.Win32.RegistryKey varKey = (pScope ? Microsoft.Win32.Registry.LocalMachine : Microsoft.Win32.Registry.CurrentUser).CreateSubKey(consRegKey))
+                    varKey.SetValue(pKey, pValue ?? string.Empty);
+            }
+            catch (Exception) { }
+        }
+
+        /// <summary>
+        /// The value written by funcSetRegisterValue, "" when there is none.
+        /// </summary>
+        public static string funcGetRegisterValue(string pKey, bool pScope = false)
+        {
+            try
+            {
+                using (Microsoft.Win32.RegistryKey varKey = (pScope ? Microsoft.Win32.Registry.LocalMachine : Microsoft.Win32.Registry.CurrentUser).OpenSubKey(consRegKey))
+                    return funcGetValue(varKey?.GetValue(pKey), "");
+            }
+            catch (Exception) { return string.Empty; }
+        }
+
+        /// <summary>
+        /// True when the user of the process is an administrator of the machine.
+        /// </summary>
+        public static bool IsAdmin
+        {
+            get
+            {
+                try { return new System.Security.Principal.WindowsPrincipal(System.Security.Principal.WindowsIdentity.GetCurrent()).IsInRole(System.Security.Principal.WindowsBuiltInRole.Administrator); }
+                catch (Exception) { return false; }
+            }
+        }
+
+        #endregion
+
+        #region [FORMAT]
+
+        /// <summary>
+        /// CNPJ (14 digits) as 00.000.000/0000-00 and CPF (11) as 000.000.000-00; other text as it is.
+        /// </summary>
+        public static string funcFormatDoc(string pDoc)
+        {
+            string varDigits = System.Text.RegularExpressions.Regex.Replace(funcGetValue(pDoc, ""), @"[^\d]", "");
+            if (varDigits.Length == 14)
+                return Convert.ToUInt64(varDigits).ToString(@"00\.000\.000\/0000\-00");
+            if (varDigits.Length == 11)
+                return Convert.ToUInt64(varDigits).ToString(@"000\.000\.000\-00");
+            return funcGetValue(pDoc, "");
+        }
+
+        /// <summary>
+        /// A stored date and time (e.g. yyyy-MM-ddTHH:mm:sszzz or yyyyMMdd); DateTime.MinValue when
+        /// the text is no date.
+        /// </summary>
+        public static DateTime funcGetDateTime(string pValue)
+        {
+            DateTime varDate;
+            string varValue = funcGetValue(pValue, "").Trim();
+            if (DateTime.TryParseExact(varValue, new[] { "yyyyMMdd", "yyyyMMddHHmmss" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out varDate))
+                return varDate;
+            if (DateTime.TryParse(varValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out varDate))
+                return varDate;
+            return DateTime.MinValue;
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using System.Linq;
 using util.fiscal.io;
 
 namespace data.fiscal.io
@@ -35,6 +36,16 @@ namespace data.fiscal.io
         public static string funcGetDbaUserId(string pDbaType)
         {
             return clsDbaFactory.funcNewEngine(pDbaType).funcGetDefaultUserId();
+        }
+
+        /// <summary>
+        /// A placeholder company: its CNPJ/CPF is no 14 or 11 digits, or one digit repeated
+        /// (00000000000000).
+        /// </summary>
+        public static bool funcIsFilialDummny(string pCNPJ)
+        {
+            string varDigits = System.Text.RegularExpressions.Regex.Replace(clsFunction.funcGetValue(pCNPJ, ""), @"[^\d]", "");
+            return (varDigits.Length != 14 && varDigits.Length != 11) || varDigits.Distinct().Count() == 1;
         }
     }
 }

@@ -156,7 +156,9 @@ namespace WIXSetupCustomAction
 
 
             //START SERVICES
-            var varServiceList = System.ServiceProcess.ServiceController.GetServices();
+            var varServiceList = new ServiceController[0];
+            try { varServiceList = ServiceController.GetServices(); }
+            catch (Exception ex) { pSession.Log("Erro ao listar os serviços. " + ex.Message); }
             foreach (var varServc in varServiceList)
             {
                 // Names are normalized so the match below never gets null.

@@ -64,9 +64,8 @@ namespace WIXSetupCustomAction
                 {
                     varclsReturnFunc.AddException(ex);
                 }
-                // Exceptions pile up in the same result, so once an attempt fails the later checks
-                // always see an error; after the first attempt fails the method returns with that
-                // error even if a later registration succeeds.
+                // Exceptions pile up in the same result, so a later attempt that registers the task
+                // returns a fresh result at once.
                 if (!varclsReturnFunc.HasError){ return varclsReturnFunc; }
 
                 try
@@ -75,6 +74,7 @@ namespace WIXSetupCustomAction
                     varTaskDefinition.Principal.UserId = "SYSTEM";
                     varTaskDefinition.Principal.LogonType = TaskLogonType.InteractiveToken;
                     varTask = TaskService.Instance.RootFolder.RegisterTaskDefinition(varTaskName, varTaskDefinition);
+                    return new clsReturn();
                 }
                 catch (Exception ex)
                 {
@@ -87,6 +87,7 @@ namespace WIXSetupCustomAction
                     varTaskDefinition = this.funcGetTaskModel(pUpdFile);
                     varTaskDefinition.Principal.LogonType = TaskLogonType.InteractiveToken;
                     varTask = TaskService.Instance.RootFolder.RegisterTaskDefinition(varTaskName, varTaskDefinition);
+                    return new clsReturn();
                 }
                 catch (Exception ex)
                 {
