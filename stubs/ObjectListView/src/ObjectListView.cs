@@ -14,7 +14,7 @@ namespace BrightIdeasSoftware
 {
     public class ObjectListView : ListView, ISupportInitialize
     {
-        public enum ColumnSelectBehaviour { None, InlineMenu, SubMenu, ModelDialog }
+        public enum ColumnSelectBehaviour { InlineMenu, ModelDialog }
 
         private List<object> _Objects = new List<object>();
         private readonly HashSet<object> _Checked = new HashSet<object>();
