@@ -217,6 +217,9 @@ namespace manager.fiscal.io
                     // inserted, so running the switch twice does not duplicate configuration rows.
                     if (varclsConfigDestinList.Any(r => clsFunction.IsEqual(r.ID, varclsItem.ID)))
                     {
+                        // A field empty in the source row keeps the destination's value.
+                        var varclsDestin = varclsConfigDestinList.First(r => clsFunction.IsEqual(r.ID, varclsItem.ID));
+
                         foreach (var varclsFieldBuffer in varFieldList)
                         {
                             PropertyInfo prop = varclsFieldBuffer.Property;
@@ -225,7 +228,7 @@ namespace manager.fiscal.io
 
                             if (clsFunction.IsEmpty(varFieldValue))
                             {
-                                varFieldValue = (string)prop.GetValue(varclsItem);
+                                varFieldValue = (string)prop.GetValue(varclsDestin);
                                 prop.SetValue(varclsItem, varFieldValue);
                             }
                         }
@@ -504,7 +507,7 @@ namespace manager.fiscal.io
                 #region Set Batch State
 
                 var varclsBatchService = new clsBatchService();
-                await varclsBatchService.funcDefinePercAsync(_clsBatchHead.BthId);
+                _clsBatchHead = await varclsBatchService.funcDefinePercAsync(_clsBatchHead.BthId);
                 
                 #endregion
 

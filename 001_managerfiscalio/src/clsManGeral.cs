@@ -32,10 +32,9 @@ namespace manager.fiscal.io
             {
                 if (pHasServer == false)
                 {
-                    // With no server, this machine always has to fetch documents itself. This
-                    // return skips the finally cache write's effect only in value: false stays the
-                    // default and "ALL" is stored as false here, not true.
-                    return true;
+                    // With no server, this machine always has to fetch documents itself.
+                    varMustScanLocal = true;
+                    return varMustScanLocal;
                 }
 
                 // Once any call has finished, the "ALL" entry answers every later call, including
@@ -86,11 +85,10 @@ namespace manager.fiscal.io
 
             try
             {
-                // With no server this returns true, but the finally block still caches false for
-                // this CNPJ, so a later call with pHasServer true gets false from the cache.
                 if (pHasServer == false)
                 {
-                    return true;
+                    varMustScanLocal = true;
+                    return varMustScanLocal;
                 }
 
                 if (pclsFilial == null)

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using util.fiscal.io;
-using wpf.fiscal.io;
 namespace manager.fiscal.io
 {
     public partial class frmChannelItem : Form
@@ -1021,12 +1020,8 @@ namespace manager.fiscal.io
             {
                 _ChannelScopeList = _clsDataChannelScope.funcGetChannelCloudDriveScope(varNewModel.ID);
             }
-            // Scopes are written only for a new record; for an existing channel the list read
-            // above is not synced here.
-            if (varNewRecord)
-            {
-                await _clsDataChannelScope.funcSyncAsync(varNewModel, _ChannelScopeList);
-            }
+            // Scopes are written for a new record and for an existing one (edited in the dialog).
+            await _clsDataChannelScope.funcSyncAsync(varNewModel, _ChannelScopeList);
             // Parametro de Sessão
             bool varOauth = false;
             // Any e-mail OAuth setting, or any CDRIVE channel, stores the session user name and

@@ -32,7 +32,7 @@ namespace manager.fiscal.io
                 varMsg += System.Environment.NewLine + "--> Informe a App Key de Integração do Omie !!!";
             }
 
-            if (clsFunction.IsEmpty(txOmieAppKey.Text))
+            if (clsFunction.IsEmpty(txOmieAppSecret.Text))
             {
                 varMsg += System.Environment.NewLine + "--> Informe a App Secret de Integração do Omie !!!";
             }
@@ -555,13 +555,13 @@ namespace manager.fiscal.io
 
             // Parameter keys are the channel ident plus a suffix, e.g. ident "42" gives
             // "42-OAuth20TokenCache". The token cache is written empty here.
+            // In-memory credentials are cleared before the parameters are written, so the stored
+            // user and token go too. For a CDRIVE channel, saving then fails validation until a
+            // new connection test fills them again.
+            this._OAuth20UserName = this._OAuth20UserToken = string.Empty;
             await this._clsDataParam.funcSetAsync(varChannelIdent + "-OAuth20TokenCache", string.Empty, true, false);
             await this._clsDataParam.funcSetAsync(varChannelIdent + "-OAuth20UserName", this._OAuth20UserName, true, false);
             await this._clsDataParam.funcSetAsync(varChannelIdent + "-OAuth20UserToken", this._OAuth20UserToken, true, false);
-
-            // In-memory credentials are cleared after the parameters are written. For a CDRIVE
-            // channel, saving then fails validation until a new connection test fills them again.
-            this._OAuth20UserName = this._OAuth20UserToken = string.Empty;
 
             await this.funcEmailDefineAuthBtResetAsync();
         }
@@ -775,9 +775,9 @@ namespace manager.fiscal.io
                 {
                     await this.funcPicFeatureCheckAsync(string.Empty);
 
-                    this.cbFolder_ActionIn.SelectedValue = string.Empty;
-                    // The selection is cleared and the start-point fields hidden before returning,
-                    // so the deletion prompt below never runs for a locked KEEP choice.
+                    this.cbFolder_ActionIn.SelectedValue = clsFunction.funcGetValue(_clsChannel.Folder_ActionIn, "");
+                    // The stored action comes back and the start-point fields are hidden before
+                    // returning, so the deletion prompt below never runs for a locked KEEP choice.
                     this.lbFolder_PointInit.Visible = this.txFolder_PointInit.Visible = this.ckFolder_RCopyFull.Visible = false;
                     return;
                 }

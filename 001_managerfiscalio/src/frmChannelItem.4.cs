@@ -1,12 +1,10 @@
 using System;
 using System.Windows.Forms;
-using System.Activities;
 using System.Diagnostics;
 using screen.fiscal.io;
 using srv.fiscal.io;
 using util.fiscal.io;
 using data.fiscal.io;
-using Activity = data.fiscal.io.Activity;
 
 namespace manager.fiscal.io
 {
@@ -638,15 +636,16 @@ namespace manager.fiscal.io
             if (_IsLoading)
                 return;
 
-            // The protocol is captured before the action list reloads. It is then written back; if
-            // that throws, the selection is cleared. _IsLoading keeps this handler from running
-            // again during either step.
-            var varActionOut = clsFunction.funcGetValue(cbFtp_Protocol.SelectedValue, "");
+            // The action is captured before the action list reloads for the protocol and written
+            // back (MOVE when the protocol does not offer it). _IsLoading keeps the action handler
+            // quiet during both steps.
+            var varActionOut = clsFunction.funcGetValue(cbFtp_ActionIn.SelectedValue, "");
             _IsLoading = true;
-            funcLoadFtpActionIn(varActionOut);
+            funcLoadFtpActionIn(clsFunction.funcGetValue(cbFtp_Protocol.SelectedValue, ""));
 
-            try { cbFtp_Protocol.SelectedValue = varActionOut; }
-            catch { cbFtp_Protocol.SelectedIndex = -1; }
+            try { cbFtp_ActionIn.SelectedValue = varActionOut; }
+            catch { cbFtp_ActionIn.SelectedIndex = -1; }
+            if (cbFtp_ActionIn.SelectedIndex < 0) cbFtp_ActionIn.SelectedValue = "MOVE";
 
             _IsLoading = false;
         }
@@ -901,6 +900,7 @@ namespace manager.fiscal.io
         {
             clsReturn varclsReturnFunc = new clsReturn();
             var varclsService = new clsAuthTokenService();
+            bool varRequested = false;
 
             try
             {
@@ -937,6 +937,7 @@ namespace manager.fiscal.io
                 varRequestAuth.Invite = "X";
 
                 varclsReturnFunc = await varclsService.funcRequest(varRequestAuth); 
+                varRequested = true;
             }
             catch (Exception e1)
             {
@@ -948,10 +949,10 @@ namespace manager.fiscal.io
                 btMLivreSend.Enabled = true;
 
                 // The finally block runs after every exit from the try block, so the button is
-                // always re-enabled and a message is shown.
+                // always re-enabled; success is told only when the request ran.
                 if (varclsReturnFunc.HasError)
                     clsScreenGeral.funcShowUserMessage(this, varclsReturnFunc);
-                else
+                else if (varRequested)
                     MessageBox.Show($"Solicitacão enviada com sucesso para {txMLivreEmail.Text}.{Environment.NewLine}{Environment.NewLine}Você receberá um email quando o acesso for concedido.",
                         "Operacão realizada", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }

@@ -436,11 +436,10 @@ namespace manager.fiscal.io
 
             // Clearing the channel-keyed token cache is what the reset button state is computed
             // from below.
+            _OAuth20UserName = _OAuth20UserToken = String.Empty;
             await _clsDataParam.funcSetAsync(varChannelIdent + "-OAuth20TokenCache", String.Empty);
             await _clsDataParam.funcSetAsync(varChannelIdent + "-OAuth20UserName", _OAuth20UserName);
             await _clsDataParam.funcSetAsync(varChannelIdent + "-OAuth20UserToken", _OAuth20UserToken);
-
-            _OAuth20UserName = _OAuth20UserToken = String.Empty;
             lbCloudDriveUserIdent.Text = _OAuth20UserName;
 
             // With the channel cache cleared, the button stays enabled only if the ClientId-keyed
@@ -473,7 +472,7 @@ namespace manager.fiscal.io
         {
             // Validation runs before the wait cursor and try, so invalid data shows only the
             // validation message.
-            if (!funcValidaCloudDriveData()) { return; }
+            if (!funcValidaCloudDriveData(true)) { return; }
 
             clsReturn varclsReturnFunc = new clsReturn();
 
@@ -569,7 +568,7 @@ namespace manager.fiscal.io
             // An empty path, as after cancelling the dialog, keeps the current text.
             if (!clsFunction.IsEmpty(varbrowser.SelectedPath))
             {
-                this.txCloudDriveFolderOut.Text = varbrowser.SelectedPath;
+                this.txCloudDriveFolderIn.Text = varbrowser.SelectedPath;
             }
 
             varbrowser.Dispose();

@@ -7,7 +7,6 @@ using BrightIdeasSoftware;
 using data.fiscal.io;
 using srv.fiscal.io;
 using util.fiscal.io;
-using wpf.fiscal.io;
 
 namespace manager.fiscal.io
 {

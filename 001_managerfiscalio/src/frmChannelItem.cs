@@ -12,6 +12,73 @@ namespace manager.fiscal.io
 {
     public partial class frmChannelItem : Form
     {
+        #region [FIELDS]
+        private bool _IsLoading;
+        private bool _IsSender;
+        private Channel _clsChannel;
+        private List<ChannelScope> _ChannelScopeList = new List<ChannelScope>();
+        private string _OAuth20UserName = string.Empty;
+        private string _OAuth20UserToken = string.Empty;
+        private List<clsObjectType> _ProposalList;
+        private List<clsObjectType> _TypeList;
+        private readonly clsDataChannel _clsDataChannel = new clsDataChannel();
+        private readonly clsDataChannelScope _clsDataChannelScope = new clsDataChannelScope();
+        private readonly clsDataChannelHttpHeader _clsDataChannelHttpHeader = new clsDataChannelHttpHeader();
+        private readonly clsDataChannelPointer _clsDataChannelPointer = new clsDataChannelPointer();
+        private readonly clsDataChannelFilial _clsDataChannelFilial = new clsDataChannelFilial();
+        private readonly clsDataFilial _clsDataFilial = new clsDataFilial();
+        private readonly clsDataParameter _clsDataParam = new clsDataParameter();
+        private readonly clsWorkProcService varclsWorkProcSrv = new clsWorkProcService();
+        private readonly clsFeatureService varclsFeatService = new clsFeatureService();
+        private readonly clsSoftwareService varclsSoftwareService = new clsSoftwareService();
+        private readonly clsTraceService varclsTracer = new clsTraceService();
+        private Configuration varclsConfig;
+        // The ID a new channel gets when saved; its OAuth parameters are kept under it meanwhile.
+        private readonly string varIsNewChannelIdent = Guid.NewGuid().ToString();
+        // Feature types ("LOCK" in them while no paid plan covers the feature).
+        private string varFeatSubDirect = "LOCK", varFeatDynFolder = "LOCK", varFeatDownSemMan = "LOCK", varFeatStatSemMan = "LOCK";
+        private string varFeatCFeSatOut = "LOCK", varFeatXmlValJur = "LOCK", varFeatAdvancFilter = "LOCK", varFeatEvtFilter = "LOCK";
+        #endregion
+
+        /// <summary>
+        /// A new channel.
+        /// </summary>
+        public frmChannelItem() : this(null)
+        {
+        }
+
+        /// <summary>
+        /// The channel to edit (null or one without ID: a new channel).
+        /// </summary>
+        public frmChannelItem(Channel pclsChannel)
+        {
+            InitializeComponent();
+            _clsChannel = pclsChannel ?? new Channel();
+            _ProposalList = new List<clsObjectType>
+            {
+                new clsObjectType { Value = "RECEIV", Name = "Receber XML (importar)" },
+                new clsObjectType { Value = "SENDER", Name = "Enviar XML (exportar)" }
+            };
+            _TypeList = clsSrvGeral.funcGetChannelTypeList(clsFunction.funcGetValue(_clsChannel.Proposal, "RECEIV"));
+        }
+
+        /// <summary>
+        /// Reads the settings and the feature types (the paid plan for sub-folders and dynamic
+        /// folders), then fills the form.
+        /// </summary>
+        private async void frmChannelItem_Load(object sender, EventArgs e)
+        {
+            _IsLoading = true;
+            varclsConfig = await new clsDataConfig().funcGetItemByKeyAsync();
+            string varPlan = await varclsSoftwareService.funcHasPayedPlanAsync(null, true) ? string.Empty : "LOCK";
+            varFeatSubDirect = varFeatDynFolder = varFeatDownSemMan = varFeatStatSemMan = varPlan;
+            varFeatCFeSatOut = await varclsFeatService.funcGetFeatTypeAsync(clsFeatureService.consFeatScanDocCFeOut, true);
+            varFeatXmlValJur = await varclsFeatService.funcGetFeatTypeAsync(clsFeatureService.consFeatXmlJuridicValidation, true);
+            varFeatAdvancFilter = await varclsFeatService.funcGetFeatTypeAsync(clsFeatureService.consFeatChannelAdvFilter, true);
+            varFeatEvtFilter = await varclsFeatService.funcGetFeatTypeAsync(clsFeatureService.consFeatIntegEventFilter, true);
+            funcLoadChannelData();
+        }
+
         /// <summary>
         /// Fills every control from _clsChannel, or from fresh defaults when the channel has no ID.
         /// _IsLoading stays true until all values are set, and funcDefineEnabledFields runs only
@@ -152,7 +219,15 @@ namespace manager.fiscal.io
 
             ckFolder_RCopyFull.Checked = clsFunction.funcConvStrToBool(_clsChannel.Folder_RCopyFull);
 
-            txFolder_PointInit.Value = clsFunction.funcGetDateTime(_clsChannel.Folder_PointInit);
+            try
+            {
+                txFolder_PointInit.Value = clsFunction.funcGetDateTime(_clsChannel.Folder_PointInit);
+            }
+            catch
+            {
+                // No stored start point (or one before the picker's first date): today.
+                txFolder_PointInit.Value = DateTime.Today;
+            }
             txFolder_UserId.Text = _clsChannel.Folder_UserId;
             txFolder_Password.Text = _clsChannel.Folder_Password;
 

@@ -1,9 +1,17 @@
 using BrightIdeasSoftware;
 using data.fiscal.io;
+using screen.fiscal.io;
 using srv.fiscal.io;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using util.fiscal.io;
 
@@ -361,9 +369,8 @@ namespace manager.fiscal.io
                 varTabName = "tabExport";
             else
             {
-                // This is the fallback name used when none of the listed enTabConfig values
-                // matches.
-                varTabName = "tabConfig";
+                // A value with no tab of its own opens the Options tab.
+                varTabName = "tabOption";
             }
 
             // The tab is selected by its Name string, so these literals must match the designer
@@ -376,5 +383,577 @@ namespace manager.fiscal.io
             // false value.
             varScreenLoaded = true;
         }
+
+        public enum enTabConfig { ProxyData, OptionData, EdiProceda, Advanced, Plugin, Export }
+
+        #region [FIELDS]
+
+        /// <summary>
+        /// The Configuration property each control stands for (the proxy password and the file
+        /// store are kept apart).
+        /// </summary>
+        private Dictionary<string, Control> funcGetConfigFields()
+        {
+            return new Dictionary<string, Control>
+            {
+                { "ProxyAddress", txProxyAddress }, { "ProxyPort", txProxyPort }, { "ProxyUserId", txUserID },
+                { "ProxyDomain", txDominio }, { "ProxyNotForLocal", ckProxyNotForLocal }, { "ProxyNotWin", ckProxyNotWin },
+                { "InfoAddXmlNFe", ckbInfoAddXmlNFe }, { "ShowRepSum", ckShowRepSum }, { "SearchTermCounter", txSearchTermCounter },
+                { "RoundQtd", txRoundQtd }, { "RoundValue", txRoundValue }, { "NotFilterByClick", ckbNotFilterByClick },
+                { "NotAutAddFilial", ckbNotAutAddFilial }, { "NotAutoStartup", ckbNotAutoStartup }, { "NotShowFirstAct", ckNotShowFirstAct },
+                { "FilialDefault", txFilialDefault }, { "ComplementaryPdf", ckComplementaryPdf }, { "ShowRegFields", ckShowRegFields },
+                { "UnitValueType", cbUnitValueType }, { "DisableReportOrderBy", ckDisableReportOrderBy }, { "ViewerPDFType", cbViewerPDFType },
+                { "EmitDocInb", ckbEmitDocInb }, { "DbaQueryLimit", ckDbaQueryLimit }, { "DbaQueryDtInt", cbDbaQueryDtInt }
+            };
+        }
+
+        /// <summary>
+        /// The global parameters of a tab and the control of each (keys as the service reads them).
+        /// </summary>
+        private Dictionary<string, Control> funcGetParamFields(enTabConfig pTab)
+        {
+            if (pTab == enTabConfig.EdiProceda)
+                return new Dictionary<string, Control>
+                {
+                    { "EDIPROC-DocOutFreightValue", txDocOutFreightValue }, { "EDIPROC-DocOutFreightWgtVol", txDocOutFreightWgtVol },
+                    { "EDIPROC-DocOutEdiWeight", txDocOutEdiWeight }, { "EDIPROC-DocOutItrValue", txDocOutItrValue },
+                    { "EDIPROC-DocOutAdemeValue", txDocOutAdemeValue }, { "EDIPROC-DocOutTollValue", txDocOutTollValue },
+                    { "EDIPROC-DocOutDispatchValue", txDocOutDispatchValue }, { "EDIPROC-DocOutSecCatValue", txDocOutSecCatValue },
+                    { "EDIPROC-DocOutOtherExpValue", txDocOutOtherExpValue }, { "EDIPROC-DocOutVolume", txtDocOutVolume },
+                    { "EDIPROC-OutNetWeight", txtOutNetWeight }, { "EDIPROC-OutGrossWeight", txtOutGrossWeight },
+                    { "EDIPROC-AmountValue", txtAmountValue }
+                };
+            if (pTab == enTabConfig.Export)
+                return new Dictionary<string, Control>
+                {
+                    { "DirMainCfop", txDirMainCfop }, { "IndirMainCfop", txIndirMainCfop }, { "DirRemeCfop", txDirRemeCfop },
+                    { "IndRemeCfop", txIndRemeCfop }, { "SiscomexIsActive", ckSiscomexIsActive }, { "SiscomexProfile", cbSiscomexProfile },
+                    { "SiscomexEmailAlert", txSiscomexEmailAlert }, { "ExpQueryDueData", ckExpQueryDueData },
+                    { "ExpDowAutoNFe", ckExpDowAutoNFe }, { "SiscomexCertA1", cbCertA1Win }
+                };
+            return new Dictionary<string, Control>
+            {
+                { "NotExportWithoutJurVal", ckNotExportWithoutJurVal }, { "ParallelProcess", cbParallelProcess },
+                { "ParallelThreads", txParallelThreads }, { "TaskRunInterval", txTaskRunInterval }, { "DbaCommandTimeOut", txCommandTimeout },
+                { "SqlParamLimit", txSqlParamLimit }, { "RequestTimeout", txRequestTimeout }, { "ActiveNsuTracer", ckbActiveNsuTracer },
+                { "NotStatusQuery", ckbNotStatusQuery }, { "ScanWinCert", ckScanWinCert }, { "TimesManifest", txTimesManifest },
+                { "CFeSatInterval", txCFeSatInterval }, { "NotScanNsuSeq", ckNotScanNsuSeq }, { "GetMDFeLinked", ckGetMDFeLinked },
+                { clsDFeDistInService.consScanBeginParam, txDFeScanBegin }, { clsDFeDistInService.consScanEndOfParam, txDFeScanEndOf },
+                { clsDFeDistInService.consScanChannelParam, cbDFeScanChannel }, { "NFeInScanChannel", ckNFeInScanChannel },
+                { "CTeInScanChannel", ckCTeInScanChannel }, { "MDFeInScanChannel", ckMDFeInScanChannel }, { "NFSeInScanChannel", ckNFSeInScanChannel }
+            };
+        }
+
+        /// <summary>
+        /// The parameters of the user (the service reads them with its user).
+        /// </summary>
+        private Dictionary<string, Control> funcGetUserParamFields()
+        {
+            return new Dictionary<string, Control> { { "ServerThreadPrior", cbServerThreadPrior }, { "ClientThreadPrior", cbClientThreadPrior }, { "LoggerType", cbLoggerType } };
+        }
+
+        /// <summary>
+        /// The value a control stands for: "S" or "" for a check box, the number of a counter, the
+        /// value chosen in a list, "" for a mask not filled, else the text.
+        /// </summary>
+        private static string funcGetControlValue(Control pControl)
+        {
+            if (pControl is CheckBox) return ((CheckBox)pControl).Checked ? "S" : "";
+            if (pControl is NumericUpDown) return ((int)((NumericUpDown)pControl).Value).ToString();
+            if (pControl is ComboBox) return clsFunction.funcGetValue(((ComboBox)pControl).SelectedValue, "");
+            if (pControl is MaskedTextBox) return ((MaskedTextBox)pControl).MaskCompleted ? pControl.Text : "";
+            return pControl.Text;
+        }
+
+        /// <summary>
+        /// Shows a stored value; an empty one leaves counters and lists on their defaults.
+        /// </summary>
+        private static void funcSetControlValue(Control pControl, string pValue)
+        {
+            NumericUpDown varNumeric = pControl as NumericUpDown;
+            if (pControl is CheckBox)
+                ((CheckBox)pControl).Checked = clsFunction.IsEqual(pValue, "S", true);
+            else if (clsFunction.IsEmpty(pValue) && (varNumeric != null || pControl is ComboBox))
+                return;
+            else if (varNumeric != null)
+                varNumeric.Value = Math.Max(varNumeric.Minimum, Math.Min(varNumeric.Maximum, (decimal)clsFunction.funcConvStrToDouble(pValue)));
+            else if (pControl is ComboBox)
+                ((ComboBox)pControl).SelectedValue = pValue;
+            else
+                pControl.Text = pValue;
+        }
+
+        private async Task funcLoadParamAsync(Dictionary<string, Control> pFields, bool pGlobal)
+        {
+            foreach (KeyValuePair<string, Control> varField in pFields)
+                funcSetControlValue(varField.Value, await varclsDataParameter.funcGetAsync(varField.Key, false, pGlobal, false));
+        }
+
+        private async Task funcSaveParamAsync(Dictionary<string, Control> pFields, bool pGlobal)
+        {
+            foreach (KeyValuePair<string, Control> varField in pFields)
+                await varclsDataParameter.funcSetAsync(varField.Key, funcGetControlValue(varField.Value), pGlobal, false);
+        }
+
+        private static void funcLoadList(ComboBox pComboBox, params string[] pValueName)
+        {
+            List<clsObjectType> varList = new List<clsObjectType>();
+            for (int i = 0; i < pValueName.Length; i += 2)
+                varList.Add(new clsObjectType { Value = pValueName[i], Name = pValueName[i + 1] });
+            pComboBox.DisplayMember = "Name";
+            pComboBox.ValueMember = "Value";
+            pComboBox.DataSource = varList;
+        }
+
+        #endregion
+
+        #region [LOADERS]
+
+        /// <summary>
+        /// The A1 certificates of the program for the Siscomex; pRefresh reads them again.
+        /// </summary>
+        private async Task funcLoadCertificateListAsync(bool pRefresh)
+        {
+            object varSelected = cbCertA1Win.SelectedValue;
+            List<X509Certificate2> varList = await varclsCertificates.funcGetListAsync(varTokenToCancel.Token, null, pRefresh);
+            cbCertA1Win.DisplayMember = "Name";
+            cbCertA1Win.ValueMember = "Value";
+            cbCertA1Win.DataSource = varList.Select(r => new clsObjectType { Value = r.SerialNumber, Name = r.GetNameInfo(X509NameType.SimpleName, false) + " - " + r.NotAfter.ToString("dd/MM/yyyy") }).ToList();
+            if (varSelected != null) cbCertA1Win.SelectedValue = varSelected;
+        }
+
+        private void funcLoadUnitTypeData()
+        {
+            funcLoadList(cbUnitValueType, "COM", "Unidade comercial", "TRIB", "Unidade tributável");
+        }
+
+        private void funcLoadViewerPDF()
+        {
+            funcLoadList(cbViewerPDFType, "INTERNAL", "Visualizador do programa", "SYSTEM", "Programa padrão do Windows");
+        }
+
+        private void funcLoadDbaQueryDateInt()
+        {
+            funcLoadList(cbDbaQueryDtInt, "30", "30 dias", "60", "60 dias", "90", "90 dias", "180", "180 dias", "365", "1 ano");
+        }
+
+        /// <summary>
+        /// The fixed lists: parallel processing, Siscomex profiles and the kinds of export.
+        /// </summary>
+        private void funcLoadMasterData()
+        {
+            funcLoadList(cbParallelProcess, "N", "Desativado", "S", "Ativado");
+            funcLoadList(cbSiscomexProfile, "IMPEXP", "Importador / Exportador", "DEPOSIT", "Depositário", "OPERPORT", "Operador portuário", "TRANSPORT", "Transportador");
+            colScope.DisplayMember = "Name";
+            colScope.ValueMember = "Value";
+            colScope.DataSource = new List<clsObjectType>
+            {
+                new clsObjectType { Value = "DIR", Name = "Exportação direta" }, new clsObjectType { Value = "IND", Name = "Exportação indireta" },
+                new clsObjectType { Value = "DIRREME", Name = "Remessa - exportação direta" }, new clsObjectType { Value = "INDREME", Name = "Remessa - exportação indireta" }
+            };
+        }
+
+        /// <summary>
+        /// The intervals (minutes) of the document scan of each company, with the stored one.
+        /// </summary>
+        private async Task funcLoadTimeToScanAsync()
+        {
+            funcLoadList(cbTimerScan, "60", "A cada 1 hora", "120", "A cada 2 horas", "240", "A cada 4 horas", "480", "A cada 8 horas", "720", "A cada 12 horas", "1440", "Uma vez por dia");
+            funcSetControlValue(cbTimerScan, await varclsDataParameter.funcGetAsync("TimerScan", false, true, false));
+        }
+
+        private void funcLoadDFeScanChannel()
+        {
+            cbDFeScanChannel.DisplayMember = "Name";
+            cbDFeScanChannel.ValueMember = "Value";
+            cbDFeScanChannel.DataSource = varclsDFeScanChannel.funcGetScanChannelList();
+        }
+
+        private void funcLoadLoggerData()
+        {
+            funcLoadList(cbLoggerType, "LOGRES", "Resumido (avisos e erros)", "LOGFULL", "Completo (todas as mensagens)");
+        }
+
+        /// <summary>
+        /// The Siscomex settings, the certificate used for it and the deadlines of the exports.
+        /// </summary>
+        private async Task funcLoadComexDataAsync()
+        {
+            await funcLoadParamAsync(funcGetParamFields(enTabConfig.Export), true);
+            rdbCertificA3Win.Checked = clsFunction.IsEqual(await varclsDataParameter.funcGetAsync("SiscomexCertType", false, true, false), "A3");
+            rdbCertificA1Win.Checked = !rdbCertificA3Win.Checked;
+            dataGridDeadLines.Rows.Clear();
+            foreach (ComexDeadLine varItem in await varclsDataComexDeadLine.funcGetListAsync())
+                dataGridDeadLines.Rows[dataGridDeadLines.Rows.Add(varItem.CdlScope, varItem.CdlName, varItem.CdlNCM, varItem.CdlAlert, varItem.CdlDeadLine)].Tag = varItem.CdlId;
+        }
+
+        /// <summary>
+        /// The user's Configuration (proxy, options, file store), the database in use and the
+        /// parameters of the advanced tab.
+        /// </summary>
+        private async Task funcLoadConfigAsync(Configuration pclsConfig)
+        {
+            foreach (KeyValuePair<string, Control> varField in funcGetConfigFields())
+                funcSetControlValue(varField.Value, (string)typeof(Configuration).GetProperty(varField.Key).GetValue(pclsConfig));
+            txSenha.Text = clsFunction.IsEmpty(pclsConfig.ProxyPassword) ? "" : new clsSecurity().funcDecryptSymetric(pclsConfig.ProxyPassword, false);
+            ckDbaFileStore01.Checked = ckDbaFileStore02.Checked = clsFunction.IsEqual(pclsConfig.DbaFileStore, "DBASRV");
+            funcLoadDbaData();
+
+            await funcLoadParamAsync(funcGetParamFields(enTabConfig.Advanced), true);
+            await funcLoadParamAsync(funcGetUserParamFields(), false);
+        }
+
+        private async Task funcLoadEdiProcDataAsync()
+        {
+            await funcLoadParamAsync(funcGetParamFields(enTabConfig.EdiProceda), true);
+        }
+
+        private void funcDefineListViewLayout()
+        {
+            if (clsFunction.IsAdmin)
+                clsScreenGeral.funcCheckListViewDdic(typeof(Plugin), lsvPlugList);
+            clsScreenGeral.funcSetColumnsObjectListView(this, lsvPlugList);
+        }
+
+        private async Task funcLoadPluginDataAsync()
+        {
+            lsvPlugList.SetObjects(await varclsDataPlugin.funcGetListAsync());
+            lbPlugDetail.Text = string.Empty;
+        }
+
+        #endregion
+
+        #region [DATABASE]
+
+        /// <summary>
+        /// The connection in use: its entry in the connection list of this machine, else what the
+        /// factory and the Configuration know of it.
+        /// </summary>
+        private DbaConStrModel funcGetDbaConStr()
+        {
+            clsDbaFactory varclsFactory = new clsDbaFactory();
+            DbaConStrModel varModel = varclsDbaConStr.funcLoadDbaConfigBuffer().FirstOrDefault(r => clsFunction.IsEqual(r.DbaGuid, varclsFactory.funcGetDbaGuid()));
+            return varModel ?? new DbaConStrModel
+            {
+                DbaGuid = varclsFactory.funcGetDbaGuid(), DbaType = varclsFactory.funcGetDbaType(), DbaName = varclsFactory.funcGetDbaName(),
+                DbaServer = varclsConfig?.DbaServer, DbaPort = varclsConfig?.DbaPort, DbaUserId = varclsConfig?.DbaUserId
+            };
+        }
+
+        /// <summary>
+        /// Shows the database in use on its tab (local or server); the password of the connection
+        /// string is hidden.
+        /// </summary>
+        private void funcLoadDbaData()
+        {
+            clsDbaFactory varclsFactory = new clsDbaFactory();
+            DbaConStrModel varModel = funcGetDbaConStr();
+            string varConStr = System.Text.RegularExpressions.Regex.Replace(varclsFactory.funcGetDbaCStr(), "(?i)(password|pwd)=[^;]*", "$1=*****");
+
+            txDbaServer.Text = varModel.DbaServer;
+            txDbaPort.Text = varModel.DbaPort;
+            txDbaName.Text = varModel.DbaName;
+            txDbaService.Text = varModel.DbaService;
+            txDbaUserId.Text = varModel.DbaUserId;
+            txDbaPassword.Text = varModel.DbaPassword;
+            txDbaConStr.Text = varConStr;
+            txDbaFilePath.Text = varConStr;
+            txXmlFilePath.Text = new clsFileManager().funcGetDataFolder();
+            funcShowFileStore();
+            tabDatabase.SelectedTab = varclsFactory.funcIsLocalDba() ? tabLocalBase : tabServerBase;
+        }
+
+        private void funcShowFileStore()
+        {
+            txDbaFileStore.Text = ckDbaFileStore02.Checked ? "No servidor de banco de dados" : "Na pasta " + txXmlFilePath.Text;
+        }
+
+        /// <summary>
+        /// The two boxes (one on each database tab) are the same setting.
+        /// </summary>
+        private void ckDbaFileStore_CheckedChanged(object sender, EventArgs e)
+        {
+            ckDbaFileStore01.Checked = ckDbaFileStore02.Checked = ((CheckBox)sender).Checked;
+            funcShowFileStore();
+        }
+
+        private async void btDbaTest_Click(object sender, EventArgs e)
+        {
+            using (intDatabase varDatabase = await new clsDbaFactory().funcGetClassAsync())
+            {
+                clsReturn varclsReturn = await varDatabase.funcOpenAsync();
+                if (varclsReturn.HasError)
+                    clsScreenGeral.funcShowUserMessage(this, varclsReturn, true);
+                else
+                    MessageBox.Show(this, "Conexão realizada com sucesso.", "Teste de conexão", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                await varDatabase.funcCloseAsync();
+            }
+        }
+
+        private async void btDbaConStr_Click(object sender, EventArgs e)
+        {
+            using (frmDbaItem varForm = new frmDbaItem(funcGetDbaConStr()))
+                varForm.ShowDialog(this);
+            await funcReloadDbaAsync();
+        }
+
+        /// <summary>
+        /// After the database screens: the Configuration of the database in use (the edits of
+        /// this window stay on screen) and the connection shown.
+        /// </summary>
+        private async Task funcReloadDbaAsync()
+        {
+            varclsConfig = await new clsDataConfig().funcGetItemByKeyAsync(string.Empty, false);
+            funcLoadDbaData();
+        }
+
+        #endregion
+
+        #region [SAVE / CLOSE]
+
+        /// <summary>
+        /// Writes the user's Configuration, the parameters of every tab and the export deadlines,
+        /// then sets this process's priority as chosen.
+        /// </summary>
+        private async Task<clsReturn> funcSaveDataAsync()
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+            try
+            {
+                foreach (KeyValuePair<string, Control> varField in funcGetConfigFields())
+                    typeof(Configuration).GetProperty(varField.Key).SetValue(varclsConfig, funcGetControlValue(varField.Value));
+                varclsConfig.ProxyPassword = clsFunction.IsEmpty(txSenha.Text) ? "" : new clsSecurity().funcEncryptTextSymetric(txSenha.Text, false);
+                varclsConfig.DbaFileStore = ckDbaFileStore02.Checked ? "DBASRV" : "";
+                varclsConfig.DateModified = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss");
+                await new clsDataConfig().funcUpdateAsync(varclsConfig);
+
+                foreach (enTabConfig varTab in new[] { enTabConfig.Advanced, enTabConfig.EdiProceda, enTabConfig.Export })
+                    await funcSaveParamAsync(funcGetParamFields(varTab), true);
+                await funcSaveParamAsync(funcGetUserParamFields(), false);
+                await varclsDataParameter.funcSetAsync("TimerScan", funcGetControlValue(cbTimerScan), true, false);
+                await varclsDataParameter.funcSetAsync("SiscomexCertType", rdbCertificA3Win.Checked ? "A3" : "A1", true, false);
+                await funcSaveComexDeadLineAsync();
+
+                clsFunction.funcSetProcessPriority(funcGetControlValue(cbClientThreadPrior), ProcessPriorityClass.Normal);
+                varclsReturnFunc.ActionDone = true;
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddException(ex);
+            }
+            return varclsReturnFunc;
+        }
+
+        /// <summary>
+        /// The grid's rows replace the stored deadlines: a new row gets its id (kept in its Tag).
+        /// </summary>
+        private async Task funcSaveComexDeadLineAsync()
+        {
+            dataGridDeadLines.EndEdit();
+            List<DataGridViewRow> varRows = dataGridDeadLines.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList();
+
+            foreach (ComexDeadLine varItem in await varclsDataComexDeadLine.funcGetListAsync())
+                if (!varRows.Any(r => clsFunction.IsEqual((string)r.Tag, varItem.CdlId)))
+                    await varclsDataComexDeadLine.funcDeleteAsync(varItem);
+
+            foreach (DataGridViewRow varRow in varRows)
+            {
+                ComexDeadLine varItem = new ComexDeadLine
+                {
+                    CdlId = (string)varRow.Tag, CdlScope = clsFunction.funcGetValue(varRow.Cells[colScope.Index].Value, ""),
+                    CdlName = clsFunction.funcGetValue(varRow.Cells[colNome.Index].Value, ""), CdlNCM = clsFunction.funcGetValue(varRow.Cells[colNCM.Index].Value, ""),
+                    CdlAlert = clsFunction.funcGetValue(varRow.Cells[colAlerta.Index].Value, ""), CdlDeadLine = clsFunction.funcGetValue(varRow.Cells[colDeadLine.Index].Value, "")
+                };
+                if (clsFunction.IsEmpty(varItem.CdlId))
+                {
+                    varItem.CdlId = Guid.NewGuid().ToString();
+                    await varclsDataComexDeadLine.funcInsertAsync(varItem);
+                    varRow.Tag = varItem.CdlId;
+                }
+                else
+                    await varclsDataComexDeadLine.funcUpdateAsync(varItem);
+            }
+        }
+
+        private async void btSalvar_Click(object sender, EventArgs e)
+        {
+            // The window stays open while saving.
+            varCanCloseForm = false;
+            lbStatusSave.Text = "Salvando as configurações...";
+            clsReturn varclsReturn = await funcSaveDataAsync();
+            varCanCloseForm = true;
+            lbStatusSave.Text = string.Empty;
+
+            if (varclsReturn.HasError)
+            {
+                clsScreenGeral.funcShowUserMessage(this, varclsReturn, false);
+                return;
+            }
+            Close();
+        }
+
+        private void btCancelar_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void btClose_Click(object sender, EventArgs e)
+        {
+            Close();
+        }
+
+        private void frmConfig_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (!varCanCloseForm)
+            {
+                e.Cancel = true;
+                return;
+            }
+            varTokenToCancel.Cancel();
+        }
+
+        private void btHelp_Click(object sender, EventArgs e)
+        {
+            clsHelpService.funcCallHelpCenterAsync();
+        }
+
+        private void frmConfig_HelpRequested(object sender, HelpEventArgs hlpevent)
+        {
+            clsHelpService.funcCallHelpCenterAsync();
+        }
+
+        private void lbTitleBar_MouseDown(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Left)
+                clsScreenGeral.funcFormMouseMove(Handle);
+        }
+
+        #endregion
+
+        #region [PROXY / OPTIONS]
+
+        private async void btInternet_Click(object sender, EventArgs e)
+        {
+            clsReturn varclsReturn = await funcTestInternetAsync();
+            if (varclsReturn.HasError)
+                clsScreenGeral.funcShowUserMessage(this, varclsReturn, false);
+            else
+                MessageBox.Show(this, "Conexão com a Internet realizada com sucesso.", "Teste de conexão", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// Reaches the maker's web services through the proxy typed on this window (any answer of
+        /// the server means the Internet is reached).
+        /// </summary>
+        private async Task<clsReturn> funcTestInternetAsync()
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+            try
+            {
+                HttpClientHandler varHandler = new HttpClientHandler { UseProxy = !ckProxyNotWin.Checked };
+                if (!clsFunction.IsEmpty(txProxyAddress.Text))
+                {
+                    WebProxy varProxy = new WebProxy(txProxyAddress.Text.Trim() + (clsFunction.IsEmpty(txProxyPort.Text) ? "" : ":" + txProxyPort.Text.Trim()), ckProxyNotForLocal.Checked);
+                    if (!clsFunction.IsEmpty(txUserID.Text))
+                        varProxy.Credentials = new NetworkCredential(txUserID.Text, txSenha.Text, txDominio.Text);
+                    varHandler.Proxy = varProxy;
+                    varHandler.UseProxy = true;
+                }
+                using (HttpClient varClient = new HttpClient(varHandler) { Timeout = TimeSpan.FromSeconds(30) })
+                using (HttpResponseMessage varResponse = await varClient.GetAsync(clsFiscalApi.funcGetBaseUrl()))
+                    varclsReturnFunc.ActionDone = true;
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddException(ex);
+            }
+            return varclsReturnFunc;
+        }
+
+        private void btFilialDefault_Click(object sender, EventArgs e)
+        {
+            using (frmFilialSingleSelect varForm = new frmFilialSingleSelect(null, true, false))
+            {
+                varForm.ShowDialog(this);
+                if (varForm.funcGetFilial() != null)
+                    txFilialDefault.Text = varForm.funcGetFilial().CNPJ;
+            }
+        }
+
+        #endregion
+
+        #region [PLUGINS]
+
+        private async void tsbPlugRefresh_Click(object sender, EventArgs e)
+        {
+            await funcLoadPluginDataAsync();
+        }
+
+        private async void tsbPlugInsert_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog varDialog = new OpenFileDialog { Filter = "Plugins (*.dll)|*.dll", Title = "Adicionar plugin" })
+            {
+                if (varDialog.ShowDialog(this) != DialogResult.OK)
+                    return;
+                await funcAddPluginAsync(varDialog.FileName);
+            }
+        }
+
+        private async Task funcAddPluginAsync(string pFilePath)
+        {
+            clsReturn varclsReturn = await new clsPluginService().funcAddPluginFileAsync(pFilePath);
+            if (varclsReturn.HasError)
+                clsScreenGeral.funcShowUserMessage(this, varclsReturn, false);
+            await funcLoadPluginDataAsync();
+        }
+
+        private async void tsbPlugDelete_Click(object sender, EventArgs e)
+        {
+            Plugin varclsPlugin = lsvPlugList.SelectedObject as Plugin;
+            if (varclsPlugin == null)
+                return;
+            if (MessageBox.Show(this, "Deseja remover o plugin [ " + varclsPlugin.PlugName + " ] ?", "Plugins", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes)
+                return;
+            await funcRemovePluginAsync(varclsPlugin);
+        }
+
+        private async Task funcRemovePluginAsync(Plugin pclsPlugin)
+        {
+            clsReturn varclsReturn = await new clsPluginService().funcRemovePluginFileAsync(pclsPlugin);
+            if (varclsReturn.HasError)
+                clsScreenGeral.funcShowUserMessage(this, varclsReturn, false);
+            await funcLoadPluginDataAsync();
+        }
+
+        private void lsvPlugList_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Plugin varclsPlugin = lsvPlugList.SelectedObject as Plugin;
+            lbPlugDetail.Text = varclsPlugin == null ? "" : varclsPlugin.PlugDesc + Environment.NewLine + Environment.NewLine + "Arquivo: " + varclsPlugin.PlugFile;
+        }
+
+        #endregion
+
+        #region [EXPORT]
+
+        private void rdbCertificWin_CheckedChanged(object sender, EventArgs e)
+        {
+            pnCertificA1Win.Visible = rdbCertificA1Win.Checked;
+            pnCertificA3Win.Visible = rdbCertificA3Win.Checked;
+        }
+
+        private async void btnRefresh_Click(object sender, EventArgs e)
+        {
+            await funcLoadCertificateListAsync(true);
+        }
+
+        /// <summary>
+        /// A stored kind of export that the list does not have shows empty instead of an error.
+        /// </summary>
+        private void dataGridDeadLines_DataError(object sender, DataGridViewDataErrorEventArgs e)
+        {
+            e.ThrowException = false;
+        }
+
+        #endregion
     }
 }

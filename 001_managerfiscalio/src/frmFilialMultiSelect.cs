@@ -291,7 +291,7 @@ namespace manager.fiscal.io
                 return;
             }
 
-            string varColumnName = clsScreenGeral.funcGetColumnName(varLtvClientsList.AllColumns[e.Header.Index]);
+            string varColumnName = clsScreenGeral.funcGetColumnName((OLVColumn)e.Header);
             if (string.IsNullOrEmpty(varColumnName))
             {
                 return;
@@ -318,7 +318,7 @@ namespace manager.fiscal.io
                 return;
             }
 
-            OLVColumn varColumn = varLtvClientsList.AllColumns[e.ColumnIndex];
+            OLVColumn varColumn = (OLVColumn)varLtvClientsList.Columns[e.ColumnIndex];
             string varColumnName = clsScreenGeral.funcGetColumnName(varColumn);
 
             if (string.IsNullOrEmpty(varColumnName))

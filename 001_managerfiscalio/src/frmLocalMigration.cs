@@ -138,8 +138,12 @@ namespace manager.fiscal.io
                 {
                     _DbaMigrated = true;
                 }
-                // Cleared after the switch whether or not it reported ActionDone.
-                _DbaHasError = false;
+                else
+                {
+                    clsScreenGeral.funcShowUserMessage(this, varclsReturn, false);
+                }
+                // A failed switch counts as an error, so the caller and FormClosing see it.
+                _DbaHasError = !varclsReturn.ActionDone;
             }
             Close();
         }

@@ -526,6 +526,12 @@ namespace manager.fiscal.io
 
         private async Task funcSyncServerDataAsync()
         {
+            // The state of each request (payment, search, download) comes from the service.
+            clsReturn varclsReturn = await new clsBatchScanService((Configuration) null).funcSyncDataAsync();
+            if (varclsReturn.HasError)
+            {
+                clsScreenGeral.funcShowUserMessage(this, varclsReturn, false);
+            }
         }
 
         protected override void Dispose(bool disposing)
@@ -1300,7 +1306,9 @@ namespace manager.fiscal.io
         private void lstBatchs_ColumnReordered(object sender, ColumnReorderedEventArgs e)
         {
             ListView lv = (ListView) sender;
-            if (lv == null)
+            // Mono also raises these events while InitializeComponent sets the columns: only the
+            // user's changes, on the list shown, are saved.
+            if (lv == null || !lv.IsHandleCreated)
             {
                 return;
             }
@@ -1313,7 +1321,7 @@ namespace manager.fiscal.io
         private void lstBatchs_ColumnWidthChanged(object sender, ColumnWidthChangedEventArgs e)
         {
             ListView lv = (ListView) sender;
-            if (lv == null)
+            if (lv == null || !lv.IsHandleCreated)
             {
                 return;
             }

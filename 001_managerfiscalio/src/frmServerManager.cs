@@ -553,7 +553,9 @@ namespace manager.fiscal.io
             var varNode = e.Node;
             var varParentNode = varNode.Parent;
 
-            funcHideServiceMenu();
+            ((TreeView)sender).SelectedNode = varNode;
+            tsmCertificateNew.Visible = false;
+            tsmCertificateDel.Visible = false;
 
             // A root node has no parent, so the node itself is used for the parent check below.
             if (varParentNode == null)
@@ -580,6 +582,9 @@ namespace manager.fiscal.io
             var varNode = e.Node;
             var varParentNode = varNode.Parent;
             var varSrvType = funcGetServerType();
+
+            // The clicked node becomes the selected one, which the menu's actions read.
+            ((TreeView)sender).SelectedNode = varNode;
 
             funcHideServiceMenu();
 
@@ -1309,7 +1314,7 @@ namespace manager.fiscal.io
                 return;
 
             // Vincula a filial
-            var msgform = new frmFilialItem(varSrvType);
+            var msgform = new frmFilialMultiSelect(null);
 
             // The selection is read before Dispose. A null list means no link changes at all.
             msgform.ShowDialog(this);
@@ -1327,8 +1332,12 @@ namespace manager.fiscal.io
 
             foreach (FilialView varFilialItem in varFilialList)
             {
-                // Each company is saved with the new link before its tasks are synced.
-                varFilialItem.WorkProcIdent = varclsWorkProc.Ident;
+                // Each company is saved with the new link (the field of the type) before its tasks
+                // are synced.
+                if (clsFunction.IsEqual(varSrvType, "Server") == true)
+                    varFilialItem.WorkProcIdent = varclsWorkProc.Ident;
+                else
+                    varFilialItem.WorkProcLocal = varclsWorkProc.Ident;
 
                 // Atualiza os dados da filial
                 await varclsDataFilial.funcUpdateAsync(varFilialItem);
@@ -1366,7 +1375,10 @@ namespace manager.fiscal.io
                 return;
 
             // Desvincula a filial
-            varclsFilial.WorkProcIdent = String.Empty;
+            if (clsFunction.IsEqual(funcGetServerType(), "Server") == true)
+                varclsFilial.WorkProcIdent = String.Empty;
+            else
+                varclsFilial.WorkProcLocal = String.Empty;
 
             // The cleared link is saved before the task sync, so the sync sees the company without
             // a service.

@@ -63,13 +63,13 @@ namespace manager.fiscal.io
                     return;
                 }
 
-                await funcSaveFormDataAsync();
-
-                // The success message is chosen after the save has run.
+                // The success message is chosen before the save, which gives a new task its TaskId.
                 if (clsFunction.IsEmpty(_taskAction.TaskId))
                     varMensagem = "Tarefa cadastrada com sucesso!";
                 else
                     varMensagem = "Tarefa atualizada com sucesso";
+
+                await funcSaveFormDataAsync();
 
             }
             catch (Exception ex)
@@ -367,8 +367,9 @@ namespace manager.fiscal.io
             cbCommandType.Text = _taskAction.DocKey;
             // Stored values that fail to parse fall back to 1, so the control is never left at 0.
             // Validation rejects 0.
-            txFrequencia.Value = decimal.TryParse(_taskAction.Frequency, out decimal freq) ? freq : 1;
+            // The type goes first: selecting it resets the interval (funcDefineFields).
             cbFrequencyType.SelectedValue = _taskAction.FreqType;
+            txFrequencia.Value = decimal.TryParse(_taskAction.Frequency, out decimal freq) ? freq : 1;
 
             // A next run that fails to parse falls back to the current local time.
             if (DateTime.TryParse(_taskAction.NextRun, out DateTime nextRun))

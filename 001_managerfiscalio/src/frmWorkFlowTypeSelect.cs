@@ -136,7 +136,7 @@ namespace manager.fiscal.io
             if (list == null) return;
 
             // IMPORTANTE: NÃO PODEMOS USAR "Name" PORQUE EM ALGUNS CASOS A ORDEM ALTERADA É SALVA SEM NOME, OU SEJA, TEMOS UM VALOR NULO.
-            string strColumnName = clsScreenGeral.funcGetColumnName(list.AllColumns[e.Header.Index]);
+            string strColumnName = clsScreenGeral.funcGetColumnName((OLVColumn)e.Header);
             if (String.IsNullOrEmpty(strColumnName)) return;
 
             // The key joins form name, list name and column name, so the same column on another
@@ -152,7 +152,7 @@ namespace manager.fiscal.io
             var list = (ObjectListView)sender;
             if (list == null) return;
 
-            var clmTemp = list.AllColumns[e.ColumnIndex];
+            var clmTemp = (OLVColumn)list.Columns[e.ColumnIndex];
             string strColumnName = clsScreenGeral.funcGetColumnName(clmTemp);
             if (String.IsNullOrEmpty(strColumnName)) return;
 

@@ -195,7 +195,7 @@ namespace audit.fiscal.io
                         clsFunction.IsEqual(pclsDoc.cStat, "301") ||
                         clsFunction.IsEqual(pclsDoc.cStat, "302"))
                     {
-                        await funcAddAuditAsync(pclsFisc, pclsDoc.Chave, "DOC-CANC-FISC-INUT", "Inutilizado", "Denegado");
+                        await funcAddAuditAsync(pclsFisc, pclsDoc.Chave, "DOC-DENE-FISC-INUT", "Inutilizado", "Denegado");
                     }
                     else if (clsFunction.IsEqual(pclsDoc.Canceled, "R"))
                     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using util.fiscal.io;
 using data.fiscal.io;
+using DocFiscalLink = data.fiscal.io.DocFiscLink; // one type under both names
 
 namespace audit.fiscal.io
 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using data.fiscal.io;
+using DocFiscalLink = data.fiscal.io.DocFiscLink; // one type under both names
 using util.fiscal.io;
 
 namespace audit.fiscal.io
@@ -86,7 +87,6 @@ namespace audit.fiscal.io
         varclsReturnFunc = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
 
         varclsReturnFunc = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-        varclsReturnFunc = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
 
         varclsReturnFunc = await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit);
         varclsReturnFunc = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);

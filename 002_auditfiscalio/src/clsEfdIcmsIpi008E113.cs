@@ -11,7 +11,7 @@ namespace audit.fiscal.io
 {
 	/// <summary>
 	/// Validates one ledger record of type E113 against the stored electronic document it
-	/// references. Records whose model is not a coupon model are skipped without any audit entry.
+	/// references. Records without a key are skipped without any audit entry.
 	/// </summary>
 	public class clsEfdIcmsIpi008E113: clsAbsEfdIcmsIpiRoles, intValRole
 	{
@@ -22,9 +22,8 @@ namespace audit.fiscal.io
 			{
 				_LinePos = pLinePos.ToString();
 				strDocLine varDocLine = funcGetDocLine(pDocLine);
-				// Only coupon models are checked here. Any other model returns an empty result, so
-				// no further lookup is done.
-				if (!clsFunction.funcIsCFeSat(varDocLine.DocModel)) return varReturn;
+				// Only a line without a key is skipped, as in E240; its main record is a C100 or D100.
+				if (clsFunction.IsEmpty(varDocLine.DocKey)) return varReturn;
 				varReturn = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
 				Document varDoc = varReturn.GetObject<Document>("DocHeader");
 				// A missing stored document ends the run with the existence check's result. The
@@ -78,8 +77,8 @@ namespace audit.fiscal.io
 				{
 					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DOCNUM", pDocLine.DocNum, varDocNum);
 				}
-				// The series is padded to three digits, so 1 becomes 001. The ledger series is not
-				// padded, so it matches only if the ledger already carries the leading zeros.
+				// The series is padded to three digits, so 1 becomes 001, as funcGetDocLine pads
+				// the ledger series.
 				string varDocSerie = clsFunction.funcGetValue(pclsDoc.Serie).PadLeft(3, '0');
 				if (!clsFunction.IsEqual(pDocLine.DocSerie, varDocSerie))
 				{
@@ -153,7 +152,7 @@ namespace audit.fiscal.io
 			strDocLine varReturn;
 			varReturn.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
 			varReturn.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
-			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 4).PadLeft(3, '0');
 			varReturn.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
 			varReturn.DocNum = varReturn.DocNum.PadLeft(9, '0');
 			varReturn.DocDate = clsAuditGeral.funcGetValue(pLine, 7);

@@ -68,7 +68,7 @@ namespace audit.fiscal.io
 
         /// <summary>
         /// Stored number and series are padded to 9 and 3 characters, e.g. 8 becomes 000000008 and
-        /// 008; the line series is compared without padding.
+        /// 008; the line series is padded the same way.
         /// </summary>
         private async Task<clsReturn> funcCheckDocValuesAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
         {
@@ -141,7 +141,7 @@ namespace audit.fiscal.io
             strDocLine varDocLine;
             varDocLine.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
             varDocLine.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
-            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 4).PadLeft(3, '0');
             varDocLine.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
             varDocLine.DocNum = varDocLine.DocNum.PadLeft(9, '0');
             varDocLine.DocDate = clsAuditGeral.funcGetValue(pLine, 7);

@@ -67,9 +67,7 @@ namespace audit.fiscal.io
         public bool funcIsMine(string pDocPart) => pDocPart.Equals(this.funcObjPart());
 
         /// <summary>
-        /// Number and series on the stored side are padded to 9 and 3 zeros, e.g. series 2 becomes
-        /// 002, while the line series stays unpadded, so it must already be three characters to
-        /// match.
+        /// Number and series are padded to 9 and 3 zeros on both sides, e.g. series 2 becomes 002.
         /// </summary>
         private async Task<clsReturn> funcCheckDocValuesAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
         {
@@ -143,7 +141,7 @@ namespace audit.fiscal.io
             strDocLine varDocLine;
             varDocLine.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
             varDocLine.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
-            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 4).PadLeft(3, '0');
             varDocLine.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
             varDocLine.DocNum = varDocLine.DocNum.PadLeft(9, '0');
             varDocLine.DocKey = clsAuditGeral.funcGetValue(pLine, 7);

@@ -67,7 +67,7 @@ namespace audit.fiscal.io
 
         /// <summary>
         /// Stored number and series are left padded with zeros to 9 and 3 characters, e.g. number
-        /// 57 becomes 000000057; the line series is compared as read, without padding.
+        /// 57 becomes 000000057; the line series is padded the same way.
         /// </summary>
         private async Task<clsReturn> funcCheckDocValuesAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
         {
@@ -140,7 +140,7 @@ namespace audit.fiscal.io
             strDocLine varDocLine;
             varDocLine.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
             varDocLine.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
-            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 4).PadLeft(3, '0');
             varDocLine.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
             varDocLine.DocNum = varDocLine.DocNum.PadLeft(9, '0');
             varDocLine.DocDate = clsAuditGeral.funcGetValue(pLine, 7);

@@ -71,8 +71,8 @@ namespace audit.fiscal.io
 
         /// <summary>
         /// Number and series from the stored invoice are zero padded to 9 and 3 characters before
-        /// comparing; number 1234 becomes 000001234. The line's number is padded the same way, but
-        /// its series is not, so a line series of 1 differs from a stored 001.
+        /// comparing; number 1234 becomes 000001234. The line's number and series are padded the
+        /// same way.
         /// </summary>
         private async Task<clsReturn> funcCheckDocValuesAsync(DocFiscal pclsFisc, Document pclsDoc, strDocLine pDocLine)
         {
@@ -139,7 +139,7 @@ namespace audit.fiscal.io
 
         /// <summary>
         /// Fields are read by position: 2 issuer indicator, 3 participant, 4 model, 5 series, 6
-        /// number, 7 key, 8 date. Only the number is padded here.
+        /// number, 7 key, 8 date. Number and series are padded here.
         /// </summary>
         private strDocLine funcGetDocLine(string pLine)
         {
@@ -147,7 +147,7 @@ namespace audit.fiscal.io
             varDocLine.IndEmit = clsAuditGeral.funcGetValue(pLine, 2);
             varDocLine.CodPart = clsAuditGeral.funcGetValue(pLine, 3);
             varDocLine.DocModel = clsAuditGeral.funcGetValue(pLine, 4);
-            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 5);
+            varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 5).PadLeft(3, '0');
             varDocLine.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
             varDocLine.DocNum = varDocLine.DocNum.PadLeft(9, '0');
             varDocLine.DocKey = clsAuditGeral.funcGetValue(pLine, 7);

@@ -73,8 +73,7 @@ namespace audit.fiscal.io
 				{
 					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DOCNUM", pDocLine.DocNum, varDocNum);
 				}
-				// The stored series is padded to three digits, while the ledger series is left as
-				// written.
+				// The stored series is padded to three digits, as is the ledger series.
 				string varDocSerie = clsFunction.funcGetValue(pclsDoc.Serie).PadLeft(3, '0');
 				if (!clsFunction.IsEqual(pDocLine.DocSerie, varDocSerie))
 				{
@@ -142,7 +141,7 @@ namespace audit.fiscal.io
 		{
 			strDocLine varReturn;
 			varReturn.DocModel = clsAuditGeral.funcGetValue(pLine, 2);
-			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 3);
+			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 3).PadLeft(3, '0');
 			varReturn.DocNum = clsAuditGeral.funcGetValue(pLine, 4);
 			varReturn.DocNum = varReturn.DocNum.PadLeft(9, '0');
 			varReturn.DocKey = clsAuditGeral.funcGetValue(pLine, 5);

@@ -73,8 +73,7 @@ namespace audit.fiscal.io
 				{
 					await funcAddAuditAsync(pclsFisc, pDocLine.DocKey, "FISC-ERROR-DOCNUM", pDocLine.DocNum, varDocNum);
 				}
-				// The stored series is padded to three digits, but the ledger series is not
-				// padded, so 1 and 001 compare as different.
+				// The stored series is padded to three digits, as is the ledger series.
 				string varDocSerie = clsFunction.funcGetValue(pclsDoc.Serie).PadLeft(3, '0');
 				if (!clsFunction.IsEqual(pDocLine.DocSerie, varDocSerie))
 				{
@@ -147,7 +146,7 @@ namespace audit.fiscal.io
 			strDocLine varReturn;
 			varReturn.CodPart = clsAuditGeral.funcGetValue(pLine, 2);
 			varReturn.DocModel = clsAuditGeral.funcGetValue(pLine, 3);
-			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 4);
+			varReturn.DocSerie = clsAuditGeral.funcGetValue(pLine, 4).PadLeft(3, '0');
 			varReturn.DocNum = clsAuditGeral.funcGetValue(pLine, 6);
 			varReturn.DocNum = varReturn.DocNum.PadLeft(9, '0');
 			varReturn.DocDate = clsAuditGeral.funcGetValue(pLine, 7);

@@ -328,7 +328,7 @@ namespace Service
                     varclsReturnFunc.AddError("9999", varModulo, null);
                 }
 
-                if (clsFunction.IsEmpty(varclsWorkProc?.SrvUser))
+                if (varclsWorkProc != null && clsFunction.IsEmpty(varclsWorkProc.SrvUser))
                 {
                     Configuration varclsUser = await varclsDataConfig.funcGetItemByKeyAsync("", true);
 
@@ -1368,12 +1368,12 @@ namespace Service
 
             int varPosic = pStrCont.IndexOf(pParameter);
             // When the value runs to the end of the string there is no space, so IndexOf returns
-            // -1 and this length becomes -2. The else branch then takes everything from the key
+            // -1 and this length is negative. The else branch then takes everything from the key
             // onwards. Example: "WORKPROC=SRV1" has no space, so the result is "WORKPROC=SRV1" and
             // the next step strips the key, leaving "SRV1".
-            int varTamCont = pStrCont.IndexOf(" ", varPosic) - 1;
+            int varTamCont = pStrCont.IndexOf(" ", varPosic) - varPosic;
 
-            if (varTamCont > varPosic)
+            if (varTamCont > 0)
             {
                 varValor = pStrCont.Substring(varPosic, varTamCont).Trim();
             }

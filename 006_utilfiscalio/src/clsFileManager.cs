@@ -28,6 +28,25 @@ namespace util.fiscal.io
             return varFolder;
         }
 
+        /// <summary>
+        /// The profile folder of a company (SLFProfile\CNPJ digits under the data folder).
+        /// </summary>
+        public string funcGetFolderPath(string pCNPJ)
+        {
+            return Path.Combine(funcGetDataFolder(), "SLFProfile", clsFunction.funcClearSpecialCaracter(pCNPJ).Replace(" ", ""));
+        }
+
+        /// <summary>
+        /// A small file of the program (fiscal.io.txt in the data folder, written when missing),
+        /// copied to a folder to test that it can be written.
+        /// </summary>
+        public string funcGetFiscalFile()
+        {
+            string varFile = Path.Combine(funcGetDataFolder(), "fiscal.io.txt");
+            if (!File.Exists(varFile)) File.WriteAllText(varFile, "fiscal.io");
+            return varFile;
+        }
+
         #region [STARTUP]
 
         /// <summary>

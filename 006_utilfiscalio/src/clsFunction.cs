@@ -40,6 +40,31 @@ namespace util.fiscal.io
         }
 
         /// <summary>
+        /// True when the text contains the part, optionally ignoring case.
+        /// </summary>
+        public static bool Contains(string pValue, string pPart, bool pIgnoreCase)
+        {
+            return (pValue ?? string.Empty).IndexOf(pPart ?? string.Empty, pIgnoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) >= 0;
+        }
+
+        /// <summary>
+        /// The text with letters, digits and spaces only ("12.345.678/0001-90" gives "12345678000190").
+        /// </summary>
+        public static string funcClearSpecialCaracter(string pValue)
+        {
+            return System.Text.RegularExpressions.Regex.Replace(funcGetValue(pValue), @"[^\p{L}\p{Nd} ]", "");
+        }
+
+        /// <summary>
+        /// The text without the suffix at its end ("'1','2'," gives "'1','2'").
+        /// </summary>
+        public static string funcClearEnd(string pValue, string pSuffix)
+        {
+            string varValue = funcGetValue(pValue);
+            return !IsEmpty(pSuffix) && varValue.EndsWith(pSuffix) ? varValue.Substring(0, varValue.Length - pSuffix.Length) : varValue;
+        }
+
+        /// <summary>
         /// The path with this system's separator and no doubled one (C:\x\\y gives C:\x\y); quotes
         /// around it and the leading pair of a network path stay.
         /// </summary>
@@ -55,6 +80,43 @@ namespace util.fiscal.io
                 varPath = varPath.Replace(varDouble, varSep.ToString());
 
             return varNetwork ? varPath.Insert(varIni, varSep.ToString()) : varPath;
+        }
+
+        /// <summary>
+        /// A folder of an FTP server: "/" as separator, one at the start, none at the end unless
+        /// pEndSlash ("" stays "").
+        /// </summary>
+        public static string funcFixFtpFolder(string pFolder, bool pEndSlash)
+        {
+            string varFolder = funcGetValue(pFolder, "").Trim().Replace('\\', '/').Trim('/');
+            if (IsEmpty(varFolder)) return string.Empty;
+            return "/" + varFolder + (pEndSlash ? "/" : "");
+        }
+
+        /// <summary>
+        /// A folder of a cloud drive: "/" as separator, none at the start or the end.
+        /// </summary>
+        public static string funcFixCloudFolder(string pFolder)
+        {
+            return funcGetValue(pFolder, "").Trim().Replace('\\', '/').Trim('/');
+        }
+
+        /// <summary>
+        /// The fixed part of a folder with dynamic parts ("#...#"): the folders before the first
+        /// one (\\srv\out\#CNPJ# gives \\srv\out).
+        /// </summary>
+        public static string funcGetFolderPath(string pFolder)
+        {
+            string varFolder = funcGetValue(pFolder, "").Trim();
+            int varDyn = varFolder.IndexOf('#');
+            if (varDyn < 0) return varFolder;
+            int varSep = varFolder.LastIndexOfAny(new[] { '\\', '/' }, varDyn);
+            return varSep < 0 ? string.Empty : varFolder.Substring(0, varSep);
+        }
+
+        public static bool funcIsValidEmail(string pEmail)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(funcGetValue(pEmail, "").Trim(), @"^[^@\s;,]+@[^@\s;,]+\.[^@\s;,]+$");
         }
 
         #endregion
@@ -82,6 +144,20 @@ namespace util.fiscal.io
         public static bool IsEqual(string pValue, string pValue1, string pValue2, string pValue3, bool pIgnoreCase)
         {
             return funcIsEqualAny(pValue, pIgnoreCase, pValue1, pValue2, pValue3);
+        }
+
+        /// <summary>
+        /// True when both texts are the same amount to the cent: "10,50" (SPED), "10.5" (stored)
+        /// and "10,5" (double.ToString in pt-BR) are equal; empty counts as 0.
+        /// </summary>
+        public static bool IsEqualDouble(string pValue1, string pValue2)
+        {
+            return Math.Abs(funcConvStrToDouble(pValue1) - funcConvStrToDouble(pValue2)) < 0.005;
+        }
+
+        public static bool IsEmptyDouble(string pValue)
+        {
+            return IsEqualDouble(pValue, "0");
         }
 
         private static bool funcIsEqualAny(string pValue, bool pIgnoreCase, params string[] pValueList)
@@ -140,6 +216,58 @@ namespace util.fiscal.io
 
         #endregion
 
+        #region [SERVICE]
+
+        private static bool _IsService;
+        private static string _LoggerType = string.Empty;
+
+        /// <summary>
+        /// Marks the process as the Windows service: no screen is shown.
+        /// </summary>
+        public static void funcDefineAsService() { _IsService = true; }
+        public static bool funcIsService() { return _IsService; }
+
+        /// <summary>
+        /// The logger type in use: "LOGRES" logs warnings and errors only, any other type every level.
+        /// </summary>
+        public static string funcGetLoggerType() { return _LoggerType; }
+        public static void funcSetLoggerType(string pLoggerType) { _LoggerType = funcGetValue(pLoggerType); }
+
+        /// <summary>
+        /// The priority of this process by its class value ("64" idle, "32" normal, "128" high, "256"
+        /// real time) or name; an empty or unknown value gives the default. A priority the system
+        /// refuses leaves the current one.
+        /// </summary>
+        public static void funcSetProcessPriority(string pPriority, System.Diagnostics.ProcessPriorityClass pDefault)
+        {
+            System.Diagnostics.ProcessPriorityClass varPriority;
+            if (!Enum.TryParse(funcGetValue(pPriority).Trim(), true, out varPriority) || !Enum.IsDefined(typeof(System.Diagnostics.ProcessPriorityClass), varPriority))
+                varPriority = pDefault;
+            try
+            {
+                System.Diagnostics.Process.GetCurrentProcess().PriorityClass = varPriority;
+            }
+            catch (System.ComponentModel.Win32Exception) { }
+        }
+
+        /// <summary>
+        /// The message of the exception and of its inner ones, each line after the prefix; "" for none.
+        /// </summary>
+        public static string funcGetExceptionMessage(string pPrefix, Exception pException)
+        {
+            string varText = string.Empty;
+            for (Exception varEx = pException; varEx != null; varEx = varEx.InnerException)
+                varText += (varText.Length == 0 ? "" : Environment.NewLine) + pPrefix + varEx.Message;
+            return varText;
+        }
+
+        public static string funcGetExceptionStackTrace(string pPrefix, Exception pException)
+        {
+            return pException == null ? string.Empty : pPrefix + funcGetValue(pException.StackTrace);
+        }
+
+        #endregion
+
         #region [CONVERSION]
 
         public static int funcConvStrToInt(string pValue)
@@ -150,6 +278,34 @@ namespace util.fiscal.io
         public static long funcConvStrToLong(string pValue)
         {
             return (long)Math.Truncate(funcConvStrToDouble(pValue));
+        }
+
+        /// <summary>
+        /// "X" for true, "" for false (the flags of the models).
+        /// </summary>
+        public static string funcConvBoolToStr(bool pValue)
+        {
+            return pValue ? "X" : string.Empty;
+        }
+
+        /// <summary>
+        /// A flag of the models: "X" (also "S", "true") is true, anything else false.
+        /// </summary>
+        public static bool funcConvStrToBool(string pValue)
+        {
+            return IsEqual(funcGetValue(pValue, "").Trim(), "X", "S", "TRUE", true);
+        }
+
+        /// <summary>
+        /// A SPED date (ddMMyyyy), else any date funcGetDateTime reads; DateTime.MinValue when none.
+        /// </summary>
+        public static DateTime funcGetDate(string pValue)
+        {
+            DateTime varDate;
+            // "20121201" reads as ddMMyyyy too (year 1201): that is a yyyyMMdd date.
+            if (DateTime.TryParseExact(funcGetValue(pValue).Trim(), "ddMMyyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out varDate) && varDate.Year >= 1900)
+                return varDate;
+            return funcGetDateTime(pValue);
         }
 
         /// <summary>
@@ -211,6 +367,25 @@ namespace util.fiscal.io
         }
 
         /// <summary>
+        /// Restores the column layout of a list as its screen saved it: the width under
+        /// "{list}-Index{column}" and the display position under "{list}-Order{column}".
+        /// </summary>
+        public static void funcSetColumnsConfiguration(System.Windows.Forms.Form pForm, System.Windows.Forms.ListView pListView)
+        {
+            var varOrderList = new System.Collections.Generic.SortedList<int, System.Windows.Forms.ColumnHeader>();
+            foreach (System.Windows.Forms.ColumnHeader varColumn in pListView.Columns)
+            {
+                int varWidth = funcConvStrToInt(funcGetRegisterValue(string.Format("{0}-Index{1}", pListView.Name, varColumn.Index)));
+                if (varWidth > 0) varColumn.Width = varWidth;
+                string varOrder = funcGetRegisterValue(string.Format("{0}-Order{1}", pListView.Name, varColumn.Index));
+                if (!IsEmpty(varOrder) && !varOrderList.ContainsKey(funcConvStrToInt(varOrder))) varOrderList.Add(funcConvStrToInt(varOrder), varColumn);
+            }
+            // Columns take their stored position in order, so each one lands where it was.
+            foreach (var varItem in varOrderList)
+                varItem.Value.DisplayIndex = Math.Min(varItem.Key, pListView.Columns.Count - 1);
+        }
+
+        /// <summary>
         /// True when the user of the process is an administrator of the machine.
         /// </summary>
         public static bool IsAdmin
@@ -269,6 +444,33 @@ namespace util.fiscal.io
                 if (!varList.Contains(varProtocol)) { varList.Add(varProtocol); }
             }
             return varList;
+        }
+
+        /// <summary>
+        /// The IPv4 address of this machine on its network ("127.0.0.1" without one).
+        /// </summary>
+        public static string funcGetInternalIp()
+        {
+            try
+            {
+                foreach (System.Net.IPAddress varAddress in System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName()))
+                    if (varAddress.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(varAddress))
+                        return varAddress.ToString();
+            }
+            catch (Exception) { }
+            return "127.0.0.1";
+        }
+
+        #endregion
+
+        #region [SCREEN]
+
+        /// <summary>
+        /// A tree node with its name, text, tag and image (also when selected).
+        /// </summary>
+        public static System.Windows.Forms.TreeNode funcGetDefaultNode(string pName, string pText, string pTag, int pImageIndex)
+        {
+            return new System.Windows.Forms.TreeNode(pText) { Name = pName, Tag = pTag, ImageIndex = pImageIndex, SelectedImageIndex = pImageIndex };
         }
 
         #endregion

@@ -153,6 +153,117 @@ namespace data.fiscal.io
 
         #endregion
 
+        #region [MIGRATION]
+
+        /// <summary>An INSERT that leaves out a row whose key is already there (plain here).</summary>
+        protected virtual string funcGetInsertIgnoreSql(string pTableName, List<string> pColumns, List<string> pKeys)
+        {
+            return "INSERT INTO " + pTableName + " (" + string.Join(", ", pColumns) + ") VALUES (" + string.Join(", ", pColumns.Select(c => "@" + c)) + ")";
+        }
+
+        /// <summary>One page of a table: @start rows skipped, then @size rows.</summary>
+        protected virtual string funcGetPageSql(string pTableName, string pOrderBy)
+        {
+            return "SELECT * FROM " + pTableName + " ORDER BY " + pOrderBy + " OFFSET @start ROWS FETCH NEXT @size ROWS ONLY";
+        }
+
+        private static clsObjectBuffer.clsObjectMeta funcGetTableMeta(string pTableName)
+        {
+            return clsObjectBuffer.funcGetModelList().FirstOrDefault(m => m.TableName == pTableName.ToLower());
+        }
+
+        /// <summary>
+        /// Rows pStart+1 to pStart+pSize of a table, in key order (first column for a table no
+        /// model describes).
+        /// </summary>
+        public async Task<List<Dictionary<string, object>>> funcGetPageAsync(string pTableName, long pStart, int pSize)
+        {
+            clsObjectBuffer.clsObjectMeta varMeta = funcGetTableMeta(pTableName);
+            string varOrderBy = varMeta != null && varMeta.Keys.Count > 0 ? string.Join(", ", varMeta.Keys.Select(k => k.Name)) : "1";
+            return await funcQueryAsync(funcGetPageSql(pTableName.ToLower(), varOrderBy), new Dictionary<string, object> { { "start", pStart }, { "size", pSize } });
+        }
+
+        /// <summary>
+        /// Inserts the rows (of another database) into the table, leaving out those whose key is
+        /// already there; the number inserted.
+        /// </summary>
+        public async Task<int> funcInsertIgnoreAsync(string pTableName, List<Dictionary<string, object>> pRows)
+        {
+            if (pRows.Count == 0) return 0;
+            clsObjectBuffer.clsObjectMeta varMeta = funcGetTableMeta(pTableName);
+            List<string> varColumns = pRows[0].Keys.Select(k => k.ToLower()).Where(k => varMeta == null || varMeta.Fields.Any(f => f.Name == k)).ToList();
+            List<string> varKeys = varMeta == null ? new List<string>() : varMeta.Keys.Select(k => k.Name).ToList();
+            Func<Dictionary<string, object>, Dictionary<string, object>> varGetParams = r => varColumns.ToDictionary(c => c, c => r[c] == null ? null : (object)Convert.ToString(r[c], System.Globalization.CultureInfo.InvariantCulture));
+
+            return await funcRunAsync(_DbaConStr, funcGetInsertIgnoreSql(pTableName.ToLower(), varColumns, varKeys), varGetParams(pRows[0]), async c =>
+            {
+                int varCount = 0;
+                foreach (Dictionary<string, object> varRow in pRows)
+                {
+                    foreach (KeyValuePair<string, object> varParam in varGetParams(varRow)) c.Parameters["@" + varParam.Key].Value = varParam.Value ?? DBNull.Value;
+                    varCount += await c.ExecuteNonQueryAsync();
+                }
+                return varCount;
+            });
+        }
+
+        #endregion
+
+        #region [MAINTENANCE]
+
+        /// <summary>The SQL that rebuilds the indexes of one table.</summary>
+        protected abstract string funcGetReindexSql(string pTableName);
+
+        /// <summary>The SQL that backs the database up into the file @file; "" when the engine has none.</summary>
+        protected virtual string funcGetBackupSql() { return string.Empty; }
+
+        /// <summary>
+        /// Rebuilds the indexes of every table of the database.
+        /// </summary>
+        public async Task<clsReturn> funcReindexAsync()
+        {
+            clsReturn varReturn = new clsReturn();
+            try
+            {
+                List<clsDbaTableItemModel> varTables = await funcGetTablesAsync();
+                foreach (clsDbaTableItemModel varTable in varTables)
+                    await funcExecuteAsync(funcGetReindexSql(varTable.TableName));
+                varReturn.AddMessage(new clsMessage("I", "", "Índices reconstruídos: " + varTables.Count + " tabela(s).", null));
+                varReturn.ActionDone = true;
+            }
+            catch (Exception ex)
+            {
+                varReturn.AddMessage(new clsMessage("E", funcGetErrorNumber(ex), ex.Message, ex, _DbaType));
+            }
+            return varReturn;
+        }
+
+        /// <summary>
+        /// Backs the database up into the file (a path of the database's machine).
+        /// </summary>
+        public virtual async Task<clsReturn> funcBackupAsync(string pFile)
+        {
+            clsReturn varReturn = new clsReturn();
+            try
+            {
+                if (clsFunction.IsEmpty(funcGetBackupSql()))
+                {
+                    varReturn.AddError("9999", "Cópia de segurança não oferecida pelo banco de dados " + _DbaType + ".", null);
+                    return varReturn;
+                }
+                await funcExecuteAsync(funcGetBackupSql(), new Dictionary<string, object> { { "file", pFile } });
+                varReturn.AddMessage(new clsMessage("I", "", "Cópia de segurança: " + pFile, null));
+                varReturn.ActionDone = true;
+            }
+            catch (Exception ex)
+            {
+                varReturn.AddMessage(new clsMessage("E", funcGetErrorNumber(ex), ex.Message, ex, _DbaType));
+            }
+            return varReturn;
+        }
+
+        #endregion
+
         #region [DATABASE]
 
         public async Task<bool> funcIsDbaExistAsync()
@@ -242,6 +353,7 @@ namespace data.fiscal.io
                 }
 
                 #region [REFERENCE ROWS]
+                await new clsDataAuditRole().funcInitializeRowsAsync(this);
                 #endregion
 
                 _InitializedList[_DbaConStr] = true;

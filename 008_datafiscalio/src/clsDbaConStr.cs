@@ -96,10 +96,12 @@ namespace data.fiscal.io
         }
 
         /// <summary>
-        /// Adds or replaces (by DbaGuid) a connection of the list; pIsCurrent also makes it the one in use.
+        /// Adds or replaces (by DbaGuid; a new one gets its Guid) a connection of the list; pIsCurrent
+        /// also makes it the one in use.
         /// </summary>
         public void funcSaveDbaConfigBuffer(DbaConStrModel pModel, bool pIsCurrent = true)
         {
+            if (clsFunction.IsEmpty(pModel.DbaGuid)) pModel.DbaGuid = Guid.NewGuid().ToString().ToUpper();
             List<DbaConStrModel> varList = funcLoadDbaConfigBuffer();
             varList.RemoveAll(r => clsFunction.IsEqual(r.DbaGuid, pModel.DbaGuid));
             varList.Add(pModel);

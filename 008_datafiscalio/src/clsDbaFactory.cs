@@ -68,6 +68,7 @@ namespace data.fiscal.io
         public string funcGetDbaType() { return clsFunction.funcGetValue(funcGetCurrent().DbaType); }
         public string funcGetDbaGuid() { return clsFunction.funcGetValue(funcGetCurrent().DbaGuid); }
         public string funcGetDbaName() { return clsFunction.funcGetValue(funcGetCurrent().DbaName); }
+        public string funcGetDbaDesc() { return clsFunction.funcGetValue(funcGetCurrent().DbaDesc); }
 
         /// <summary>
         /// The plain connection string in use.

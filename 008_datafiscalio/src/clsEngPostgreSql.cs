@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Common;
+using System.Diagnostics;
 using System.Threading.Tasks;
 using Npgsql;
 using util.fiscal.io;
@@ -69,6 +71,49 @@ namespace data.fiscal.io
             PostgresException varPgException = pException as PostgresException;
             if (varPgException == null) return "9999";
             return varPgException.SqlState.StartsWith("28") ? "28000" : varPgException.SqlState;
+        }
+
+        protected override string funcGetInsertIgnoreSql(string pTableName, List<string> pColumns, List<string> pKeys)
+        {
+            return base.funcGetInsertIgnoreSql(pTableName, pColumns, pKeys) + " ON CONFLICT DO NOTHING";
+        }
+
+        protected override string funcGetPageSql(string pTableName, string pOrderBy)
+        {
+            return "SELECT * FROM " + pTableName + " ORDER BY " + pOrderBy + " LIMIT @size OFFSET @start";
+        }
+
+        protected override string funcGetReindexSql(string pTableName)
+        {
+            return "REINDEX TABLE " + funcQuoteName(pTableName);
+        }
+
+        /// <summary>
+        /// PostgreSQL backs up through its pg_dump program (custom format).
+        /// </summary>
+        public override async Task<clsReturn> funcBackupAsync(string pFile)
+        {
+            clsReturn varReturn = new clsReturn();
+            try
+            {
+                NpgsqlConnectionStringBuilder varBuilder = new NpgsqlConnectionStringBuilder(_DbaConStr);
+                ProcessStartInfo varInfo = new ProcessStartInfo("pg_dump", string.Format("-Fc -h \"{0}\" -p {1} -U \"{2}\" -f \"{3}\" \"{4}\"",
+                    varBuilder.Host, varBuilder.Port, varBuilder.Username, pFile, varBuilder.Database)) { UseShellExecute = false, RedirectStandardError = true, CreateNoWindow = true };
+                varInfo.EnvironmentVariables["PGPASSWORD"] = varBuilder.Password ?? string.Empty;
+                using (Process varProcess = Process.Start(varInfo))
+                {
+                    string varError = await varProcess.StandardError.ReadToEndAsync();
+                    varProcess.WaitForExit();
+                    if (varProcess.ExitCode != 0) varReturn.AddError(varProcess.ExitCode.ToString(), "pg_dump: " + varError.Trim(), null);
+                    else varReturn.AddMessage(new clsMessage("I", "", "Cópia de segurança: " + pFile, null));
+                }
+                varReturn.ActionDone = !varReturn.HasError;
+            }
+            catch (Exception ex)
+            {
+                varReturn.AddException(ex);
+            }
+            return varReturn;
         }
 
         public override string funcGetDefaultPort() { return "5432"; }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Data.Common;
 using System.Data.SqlClient;
 using util.fiscal.io;
@@ -67,6 +69,26 @@ namespace data.fiscal.io
             SqlException varSqlException = pException as SqlException;
             if (varSqlException == null) return "9999";
             return varSqlException.Number == 18456 || varSqlException.Number == 4060 ? "28000" : varSqlException.Number.ToString();
+        }
+
+        /// <summary>
+        /// The row goes in only when no row has its key.
+        /// </summary>
+        protected override string funcGetInsertIgnoreSql(string pTableName, List<string> pColumns, List<string> pKeys)
+        {
+            if (pKeys.Count == 0) return base.funcGetInsertIgnoreSql(pTableName, pColumns, pKeys);
+            return "INSERT INTO " + pTableName + " (" + string.Join(", ", pColumns) + ") SELECT " + string.Join(", ", pColumns.Select(c => "@" + c)) +
+                " WHERE NOT EXISTS (SELECT 1 FROM " + pTableName + " WHERE " + string.Join(" AND ", pKeys.Select(k => k + " = @" + k)) + ")";
+        }
+
+        protected override string funcGetReindexSql(string pTableName)
+        {
+            return "ALTER INDEX ALL ON " + funcQuoteName(pTableName) + " REBUILD";
+        }
+
+        protected override string funcGetBackupSql()
+        {
+            return "DECLARE @dba sysname = DB_NAME(); BACKUP DATABASE @dba TO DISK = @file WITH INIT";
         }
 
         public override string funcGetDefaultPort() { return "1433"; }

@@ -30,5 +30,9 @@ namespace data.fiscal.io
         Task<object> funcEscalarAsync(string pSql, Dictionary<string, object> pParams = null);
         Task<int> funcExecuteAsync(string pSql, Dictionary<string, object> pParams = null);
         Task<List<Dictionary<string, object>>> funcQueryAsync(string pSql, Dictionary<string, object> pParams = null);
+        Task<clsReturn> funcReindexAsync();
+        Task<clsReturn> funcBackupAsync(string pFile);
+        Task<List<Dictionary<string, object>>> funcGetPageAsync(string pTableName, long pStart, int pSize);
+        Task<int> funcInsertIgnoreAsync(string pTableName, List<Dictionary<string, object>> pRows);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using util.fiscal.io;
 
 namespace srv.fiscal.io
@@ -33,13 +34,51 @@ namespace srv.fiscal.io
             funcOpenHelp(consHelpTaskCustom);
         }
 
+        /// <summary>
+        /// The help of a channel of the proposal and medium (e.g. help/channel/receiv/folder).
+        /// </summary>
+        public static void funcCallIntegrationHelp(string pProposal, string pTypeInt)
+        {
+            funcOpenHelp("help/channel/" + Uri.EscapeDataString(clsFunction.funcGetValue(pProposal, "").ToLower()) + "/" + Uri.EscapeDataString(clsFunction.funcGetValue(pTypeInt, "").ToLower()));
+        }
+
+        public static void funcCallOmieIntegration()
+        {
+            funcOpenHelp("help/integration/omie");
+        }
+
+        public static void funcCallMercadoLivreIntegration()
+        {
+            funcOpenHelp("help/integration/mercadolivre");
+        }
+
+        /// <summary>
+        /// Opens a page of the links of the screens (pOwner): an address under the vendor base URL
+        /// when it is relative, with the link's ids in its query (where the click came from).
+        /// </summary>
+        public static void funcOpenUrl(string pUrl, string pTrackId, Form pOwner, string pTrackName)
+        {
+            string varUrl = Uri.IsWellFormedUriString(pUrl, UriKind.Absolute) ? pUrl : funcGetHelpUrl(pUrl);
+            if (clsFunction.IsEmpty(varUrl)) return;
+            funcOpenBrowser(varUrl + (varUrl.Contains("?") ? "&" : "?") + "utm_source=manager&utm_campaign=" + Uri.EscapeDataString(pTrackId ?? "") +
+                "&utm_content=" + Uri.EscapeDataString(pTrackName ?? ""));
+        }
+
         private static void funcOpenHelp(string pTopic)
         {
-            string varUrl = funcGetHelpUrl(pTopic);
+            funcOpenBrowser(funcGetHelpUrl(pTopic));
+        }
+
+        private static void funcOpenBrowser(string varUrl)
+        {
             if (clsFunction.IsEmpty(varUrl)) return;
             try
             {
-                Process.Start(new ProcessStartInfo(varUrl) { UseShellExecute = true });
+                // Mono's shell execute finds no browser, so elsewhere the desktop's opener runs.
+                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                    Process.Start(new ProcessStartInfo(varUrl) { UseShellExecute = true });
+                else
+                    Process.Start(new ProcessStartInfo("xdg-open", "\"" + varUrl + "\"") { UseShellExecute = false });
             }
             catch (Exception) { /* sem navegador: nada a abrir */ }
         }

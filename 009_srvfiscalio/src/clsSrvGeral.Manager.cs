@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using data.fiscal.io;
 using util.fiscal.io;
 
 namespace srv.fiscal.io
@@ -30,12 +31,14 @@ namespace srv.fiscal.io
         }
 
         /// <summary>
-        /// Where a task or channel runs: the fiscal server, this machine and the given machine.
+        /// Where a task or channel runs: the fiscal server, this machine, the machines of the
+        /// program's services and the given machine.
         /// </summary>
         public static async Task<List<clsObjectType>> funcGetMachineListAsync(string pMachine)
         {
             List<clsObjectType> varList = new List<clsObjectType> { new clsObjectType { Value = consServerMachine, Name = "Fiscal.io Server" } };
-            foreach (string varMachine in new[] { Environment.MachineName, pMachine })
+            List<string> varMachineList = (await new clsDataWorkProc().funcGetListAsync()).Select(r => r.SrvName).OrderBy(r => r).ToList();
+            foreach (string varMachine in new[] { Environment.MachineName }.Concat(varMachineList).Concat(new[] { pMachine }))
             {
                 if (clsFunction.IsEmpty(varMachine) || varMachine == "." || varList.Any(r => clsFunction.IsEqual(r.Value, varMachine, true))) continue;
                 varList.Add(new clsObjectType { Value = varMachine, Name = varMachine });

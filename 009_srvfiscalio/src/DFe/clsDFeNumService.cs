@@ -26,7 +26,7 @@ namespace srv.fiscal.io
         public bool funcIsDigitOk(string pAccessKey)
         {
             string varKey = clsFunction.funcGetValue(pAccessKey).Trim();
-            if (varKey.Length != 44 || !varKey.All(char.IsDigit)) return false;
+            if (varKey.Length != 44 || !varKey.All(c => c >= '0' && c <= '9')) return false;
             return funcGetDigit(varKey.Substring(0, 43)) == varKey.Substring(43);
         }
     }

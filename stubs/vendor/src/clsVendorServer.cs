@@ -45,6 +45,10 @@ namespace vendor
             BaseUrl = "http://127.0.0.1:" + pPort + "/";
             _Listener.Prefixes.Add(BaseUrl);
             new clsMarketRoutes().funcRegister(this);
+            new clsFeatureRoutes().funcRegister(this);
+            new clsAuthTokenRoutes().funcRegister(this);
+            new clsLicenseRoutes().funcRegister(this);
+            new clsPastScanRoutes().funcRegister(this);
         }
 
         public void funcStart()

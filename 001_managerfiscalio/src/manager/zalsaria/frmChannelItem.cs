@@ -1,13 +1,13 @@
-using data.zalsaria;
+using data.fiscal.io;
 using System;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using util.zalsaria;
+using util.fiscal.io;
 
-namespace manager.zalsaria
+namespace manager.fiscal.io
 {
     public partial class frmChannelItem : Form
     {
@@ -432,7 +432,7 @@ namespace manager.zalsaria
 			}
 			if (clsFunction.IsEmpty(txFtp_UserId.Text))
 			{
-				text = text + Environment.NewLine + "--> O Usuário de E-mail não foi informado !!!";
+				text = text + Environment.NewLine + "--> O Usuário não foi informado !!!";
 			}
 			if (clsFunction.IsEmpty(txFtp_Password.Text))
 			{

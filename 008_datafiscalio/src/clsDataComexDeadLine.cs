@@ -1,0 +1,6 @@
+namespace data.fiscal.io
+{
+    public class clsDataComexDeadLine : clsAbsData<ComexDeadLine>
+    {
+    }
+}

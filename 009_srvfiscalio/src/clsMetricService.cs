@@ -1,0 +1,63 @@
+using System;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using data.fiscal.io;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using util.fiscal.io;
+
+namespace srv.fiscal.io
+{
+    /// <summary>
+    /// The licence of this install at the maker's licence service (clsFiscalApi base URL). What
+    /// the service answered is kept in the global parameter LICENSE-STATUS; an install without a
+    /// licence goes on working as unlicensed.
+    /// </summary>
+    public class clsMetricService
+    {
+        public const string consApiLicense = "v1/license/";
+        public const string consLicenseOk = "OK";
+
+        /// <summary>
+        /// Asks for the licence of this install. A refusal or an unreachable service is a warning,
+        /// or an error with pRaiseError.
+        /// </summary>
+        public async Task<clsReturn> funcSyncAsync(bool pRaiseError)
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+            string varType = pRaiseError ? "E" : "W";
+            try
+            {
+                Configuration varConfig = await new clsDataConfig().funcGetItemByKeyAsync("", true);
+                string varInstallId = clsFunction.IsEmpty(varConfig?.InstallId) ? clsFingerPrint.Get() : varConfig.InstallId;
+                string varBaseUrl = clsFiscalApi.funcGetBaseUrl();
+                if (clsFunction.IsEmpty(varBaseUrl))
+                    throw new InvalidOperationException("URL do serviço não configurada (" + clsFiscalApi.consApiUrlSetting + ").");
+
+                string varBody = JsonConvert.SerializeObject(new { InstallId = varInstallId, Machine = Environment.MachineName, Product = "SERVER" });
+                HttpClient varClient = clsHttpClientManager.Get("fiscal.io.api", new HttpClientHandler());
+                using (HttpResponseMessage varResponse = await varClient.PostAsync(new Uri(new Uri(varBaseUrl), consApiLicense + Uri.EscapeDataString(varInstallId)),
+                    new StringContent(varBody, Encoding.UTF8, "application/json")))
+                {
+                    string varText = await varResponse.Content.ReadAsStringAsync();
+                    JObject varJson = JObject.Parse(varText);
+                    string varResult = clsFunction.funcGetValue((string)varJson["result"], "ERROR");
+
+                    await new clsDataParameter().funcSetAsync("LICENSE-STATUS", varResult, true, false);
+
+                    if (clsFunction.IsEqual(varResult, consLicenseOk, true))
+                        varclsReturnFunc.AddMessage(new clsMessage("I", "", "Licença de uso ativa.", null));
+                    else
+                        varclsReturnFunc.AddMessage(new clsMessage(varType, "LICENSE", "Licença de uso não concedida (" + varResult + "): " + (string)varJson["message"], null));
+                }
+                varclsReturnFunc.ActionDone = true;
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddMessage(new clsMessage(varType, "LICENSE", "Serviço de licenças indisponível: " + ex.Message, ex, ""));
+            }
+            return varclsReturnFunc;
+        }
+    }
+}

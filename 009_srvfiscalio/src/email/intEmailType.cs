@@ -1,0 +1,16 @@
+using System.Threading.Tasks;
+using util.fiscal.io;
+
+namespace srv.fiscal.io.email
+{
+    /// <summary>
+    /// A channel's e-mail connection (IMAP/POP3 to receive, SMTP to send).
+    /// </summary>
+    public interface intEmailType
+    {
+        /// <summary>
+        /// Connects and signs in; with OAuth 2.0 the values OAuth20UserName and OAuth20UserToken.
+        /// </summary>
+        Task<clsReturn> funcTestConnectionAsync();
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Threading.Tasks;
+using data.fiscal.io;
+using Renci.SshNet;
+using util.fiscal.io;
+
+namespace srv.fiscal.io.ftp
+{
+    /// <summary>
+    /// SFTP (SSH) through SSH.NET.
+    /// </summary>
+    public class clsFtpSshNet : clsFtpBase
+    {
+        public clsFtpSshNet(Channel pChannel, clsTraceService pTracer) : base(pChannel, pTracer) { }
+
+        private SftpClient funcGetClient()
+        {
+            return new SftpClient(funcGetServer(), funcGetPort(22), _Channel.Ftp_UserId, _Channel.Ftp_Password);
+        }
+
+        public override async Task<clsReturn> funcTestConnectionAsync()
+        {
+            try
+            {
+                using (SftpClient varClient = funcGetClient())
+                {
+                    await Task.Run(() => varClient.Connect());
+                    funcTrace("Conectado em " + varClient.ConnectionInfo.ServerVersion);
+                    varClient.Disconnect();
+                }
+                return new clsReturn();
+            }
+            catch (Exception ex)
+            {
+                return funcConnectError(ex);
+            }
+        }
+
+        public override async Task<clsReturn> funcTestDirectoryAsync(string pFolder)
+        {
+            try
+            {
+                using (SftpClient varClient = funcGetClient())
+                {
+                    await Task.Run(() => varClient.Connect());
+                    if (!varClient.Exists(pFolder) || !varClient.Get(pFolder).IsDirectory) return funcFolderError(pFolder);
+                    await Task.Run(() => varClient.ListDirectory(pFolder));
+                    varClient.Disconnect();
+                }
+                return new clsReturn();
+            }
+            catch (Exception ex)
+            {
+                return funcFolderError(pFolder, ex);
+            }
+        }
+    }
+}
