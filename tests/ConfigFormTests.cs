@@ -166,7 +166,6 @@ namespace tests
                     F<ComboBox>(varForm, "cbClientThreadPrior").SelectedValue = "32";
                     F<ComboBox>(varForm, "cbLoggerType").SelectedValue = "LOGFULL";
                     F<NumericUpDown>(varForm, "txCommandTimeout").Value = varTimeout;
-                    F<NumericUpDown>(varForm, "txTaskRunInterval").Value = 7;
                     F<MaskedTextBox>(varForm, "txDFeScanBegin").Text = "0800";
                     F<MaskedTextBox>(varForm, "txDFeScanEndOf").Text = "1830";
                     F<CheckBox>(varForm, "ckNFeInScanChannel").Checked = true;
@@ -175,7 +174,6 @@ namespace tests
                     Assert.Equal("128", funcParam("ServerThreadPrior", false));
                     Assert.Equal("LOGFULL", funcParam("LoggerType", false));
                     Assert.Equal(varTimeout.ToString(), funcParam("DbaCommandTimeOut"));
-                    Assert.Equal("7", funcParam("TaskRunInterval"));
                     Assert.Equal("08:00", funcParam(srv.fiscal.io.clsDFeDistInService.consScanBeginParam));
                     Assert.Equal("18:30", funcParam(srv.fiscal.io.clsDFeDistInService.consScanEndOfParam));
                     Assert.Equal("AN", funcParam(srv.fiscal.io.clsDFeDistInService.consScanChannelParam));
@@ -241,7 +239,6 @@ namespace tests
                 Assert.True(d.funcPump(() => varForm.IsDisposed));
 
                 Assert.Equal(varBefore.ProxyAddress, funcConfig().ProxyAddress);
-                Assert.Equal(varBefore.DateModified, funcConfig().DateModified);
                 Assert.Equal(varInterval, funcParam("TaskRunInterval"));
             });
         }

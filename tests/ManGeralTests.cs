@@ -70,10 +70,11 @@ namespace tests
         private static string funcRunDialog<T>(clsFormDriver d, Func<Task<T>> pAction, Func<Form, bool> pOnShown = null)
         {
             string varShown = null;
+            List<Form> varBefore = Application.OpenForms.Cast<Form>().ToList();
             Timer varTimer = new Timer { Interval = 50 };
             varTimer.Tick += (s, e) =>
             {
-                Form varForm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f.GetType().Name != "MessageBoxForm");
+                Form varForm = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && !varBefore.Contains(f) && f.GetType().Name != "MessageBoxForm");
                 if (varForm == null || varShown != null) return;
                 if (pOnShown != null ? pOnShown(varForm) : funcClose(varForm)) varShown = varForm.Name;
             };
@@ -109,7 +110,7 @@ namespace tests
                     // A feature the maker sells is locked without a plan: its own offer, whose
                     // button opens the maker's page for it.
                     Assert.Contains("LOCK", funcWait(d, varService.funcGetFeatTypeAsync(clsFeatureService.consFeatQuestor)));
-                    Assert.Equal("Integração Questor", new clsDataFeature().funcGetItemByExtIdAsync(clsFeatureService.consFeatQuestor).Result.FeatName);
+                    Assert.Equal("Integração Questor", funcWait(d, new clsDataFeature().funcGetItemByExtIdAsync(clsFeatureService.consFeatQuestor)).FeatName);
                     Assert.Equal("frmSalesPayed01", funcRunDialog(d, () => new clsManGeral().funcGetSalesActionAsync(null, clsFeatureService.consFeatQuestor), f =>
                     {
                         clsFormDriver.funcCall(f, "btHire_Click", null, EventArgs.Empty);
@@ -226,10 +227,10 @@ namespace tests
                     varForm.Controls["txDbaServer"].Text = "127.0.0.1";
                     varForm.Controls["txDbaPassword"].Text = "segredo";
                     varFiliais.SetItemChecked(0, true);
-                    clsFormDriver.funcCall(varForm, "btSave_Click", null, EventArgs.Empty);
+                    ((Button)varForm.Controls["btSave"]).PerformClick();
                     Assert.True(d.funcPump(() => varForm.DialogResult == DialogResult.OK));
 
-                    ExtSyst varStored = new clsDataExtSyst().funcGetItemAsync(false, varExtSyst.ID).Result;
+                    ExtSyst varStored = funcWait(d, new clsDataExtSyst().funcGetItemAsync(false, varExtSyst.ID));
                     Assert.Equal("Sistema " + varCase[0], varStored.Description);
                     Assert.Equal(varCase[0], varStored.SysType);
                     Assert.Equal("POSTGRESQL", varStored.DbaType);
@@ -243,9 +244,9 @@ namespace tests
                     Assert.True(d.funcPump(() => varEdit.Controls["txDescription"].Text == "Sistema " + varCase[0] && ((CheckedListBox)varEdit.Controls["clbFiliais"]).CheckedItems.Count == 1));
                     Assert.Equal("segredo", varEdit.Controls["txDbaPassword"].Text);
                     varEdit.Controls["txDescription"].Text = "Alterado";
-                    clsFormDriver.funcCall(varEdit, "btSave_Click", null, EventArgs.Empty);
+                    ((Button)varEdit.Controls["btSave"]).PerformClick();
                     Assert.True(d.funcPump(() => varEdit.DialogResult == DialogResult.OK));
-                    Assert.Equal("Alterado", new clsDataExtSyst().funcGetItemAsync(false, varExtSyst.ID).Result.Description);
+                    Assert.Equal("Alterado", funcWait(d, new clsDataExtSyst().funcGetItemAsync(false, varExtSyst.ID)).Description);
                 }
             });
         }

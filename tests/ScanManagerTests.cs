@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using data.fiscal.io;
 using manager.fiscal.io;
+using srv.fiscal.io;
 using Newtonsoft.Json.Linq;
 using util.fiscal.io;
 using vendor;
@@ -332,6 +333,41 @@ namespace tests
                     Assert.Contains("--> O tipo de documento não foi informado!", funcCheck("01/2020", "06/2020", false, "teste1"));
                     Assert.Contains("--> A senha do certificado digital não é valida!", funcCheck("01/2020", "06/2020", true, "errada"));
                     Assert.Empty(funcPosts());
+                });
+            });
+        }
+
+        [Fact]
+        public void ToolbarOpensSupportTasksAndChannels()
+        {
+            funcUseOwnDb(false, () =>
+            {
+                funcAddFilial(funcNewCnpj(), "");
+                clsFormDriver.funcRun(d =>
+                {
+                    frmScanManager varForm = funcOpen(d);
+                    List<string> varOpened = new List<string>();
+                    using (Timer varTimer = new Timer { Interval = 50 })
+                    {
+                        varTimer.Tick += (s, e) =>
+                        {
+                            foreach (Form varOpen in Application.OpenForms.Cast<Form>().Where(f => f != varForm && f.Visible && f.GetType().Name != "MessageBoxForm").ToList())
+                            {
+                                varOpened.Add(varOpen.GetType().Name);
+                                varOpen.Close();
+                            }
+                        };
+                        varTimer.Start();
+                        // The unpaid customer gets the free support.
+                        foreach (string varButton in new[] { "tsbSupport_Click", "tsbTasks_Click", "tsbChannels_Click" })
+                        {
+                            int varCount = varOpened.Count;
+                            clsFormDriver.funcCall(varForm, varButton, null, EventArgs.Empty);
+                            Assert.True(d.funcPump(() => varOpened.Count > varCount), varButton);
+                        }
+                    }
+                    Assert.Equal(new[] { "frmHelpSupportFree", "frmTaskManager", "frmChannelManager" }, varOpened);
+                    Assert.Equal("1", funcWait<string>(d, new clsDataParameter().funcGetAsync(clsFeatureService.consSupportPriority + "-CLICKS", false, false, false)));
                 });
             });
         }

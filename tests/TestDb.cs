@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using data.fiscal.io;
 using util.fiscal.io;
+using Xunit;
+
+// The tests share the process's database in use, data folder and registry: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace tests
 {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace manager.fiscal.io
@@ -6,7 +7,8 @@ namespace manager.fiscal.io
     static class Program
     {
         /// <summary>
-        /// The manager: sets its start at logon (clsManGeral) and opens the server manager.
+        /// The manager: sets its start at logon (clsManGeral) and opens the server manager, or with
+        /// /scan the search of past documents.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
@@ -16,7 +18,7 @@ namespace manager.fiscal.io
 
             clsManGeral.funcSetAutoStartupAsync().GetAwaiter().GetResult();
 
-            Application.Run(new frmServerManager());
+            Application.Run(args.Contains("/scan", StringComparer.OrdinalIgnoreCase) ? (Form)new frmScanManager() : new frmServerManager());
         }
     }
 }

@@ -8,8 +8,8 @@ using util.fiscal.io;
 namespace manager.fiscal.io
 {
     /// <summary>
-    /// The screens of the server manager's part that this window opens: the server manager, the
-    /// access control, a new certificate and the history of changes (behind the access check).
+    /// The screens of other parts that this window opens: the database list and wizard, the
+    /// server manager and the history of changes (joins the build with those screens).
     /// </summary>
     public partial class frmConfig
     {
@@ -19,8 +19,6 @@ namespace manager.fiscal.io
             btServerManager.Click += new EventHandler(btServerManager_Click);
             btChanges.Click += new EventHandler(btChanges_Click);
             lkbChangeManger.LinkClicked += new LinkLabelLinkClickedEventHandler(lkbChangeManger_LinkClicked);
-            lkbAuthManager.LinkClicked += new LinkLabelLinkClickedEventHandler(lkbAuthManager_LinkClicked);
-            lkbCertA1Import.LinkClicked += new LinkLabelLinkClickedEventHandler(lkbCertA1Import_LinkClicked);
         }
 
         private async void btDbaWizard_Click(object sender, EventArgs e)
@@ -63,34 +61,6 @@ namespace manager.fiscal.io
         private void lkbChangeManger_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             btChanges_Click(sender, e);
-        }
-
-        private async void lkbAuthManager_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
-        {
-            string varFeatureIdCode = clsFeatureService.consAccessManager;
-            await varclsDataParam.funcAddCounterAsync(varFeatureIdCode + "-CLICKS");
-
-            if (clsFunction.Contains(await varclsFeatService.funcGetFeatTypeAsync(varFeatureIdCode), "LOCK"))
-            {
-                await new clsManGeral().funcGetSalesActionAsync(this, varFeatureIdCode);
-                return;
-            }
-
-            if (!await clsScreenGeral.funcHasAccessAsync("ACCESS-MANAGER", true))
-                return;
-
-            using (frmAuthManager varForm = new frmAuthManager())
-                varForm.ShowDialog(this);
-        }
-
-        /// <summary>
-        /// A new A1 certificate (its PFX file and password), then the list again.
-        /// </summary>
-        private async void lkbCertA1Import_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
-        {
-            using (frmCertItem varForm = new frmCertItem())
-                varForm.ShowDialog(this);
-            await funcLoadCertificateListAsync(true);
         }
     }
 }

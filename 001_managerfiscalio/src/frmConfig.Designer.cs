@@ -9,7 +9,7 @@ namespace manager.fiscal.io
     partial class frmConfig
     {
         /// <summary>
-        /// Wires the buttons that open the server manager's screens (frmConfig.2.cs).
+        /// Wires the buttons that open the screens of frmConfig.2.cs.
         /// </summary>
         partial void funcAddManagerHandlers();
 
@@ -56,8 +56,7 @@ namespace manager.fiscal.io
             pNumeric.Minimum = pMin;
             pNumeric.Maximum = pMax;
             pNumeric.Value = pValue;
-            pNumeric.TextAlign = HorizontalAlignment.Right;
-            funcAddControl(pParent, pNumeric, pX, pY, 70, 21);
+            funcAddControl(pParent, pNumeric, pX, pY, 70, 21, pValue.ToString());
         }
 
         private void funcAddTab(TabControl pParent, TabPage pTab, string pName, string pText)
@@ -376,6 +375,7 @@ namespace manager.fiscal.io
             funcAddLine(tabAdvanced, label21, 10, 372, 360);
             funcAddTitle(tabAdvanced, label29, 10, 380, 360, "Gestão");
             funcAddControl(tabAdvanced, lkbAuthManager, 15, 403, 250, 17, "Controle de acessos");
+            lkbAuthManager.LinkClicked += new LinkLabelLinkClickedEventHandler(lkbAuthManager_LinkClicked);
             funcAddControl(tabAdvanced, lkbChangeManger, 15, 425, 250, 17, "Histórico de alterações");
             funcAddTitle(tabAdvanced, label19, 395, 10, 370, "Busca de documentos (DF-e)");
             funcAddControl(tabAdvanced, label22, 400, 35, 140, 17, "Buscar:");
@@ -446,6 +446,7 @@ namespace manager.fiscal.io
             funcAddControl(pnCertificA1Win, btnRefresh, 340, 4, 20, 20);
             btnRefresh.Click += new EventHandler(btnRefresh_Click);
             funcAddControl(pnCertificA1Win, lkbCertA1Import, 90, 30, 245, 17, "Importar um certificado A1");
+            lkbCertA1Import.LinkClicked += new LinkLabelLinkClickedEventHandler(lkbCertA1Import_LinkClicked);
             funcAddControl(tabExport, pnCertificA3Win, 10, 372, 365, 70);
             funcAddControl(pnCertificA3Win, lbCertA3Info, 5, 5, 355, 55, "O certificado A3 (cartão ou token) é escolhido no repositório do Windows na hora da consulta.");
             funcAddLine(tabExport, lbExpSep03, 10, 448, 360);

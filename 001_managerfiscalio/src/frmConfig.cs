@@ -880,6 +880,24 @@ namespace manager.fiscal.io
             }
         }
 
+        private async void lkbAuthManager_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            string varFeatureIdCode = clsFeatureService.consAccessManager;
+            await varclsDataParam.funcAddCounterAsync(varFeatureIdCode + "-CLICKS");
+
+            if (clsFunction.Contains(await varclsFeatService.funcGetFeatTypeAsync(varFeatureIdCode), "LOCK"))
+            {
+                await new clsManGeral().funcGetSalesActionAsync(this, varFeatureIdCode);
+                return;
+            }
+
+            if (!await clsScreenGeral.funcHasAccessAsync("ACCESS-MANAGER", true))
+                return;
+
+            using (frmAuthManager varForm = new frmAuthManager())
+                varForm.ShowDialog(this);
+        }
+
         #endregion
 
         #region [PLUGINS]
@@ -939,6 +957,16 @@ namespace manager.fiscal.io
         {
             pnCertificA1Win.Visible = rdbCertificA1Win.Checked;
             pnCertificA3Win.Visible = rdbCertificA3Win.Checked;
+        }
+
+        /// <summary>
+        /// A new A1 certificate (its PFX file and password), then the list again.
+        /// </summary>
+        private async void lkbCertA1Import_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            using (frmCertItem varForm = new frmCertItem())
+                varForm.ShowDialog(this);
+            await funcLoadCertificateListAsync(true);
         }
 
         private async void btnRefresh_Click(object sender, EventArgs e)

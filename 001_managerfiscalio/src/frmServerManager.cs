@@ -765,7 +765,7 @@ namespace manager.fiscal.io
             // Remove da lista dos certificados
             varclsCertificates.funcRemoveCertificate(varSerial);
 
-            trvObjCert.Nodes.Remove(trvObjCert.SelectedNode);
+            trvObjCert.SelectedNode.Remove();
         }
 
         /// <summary>
@@ -901,7 +901,7 @@ namespace manager.fiscal.io
 
             // Excluir o node da árvore
             if (varTrvObject.SelectedNode != null)
-                varTrvObject.Nodes.Remove(varTrvObject.SelectedNode);
+                varTrvObject.SelectedNode.Remove();
 
             // Tabs and tree menus are recomputed because the per-type totals that decide them may
             // have changed with this delete.

@@ -48,5 +48,12 @@ namespace data.fiscal.io
         public string VlrTotIPI { get; set; }
         public string VlrTotIPIDevol { get; set; }
         public string XmlContent { get; set; }
+        // Set by the add-ons (plugin.fiscal.io): tag and note, fiscal entry.
+        public string Tag { get; set; }
+        public string DocNote { get; set; }
+        public string DtRegFisc { get; set; }
+        public string UsRegFisc { get; set; }
+        public string DtEntFisc { get; set; }
+        public string DcNumFisc { get; set; }
     }
 }

@@ -36,7 +36,7 @@ namespace srv.fiscal.io
             string varBaseUrl = clsFunction.funcGetValue(Environment.GetEnvironmentVariable(consOAuthUrlSetting), consOAuthUrl).TrimEnd('/') + "/";
             _ChannelId = pChannelId;
             _ClientId = pClientId;
-            _Authority = varBaseUrl + clsFunction.funcGetValue(pTenantId, "common").Trim() + "/oauth2/v2.0/";
+            _Authority = varBaseUrl + (clsFunction.IsEmpty(pTenantId) ? "common" : pTenantId.Trim()) + "/oauth2/v2.0/";
             _Scopes = string.Join(" ", (pScopeList ?? new List<ChannelScope>()).Select(s => s.Scope));
         }
 

@@ -45,6 +45,7 @@ namespace srv.fiscal.io
                                 if (_PluginList.Any(r => clsFunction.IsEqual(r.Guid, varPlugin.Guid))) continue;
                                 _PluginList.Add(varPlugin);
                             }
+                            funcAttachEvents(varPlugin);
                             varclsReturnFunc.AddMessage(new clsMessage("I", "", "Plugin carregado: " + varPlugin.Name, null));
                         }
                     }

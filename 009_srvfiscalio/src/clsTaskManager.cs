@@ -154,6 +154,7 @@ namespace srv.fiscal.io
                     _Tracer?.funcAddTrace(varTask.Action, varTask.TaskId + " " + clsFunction.funcGetValue(varTask.DocType) + " " + clsFunction.funcGetValue(varTask.CNPJ) + ": " + varTask.LastResult);
                     varclsReturnFunc.AddRange(varclsReturnTask);
                 }
+                if (pProcType == clsDataTaskAction.enProcType.SISTEMA) varclsReturnFunc.AddRange(await new clsPluginService().funcExecuteTasksAsync());
                 varclsReturnFunc.ActionDone = true;
             }
             catch (Exception ex)

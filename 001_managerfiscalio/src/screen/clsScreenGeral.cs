@@ -165,6 +165,41 @@ namespace screen.fiscal.io
 
         #endregion
 
+        #region [EXPORT]
+
+        /// <summary>
+        /// Writes the rows of the list (headers first, ';' between columns, as Excel opens it) to
+        /// the file; with no file name the user picks it.
+        /// </summary>
+        public static async Task<clsReturn> funcExportToCsvAsync(ListView pListView, string pFileName = null)
+        {
+            clsReturn varReturn = new clsReturn();
+            try
+            {
+                if (clsFunction.IsEmpty(pFileName))
+                {
+                    using (SaveFileDialog varDialog = new SaveFileDialog { Filter = "CSV (*.csv)|*.csv", FileName = "log.csv" })
+                    {
+                        if (varDialog.ShowDialog(pListView.FindForm()) != DialogResult.OK) return varReturn;
+                        pFileName = varDialog.FileName;
+                    }
+                }
+                Func<string, string> varCell = t => "\"" + clsFunction.funcGetValue(t, "").Replace("\"", "\"\"") + "\"";
+                var varLines = new[] { string.Join(";", pListView.Columns.Cast<ColumnHeader>().Select(c => varCell(c.Text))) }
+                    .Concat(pListView.Items.Cast<ListViewItem>().Select(r => string.Join(";", r.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => varCell(c.Text)))));
+                using (System.IO.StreamWriter varWriter = new System.IO.StreamWriter(pFileName, false, new System.Text.UTF8Encoding(true)))
+                    await varWriter.WriteAsync(string.Join(Environment.NewLine, varLines) + Environment.NewLine);
+                varReturn.ActionDone = true;
+            }
+            catch (Exception ex)
+            {
+                varReturn.AddException(ex);
+            }
+            return varReturn;
+        }
+
+        #endregion
+
         #region [ACCESS]
 
         public static Task<bool> funcHasAccessAsync(string pAccessId, bool pShowMsg = true)

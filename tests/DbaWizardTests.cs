@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using data.fiscal.io;
+using manager.fiscal.io;
+using Npgsql;
+using srv.fiscal.io;
+using util.fiscal.io;
+using Xunit;
+
+namespace tests
+{
+    /// <summary>
+    /// The migration wizard switches the database of the whole process, so these tests run alone.
+    /// </summary>
+    [CollectionDefinition("DbaWizard", DisableParallelization = true)]
+    public class DbaWizardCollection { }
+
+    [Collection("DbaWizard")]
+    public class DbaWizardTests
+    {
+        /// <summary>
+        /// A step list as the forms have, without the WinForms context a control installs (no
+        /// message loop runs here to resume the awaits).
+        /// </summary>
+        private static ListView funcNewListView()
+        {
+            System.Threading.SynchronizationContext varContext = System.Threading.SynchronizationContext.Current;
+            ListView varListView = new ListView();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(varContext);
+            return varListView;
+        }
+
+        private static async Task<intDatabase> funcOpenAsync(DbaConStrModel pModel)
+        {
+            return await new clsDbaFactory().funcGetClassAsync(pModel.DbaType, clsDataGeral.funcGetDbaStrCon(pModel), pModel.DbaName, pModel.DbaGuid);
+        }
+
+        private static async Task<long> funcCountAsync(DbaConStrModel pModel, string pSql, Dictionary<string, object> pParams = null)
+        {
+            using (intDatabase varDba = await funcOpenAsync(pModel))
+                return Convert.ToInt64(await varDba.funcEscalarAsync(pSql, pParams));
+        }
+
+        private static async Task<DbaConStrModel> funcRecreateTest2Async()
+        {
+            DbaConStrModel varModel = TestDb.funcModel("fiscal_test2");
+            NpgsqlConnection.ClearAllPools();
+            using (intDatabase varDba = await funcOpenAsync(varModel))
+            {
+                if (await varDba.funcIsDbaExistAsync()) Assert.False((await varDba.funcDeleteDataBaseAsync()).HasError);
+                Assert.False((await varDba.funcCreateDataBaseAsync()).HasError);
+            }
+            return varModel;
+        }
+
+        private static async Task<FilialView> funcNewFilialWithFolderAsync(string pTag)
+        {
+            FilialView varFilial = new FilialView { CNPJ = "77" + string.Concat(Guid.NewGuid().ToString("N").Select(c => (c % 10).ToString())).Substring(0, 12), Nome = "M9 " + pTag };
+            await new clsDataFilial().funcInsertAsync(varFilial);
+            string varFolder = new clsFileManager().funcGetFolderPath(varFilial.CNPJ);
+            Directory.CreateDirectory(varFolder);
+            File.WriteAllText(Path.Combine(varFolder, "perfil.txt"), pTag);
+            return varFilial;
+        }
+
+        [Fact]
+        public async Task TaskList_SkipsOldAndQueueTablesAndEndsWithTaskAction()
+        {
+            TestDb.funcUse();
+            using (intDatabase varDba = await new clsDbaFactory().funcGetClassAsync())
+                foreach (string varTable in new[] { "m9list_old", "doclist", "batchitem", "docqueue" })
+                    await varDba.funcExecuteAsync("CREATE TABLE IF NOT EXISTS " + varTable + " (id text)");
+            FilialView varFilial = await funcNewFilialWithFolderAsync(Guid.NewGuid().ToString("N"));
+            try
+            {
+                ListView varList = funcNewListView();
+                clsDbaWizard varWizard = new clsDbaWizard(new BackgroundWorker { WorkerReportsProgress = true });
+                Assert.True(await varWizard.funcLoadTasksAsync(varList, true));
+                List<string> varTags = varList.Items.Cast<ListViewItem>().Select(r => (string)r.Tag).ToList();
+
+                Assert.Equal(new[] { "CREATEDBA", "INIT-SOURCE", "INIT-DESTIN" }, varTags.Take(3));
+                List<string> varTables = varTags.Where(t => t.StartsWith("TABLE-")).Take(varTags.Count(t => t.StartsWith("TABLE-")) - 1).ToList();
+                Assert.Equal(varTables.OrderBy(t => t.Substring(6)).ToList(), varTables);
+                Assert.Contains("TABLE-parameter", varTables);
+                Assert.DoesNotContain(varTags, t => t.ToLower().EndsWith("_old") || new[] { "table-doclist", "table-batchitem", "table-docqueue" }.Contains(t.ToLower()));
+
+                string varFolder = new clsFileManager().funcGetFolderPath(varFilial.CNPJ);
+                ListViewItem varFolderRow = varList.Items.Cast<ListViewItem>().Single(r => (string)r.Tag == "FOLDER-" + varFolder);
+                Assert.StartsWith("Migrar Diretório ...\\SLFProfile", varFolderRow.Text);
+                Assert.Equal("TABLE-TaskAction", varTags.Last());
+                Assert.True(varList.Items.Cast<ListViewItem>().All(r => r.SubItems[1].Text == "Não iniciado"));
+
+                // A list that already has rows is left as it is.
+                Assert.False(await varWizard.funcLoadTasksAsync(varList, true));
+            }
+            finally
+            {
+                await new clsDataFilial().funcDeleteAsync(varFilial);
+            }
+        }
+
+        [Fact]
+        public void DatabaseList_ShowsTheConnectionsWithTheOneInUseAndTheLocalDefault()
+        {
+            TestDb.funcUse();
+            new clsDbaConStr().funcSaveDbaConfigBuffer(TestDb.funcModel(), false);
+            System.Threading.SynchronizationContext varContext = System.Threading.SynchronizationContext.Current;
+            using (frmDatabase varForm = new frmDatabase(frmDatabase.enDataType.DbaSelection))
+            {
+                typeof(frmDatabase).GetMethod("frmDatabase_Load", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(varForm, new object[] { null, EventArgs.Empty });
+                ListView varList = (ListView)typeof(frmDatabase).GetField("lsvDbaList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(varForm);
+                List<ListViewItem> varRows = varList.Items.Cast<ListViewItem>().ToList();
+                Assert.Equal("Sim", varRows.Single(r => ((DbaConStrModel)r.Tag).DbaGuid == TestDb.funcModel().DbaGuid).SubItems[4].Text);
+                Assert.Single(varRows, r => r.SubItems[4].Text == "Sim");
+                Assert.Contains(varRows, r => r.SubItems[1].Text == "SQLSRVLOC");
+            }
+            System.Threading.SynchronizationContext.SetSynchronizationContext(varContext);
+        }
+
+        [Fact]
+        public async Task LocalMigration_RunsItsStepsUpToTheLocalDbConnection()
+        {
+            TestDb.funcUse();
+            System.Threading.SynchronizationContext varContext = System.Threading.SynchronizationContext.Current;
+            DbaConStrModel varLocal;
+            using (frmLocalMigration varForm = new frmLocalMigration())
+                varLocal = (DbaConStrModel)typeof(frmLocalMigration).GetField("_clsDbaConStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(varForm);
+            System.Threading.SynchronizationContext.SetSynchronizationContext(varContext);
+
+            List<clsObjWorker> varReports = new List<clsObjWorker>();
+            BackgroundWorker varWorker = new BackgroundWorker { WorkerReportsProgress = true };
+            varWorker.ProgressChanged += (s, e) => varReports.Add((clsObjWorker)e.UserState);
+            clsDbaWizard varWizard = new clsDbaWizard(varWorker);
+            ListView varList = funcNewListView();
+            Assert.True(await varWizard.funcLoadTasksAsync(varList, true));
+            int varBatches = (await new clsDataBatchHead().funcGetListAsync()).Count;
+
+            // No SQL Server here: the CREATEDBA step fails on the server-level LocalDB connection
+            // and the run stops there.
+            clsReturn varReturn = await varWizard.funcExecuteMigrationAsync((DbaConStrModel)varLocal.GetClone(), varList.Items.Cast<ListViewItem>().Select(r => (string)r.Tag).ToList());
+            Assert.True(varReturn.HasError);
+            Assert.Equal(3, varReports.Last().ObjImgIndex);
+            Assert.True(varReports.All(r => r.ObjListIndex == 0));
+            Assert.Equal(varBatches, (await new clsDataBatchHead().funcGetListAsync()).Count);
+        }
+
+        [Fact]
+        public async Task M9_MovesTheDataToASecondPostgreSqlSwitchesAndKeepsTheSettings()
+        {
+            TestDb.funcUse();
+            string varTag = Guid.NewGuid().ToString("N").Substring(0, 10).ToUpper();
+            DbaConStrModel varSource = TestDb.funcModel();
+            DbaConStrModel varRegistry = new clsDbaConStr().funcGetDbaConfigRegedit();
+            Dictionary<string, object> varTagParam = new Dictionary<string, object> { { "tag", "M9-" + varTag + "-%" } };
+
+            // The program's data: a company with its profile folder, a channel, a task, a
+            // document, settings and more parameters than the inline limit.
+            FilialView varFilial = await funcNewFilialWithFolderAsync(varTag);
+            Channel varChannel = new Channel { ID = "M9-" + varTag, Name = "Canal M9" };
+            await new clsDataChannel().funcInsertAsync(varChannel);
+            TaskAction varTask = new TaskAction { DocType = "M9 " + varTag, DocKey = "SQL", CmdStr = "SELECT 1", FreqType = "DAILY", Frequency = "1" };
+            await new clsTaskScheduler().funcAddTaskCustomAsync(varTask);
+            Document varDoc = new Document { Filial = varFilial.CNPJ, Chave = "M9" + varTag, DocType = "NFe" };
+            await new clsDataDoc().funcInsertAsync(varDoc);
+            Configuration varConfig = new Configuration { ID = "ZZ-M9-" + varTag, InstallId = "origem-" + varTag, UserEmail = "" };
+            await new clsDataConfig().funcInsertAsync(varConfig);
+            using (intDatabase varDba = await funcOpenAsync(varSource))
+                await varDba.funcExecuteAsync("INSERT INTO parameter (parkey, paruser, parvalue) SELECT @tag || g, '', 'x' FROM generate_series(1, 10001) g",
+                    new Dictionary<string, object> { { "tag", "M9-" + varTag + "-" } });
+
+            // The second database, empty, added to the machine's list as frmDbaItem saves it.
+            DbaConStrModel varDestin = await funcRecreateTest2Async();
+            new clsDbaConStr().funcSaveDbaConfigBuffer((DbaConStrModel)varDestin.GetClone(), false);
+
+            List<clsObjWorker> varReports = new List<clsObjWorker>();
+            BackgroundWorker varWorker = new BackgroundWorker { WorkerReportsProgress = true };
+            varWorker.ProgressChanged += (s, e) => varReports.Add((clsObjWorker)e.UserState);
+            clsDbaWizard varWizard = new clsDbaWizard(varWorker);
+            List<string> varBatchIds = (await new clsDataBatchHead().funcGetListAsync()).Select(b => b.BthId).ToList();
+            List<string> varTaskIds = (await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Select(t => t.TaskId).ToList();
+            try
+            {
+                ListView varList = funcNewListView();
+                Assert.True(await varWizard.funcLoadTasksAsync(varList, false));
+                List<string> varTags = varList.Items.Cast<ListViewItem>().Select(r => (string)r.Tag).ToList();
+
+                // A destination that cannot be opened stops before anything is copied.
+                DbaConStrModel varWrong = (DbaConStrModel)varDestin.GetClone();
+                varWrong.DbaPassword = "errada";
+                clsReturn varReturn = await varWizard.funcExecuteMigrationAsync(varWrong, varTags);
+                Assert.True(varReturn.funcHasNumber("28000"));
+                Assert.Equal(varBatchIds.Count, (await new clsDataBatchHead().funcGetListAsync()).Count);
+                Assert.Equal(0, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM information_schema.tables WHERE table_schema = current_schema()"));
+
+                varReturn = await varWizard.funcExecuteMigrationAsync((DbaConStrModel)varDestin.GetClone(), varTags);
+                Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
+                Assert.Contains(varReports, r => clsFunction.funcGetValue(r.OjbMessage).StartsWith("Processando de [ 1 até "));
+
+                // The batch keeps its scheduled items: the parameter table and the profile folder.
+                BatchHead varBatch = (await new clsDataBatchHead().funcGetListAsync()).Single(b => !varBatchIds.Contains(b.BthId));
+                List<TaskAction> varMigrations = (await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Where(t => t.DocType == varBatch.BthId).ToList();
+                Assert.Contains(varMigrations, t => t.DocKey == "TABLE" && t.CmdStr == "parameter");
+                Assert.Contains(varMigrations, t => t.DocKey == "FOLDER" && t.CmdStr == new clsFileManager().funcGetFolderPath(varFilial.CNPJ));
+                Assert.Equal(varMigrations.Count.ToString(), varBatch.BthItems);
+
+                // The settings row the destination has: a field empty in the source keeps its value.
+                using (intDatabase varDba = await funcOpenAsync(varDestin))
+                    await varDba.funcExecuteAsync("UPDATE configuration SET useremail = @email, installid = 'destino' WHERE id = @id",
+                        new Dictionary<string, object> { { "email", "m9@destino" }, { "id", varConfig.ID } });
+
+                varReturn = await varWizard.funcSwitchDatabaseAsync((DbaConStrModel)varDestin.GetClone());
+                Assert.True(varReturn.ActionDone, varReturn.funcGetAllMessageResult(true));
+
+                // The program now works on the second database, with everything copied.
+                Assert.Equal(varDestin.DbaGuid, new clsDbaFactory().funcGetDbaGuid());
+                Assert.Equal(varDestin.DbaGuid, new clsDbaConStr().funcGetDbaConfigRegedit().DbaGuid);
+                Assert.Contains("fiscal_test2", new clsDbaFactory().funcGetDbaCStr());
+                Assert.NotNull(await new clsDataFilial().funcGetItemAsync(false, varFilial.CNPJ));
+                Assert.NotNull(await new clsDataChannel().funcGetItemAsync(false, varChannel.ID));
+                Assert.NotNull(await new clsDataTaskAction().funcGetItemAsync(false, varTask.TaskId));
+                Assert.NotNull(await new clsDataDoc().funcGetItemAsync(false, varDoc.Filial, varDoc.Chave));
+                Configuration varMerged = await new clsDataConfig().funcGetItemAsync(false, varConfig.ID);
+                Assert.Equal("m9@destino", varMerged.UserEmail);
+                Assert.Equal("origem-" + varTag, varMerged.InstallId);
+                Assert.Equal("POSTGRESQL", await new clsDataParameter().funcGetAsync("SOURCE-DBA-TYPE", false, false));
+                Assert.Equal(0, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));
+
+                // The service's system-task tick copies the scheduled table and finishes the batch.
+                await new clsTaskManager(null).funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, "");
+                Assert.All((await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Where(t => t.DocType == varBatch.BthId), t => Assert.Equal("OK", t.LastResult));
+                Assert.Equal(10001, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));
+                BatchHead varDone = await new clsBatchService().funcDefinePercAsync(varBatch.BthId);
+                Assert.Equal("100", varDone.BthPerc);
+
+                // The old database is untouched.
+                Assert.Equal(10001, await funcCountAsync(varSource, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));
+                Assert.Equal(1, await funcCountAsync(varSource, "SELECT COUNT(*) FROM configuration WHERE id = @id AND installid = @value AND COALESCE(useremail, '') = ''",
+                    new Dictionary<string, object> { { "id", varConfig.ID }, { "value", "origem-" + varTag } }));
+            }
+            finally
+            {
+                new clsDbaConStr().funcSaveDbaConfigRegedit(varRegistry);
+                new clsDbaFactory().funcSetDbaCStr(varSource);
+                clsObjectBuffer.funcResetBuffer();
+                using (intDatabase varDba = await funcOpenAsync(varSource))
+                {
+                    await varDba.funcExecuteAsync("DELETE FROM parameter WHERE parkey LIKE @tag", varTagParam);
+                }
+                foreach (BatchHead varBatch in (await new clsDataBatchHead().funcGetListAsync()).Where(b => !varBatchIds.Contains(b.BthId)))
+                    await new clsDataBatchHead().funcDeleteAsync(varBatch);
+                foreach (TaskAction varMigration in (await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Where(t => !varTaskIds.Contains(t.TaskId)))
+                    await new clsDataTaskAction().funcDeleteAsync(varMigration);
+                await new clsDataFilial().funcDeleteAsync(varFilial);
+                await new clsDataChannel().funcDeleteAsync(varChannel);
+                await new clsDataTaskAction().funcDeleteAsync(varTask);
+                await new clsDataDoc().funcDeleteAsync(varDoc);
+                await new clsDataConfig().funcDeleteAsync(varConfig);
+            }
+        }
+    }
+}

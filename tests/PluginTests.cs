@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using data.fiscal.io;
+using plugin.fiscal.io;
+using srv.fiscal.io;
+using util.fiscal.io;
+using Xunit;
+
+namespace tests
+{
+    /// <summary>
+    /// The example add-on (examples/pluginexample) in the Plugins folder of the data folder, loaded
+    /// as the service loads it at start, beside a file that is no add-on.
+    /// </summary>
+    public class PluginTests
+    {
+        private const string consGuid = "5b0f6d2e-8c1a-4e7b-9a53-2f4d8e61c0a7";
+        private const string consRunsParam = "PLUGINEXAMPLE-RUNS";
+        private static long _RunsBefore;
+        private static readonly Lazy<clsReturn> _Load = new Lazy<clsReturn>(() =>
+        {
+            TestDb.funcUse();
+            _RunsBefore = clsFunction.funcConvStrToLong(new clsDataParameter().funcGetAsync(consRunsParam, false).Result);
+            DirectoryInfo varDir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(varDir.FullName, "examples"))) varDir = varDir.Parent;
+            string varFolder = Path.Combine(new clsFileManager().funcGetDataFolder(), "Plugins");
+            Directory.CreateDirectory(varFolder);
+            File.Copy(Path.Combine(varDir.FullName, "examples", "pluginexample", "bin", "Debug", "pluginexample.dll"), Path.Combine(varFolder, "pluginexample.dll"), true);
+            File.WriteAllText(Path.Combine(varFolder, "leiame.dll"), "não é um plugin");
+            return new clsPluginService().funcSyncAsync().Result;
+        });
+
+        private static string funcDigits(int pLength)
+        {
+            return string.Concat((Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N")).Select(c => (char)('0' + c % 10))).Substring(0, pLength);
+        }
+
+        [Fact]
+        public async Task P1_TheExampleIsLoadedListedForItsDirectionAndItsTaskRunsOnTheSystemTick()
+        {
+            clsReturn varLoad = _Load.Value;
+            Assert.Contains(varLoad.Messages, m => m.Type == "I" && m.Message == "Plugin carregado: Exemplo de plugin");
+            Assert.Contains(varLoad.Messages, m => m.Type == "W" && m.Message.StartsWith("Plugin leiame.dll não carregado"));
+            Assert.False(varLoad.HasError);
+
+            // The channel form lists it for the directions it declares (receiver only).
+            List<IPlugin> varList = new clsPluginService().funcGetPluginList().ToList();
+            Assert.Contains(varList.Where(p => p.IsChannelReceiver), p => p.Guid == consGuid);
+            Assert.DoesNotContain(varList.Where(p => p.IsChannelSender), p => p.Guid == consGuid);
+
+            // The system-task tick runs its task once per TaskFrequency (60 min); the user tick does not.
+            string varCnpjList = "'" + funcDigits(14) + "'";
+            clsTaskManager varclsTaskManager = new clsTaskManager(null);
+            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.USUARIO, varCnpjList);
+            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, varCnpjList);
+            Assert.Equal((_RunsBefore + 1).ToString(), await new clsDataParameter().funcGetAsync(consRunsParam, false));
+            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, varCnpjList);
+            Assert.Equal((_RunsBefore + 1).ToString(), await new clsDataParameter().funcGetAsync(consRunsParam, false));
+        }
+
+        [Fact]
+        public async Task P2_TheButtonBooksAndTagsTheDocumentAndTheChannelStoresTheXmlOfItsCompany()
+        {
+            Assert.False(_Load.Value.HasError);
+            IPlugin varPlugin = new clsPluginService().funcGetPluginList().Single(p => p.Guid == consGuid);
+            clsDataDoc varclsDataDoc = new clsDataDoc();
+            string varCnpj = funcDigits(14), varOther = funcDigits(14);
+            Document varDoc = new Document { Filial = varCnpj, Chave = funcDigits(44), DocType = "NFe" };
+            await varclsDataDoc.funcInsertAsync(varDoc);
+
+            Assert.True(varPlugin.ButtonList.Single().funcExecute(new List<Document> { varDoc }));
+            Document varStored = await varclsDataDoc.funcGetItemByKeyAsync(varCnpj, varDoc.Chave);
+            Assert.Equal("ESCRITURADO", varStored.Tag);
+            Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd"), varStored.DtEntFisc);
+            Assert.Equal(Environment.UserName, varStored.UsRegFisc);
+            Assert.False(varPlugin.ButtonList.Single().funcExecute(new List<Document> { new Document { Filial = varCnpj, Chave = funcDigits(44) } }));
+
+            // Its channel hands over the XML of its folder: only the one of a company of the channel is stored.
+            Channel varChannel = new Channel { ID = Guid.NewGuid().ToString("N"), Name = "P2", Proposal = "RECEIV", Plugin_Guid = consGuid };
+            await new clsDataChannel().funcInsertAsync(varChannel);
+            await new clsDataChannelFilial().funcInsertAsync(new ChannelFilial { ChannelId = varChannel.ID, FilialId = varCnpj });
+            string varFolder = Path.Combine(Path.GetTempPath(), "plugin-in-" + varChannel.ID);
+            Directory.CreateDirectory(varFolder);
+            string varKey = "352405" + varOther + "55001" + funcDigits(9) + "1" + funcDigits(8) + "0";
+            Func<string, string, string> varNFe = (pKey, pDest) => "<nfeProc xmlns=\"http://www.portalfiscal.inf.br/nfe\" versao=\"4.00\"><NFe><infNFe Id=\"NFe" + pKey +
+                "\" versao=\"4.00\"><ide><mod>55</mod><serie>1</serie><nNF>1</nNF><dhEmi>2024-05-10T10:00:00-03:00</dhEmi><tpNF>1</tpNF></ide><emit><CNPJ>" + varOther +
+                "</CNPJ></emit><dest><CNPJ>" + pDest + "</CNPJ></dest><total><ICMSTot><vNF>10.00</vNF></ICMSTot></total></infNFe></NFe>" +
+                "<protNFe versao=\"4.00\"><infProt><chNFe>" + pKey + "</chNFe><cStat>100</cStat></infProt></protNFe></nfeProc>";
+            File.WriteAllText(Path.Combine(varFolder, "a.xml"), varNFe(varKey, varCnpj));
+            File.WriteAllText(Path.Combine(varFolder, "b.xml"), varNFe(funcDigits(44), funcDigits(14)));
+            await new clsDataParameter().funcSetAsync("PLUGINEXAMPLE-FOLDER-" + varChannel.ID, varFolder);
+
+            Assert.Equal("1 arquivo(s) recebido(s)", varPlugin.funcExecuteChannelReceiver(varChannel.ID).Message);
+            Document varIn = await varclsDataDoc.funcGetItemByKeyAsync(varCnpj, varKey);
+            Assert.Equal("X", varIn.HasXml);
+            Assert.Equal("10.00", varIn.Valor);
+            Assert.False(File.Exists(Path.Combine(varFolder, "a.xml")));
+            Assert.True(File.Exists(Path.Combine(varFolder, "b.xml")));
+        }
+    }
+}
