@@ -230,7 +230,10 @@ namespace tests
                 Assert.Equal("POSTGRESQL", await new clsDataParameter().funcGetAsync("SOURCE-DBA-TYPE", false, false));
                 Assert.Equal(0, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));
 
-                // The service's system-task tick copies the scheduled table and finishes the batch.
+                // The service's system-task tick copies the scheduled table and finishes the batch
+                // (the other tests' system tasks copied along are left out).
+                using (intDatabase varDba = await funcOpenAsync(varDestin))
+                    await varDba.funcExecuteAsync("DELETE FROM taskaction WHERE NOT (action = 'MIGRATION' AND doctype = @id)", new Dictionary<string, object> { { "id", varBatch.BthId } });
                 await new clsTaskManager(null).funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, "");
                 Assert.All((await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Where(t => t.DocType == varBatch.BthId), t => Assert.Equal("OK", t.LastResult));
                 Assert.Equal(10001, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));

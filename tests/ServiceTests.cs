@@ -171,13 +171,14 @@ namespace tests
                 funcSc("delete " + varName);
             }
             Vendor.Dispose();
-            try
+            // The stopped services' processes may still hold their connections for a moment.
+            for (int i = 0; i < 20; i++)
             {
                 Npgsql.NpgsqlConnection.ClearAllPools();
-                Database.funcDeleteDataBaseAsync().Wait();
-                Directory.Delete(DataFolder, true);
+                if (!Task.Run(() => Database.funcDeleteDataBaseAsync()).Result.HasError) break;
+                System.Threading.Thread.Sleep(500);
             }
-            catch (Exception) { }
+            try { Directory.Delete(DataFolder, true); } catch (Exception) { }
         }
     }
 

@@ -30,10 +30,11 @@ namespace tests
         {
             lock (_Sync)
             {
+                // Each test starts on the test database, whatever an earlier test switched to.
+                new clsDbaFactory().funcSetDbaCStr(funcModel());
                 if (_Ready) return;
                 string varData = Path.Combine(Path.GetTempPath(), "fiscalio-tests-" + Guid.NewGuid().ToString("N"));
                 Environment.SetEnvironmentVariable("FISCALIO_DATA", varData);
-                new clsDbaFactory().funcSetDbaCStr(funcModel());
                 using (intDatabase varDatabase = new clsDbaFactory().funcGetClassAsync().Result)
                 {
                     clsReturn varReturn = varDatabase.funcInitializeAsync(true).Result;

@@ -14,7 +14,7 @@ namespace srv.fiscal.io
     /// </summary>
     public partial class clsWorkProcService
     {
-        public const string consServiceExe = "Service.exe";
+        private const string consServiceExe = "Service.exe";
 
         #region [RECORDS]
 
