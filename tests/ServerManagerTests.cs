@@ -469,12 +469,12 @@ namespace tests
                 clsFormDriver.funcRun(d =>
                 {
                     // With nothing stored the control is off.
-                    Assert.True(R(() => clsScreenGeral.funcHasAccessAsync("TASK-MANAGER", "VIEW", false)));
+                    Assert.True(R(() => clsScreenGeral.funcHasAccessAsync("TASK-MANAGER", "VIEW", false)), "controle desligado");
 
                     frmAuthManager varAuth = new frmAuthManager();
                     varAuth.Show();
                     CheckedListBox varAccess = (CheckedListBox)varAuth.Controls.Find("clbAccess", true)[0];
-                    Assert.True(d.funcPump(() => Equals(((ComboBox)varAuth.Controls.Find("cbUser", true)[0]).SelectedValue, varUser)), "usuário atual");
+                    Assert.True(d.funcPump(() => F<string>(varAuth, "_UserId") == varUser), "usuário atual e seus acessos");
                     varAccess.SetItemChecked(varAccess.Items.IndexOf("Configurações"), true);
                     funcClick(varAuth, "btSalvar_Click");
                     d.funcWaitMessage("ao menos um usuário deve ter acesso ao Controle de acesso");
@@ -484,8 +484,8 @@ namespace tests
                     d.funcWaitMessage("Acessos do usuário " + varUser + " salvos.");
                     varAuth.Close();
 
-                    Assert.True(R(() => clsScreenGeral.funcHasAccessAsync("CONFIG-MANAGER", false)));
-                    Assert.False(R(() => clsScreenGeral.funcHasAccessAsync("TASK-MANAGER", "VIEW", false)));
+                    Assert.True(R(() => clsScreenGeral.funcHasAccessAsync("CONFIG-MANAGER", false)), "acesso dado");
+                    Assert.False(R(() => clsScreenGeral.funcHasAccessAsync("TASK-MANAGER", "VIEW", false)), "acesso não dado");
                     frmServerManager varForm = funcOpen(d);
                     d.Messages.Clear();
                     funcClick(varForm, "tsbTasks_Click");

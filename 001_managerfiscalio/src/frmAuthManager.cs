@@ -28,6 +28,7 @@ namespace manager.fiscal.io
         private ComboBox cbUser;
         private CheckedListBox clbAccess;
         private TextBox txUserId, txUserName, txUserEmail;
+        private string _UserId;
 
         public frmAuthManager()
         {
@@ -47,9 +48,11 @@ namespace manager.fiscal.io
 
         private async Task funcLoadAccessAsync()
         {
-            List<UserAccess> varList = await _clsDataAccess.funcGetListByUserAsync(clsFunction.funcGetValue(cbUser.SelectedValue));
+            string varUserId = clsFunction.funcGetValue(cbUser.SelectedValue);
+            List<UserAccess> varList = await _clsDataAccess.funcGetListByUserAsync(varUserId);
             for (int i = 0; i < clbAccess.Items.Count; i++)
                 clbAccess.SetItemChecked(i, varList.Any(r => clsFunction.IsEqual(r.AccessId + (clsFunction.IsEmpty(r.AccessAct) ? "" : "|" + r.AccessAct), consAccessList[i, 0], true)));
+            _UserId = varUserId;
         }
 
         private async void frmAuthManager_Load(object sender, EventArgs e)
@@ -60,6 +63,8 @@ namespace manager.fiscal.io
 
         private async void cbUser_SelectedIndexChanged(object sender, EventArgs e)
         {
+            // The list keeps what the user checked until another user is chosen.
+            if (clsFunction.IsEqual(clsFunction.funcGetValue(cbUser.SelectedValue), _UserId, true)) return;
             await funcLoadAccessAsync();
         }
 

@@ -9,7 +9,7 @@ namespace manager.fiscal.io
 {
     /// <summary>
     /// The screens of other parts that this window opens: the database list and wizard, the
-    /// server manager and the history of changes (joins the build with those screens).
+    /// server manager and the history of changes.
     /// </summary>
     public partial class frmConfig
     {

@@ -553,6 +553,8 @@ namespace manager.fiscal.io
             var varNode = e.Node;
             var varParentNode = varNode.Parent;
 
+            funcHideServiceMenu();
+
             ((TreeView)sender).SelectedNode = varNode;
             tsmCertificateNew.Visible = false;
             tsmCertificateDel.Visible = false;

@@ -195,13 +195,18 @@ namespace data.fiscal.io
             List<string> varKeys = varMeta == null ? new List<string>() : varMeta.Keys.Select(k => k.Name).ToList();
             Func<Dictionary<string, object>, Dictionary<string, object>> varGetParams = r => varColumns.ToDictionary(c => c, c => r[c] == null ? null : (object)Convert.ToString(r[c], System.Globalization.CultureInfo.InvariantCulture));
 
+            // One transaction a page: one commit instead of one per row.
             return await funcRunAsync(_DbaConStr, funcGetInsertIgnoreSql(pTableName.ToLower(), varColumns, varKeys), varGetParams(pRows[0]), async c =>
             {
                 int varCount = 0;
-                foreach (Dictionary<string, object> varRow in pRows)
+                using (c.Transaction = c.Connection.BeginTransaction())
                 {
-                    foreach (KeyValuePair<string, object> varParam in varGetParams(varRow)) c.Parameters["@" + varParam.Key].Value = varParam.Value ?? DBNull.Value;
-                    varCount += await c.ExecuteNonQueryAsync();
+                    foreach (Dictionary<string, object> varRow in pRows)
+                    {
+                        foreach (KeyValuePair<string, object> varParam in varGetParams(varRow)) c.Parameters["@" + varParam.Key].Value = varParam.Value ?? DBNull.Value;
+                        varCount += await c.ExecuteNonQueryAsync();
+                    }
+                    c.Transaction.Commit();
                 }
                 return varCount;
             });
