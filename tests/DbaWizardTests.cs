@@ -50,11 +50,19 @@ namespace tests
         {
             DbaConStrModel varModel = TestDb.funcModel("fiscal_test2");
             NpgsqlConnection.ClearAllPools();
-            using (intDatabase varDba = await funcOpenAsync(varModel))
+            // Another run of these tests may still be connected to it for a moment: tried again.
+            clsReturn varReturn = new clsReturn();
+            for (int varTry = 0; varTry < 10; varTry++)
             {
-                if (await varDba.funcIsDbaExistAsync()) Assert.False((await varDba.funcDeleteDataBaseAsync()).HasError);
-                Assert.False((await varDba.funcCreateDataBaseAsync()).HasError);
+                using (intDatabase varDba = await funcOpenAsync(varModel))
+                {
+                    varReturn = await varDba.funcIsDbaExistAsync() ? await varDba.funcDeleteDataBaseAsync() : new clsReturn();
+                    if (!varReturn.HasError) varReturn = await varDba.funcCreateDataBaseAsync();
+                }
+                if (!varReturn.HasError) break;
+                await Task.Delay(3000);
             }
+            Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
             return varModel;
         }
 
@@ -158,6 +166,10 @@ namespace tests
             DbaConStrModel varRegistry = new clsDbaConStr().funcGetDbaConfigRegedit();
             Dictionary<string, object> varTagParam = new Dictionary<string, object> { { "tag", "M9-" + varTag + "-%" } };
 
+            // The second database, empty, added to the machine's list as frmDbaItem saves it.
+            DbaConStrModel varDestin = await funcRecreateTest2Async();
+            new clsDbaConStr().funcSaveDbaConfigBuffer((DbaConStrModel)varDestin.GetClone(), false);
+
             // The program's data: a company with its profile folder, a channel, a task, a
             // document, settings and more parameters than the inline limit.
             FilialView varFilial = await funcNewFilialWithFolderAsync(varTag);
@@ -173,9 +185,6 @@ namespace tests
                 await varDba.funcExecuteAsync("INSERT INTO parameter (parkey, paruser, parvalue) SELECT @tag || g, '', 'x' FROM generate_series(1, 10001) g",
                     new Dictionary<string, object> { { "tag", "M9-" + varTag + "-" } });
 
-            // The second database, empty, added to the machine's list as frmDbaItem saves it.
-            DbaConStrModel varDestin = await funcRecreateTest2Async();
-            new clsDbaConStr().funcSaveDbaConfigBuffer((DbaConStrModel)varDestin.GetClone(), false);
 
             List<clsObjWorker> varReports = new List<clsObjWorker>();
             BackgroundWorker varWorker = new BackgroundWorker { WorkerReportsProgress = true };
