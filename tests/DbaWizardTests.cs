@@ -29,9 +29,9 @@ namespace tests
         /// </summary>
         private static ListView funcNewListView()
         {
-            System.Threading.SynchronizationContext varContext = System.Threading.SynchronizationContext.Current;
-            ListView varListView = new ListView();
-            System.Threading.SynchronizationContext.SetSynchronizationContext(varContext);
+            // Controls are made on the screens' thread only: the first one fixes where WinForms posts.
+            ListView varListView = null;
+            clsFormDriver.funcRun(d => varListView = new ListView());
             return varListView;
         }
 
@@ -117,28 +117,30 @@ namespace tests
         {
             TestDb.funcUse();
             new clsDbaConStr().funcSaveDbaConfigBuffer(TestDb.funcModel(), false);
-            System.Threading.SynchronizationContext varContext = System.Threading.SynchronizationContext.Current;
-            using (frmDatabase varForm = new frmDatabase(frmDatabase.enDataType.DbaSelection))
+            clsFormDriver.funcRun(d =>
             {
-                typeof(frmDatabase).GetMethod("frmDatabase_Load", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(varForm, new object[] { null, EventArgs.Empty });
-                ListView varList = (ListView)typeof(frmDatabase).GetField("lsvDbaList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(varForm);
-                List<ListViewItem> varRows = varList.Items.Cast<ListViewItem>().ToList();
-                Assert.Equal("Sim", varRows.Single(r => ((DbaConStrModel)r.Tag).DbaGuid == TestDb.funcModel().DbaGuid).SubItems[4].Text);
-                Assert.Single(varRows, r => r.SubItems[4].Text == "Sim");
-                Assert.Contains(varRows, r => r.SubItems[1].Text == "SQLSRVLOC");
-            }
-            System.Threading.SynchronizationContext.SetSynchronizationContext(varContext);
+                using (frmDatabase varForm = new frmDatabase(frmDatabase.enDataType.DbaSelection))
+                {
+                    typeof(frmDatabase).GetMethod("frmDatabase_Load", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(varForm, new object[] { null, EventArgs.Empty });
+                    ListView varList = (ListView)typeof(frmDatabase).GetField("lsvDbaList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(varForm);
+                    List<ListViewItem> varRows = varList.Items.Cast<ListViewItem>().ToList();
+                    Assert.Equal("Sim", varRows.Single(r => ((DbaConStrModel)r.Tag).DbaGuid == TestDb.funcModel().DbaGuid).SubItems[4].Text);
+                    Assert.Single(varRows, r => r.SubItems[4].Text == "Sim");
+                    Assert.Contains(varRows, r => r.SubItems[1].Text == "SQLSRVLOC");
+                }
+            });
         }
 
         [Fact]
         public async Task LocalMigration_RunsItsStepsUpToTheLocalDbConnection()
         {
             TestDb.funcUse();
-            System.Threading.SynchronizationContext varContext = System.Threading.SynchronizationContext.Current;
-            DbaConStrModel varLocal;
-            using (frmLocalMigration varForm = new frmLocalMigration())
-                varLocal = (DbaConStrModel)typeof(frmLocalMigration).GetField("_clsDbaConStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(varForm);
-            System.Threading.SynchronizationContext.SetSynchronizationContext(varContext);
+            DbaConStrModel varLocal = null;
+            clsFormDriver.funcRun(d =>
+            {
+                using (frmLocalMigration varForm = new frmLocalMigration())
+                    varLocal = (DbaConStrModel)typeof(frmLocalMigration).GetField("_clsDbaConStr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(varForm);
+            });
 
             List<clsObjWorker> varReports = new List<clsObjWorker>();
             BackgroundWorker varWorker = new BackgroundWorker { WorkerReportsProgress = true };

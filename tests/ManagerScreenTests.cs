@@ -26,12 +26,14 @@ namespace tests
     {
         private static readonly BlockingCollection<Action> _Queue = new BlockingCollection<Action>();
         private static Thread _Thread;
+        private static bool _Stuck;
 
         public List<string> Messages { get; } = new List<string>();
         private readonly List<Exception> _Errors = new List<Exception>();
 
         public static void funcRun(Action<clsFormDriver> pBody)
         {
+            if (_Stuck) throw new TimeoutException("screens thread blocked by an earlier test");
             lock (_Queue)
             {
                 if (_Thread == null)
@@ -68,7 +70,8 @@ namespace tests
                     }
                     varDone.Set();
                 });
-                varDone.Wait();
+                // A screen left waiting (a dialog nobody closes) fails its test and the ones after it.
+                if (!varDone.Wait(TimeSpan.FromMinutes(5))) { _Stuck = true; throw new TimeoutException("screens thread blocked"); }
             }
             if (varError != null) throw new Exception(varError.ToString());
         }
