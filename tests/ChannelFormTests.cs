@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -22,7 +20,6 @@ namespace tests
     /// The channel form (frmChannelItem) through its handlers, its list and its dialogs, on the
     /// test database, the servers of .ci/servers and the vendor and cloud-drive stand-ins.
     /// </summary>
-    [Collection("Screens")]
     public class ChannelFormTests : IDisposable
     {
         private const string consUser = "fiscaltest", consPassword = "Fiscal#Test1", consHome = "/home/fiscaltest/";
@@ -33,11 +30,10 @@ namespace tests
         public ChannelFormTests()
         {
             TestDb.funcUse();
-            _Vendor = new clsVendorServer(funcFreePort());
+            _Vendor = new clsVendorServer(TestDb.funcFreePort());
             _Vendor.funcStart();
             Environment.SetEnvironmentVariable("FISCALIO_API_URL", _Vendor.BaseUrl);
-            Random varRandom = new Random();
-            _CNPJ = new[] { 1, 2 }.Select(i => "9" + string.Concat(Enumerable.Range(0, 13).Select(n => varRandom.Next(10)))).ToArray();
+            _CNPJ = new[] { TestDb.funcNewCnpj(), TestDb.funcNewCnpj() };
             foreach (string varCNPJ in _CNPJ)
                 new clsDataFilial().funcInsertAsync(new FilialView { CNPJ = varCNPJ, Nome = "Empresa " + varCNPJ }).Wait();
         }
@@ -49,24 +45,6 @@ namespace tests
         }
 
         #region [HELPERS]
-
-        private static int funcFreePort()
-        {
-            TcpListener varListener = new TcpListener(IPAddress.Loopback, 0);
-            varListener.Start();
-            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
-            varListener.Stop();
-            return varPort;
-        }
-
-        private static void funcServers()
-        {
-            Func<int, bool> varUp = p => { try { using (new TcpClient("127.0.0.1", p)) return true; } catch (SocketException) { return false; } };
-            if (varUp(2121) && varUp(1143)) return;
-            DirectoryInfo varDir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(varDir.FullName, ".ci", "servers"))) varDir = varDir.Parent;
-            System.Diagnostics.Process.Start("bash", Path.Combine(varDir.FullName, ".ci", "servers")).WaitForExit();
-        }
 
         private static T F<T>(object pTarget, string pField) { return clsFormDriver.funcGet<T>(pTarget, pField); }
 
@@ -298,8 +276,8 @@ namespace tests
         [Fact]
         public void M7_ConnectionTestsAndMarketplaceButtons()
         {
-            funcServers();
-            using (clsCloudDriveServer varDrive = new clsCloudDriveServer(funcFreePort(), "ana@drive.test"))
+            ChannelServiceTests.funcServers();
+            using (clsCloudDriveServer varDrive = new clsCloudDriveServer(TestDb.funcFreePort(), "ana@drive.test"))
             {
                 varDrive.funcStart();
                 Environment.SetEnvironmentVariable(clsOAuthService.consOAuthUrlSetting, varDrive.BaseUrl);
@@ -458,6 +436,22 @@ namespace tests
                     frmChannelItem varForm = funcOpen(d, null);
                     funcChoose(d, varForm, "RECEIV", "FOLDER");
                     Func<string, string, bool> varListed = (pCombo, pText) => F<ComboBox>(varForm, pCombo).Items.Cast<object>().Any(o => F<ComboBox>(varForm, pCombo).GetItemText(o) == pText);
+                    // Deletes the item in the manager the form's button opens; the form's list then lacks it.
+                    Action<string, string, string, string, string> funcDelete = (pButton, pManager, pList, pCombo, pText) =>
+                    {
+                        varDialogs.funcAnswer(pManager, f =>
+                        {
+                            ListBox varList = F<ListBox>(f, pList);
+                            Func<object, bool> varIsIt = o => varList.GetItemText(o) == pText;
+                            d.funcPump(() => varList.Items.Cast<object>().Any(varIsIt));
+                            varList.SelectedItem = varList.Items.Cast<object>().First(varIsIt);
+                            funcCtl<Button>(f, "btDelete").PerformClick();
+                            d.funcPump(() => !varList.Items.Cast<object>().Any(varIsIt));
+                            f.Close();
+                        });
+                        funcClick(varForm, pButton);
+                        Assert.True(d.funcPump(() => varDialogs.Done && !varListed(pCombo, pText) && !Application.OpenForms.Cast<Form>().Any(o => o.GetType().Name == pManager)));
+                    };
 
                     // Locked for an unpaid customer: the offer.
                     funcClick(varForm, "btWorkFlow_Click");
@@ -481,17 +475,7 @@ namespace tests
                     });
                     funcClick(varForm, "btWorkFlow_Click");
                     Assert.True(d.funcPump(() => varDialogs.Done && varListed("cbWorkFlow", varFlow)));
-                    varDialogs.funcAnswer("frmWorkFlowManager", f =>
-                    {
-                        ListBox varFlows = F<ListBox>(f, "lstWorkFlow");
-                        d.funcPump(() => varFlows.Items.Cast<WorkFlow>().Any(w => w.Description == varFlow));
-                        varFlows.SelectedItem = varFlows.Items.Cast<WorkFlow>().First(w => w.Description == varFlow);
-                        funcCtl<Button>(f, "btDelete").PerformClick();
-                        d.funcPump(() => varFlows.Items.Cast<WorkFlow>().All(w => w.Description != varFlow));
-                        f.Close();
-                    });
-                    funcClick(varForm, "btWorkFlow_Click");
-                    Assert.True(d.funcPump(() => varDialogs.Done && !varListed("cbWorkFlow", varFlow) && !Application.OpenForms.Cast<Form>().Any(o => o is frmWorkFlowManager)));
+                    funcDelete("btWorkFlow_Click", "frmWorkFlowManager", "lstWorkFlow", "cbWorkFlow", varFlow);
 
                     // Tags: added and renamed, then deleted.
                     varDialogs.funcAnswer("frmTags", f =>
@@ -508,17 +492,7 @@ namespace tests
                     });
                     funcClick(varForm, "btDocInTagValue_Click");
                     Assert.True(d.funcPump(() => varDialogs.Done && varListed("cbDocInTagValue", varTag + " B")));
-                    varDialogs.funcAnswer("frmTags", f =>
-                    {
-                        ListBox varList = F<ListBox>(f, "lstTags");
-                        d.funcPump(() => varList.Items.Cast<Tag>().Any(t => t.Nome == varTag + " B"));
-                        varList.SelectedItem = varList.Items.Cast<Tag>().First(t => t.Nome == varTag + " B");
-                        funcCtl<Button>(f, "btDelete").PerformClick();
-                        d.funcPump(() => varList.Items.Cast<Tag>().All(t => t.Nome != varTag + " B"));
-                        f.Close();
-                    });
-                    funcClick(varForm, "btDocInTagValue_Click");
-                    Assert.True(d.funcPump(() => varDialogs.Done && !varListed("cbDocInTagValue", varTag + " B") && !Application.OpenForms.Cast<Form>().Any(o => o is frmTags)));
+                    funcDelete("btDocInTagValue_Click", "frmTags", "lstTags", "cbDocInTagValue", varTag + " B");
 
                     // External systems: added in the form of its type, then deleted.
                     varDialogs.funcAnswer("frmExtSystManager", f =>
@@ -535,17 +509,7 @@ namespace tests
                     });
                     funcClick(varForm, "btDocOutRecycle_Click");
                     Assert.True(d.funcPump(() => varDialogs.Done && varListed("cbDocOutRecycle", varSyst)));
-                    varDialogs.funcAnswer("frmExtSystManager", f =>
-                    {
-                        ListBox varList = F<ListBox>(f, "lstExtSyst");
-                        d.funcPump(() => varList.Items.Cast<ExtSyst>().Any(x => x.Description == varSyst));
-                        varList.SelectedItem = varList.Items.Cast<ExtSyst>().First(x => x.Description == varSyst);
-                        funcCtl<Button>(f, "btDelete").PerformClick();
-                        d.funcPump(() => varList.Items.Cast<ExtSyst>().All(x => x.Description != varSyst));
-                        f.Close();
-                    });
-                    funcClick(varForm, "btDocOutRecycle_Click");
-                    Assert.True(d.funcPump(() => varDialogs.Done && !varListed("cbDocOutRecycle", varSyst) && !Application.OpenForms.Cast<Form>().Any(o => o is frmExtSystManager)));
+                    funcDelete("btDocOutRecycle_Click", "frmExtSystManager", "lstExtSyst", "cbDocOutRecycle", varSyst);
                     varForm.Close();
                 }
             });

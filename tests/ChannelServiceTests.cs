@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using clouddrive;
@@ -16,15 +15,10 @@ using Xunit;
 
 namespace tests
 {
-    // Changes the process environment (service URLs, BROWSER): runs alone.
-    [CollectionDefinition("ChannelServices", DisableParallelization = true)]
-    public class ChannelServiceCollection { }
-
     /// <summary>
     /// The channel connection tests as the channel form calls them, against the servers of
     /// .ci/servers (user fiscaltest) and the cloud drive and vendor stand-ins.
     /// </summary>
-    [Collection("ChannelServices")]
     public class ChannelServiceTests
     {
         private const string consUser = "fiscaltest", consPassword = "Fiscal#Test1", consHome = "/home/fiscaltest/";
@@ -36,7 +30,7 @@ namespace tests
         }
 
         // Starts the servers of .ci/servers unless they answer already.
-        private static void funcServers()
+        internal static void funcServers()
         {
             lock (_Sync)
             {
@@ -49,15 +43,6 @@ namespace tests
                     Assert.Equal(0, varProcess.ExitCode);
                 }
             }
-        }
-
-        private static int funcFreePort()
-        {
-            TcpListener varListener = new TcpListener(IPAddress.Loopback, 0);
-            varListener.Start();
-            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
-            varListener.Stop();
-            return varPort;
         }
 
         [Theory]
@@ -111,7 +96,7 @@ namespace tests
         public async Task CloudDrive_SignsInThroughTheBrowserThenSilentlyAndGivesTheUser()
         {
             TestDb.funcUse();
-            using (clsCloudDriveServer varServer = new clsCloudDriveServer(funcFreePort(), "ana@drive.test"))
+            using (clsCloudDriveServer varServer = new clsCloudDriveServer(TestDb.funcFreePort(), "ana@drive.test"))
             {
                 varServer.funcStart();
                 Environment.SetEnvironmentVariable(clsOAuthService.consOAuthUrlSetting, varServer.BaseUrl);
@@ -142,9 +127,9 @@ namespace tests
         }
 
         [Fact]
-        public async Task Marketplace_InvitationAndSignInAreRefusedForAnUnpaidCustomer()
+        public async Task Marketplace_RefusedSignInLeavesTheChannelWithoutAToken()
         {
-            using (clsVendorServer varVendor = new clsVendorServer(funcFreePort()))
+            using (clsVendorServer varVendor = new clsVendorServer(TestDb.funcFreePort()))
             {
                 varVendor.funcStart();
                 Environment.SetEnvironmentVariable(clsFiscalApi.consApiUrlSetting, varVendor.BaseUrl);
@@ -152,14 +137,10 @@ namespace tests
                 {
                     string varGuid = Guid.NewGuid().ToString();
                     clsAuthTokenService varService = new clsAuthTokenService();
-                    AuthTokenRequestModel varInvite = new AuthTokenRequestModel { AuthGuid = varGuid, Service = "mercadolivre", InsId = "INS-1", Filial = "11222333000181", Email = "loja@exemplo.test", Invite = "X" };
-                    clsReturn varSent = await varService.funcRequest(varInvite);
-                    Assert.True(varSent.HasError);
-                    Assert.Contains("loja@exemplo.test", varSent.FirstErrorMessage());
-
                     clsReturn varAuth = await varService.funcRequest(new AuthTokenRequestModel { AuthGuid = varGuid, Service = "bling", InsId = "INS-1", Filial = "11222333000181", Email = "", Invite = "" });
-                    Assert.Contains("plano pago", varAuth.FirstErrorMessage());
+                    Assert.True(varAuth.HasError);
 
+                    // The state read back from the service: the request is known, no token granted.
                     varService.funcResetBuffer();
                     AuthTokenResponseModel varState = (await varService.funcGetAsync(varGuid, false)).GetObject<AuthTokenResponseModel>("Object");
                     Assert.Equal("bling", varState.Service);

@@ -15,7 +15,6 @@ namespace tests
     /// The settings window (frmConfig) through its handlers: each tab's save read back by a new
     /// window and by the parameters as the service reads them; cancel; plugins; the opening tab.
     /// </summary>
-    [Collection("Screens")]
     public class ConfigFormTests
     {
         public ConfigFormTests()

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
@@ -37,25 +35,10 @@ namespace tests
 
         #region [HELPERS]
 
-        private static string funcNewCnpj()
-        {
-            string varDigits = string.Concat(Guid.NewGuid().ToByteArray().Select(b => (b % 10).ToString())).Substring(0, 14);
-            return varDigits.Distinct().Count() == 1 ? funcNewCnpj() : varDigits;
-        }
-
         private static string funcKey(string pEmit, string pModel, int pNum)
         {
             string varKey = "35" + "2405" + pEmit + pModel + "001" + pNum.ToString("D9") + "1" + "12345678";
             return varKey + new clsDFeNumService().funcGetDigit(varKey);
-        }
-
-        private int funcFreePort()
-        {
-            TcpListener varListener = new TcpListener(IPAddress.Loopback, 0);
-            varListener.Start();
-            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
-            varListener.Stop();
-            return varPort;
         }
 
         /// <summary>
@@ -63,7 +46,7 @@ namespace tests
         /// </summary>
         private string funcStartSefaz()
         {
-            int varPort = funcFreePort();
+            int varPort = TestDb.funcFreePort();
             string varExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sefaz.exe");
             bool varMono = Type.GetType("Mono.Runtime") != null;
             _Sefaz = Process.Start(new ProcessStartInfo(varMono ? "mono" : varExe, (varMono ? "\"" + varExe + "\" " : "") + varPort + " \"" + _Folder + "\"")
@@ -134,7 +117,7 @@ namespace tests
                 if (await varclsDataCert.funcGetItemByKeyAsync(varSerial) == null)
                     await varclsDataCert.funcInsertAsync(new CertContent { Serial = varSerial, Content = Convert.ToBase64String(varPfx), Password = new clsSecurity().funcEncryptTextSymetric(pPassword, false) });
             }
-            FilialView varclsFilial = new FilialView { CNPJ = pCnpj, Nome = "EMPRESA " + pCnpj, Estado = "SP", CertifType = pCertifType, Certificado = varSerial, WorkProcIdent = pWorkProc };
+            FilialView varclsFilial = new FilialView { CNPJ = pCnpj, Nome = "EMPRESA " + pCnpj, Estado = "35", CertifType = pCertifType, Certificado = varSerial, WorkProcIdent = pWorkProc };
             await new clsDataFilial().funcInsertAsync(varclsFilial);
             await new clsTaskScheduler().funcSyncTaskToScanDocAsync(varclsFilial, true);
             return varclsFilial;
@@ -179,8 +162,8 @@ namespace tests
             TestDb.funcUse();
             Directory.CreateDirectory(_Folder);
             string varWorkProc = "DFE-" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            string varA = funcNewCnpj(), varB = funcNewCnpj(), varA3 = funcNewCnpj(), varDummy = funcNewCnpj().Substring(0, 12);
-            string varSupplier = funcNewCnpj(), varCarrier = funcNewCnpj();
+            string varA = TestDb.funcNewCnpj(), varB = TestDb.funcNewCnpj(), varA3 = TestDb.funcNewCnpj(), varDummy = TestDb.funcNewCnpj().Substring(0, 12);
+            string varSupplier = TestDb.funcNewCnpj(), varCarrier = TestDb.funcNewCnpj();
 
             // 52 NF-e to A (two pages of the service: 50 + 2), the cancellation of the first, one
             // NF-e issued by B, the summary of one that B acknowledged (its manifest event), one

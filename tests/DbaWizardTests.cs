@@ -14,13 +14,6 @@ using Xunit;
 
 namespace tests
 {
-    /// <summary>
-    /// The migration wizard switches the database of the whole process, so these tests run alone.
-    /// </summary>
-    [CollectionDefinition("DbaWizard", DisableParallelization = true)]
-    public class DbaWizardCollection { }
-
-    [Collection("DbaWizard")]
     public class DbaWizardTests
     {
         /// <summary>
@@ -68,7 +61,7 @@ namespace tests
 
         private static async Task<FilialView> funcNewFilialWithFolderAsync(string pTag)
         {
-            FilialView varFilial = new FilialView { CNPJ = "77" + string.Concat(Guid.NewGuid().ToString("N").Select(c => (c % 10).ToString())).Substring(0, 12), Nome = "M9 " + pTag };
+            FilialView varFilial = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "M9 " + pTag };
             await new clsDataFilial().funcInsertAsync(varFilial);
             string varFolder = new clsFileManager().funcGetFolderPath(varFilial.CNPJ);
             Directory.CreateDirectory(varFolder);

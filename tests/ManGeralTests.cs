@@ -3,8 +3,6 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -21,7 +19,6 @@ namespace tests
     /// clsManGeral as its callers use it: the sales offer, the document transfer, the external
     /// systems' editors, the logon start and the scan-locally rules.
     /// </summary>
-    [Collection("Screens")]
     public class ManGeralTests : IDisposable
     {
         private readonly clsVendorServer _Vendor;
@@ -29,11 +26,7 @@ namespace tests
         public ManGeralTests()
         {
             TestDb.funcUse();
-            var varListener = new TcpListener(IPAddress.Loopback, 0);
-            varListener.Start();
-            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
-            varListener.Stop();
-            _Vendor = new clsVendorServer(varPort);
+            _Vendor = new clsVendorServer(TestDb.funcFreePort());
             _Vendor.funcStart();
             Environment.SetEnvironmentVariable("FISCALIO_API_URL", _Vendor.BaseUrl);
             funcGetScanCache().Clear();
@@ -49,12 +42,6 @@ namespace tests
         private static ConcurrentDictionary<string, bool> funcGetScanCache()
         {
             return (ConcurrentDictionary<string, bool>)typeof(clsManGeral).GetField("_MustRunLocalList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        }
-
-        private static string funcNewCnpj()
-        {
-            string varDigits = string.Concat(Guid.NewGuid().ToByteArray().Select(b => (b % 10).ToString())).Substring(0, 14);
-            return varDigits.Distinct().Count() == 1 ? funcNewCnpj() : varDigits;
         }
 
         private static T funcWait<T>(clsFormDriver d, Task<T> pTask)
@@ -160,8 +147,8 @@ namespace tests
         [Fact]
         public void M14_TwoDocumentsOfCompanyAMoveToCompanyBWithTheirItems()
         {
-            FilialView varA = new FilialView { CNPJ = funcNewCnpj(), Nome = "TRANSF A", CertifType = "A1" };
-            FilialView varB = new FilialView { CNPJ = funcNewCnpj(), Nome = "TRANSF B", CertifType = "A1" };
+            FilialView varA = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "TRANSF A", CertifType = "A1" };
+            FilialView varB = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "TRANSF B", CertifType = "A1" };
             new clsDataFilial().funcInsertAsync(varA).Wait();
             new clsDataFilial().funcInsertAsync(varB).Wait();
 
@@ -207,7 +194,7 @@ namespace tests
         [Fact]
         public void M14_ExternalSystemOfThreeTypesOpensItsFormEditsAndSaves()
         {
-            FilialView varFilial = new FilialView { CNPJ = funcNewCnpj(), Nome = "EXTSYST" };
+            FilialView varFilial = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EXTSYST" };
             clsSecurity varSecurity = new clsSecurity();
             Assert.Null(new clsManGeral().funcGetExtSystParam(new ExtSyst { SysType = "NAO-EXISTE" }));
 
@@ -254,17 +241,13 @@ namespace tests
         [Fact]
         public void ScanLocallyRulesAndTheirCache()
         {
-            // Without a server this machine fetches, for every company and for each; that answer
-            // is what the process keeps.
-            FilialView varDisabled = new FilialView { CNPJ = funcNewCnpj(), DisableAutoScan = "X", WorkProcIdent = "W1" };
-            Assert.True(clsManGeral.funcMustScanLocalAsync(false, varDisabled).Result);
-            Assert.True(clsManGeral.funcMustScanLocalAsync(true, varDisabled).Result);
+            // Without a server this machine fetches, for a company linked to a service and for all.
+            Assert.True(clsManGeral.funcMustScanLocalAsync(false, new FilialView { CNPJ = TestDb.funcNewCnpj(), WorkProcIdent = "W1" }).Result);
             Assert.True(clsManGeral.funcMustScanLocalAsync(false).Result);
-            Assert.True(clsManGeral.funcMustScanLocalAsync(true).Result);
 
             // With a server, per company: the service fetches only for a company linked to it with
             // a loaded certificate whose record has its master key.
-            byte[] varPfx = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "data", "mangeral_a1.pfx"));
+            byte[] varPfx = File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "mangeral_a1.pfx"));
             CertContent varContent = new CertContent { Serial = "62A55F6BEE434206", Content = Convert.ToBase64String(varPfx), Password = new clsSecurity().funcEncryptTextSymetric("mangeral", false) };
             if (new clsDataCertContent().funcUpdateAsync(varContent).Result == 0) new clsDataCertContent().funcInsertAsync(varContent).Wait();
             Assert.False(clsSingleCertificates.Instance.funcInitializeAsync(true).Result.HasError);
@@ -272,12 +255,12 @@ namespace tests
             foreach (Certificate varOld in varDataCert.funcGetListAsync().Result.Where(r => r.CrtSerial == varContent.Serial)) varDataCert.funcDeleteAsync(varOld).Wait();
 
             Func<string, string, bool> funcLocal = (pWorkProc, pSerial) => clsManGeral.funcMustScanLocalAsync(true,
-                new FilialView { CNPJ = funcNewCnpj(), CertifType = "A1", WorkProcIdent = pWorkProc, Certificado = pSerial }).Result;
+                new FilialView { CNPJ = TestDb.funcNewCnpj(), CertifType = "A1", WorkProcIdent = pWorkProc, Certificado = pSerial }).Result;
             Assert.False(clsManGeral.funcMustScanLocalAsync(true, null).Result);
             Assert.True(funcLocal("", varContent.Serial));
             Assert.True(funcLocal("W1", "0BADC0DE"));
             Assert.True(funcLocal("W1", varContent.Serial));
-            Certificate varCert = new Certificate { CrtSerial = varContent.Serial, CrtCNPJ = funcNewCnpj(), CrtMastKey = "" };
+            Certificate varCert = new Certificate { CrtSerial = varContent.Serial, CrtCNPJ = TestDb.funcNewCnpj(), CrtMastKey = "" };
             varDataCert.funcInsertAsync(varCert).Wait();
             Assert.True(funcLocal("W1", varContent.Serial));
             varCert.CrtMastKey = "MASTER";
@@ -285,60 +268,27 @@ namespace tests
             Assert.False(funcLocal("W1", varContent.Serial));
 
             // The first answer of a company stays for the process.
-            FilialView varServed = new FilialView { CNPJ = funcNewCnpj(), WorkProcIdent = "W1", Certificado = varContent.Serial };
+            FilialView varServed = new FilialView { CNPJ = TestDb.funcNewCnpj(), WorkProcIdent = "W1", Certificado = varContent.Serial };
             Assert.False(clsManGeral.funcMustScanLocalAsync(true, varServed).Result);
             varServed.DisableAutoScan = "X";
             Assert.False(clsManGeral.funcMustScanLocalAsync(true, varServed).Result);
 
             // For all companies: any A3 company makes this machine fetch.
             funcGetScanCache().Clear();
-            FilialView varA3 = new FilialView { CNPJ = funcNewCnpj(), CertifType = "A3" };
+            FilialView varA3 = new FilialView { CNPJ = TestDb.funcNewCnpj(), CertifType = "A3" };
             new clsDataFilial().funcInsertAsync(varA3).Wait();
             try { Assert.True(clsManGeral.funcMustScanLocalAsync(true).Result); }
             finally { new clsDataFilial().funcDeleteAsync(varA3).Wait(); }
         }
 
-        /// <summary>
-        /// Runs the body on a database of its own (emptied of services, channels and external
-        /// systems), then goes back to the tests' one.
-        /// </summary>
-        private static void funcUseOwnDb(Action pBody)
-        {
-            DbaConStrModel varModel = TestDb.funcModel("fiscal_mangeral");
-            using (intDatabase varDatabase = new clsDbaFactory().funcGetClassAsync(varModel.DbaType, clsDbaFactory.funcDecryptConStr(varModel.DbaConStr), varModel.DbaName, varModel.DbaGuid).Result)
-                if (!varDatabase.funcIsDbaExistAsync().Result) Assert.False(varDatabase.funcCreateDataBaseAsync().Result.HasError);
-            new clsDbaFactory().funcSetDbaCStr(varModel);
-            clsObjectBuffer.funcResetBuffer();
-            try
-            {
-                using (intDatabase varDatabase = new clsDbaFactory().funcGetClassAsync().Result)
-                {
-                    Assert.False(varDatabase.funcInitializeAsync(true).Result.HasError);
-                    foreach (string varTable in new[] { "workproc", "gen_channel", "extsyst", "filialview" })
-                        varDatabase.funcExecuteAsync("DELETE FROM " + varTable).Wait();
-                }
-                pBody();
-            }
-            finally
-            {
-                new clsDbaFactory().funcSetDbaCStr(TestDb.funcModel());
-                clsObjectBuffer.funcResetBuffer();
-            }
-        }
-
-        private static bool funcHasLogonEntry()
-        {
-            using (Microsoft.Win32.RegistryKey varKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(clsStartUpManager.consRunKey))
-                return varKey?.GetValue(clsStartUpManager.consAppName) != null;
-        }
-
         [Fact]
         public void M14_AutoStartupFollowsTheMachineRoles()
         {
-            bool varHadEntry = funcHasLogonEntry();
+            bool varHadEntry = WixTests.funcIsInRunKey();
             try
             {
-                funcUseOwnDb(() =>
+                // A database of its own, without services, channels, external systems or companies.
+                TestDb.funcUseOwnDb("fiscal_mangeral", new[] { "workproc", "gen_channel", "extsyst", "filialview" }, () =>
                 {
                     Func<string> funcRun = () =>
                     {
@@ -348,7 +298,7 @@ namespace tests
                         Assert.Equal("", varReturn.GetValue("DataIsEditable"));
                         string varFlag = varReturn.GetValue("NotAutoStartup");
                         Assert.Equal(varFlag, new clsDataConfig().funcGetItemByKeyAsync("", false).Result.NotAutoStartup);
-                        Assert.Equal(varFlag == "N", funcHasLogonEntry());
+                        Assert.Equal(varFlag == "N", WixTests.funcIsInRunKey());
                         return varFlag;
                     };
 

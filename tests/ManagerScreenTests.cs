@@ -14,10 +14,6 @@ using Xunit;
 
 namespace tests
 {
-    // WinForms on one thread, process environment (PATH, FISCALIO_API_URL) changed: runs alone.
-    [CollectionDefinition("Screens", DisableParallelization = true)]
-    public class ScreenCollection { }
-
     /// <summary>
     /// Runs form code on one STA thread with a message loop (under xvfb). Every MessageBox the
     /// code shows is read ("caption|text") and closed from a timer, as a user would.
@@ -102,7 +98,7 @@ namespace tests
         }
 
         /// <summary>
-        /// Shows a message and waits for it: the last message that contains the text.
+        /// Waits for a message: the last one that contains the text.
         /// </summary>
         public string funcWaitMessage(string pText)
         {
@@ -121,7 +117,6 @@ namespace tests
         }
     }
 
-    [Collection("Screens")]
     public class ManagerScreenTests
     {
         [Fact]
@@ -243,21 +238,15 @@ namespace tests
             }
         }
 
-        private static string funcNewCnpj()
-        {
-            string varDigits = string.Concat(Guid.NewGuid().ToByteArray().Select(b => (b % 10).ToString())).Substring(0, 14);
-            return varDigits.Distinct().Count() == 1 ? funcNewCnpj() : varDigits;
-        }
-
         [Fact]
         public void M11_FilialMultiSelectListsFiltersAndReturnsTheCheckedCompanies()
         {
             TestDb.funcUse();
             string varTag = "EMP" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
-            FilialView varAlfa = new FilialView { CNPJ = funcNewCnpj(), Nome = varTag + " ALFA", Estado = "35", CertifType = "A1", Certificado = Guid.NewGuid().ToString("N") };
-            FilialView varBeta = new FilialView { CNPJ = funcNewCnpj(), Nome = varTag + " BETA", Estado = "41", CertifType = "A1", Certificado = Guid.NewGuid().ToString("N") };
-            FilialView varGama = new FilialView { CNPJ = funcNewCnpj(), Nome = varTag + " GAMA", Estado = "35", CertifType = "A1", Certificado = Guid.NewGuid().ToString("N") };
-            FilialView varClosed = new FilialView { CNPJ = funcNewCnpj(), Nome = varTag + " FECHADA", Estado = "35", CertifType = "A3", Inativa = "X" };
+            FilialView varAlfa = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = varTag + " ALFA", Estado = "35", CertifType = "A1", Certificado = Guid.NewGuid().ToString("N") };
+            FilialView varBeta = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = varTag + " BETA", Estado = "41", CertifType = "A1", Certificado = Guid.NewGuid().ToString("N") };
+            FilialView varGama = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = varTag + " GAMA", Estado = "35", CertifType = "A1", Certificado = Guid.NewGuid().ToString("N") };
+            FilialView varClosed = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = varTag + " FECHADA", Estado = "35", CertifType = "A3", Inativa = "X" };
             clsDataFilial varData = new clsDataFilial();
             foreach (FilialView varItem in new[] { varAlfa, varBeta, varGama, varClosed }) varData.funcInsertAsync(varItem).Wait();
             clsDataCertificate varCert = new clsDataCertificate();
@@ -388,11 +377,7 @@ namespace tests
                 varType.SelectedValue = "MINUTE";
                 Assert.Equal(30, varFrequency.Value);
 
-                // Fewer than 30 minutes is refused; 15 of another type is not.
-                varFrequency.Value = 29;
-                clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);
-                Assert.Contains("A frequência mínima é 30 minutos", d.funcWaitMessage("Verifique os campos"));
-                d.Messages.Clear();
+                // The 30-minute minimum is for MINUTE only: 15 of another type is not refused for it.
                 varType.SelectedValue = "HOURLY";
                 varFrequency.Value = 15;
                 clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);

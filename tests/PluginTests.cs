@@ -52,7 +52,7 @@ namespace tests
             Assert.DoesNotContain(varList.Where(p => p.IsChannelSender), p => p.Guid == consGuid);
 
             // The system-task tick runs its task once per TaskFrequency (60 min); the user tick does not.
-            string varCnpjList = "'" + funcDigits(14) + "'";
+            string varCnpjList = "'" + TestDb.funcNewCnpj() + "'";
             clsTaskManager varclsTaskManager = new clsTaskManager(null);
             await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.USUARIO, varCnpjList);
             await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, varCnpjList);
@@ -67,7 +67,7 @@ namespace tests
             Assert.False(_Load.Value.HasError);
             IPlugin varPlugin = new clsPluginService().funcGetPluginList().Single(p => p.Guid == consGuid);
             clsDataDoc varclsDataDoc = new clsDataDoc();
-            string varCnpj = funcDigits(14), varOther = funcDigits(14);
+            string varCnpj = TestDb.funcNewCnpj(), varOther = TestDb.funcNewCnpj();
             Document varDoc = new Document { Filial = varCnpj, Chave = funcDigits(44), DocType = "NFe" };
             await varclsDataDoc.funcInsertAsync(varDoc);
 
@@ -90,7 +90,7 @@ namespace tests
                 "</CNPJ></emit><dest><CNPJ>" + pDest + "</CNPJ></dest><total><ICMSTot><vNF>10.00</vNF></ICMSTot></total></infNFe></NFe>" +
                 "<protNFe versao=\"4.00\"><infProt><chNFe>" + pKey + "</chNFe><cStat>100</cStat></infProt></protNFe></nfeProc>";
             File.WriteAllText(Path.Combine(varFolder, "a.xml"), varNFe(varKey, varCnpj));
-            File.WriteAllText(Path.Combine(varFolder, "b.xml"), varNFe(funcDigits(44), funcDigits(14)));
+            File.WriteAllText(Path.Combine(varFolder, "b.xml"), varNFe(funcDigits(44), TestDb.funcNewCnpj()));
             await new clsDataParameter().funcSetAsync("PLUGINEXAMPLE-FOLDER-" + varChannel.ID, varFolder);
 
             Assert.Equal("1 arquivo(s) recebido(s)", varPlugin.funcExecuteChannelReceiver(varChannel.ID).Message);

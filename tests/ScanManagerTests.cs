@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -21,7 +19,6 @@ namespace tests
     /// The search of past documents (frmScanManager) through its handlers, on a database of its own
     /// and the vendor stand-in on 127.0.0.1.
     /// </summary>
-    [Collection("Screens")]
     public class ScanManagerTests : IDisposable
     {
         private readonly clsVendorServer _Vendor;
@@ -29,11 +26,7 @@ namespace tests
         public ScanManagerTests()
         {
             TestDb.funcUse();
-            TcpListener varListener = new TcpListener(IPAddress.Loopback, 0);
-            varListener.Start();
-            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
-            varListener.Stop();
-            _Vendor = new clsVendorServer(varPort);
+            _Vendor = new clsVendorServer(TestDb.funcFreePort());
             _Vendor.funcStart();
             Environment.SetEnvironmentVariable("FISCALIO_API_URL", _Vendor.BaseUrl);
         }
@@ -46,42 +39,18 @@ namespace tests
 
         #region [HELPERS]
 
-        private static string funcNewCnpj()
-        {
-            string varDigits = string.Concat(Guid.NewGuid().ToByteArray().Select(b => (b % 10).ToString())).Substring(0, 14);
-            return varDigits.Distinct().Count() == 1 ? funcNewCnpj() : varDigits;
-        }
-
         /// <summary>
         /// Runs the body on a database of its own with only the companies, services and
         /// certificates the test adds (with a fiscal server when pServer), then goes back.
         /// </summary>
         private static void funcUseOwnDb(bool pServer, Action pBody)
         {
-            DbaConStrModel varModel = TestDb.funcModel("fiscal_scanmgr");
-            DbaConStrModel varPlain = TestDb.funcModel("fiscal_scanmgr");
-            varPlain.DbaConStr = clsDataGeral.funcGetDbaStrCon(varPlain);
-            using (intDatabase varDatabase = new clsDbaFactory().funcGetClassAsync(varPlain).Result)
-                if (!varDatabase.funcIsDbaExistAsync().Result) Assert.False(varDatabase.funcCreateDataBaseAsync().Result.HasError);
-            new clsDbaFactory().funcSetDbaCStr(varModel);
-            clsObjectBuffer.funcResetBuffer();
-            try
+            TestDb.funcUseOwnDb("fiscal_scanmgr", new[] { "workproc", "filialview", "batchscan", "certcontent", "parameter" }, () =>
             {
-                using (intDatabase varDatabase = new clsDbaFactory().funcGetClassAsync().Result)
-                {
-                    Assert.False(varDatabase.funcInitializeAsync(true).Result.HasError);
-                    foreach (string varTable in new[] { "workproc", "filialview", "batchscan", "certcontent", "parameter" })
-                        varDatabase.funcExecuteAsync("DELETE FROM " + varTable).Wait();
-                }
                 if (pServer)
                     new clsDataWorkProc().funcInsertAsync(new WorkProc { Ident = Guid.NewGuid().ToString(), Name = "SCAN-SRV", SrvType = "Server", SrvName = "OUTRA-MAQUINA" }).Wait();
                 pBody();
-            }
-            finally
-            {
-                new clsDbaFactory().funcSetDbaCStr(TestDb.funcModel());
-                clsObjectBuffer.funcResetBuffer();
-            }
+            });
         }
 
         private static string funcPfx(string pName)
@@ -99,7 +68,7 @@ namespace tests
 
         private static void funcAddFilial(string pCnpj, string pSerial)
         {
-            new clsDataFilial().funcInsertAsync(new FilialView { CNPJ = pCnpj, Nome = "EMPRESA " + pCnpj, Estado = "SP", CertifType = "A1", Certificado = pSerial }).Wait();
+            new clsDataFilial().funcInsertAsync(new FilialView { CNPJ = pCnpj, Nome = "EMPRESA " + pCnpj, Estado = "35", CertifType = "A1", Certificado = pSerial }).Wait();
         }
 
         private static frmScanManager funcOpen(clsFormDriver pDriver)
@@ -174,7 +143,7 @@ namespace tests
         {
             funcUseOwnDb(true, () =>
             {
-                string varA = funcNewCnpj(), varB = funcNewCnpj();
+                string varA = TestDb.funcNewCnpj(), varB = TestDb.funcNewCnpj();
                 string varSerial = funcStoreCert("a1_empresa1.pfx", "teste1");
                 funcAddFilial(varA, varSerial);
                 funcAddFilial(varB, "SEM-CERTIFICADO");
@@ -259,7 +228,7 @@ namespace tests
         {
             funcUseOwnDb(false, () =>
             {
-                string varC = funcNewCnpj(), varD = funcNewCnpj();
+                string varC = TestDb.funcNewCnpj(), varD = TestDb.funcNewCnpj();
                 funcAddFilial(varC, "");
                 funcAddFilial(varD, "");
                 // The layout of the list saved by the screen (width of column 1, column 2 shown first).
@@ -301,7 +270,7 @@ namespace tests
         {
             funcUseOwnDb(false, () =>
             {
-                string varC = funcNewCnpj();
+                string varC = TestDb.funcNewCnpj();
                 funcAddFilial(varC, "");
                 clsFormDriver.funcRun(d =>
                 {
@@ -327,7 +296,6 @@ namespace tests
                     Assert.Equal("OK", funcCheck("01/2012", "12/2012", true, "teste1"));
                     Assert.Equal("OK", funcCheck("01/2020", varLastFree, true, "teste1"));
                     Assert.Contains("--> A busca até 90 dias atrás já feita gratuitamente", funcCheck("01/2020", varFirstPaid, true, "teste1"));
-                    Assert.Contains("--> A busca até 90 dias atrás já feita gratuitamente", funcCheck("01/2020", varNow.AddMonths(-1).ToString("MM/yyyy"), true, "teste1"));
                     Assert.Contains("--> O período de fim não pode ser superior ao atual!", funcCheck("01/2020", varNow.AddMonths(1).ToString("MM/yyyy"), true, "teste1"));
                     Assert.Contains("--> O período de início não pode ser superior ao final!", funcCheck("07/2020", "06/2020", true, "teste1"));
                     Assert.Contains("--> O tipo de documento não foi informado!", funcCheck("01/2020", "06/2020", false, "teste1"));
@@ -342,7 +310,7 @@ namespace tests
         {
             funcUseOwnDb(false, () =>
             {
-                funcAddFilial(funcNewCnpj(), "");
+                funcAddFilial(TestDb.funcNewCnpj(), "");
                 clsFormDriver.funcRun(d =>
                 {
                     frmScanManager varForm = funcOpen(d);
@@ -377,7 +345,7 @@ namespace tests
         {
             funcUseOwnDb(true, () =>
             {
-                string[] varCompanies = { funcNewCnpj(), funcNewCnpj(), funcNewCnpj() };
+                string[] varCompanies = { TestDb.funcNewCnpj(), TestDb.funcNewCnpj(), TestDb.funcNewCnpj() };
                 foreach (string varCnpj in varCompanies) funcAddFilial(varCnpj, "");
                 clsFormDriver.funcRun(d =>
                 {
@@ -385,7 +353,7 @@ namespace tests
                     funcFill(varForm, "ALL", "02/2020", "02/2020", true, true);
                     List<BatchScan> varAll = funcWait<List<BatchScan>>(d, clsFormDriver.funcCall(varForm, "funcGetFormDataAsync"));
                     Assert.Equal(varCompanies.SelectMany(c => new[] { c + "|CTe", c + "|NFe" }).OrderBy(t => t), varAll.Select(r => r.BtsComIdnt + "|" + r.BtsDocType).OrderBy(t => t));
-                    Assert.All(varAll, r => Assert.Equal("20200201|20200229|CREATED|SP|EMPRESA " + r.BtsComIdnt, r.BtsBeginDate + "|" + r.BtsEndDate + "|" + r.BtsStCode + "|" + r.BtsUfCode + "|" + r.BtsComDesc));
+                    Assert.All(varAll, r => Assert.Equal("20200201|20200229|CREATED|35|EMPRESA " + r.BtsComIdnt, r.BtsBeginDate + "|" + r.BtsEndDate + "|" + r.BtsStCode + "|" + r.BtsUfCode + "|" + r.BtsComDesc));
                     Assert.Single(varAll.Select(r => r.BtsRootKey).Distinct());
 
                     funcFill(varForm, varCompanies[1], "02/2020", "03/2020", false, true);

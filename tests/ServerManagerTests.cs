@@ -19,7 +19,6 @@ namespace tests
     /// by the service-manager stand-in (stubs/scm) on a database of their own, its companies,
     /// certificates and toolbar.
     /// </summary>
-    [Collection("Screens")]
     public class ServerManagerTests
     {
         private static readonly string[] consEnv = { "PATH", "FISCALIO_DATA", "FISCALIO_API_URL", "MONO_REGISTRY_PATH", "HOME" };
@@ -37,18 +36,6 @@ namespace tests
 
         private static void funcClick(object pForm, string pHandler) { clsFormDriver.funcCall(pForm, pHandler, null, EventArgs.Empty); }
 
-        private static string funcScFolder()
-        {
-            DirectoryInfo varDir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(varDir.FullName, "stubs", "scm"))) varDir = varDir.Parent;
-            return Path.Combine(varDir.FullName, "stubs", "scm", "bin", "Debug");
-        }
-
-        private static string funcNewCnpj()
-        {
-            return "7" + string.Concat(Guid.NewGuid().ToByteArray().Select(b => (b % 10).ToString())).Substring(0, 13);
-        }
-
         /// <summary>
         /// The body with the process on a database, data folder, registry and vendor stand-in of its
         /// own, sc on PATH; afterwards the services it installed go and all is put back.
@@ -62,7 +49,7 @@ namespace tests
                 try
                 {
                     Directory.CreateDirectory(Path.Combine(varRun.DataFolder, "home"));
-                    Environment.SetEnvironmentVariable("PATH", funcScFolder() + Path.PathSeparator + varEnv["PATH"]);
+                    Environment.SetEnvironmentVariable("PATH", varRun.ScFolder + Path.PathSeparator + varEnv["PATH"]);
                     Environment.SetEnvironmentVariable("FISCALIO_DATA", varRun.DataFolder);
                     Environment.SetEnvironmentVariable("FISCALIO_API_URL", varRun.Vendor.BaseUrl);
                     Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(varRun.DataFolder, "reg"));
@@ -188,8 +175,8 @@ namespace tests
             funcWithRun(r =>
             {
                 clsDataFilial varclsDataFilial = new clsDataFilial();
-                FilialView varC1 = new FilialView { CNPJ = funcNewCnpj(), Nome = "EMPRESA M2 UM", Estado = "35", CertifType = "A1" };
-                FilialView varC2 = new FilialView { CNPJ = funcNewCnpj(), Nome = "EMPRESA M2 DOIS", Estado = "35", CertifType = "A1" };
+                FilialView varC1 = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EMPRESA M2 UM", Estado = "35", CertifType = "A1" };
+                FilialView varC2 = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EMPRESA M2 DOIS", Estado = "35", CertifType = "A1" };
                 varclsDataFilial.funcInsertAsync(varC1).Wait();
                 varclsDataFilial.funcInsertAsync(varC2).Wait();
                 Func<FilialView, string> funcLink = f => R(() => new clsDataFilial().funcGetItemByKeyAsync(f.CNPJ, false)).WorkProcIdent;
@@ -327,7 +314,7 @@ namespace tests
         {
             funcWithRun(r =>
             {
-                FilialView varC1 = new FilialView { CNPJ = funcNewCnpj(), Nome = "EMPRESA LOCAL", Estado = "35", CertifType = "A1", WorkProcIdent = "S9" };
+                FilialView varC1 = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EMPRESA LOCAL", Estado = "35", CertifType = "A1", WorkProcIdent = "S9" };
                 new clsDataFilial().funcInsertAsync(varC1).Wait();
                 clsFormDriver.funcRun(d =>
                 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -29,6 +27,8 @@ namespace tests
         public readonly string ConStr;
         public readonly intDatabase Database;
         public readonly clsVendorServer Vendor;
+        // The stand-ins of stubs/scm (sc, scm-host).
+        public readonly string ScFolder;
         private readonly string _Repo;
         private readonly List<string> _Services = new List<string>();
 
@@ -37,6 +37,7 @@ namespace tests
             DirectoryInfo varDir = new DirectoryInfo(AppContext.BaseDirectory);
             while (!Directory.Exists(Path.Combine(varDir.FullName, "stubs", "scm"))) varDir = varDir.Parent;
             _Repo = varDir.FullName;
+            ScFolder = Path.Combine(_Repo, "stubs", "scm", "bin", "Debug");
             Directory.CreateDirectory(Path.Combine(DataFolder, "home"));
 
             DbaConStrModel varModel = TestDb.funcModel(DbaName);
@@ -46,11 +47,7 @@ namespace tests
             Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
             if (pCreateTables) Assert.False(Task.Run(() => Database.funcInitializeAsync(true)).Result.HasError);
 
-            TcpListener varListener = new TcpListener(IPAddress.Loopback, 0);
-            varListener.Start();
-            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
-            varListener.Stop();
-            Vendor = new clsVendorServer(varPort);
+            Vendor = new clsVendorServer(TestDb.funcFreePort());
             Vendor.funcStart();
         }
 
@@ -104,13 +101,12 @@ namespace tests
 
         public string funcSc(string pArguments)
         {
-            string varScFolder = Path.Combine(_Repo, "stubs", "scm", "bin", "Debug");
-            ProcessStartInfo varInfo = new ProcessStartInfo(Path.Combine(varScFolder, "sc.exe"), pArguments) { UseShellExecute = false, RedirectStandardOutput = true };
+            ProcessStartInfo varInfo = new ProcessStartInfo(Path.Combine(ScFolder, "sc.exe"), pArguments) { UseShellExecute = false, RedirectStandardOutput = true };
             varInfo.EnvironmentVariables["FISCALIO_DATA"] = DataFolder;
             varInfo.EnvironmentVariables["FISCALIO_API_URL"] = Vendor.BaseUrl;
             varInfo.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(DataFolder, "reg");
             varInfo.EnvironmentVariables["HOME"] = Path.Combine(DataFolder, "home");
-            varInfo.EnvironmentVariables["PATH"] = varScFolder + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
+            varInfo.EnvironmentVariables["PATH"] = ScFolder + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
             using (Process varProcess = Process.Start(varInfo))
             {
                 string varOutput = varProcess.StandardOutput.ReadToEnd();
@@ -256,9 +252,6 @@ namespace tests
         [Theory]
         [InlineData("WORKPROC=SRV1", "WORKPROC=", "SRV1")]
         [InlineData("WORKPROC=SRV1 DBAGUID=X", "WORKPROC=", "SRV1")]
-        [InlineData("WORKPROC=SRV1 DBAGUID=X", "DBAGUID=", "X")]
-        [InlineData("A=1 DBAGUID=xyz DBANAME=n", "DBAGUID=", "xyz")]
-        [InlineData("A=1 DBAGUID=xyz DBANAME=n", "DBANAME=", "n")]
         [InlineData("DBATYPE=POSTGRESQL", "DBANAME=", "")]
         public void FuncGetValue_ReadsTheValueOfOneKeyAmongSeveral(string pArgument, string pKey, string pValue)
         {

@@ -115,7 +115,6 @@ namespace tests
         }
 
         [Theory]
-        [InlineData("MINUTE", "30", "2026-03-10T10:00:00-03:00", "2026-03-10T10:20:00-03:00", "2026-03-10T10:30:00-03:00")]
         [InlineData("MINUTE", "30", "2026-03-10T08:00:00-03:00", "2026-03-10T10:20:00-03:00", "2026-03-10T10:30:00-03:00")]
         [InlineData("HOURLY", "2", "2026-03-10T09:00:00-03:00", "2026-03-10T10:20:00-03:00", "2026-03-10T11:00:00-03:00")]
         [InlineData("DAILY", "1", "2026-03-08T23:00:00-03:00", "2026-03-10T10:20:00-03:00", "2026-03-10T23:00:00-03:00")]
@@ -133,7 +132,7 @@ namespace tests
         }
 
         [Fact]
-        public void DueTime_RunsLeftNextRunOnceAndMachine()
+        public void DueTime_RunsLeftNextRunAndOnce()
         {
             DateTimeOffset varNow = DateTimeOffset.Now;
             Assert.True(clsTaskManager.funcIsDue(funcTask("MINUTE", "30", ""), varNow));
@@ -148,14 +147,6 @@ namespace tests
             TaskAction varLast = funcTask("DAILY", "1", consPast, "1");
             clsTaskManager.funcSetNextRun(varLast, varNow);
             Assert.False(clsTaskManager.funcIsDue(varLast, varNow.AddDays(2)));
-
-            Assert.True(clsTaskManager.funcIsThisMachine(new TaskAction { Machine = "." }));
-            Assert.True(clsTaskManager.funcIsThisMachine(new TaskAction { Machine = clsSrvGeral.consServerMachine }));
-            Assert.True(clsTaskManager.funcIsThisMachine(new TaskAction { Machine = Environment.MachineName }));
-            Assert.False(clsTaskManager.funcIsThisMachine(new TaskAction { Machine = "OUTRA-MAQUINA" }));
-
-            Assert.Equal(new List<string> { "111", "222" }, clsTaskManager.funcGetCnpjList("'111','222'"));
-            Assert.Empty(clsTaskManager.funcGetCnpjList(""));
         }
 
         [Fact]

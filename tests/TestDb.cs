@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using data.fiscal.io;
 using util.fiscal.io;
 using Xunit;
@@ -42,6 +45,55 @@ namespace tests
                 }
                 _Ready = true;
             }
+        }
+
+        /// <summary>
+        /// Runs the body on a database of its own (made when missing, its tables created and the
+        /// given ones emptied), then goes back to the tests' one.
+        /// </summary>
+        public static void funcUseOwnDb(string pDbaName, string[] pTables, Action pBody)
+        {
+            DbaConStrModel varModel = funcModel(pDbaName);
+            using (intDatabase varDatabase = new clsDbaFactory().funcGetClassAsync(varModel.DbaType, clsDbaFactory.funcDecryptConStr(varModel.DbaConStr), varModel.DbaName, varModel.DbaGuid).Result)
+                if (!varDatabase.funcIsDbaExistAsync().Result) Assert.False(varDatabase.funcCreateDataBaseAsync().Result.HasError);
+            new clsDbaFactory().funcSetDbaCStr(varModel);
+            clsObjectBuffer.funcResetBuffer();
+            try
+            {
+                using (intDatabase varDatabase = new clsDbaFactory().funcGetClassAsync().Result)
+                {
+                    Assert.False(varDatabase.funcInitializeAsync(true).Result.HasError);
+                    foreach (string varTable in pTables)
+                        varDatabase.funcExecuteAsync("DELETE FROM " + varTable).Wait();
+                }
+                pBody();
+            }
+            finally
+            {
+                new clsDbaFactory().funcSetDbaCStr(funcModel());
+                clsObjectBuffer.funcResetBuffer();
+            }
+        }
+
+        /// <summary>
+        /// A port of 127.0.0.1 free a moment ago, for a stand-in server.
+        /// </summary>
+        public static int funcFreePort()
+        {
+            TcpListener varListener = new TcpListener(IPAddress.Loopback, 0);
+            varListener.Start();
+            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
+            varListener.Stop();
+            return varPort;
+        }
+
+        /// <summary>
+        /// 14 digits of a company no other test uses (never one digit repeated: that is a dummy company).
+        /// </summary>
+        public static string funcNewCnpj()
+        {
+            string varDigits = string.Concat(Guid.NewGuid().ToByteArray().Select(b => (b % 10).ToString())).Substring(0, 14);
+            return varDigits.Distinct().Count() == 1 ? funcNewCnpj() : varDigits;
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Microsoft.Win32;
 using util.fiscal.io;
 using vendor;
@@ -12,11 +10,6 @@ using Xunit;
 
 namespace tests
 {
-    // Changes FISCALIO_DATA and FISCALIO_API_URL of the process: runs alone.
-    [CollectionDefinition("WIX", DisableParallelization = true)]
-    public class WixCollection { }
-
-    [Collection("WIX")]
     public class WixTests : IDisposable
     {
         private readonly string _OldData = Environment.GetEnvironmentVariable("FISCALIO_DATA");
@@ -25,12 +18,7 @@ namespace tests
 
         public WixTests()
         {
-            var varListener = new TcpListener(IPAddress.Loopback, 0);
-            varListener.Start();
-            int varPort = ((IPEndPoint)varListener.LocalEndpoint).Port;
-            varListener.Stop();
-
-            _Vendor = new clsVendorServer(varPort);
+            _Vendor = new clsVendorServer(TestDb.funcFreePort());
             _Vendor.funcStart();
             Environment.SetEnvironmentVariable("FISCALIO_API_URL", _Vendor.BaseUrl);
             Environment.SetEnvironmentVariable("FISCALIO_DATA", _Data);
@@ -58,7 +46,7 @@ namespace tests
             }
         }
 
-        private static bool funcIsInRunKey()
+        internal static bool funcIsInRunKey()
         {
             using (RegistryKey varKey = Registry.CurrentUser.OpenSubKey(clsStartUpManager.consRunKey))
             {

@@ -7,8 +7,9 @@ using util.fiscal.io;
 namespace manager.fiscal.io
 {
     /// <summary>
-    /// The changes of an object not yet saved: each field whose value on screen differs from the
-    /// stored one (a channel is read from gen_channel; a new one has every filled field changed).
+    /// The changes of an object not yet saved: each field whose value differs from the stored
+    /// one. Only a channel is read back (from gen_channel); a new channel or any other object
+    /// shows every filled field.
     /// </summary>
     public class frmChangeManager : Form
     {

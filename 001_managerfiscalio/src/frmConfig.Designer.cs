@@ -8,11 +8,6 @@ namespace manager.fiscal.io
 {
     partial class frmConfig
     {
-        /// <summary>
-        /// Wires the buttons that open the screens of frmConfig.2.cs.
-        /// </summary>
-        partial void funcAddManagerHandlers();
-
         protected override void Dispose(bool disposing)
         {
             if (disposing && (components != null))
@@ -173,6 +168,7 @@ namespace manager.fiscal.io
             funcAddControl(pnContent, btChanges, 0, 525, 120, 30, "Alterações");
             btChanges.Image = Resources.image_changes;
             btChanges.ImageAlign = ContentAlignment.MiddleLeft;
+            btChanges.Click += new EventHandler(btChanges_Click);
             funcAddControl(pnContent, lbStatusSave, 130, 533, 440, 17, "");
             funcAddControl(pnContent, btSalvar, 584, 525, 98, 30, "&Salvar");
             btSalvar.Click += new EventHandler(btSalvar_Click);
@@ -235,6 +231,8 @@ namespace manager.fiscal.io
             btDbaConStr.Click += new EventHandler(btDbaConStr_Click);
             funcAddControl(tabProxy, btDbaWizard, 620, 292, 140, 30, "Bancos de dados");
             funcAddControl(tabProxy, btServerManager, 620, 327, 140, 30, "Servidores");
+            btDbaWizard.Click += new EventHandler(btDbaWizard_Click);
+            btServerManager.Click += new EventHandler(btServerManager_Click);
             #endregion
 
             #region [OPTIONS]
@@ -377,6 +375,7 @@ namespace manager.fiscal.io
             funcAddControl(tabAdvanced, lkbAuthManager, 15, 403, 250, 17, "Controle de acessos");
             lkbAuthManager.LinkClicked += new LinkLabelLinkClickedEventHandler(lkbAuthManager_LinkClicked);
             funcAddControl(tabAdvanced, lkbChangeManger, 15, 425, 250, 17, "Histórico de alterações");
+            lkbChangeManger.LinkClicked += new LinkLabelLinkClickedEventHandler(btChanges_Click);
             funcAddTitle(tabAdvanced, label19, 395, 10, 370, "Busca de documentos (DF-e)");
             funcAddControl(tabAdvanced, label22, 400, 35, 140, 17, "Buscar:");
             funcAddControl(tabAdvanced, cbTimerScan, 545, 32, 220, 21);
@@ -489,7 +488,6 @@ namespace manager.fiscal.io
             Load += new EventHandler(frmConfig_Load);
             FormClosing += new FormClosingEventHandler(frmConfig_FormClosing);
             HelpRequested += new HelpEventHandler(frmConfig_HelpRequested);
-            funcAddManagerHandlers();
             ResumeLayout(false);
         }
     }

@@ -707,6 +707,43 @@ namespace manager.fiscal.io
             funcLoadDbaData();
         }
 
+        private async void btDbaWizard_Click(object sender, EventArgs e)
+        {
+            using (frmDatabase varForm = new frmDatabase(frmDatabase.enDataType.DbaSelection))
+                varForm.ShowDialog(this);
+            await funcReloadDbaAsync();
+        }
+
+        private async void btServerManager_Click(object sender, EventArgs e)
+        {
+            if (!await clsScreenGeral.funcHasAccessAsync("SERVER-MANAGER"))
+                return;
+            using (frmServerManager varForm = new frmServerManager())
+                varForm.ShowDialog(this);
+            await funcReloadDbaAsync();
+        }
+
+        /// <summary>
+        /// The history of changes of the Configuration (a paid feature).
+        /// </summary>
+        private async void btChanges_Click(object sender, EventArgs e)
+        {
+            string varFeatureIdCode = clsFeatureService.consChangeManager;
+            await varclsDataParam.funcAddCounterAsync(varFeatureIdCode + "-CLICKS");
+
+            if (clsFunction.Contains(await varclsFeatService.funcGetFeatTypeAsync(varFeatureIdCode), "LOCK"))
+            {
+                await new clsManGeral().funcGetSalesActionAsync(this, varFeatureIdCode);
+                return;
+            }
+
+            if (!await clsScreenGeral.funcHasAccessAsync("CHANGE-MANAGER", "MANAGER", typeof(Configuration).Name))
+                return;
+
+            using (frmChangeManager varForm = new frmChangeManager(varclsConfig))
+                varForm.ShowDialog(this);
+        }
+
         #endregion
 
         #region [SAVE / CLOSE]

@@ -20,7 +20,6 @@ namespace manager.fiscal.io
 
         #region Atributos
 
-        private enDataType _DataType;
         private clsDbaWizard varclsDbaWizard;
         private clsDbaConStr _clsDbaConStr = new clsDbaConStr();
         private DbaConStrModel _clsDbaDestin;
@@ -30,7 +29,6 @@ namespace manager.fiscal.io
         public frmDatabase(enDataType pDataType)
         {
             InitializeComponent();
-            _DataType = pDataType;
             // The wizard reports each step to the worker, as in frmLocalMigration.
             varclsDbaWizard = new clsDbaWizard(backWorkTaskRunner);
         }

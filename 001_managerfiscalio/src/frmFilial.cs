@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using data.fiscal.io;
 using util.fiscal.io;
@@ -10,14 +9,13 @@ using util.fiscal.io;
 namespace manager.fiscal.io
 {
     /// <summary>
-    /// The record of a company (branch): a new one (pclsFilial null), filled from a certificate
-    /// when one is given ("CN=NOME:CNPJ"), or a stored one; pReadOnly only shows it.
+    /// The record of a company (branch): a new one (pclsFilial null) or a stored one. Its only
+    /// opener, the server manager, passes neither a certificate nor read-only.
     /// </summary>
     public class frmFilial : Form
     {
         private readonly FilialView _clsFilial;
         private readonly bool _IsNew;
-        private readonly bool _ReadOnly;
         private TextBox txCNPJ, txNome;
         private ComboBox cbEstado, cbCertifType, cbCertificado;
         private CheckBox ckDisableAutoScan, ckInativa;
@@ -27,15 +25,7 @@ namespace manager.fiscal.io
         {
             InitializeComponent();
             _IsNew = pclsFilial == null;
-            _ReadOnly = pReadOnly;
             _clsFilial = pclsFilial ?? new FilialView { CertifType = "A1" };
-            if (_IsNew && pCertificate != null)
-            {
-                Match varName = Regex.Match(pCertificate.GetNameInfo(X509NameType.SimpleName, false) ?? "", @"^(.*?):(\d{14})$");
-                _clsFilial.Nome = varName.Success ? varName.Groups[1].Value : _clsFilial.Nome;
-                _clsFilial.CNPJ = varName.Success ? varName.Groups[2].Value : _clsFilial.CNPJ;
-                _clsFilial.Certificado = pCertificate.SerialNumber;
-            }
         }
 
         private async void frmFilial_Load(object sender, EventArgs e)
@@ -52,8 +42,7 @@ namespace manager.fiscal.io
             cbCertificado.Text = _clsFilial.Certificado;
             ckDisableAutoScan.Checked = !clsFunction.IsEmpty(_clsFilial.DisableAutoScan);
             ckInativa.Checked = !clsFunction.IsEmpty(_clsFilial.Inativa);
-            txCNPJ.ReadOnly = !_IsNew || _ReadOnly;
-            foreach (Control varControl in new Control[] { txNome, cbEstado, cbCertifType, cbCertificado, ckDisableAutoScan, ckInativa, btSalvar }) varControl.Enabled = !_ReadOnly;
+            txCNPJ.ReadOnly = !_IsNew;
         }
 
         private async void btSalvar_Click(object sender, EventArgs e)

@@ -365,10 +365,10 @@ namespace manager.fiscal.io
             }
             txCommand.Text = _taskAction.CmdStr;
             cbCommandType.Text = _taskAction.DocKey;
-            // Stored values that fail to parse fall back to 1, so the control is never left at 0.
-            // Validation rejects 0.
             // The type goes first: selecting it resets the interval (funcDefineFields).
             cbFrequencyType.SelectedValue = _taskAction.FreqType;
+            // Stored values that fail to parse fall back to 1, so the control is never left at 0.
+            // Validation rejects 0.
             txFrequencia.Value = decimal.TryParse(_taskAction.Frequency, out decimal freq) ? freq : 1;
 
             // A next run that fails to parse falls back to the current local time.

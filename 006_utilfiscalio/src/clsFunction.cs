@@ -218,14 +218,12 @@ namespace util.fiscal.io
 
         #region [SERVICE]
 
-        private static bool _IsService;
         private static string _LoggerType = string.Empty;
 
         /// <summary>
-        /// Marks the process as the Windows service: no screen is shown.
+        /// The process runs as the Windows service. No part of this program asks, so nothing is kept.
         /// </summary>
-        public static void funcDefineAsService() { _IsService = true; }
-        public static bool funcIsService() { return _IsService; }
+        public static void funcDefineAsService() { }
 
         /// <summary>
         /// The logger type in use: "LOGRES" logs warnings and errors only, any other type every level.

@@ -219,9 +219,6 @@ namespace data.fiscal.io
         /// <summary>The SQL that rebuilds the indexes of one table.</summary>
         protected abstract string funcGetReindexSql(string pTableName);
 
-        /// <summary>The SQL that backs the database up into the file @file; "" when the engine has none.</summary>
-        protected virtual string funcGetBackupSql() { return string.Empty; }
-
         /// <summary>
         /// Rebuilds the indexes of every table of the database.
         /// </summary>
@@ -246,26 +243,7 @@ namespace data.fiscal.io
         /// <summary>
         /// Backs the database up into the file (a path of the database's machine).
         /// </summary>
-        public virtual async Task<clsReturn> funcBackupAsync(string pFile)
-        {
-            clsReturn varReturn = new clsReturn();
-            try
-            {
-                if (clsFunction.IsEmpty(funcGetBackupSql()))
-                {
-                    varReturn.AddError("9999", "Cópia de segurança não oferecida pelo banco de dados " + _DbaType + ".", null);
-                    return varReturn;
-                }
-                await funcExecuteAsync(funcGetBackupSql(), new Dictionary<string, object> { { "file", pFile } });
-                varReturn.AddMessage(new clsMessage("I", "", "Cópia de segurança: " + pFile, null));
-                varReturn.ActionDone = true;
-            }
-            catch (Exception ex)
-            {
-                varReturn.AddMessage(new clsMessage("E", funcGetErrorNumber(ex), ex.Message, ex, _DbaType));
-            }
-            return varReturn;
-        }
+        public abstract Task<clsReturn> funcBackupAsync(string pFile);
 
         #endregion
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Common;
 using System.Data.SqlClient;
+using System.Threading.Tasks;
 using util.fiscal.io;
 
 namespace data.fiscal.io
@@ -86,9 +87,20 @@ namespace data.fiscal.io
             return "ALTER INDEX ALL ON " + funcQuoteName(pTableName) + " REBUILD";
         }
 
-        protected override string funcGetBackupSql()
+        public override async Task<clsReturn> funcBackupAsync(string pFile)
         {
-            return "DECLARE @dba sysname = DB_NAME(); BACKUP DATABASE @dba TO DISK = @file WITH INIT";
+            clsReturn varReturn = new clsReturn();
+            try
+            {
+                await funcExecuteAsync("DECLARE @dba sysname = DB_NAME(); BACKUP DATABASE @dba TO DISK = @file WITH INIT", new Dictionary<string, object> { { "file", pFile } });
+                varReturn.AddMessage(new clsMessage("I", "", "Cópia de segurança: " + pFile, null));
+                varReturn.ActionDone = true;
+            }
+            catch (Exception ex)
+            {
+                varReturn.AddMessage(new clsMessage("E", funcGetErrorNumber(ex), ex.Message, ex, _DbaType));
+            }
+            return varReturn;
         }
 
         public override string funcGetDefaultPort() { return "1433"; }

@@ -8,7 +8,7 @@ namespace data.fiscal.io
     /// Rastreabilidade: what the tasks and channels did, one text file a day in the trace folder
     /// of the program's data folder.
     /// </summary>
-    public partial class clsTraceService
+    public class clsTraceService
     {
         private static readonly object _Sync = new object();
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using data.fiscal.io;
 using Newtonsoft.Json;
@@ -32,13 +31,7 @@ namespace srv.fiscal.io
             clsReturn varclsReturn = new clsReturn();
             try
             {
-                string varBaseUrl = clsFiscalApi.funcGetBaseUrl();
-                if (clsFunction.IsEmpty(varBaseUrl))
-                    throw new InvalidOperationException("URL do serviço não configurada (" + clsFiscalApi.consApiUrlSetting + ").");
-
-                HttpClient varClient = clsHttpClientManager.Get("fiscal.io.api", new HttpClientHandler());
-                StringContent varContent = new StringContent(JsonConvert.SerializeObject(pRequest), Encoding.UTF8, "application/json");
-                using (HttpResponseMessage varResponse = await varClient.PostAsync(new Uri(new Uri(varBaseUrl), "v1/authtoken/request/"), varContent))
+                using (HttpResponseMessage varResponse = await clsSrvGeral.funcApiPostAsync("v1/authtoken/request/", JsonConvert.SerializeObject(pRequest)))
                 {
                     string varBody = await varResponse.Content.ReadAsStringAsync();
                     if (!varResponse.IsSuccessStatusCode)

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
-using System.Text;
 using System.Threading.Tasks;
 using data.fiscal.io;
 using Newtonsoft.Json.Linq;
@@ -38,10 +37,6 @@ namespace srv.fiscal.io
             string varDesc = pclsBatchScan.BtsDocType + " " + clsFunction.funcFormatDoc(pclsBatchScan.BtsComIdnt) + " - " + pclsBatchScan.BtsComDesc;
             try
             {
-                string varBaseUrl = clsFiscalApi.funcGetBaseUrl();
-                if (clsFunction.IsEmpty(varBaseUrl))
-                    throw new InvalidOperationException("URL do serviço não configurada (" + clsFiscalApi.consApiUrlSetting + ").");
-
                 Configuration varConfig = _Configuration ?? await new clsDataConfig().funcGetItemByKeyAsync("", true);
                 JObject varBody = new JObject();
                 foreach (PropertyInfo varProp in typeof(BatchScan).GetProperties())
@@ -51,9 +46,7 @@ namespace srv.fiscal.io
                 varBody["email"] = varConfig?.UserEmail;
                 varBody["installid"] = varConfig?.InstallId;
 
-                HttpClient varClient = clsHttpClientManager.Get("fiscal.io.api", new HttpClientHandler());
-                using (HttpResponseMessage varResponse = await varClient.PostAsync(new Uri(new Uri(varBaseUrl), consApiPastScan),
-                    new StringContent(varBody.ToString(), Encoding.UTF8, "application/json")))
+                using (HttpResponseMessage varResponse = await clsSrvGeral.funcApiPostAsync(consApiPastScan, varBody.ToString()))
                 {
                     JObject varJson = JObject.Parse(await varResponse.Content.ReadAsStringAsync());
                     if (!varResponse.IsSuccessStatusCode)

@@ -8,8 +8,8 @@ using util.fiscal.io;
 namespace srv.fiscal.io
 {
     /// <summary>
-    /// The channels' side of the service: the scheduled task (TaskAction) that reads an inbound
-    /// channel.
+    /// The channels' side of the service: the scheduled task (TaskAction) of an inbound channel.
+    /// The service has no reader of channels yet: its task runner leaves this action out.
     /// </summary>
     public class clsChannelManager
     {

@@ -74,13 +74,18 @@ namespace srv.fiscal.io
             if (clsFunction.IsEmpty(varUrl)) return;
             try
             {
-                // Mono's shell execute finds no browser, so elsewhere the desktop's opener runs.
-                if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-                    Process.Start(new ProcessStartInfo(varUrl) { UseShellExecute = true });
-                else
-                    Process.Start(new ProcessStartInfo("xdg-open", "\"" + varUrl + "\"") { UseShellExecute = false });
+                funcStartBrowser(varUrl);
             }
             catch (Exception) { /* sem navegador: nada a abrir */ }
+        }
+
+        internal static void funcStartBrowser(string pUrl)
+        {
+            // Mono's shell execute finds no browser, so elsewhere the desktop's opener runs.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                Process.Start(new ProcessStartInfo(pUrl) { UseShellExecute = true });
+            else
+                Process.Start(new ProcessStartInfo("xdg-open", "\"" + pUrl + "\"") { UseShellExecute = false });
         }
     }
 }

@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using System.Threading.Tasks;
 using data.fiscal.io;
-using util.fiscal.io;
 
 namespace srv.fiscal.io
 {
@@ -16,18 +13,12 @@ namespace srv.fiscal.io
         }
 
         /// <summary>
-        /// The lock files (Lock folder of the temporary folder) of this machine that a run which
-        /// ended without releasing them left: a starting service holds none, so all go.
+        /// Releases the invoice locks that a run which ended without releasing them left. No part
+        /// of this program takes such locks yet, so there is none to release.
         /// </summary>
-        public async Task funcCheckInvoiceLockerAsync()
+        public Task funcCheckInvoiceLockerAsync()
         {
-            string varFolder = Path.Combine(new clsFileManager().funcGetTemporaryFolder(), "Lock");
-            if (!Directory.Exists(varFolder)) return;
-            foreach (string varFile in Directory.GetFiles(varFolder, "*.lock"))
-            {
-                try { File.Delete(varFile); }
-                catch (IOException) { }
-            }
+            return Task.CompletedTask;
         }
     }
 }

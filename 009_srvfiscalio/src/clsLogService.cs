@@ -16,16 +16,11 @@ namespace srv.fiscal.io
         public const string consDefaultName = "ZALSARIA_SERVICE";
         private static readonly object _Sync = new object();
 
-        private static string funcGetLogFile(string pName)
-        {
-            string varFolder = Path.Combine(new clsFileManager().funcGetDataFolder(), "Log");
-            Directory.CreateDirectory(varFolder);
-            return Path.Combine(varFolder, (clsFunction.IsEmpty(pName) ? consDefaultName : pName) + ".log");
-        }
-
         public ILogger funcGetLogger(string pName)
         {
             string varName = clsFunction.IsEmpty(pName) ? consDefaultName : pName;
+            string varFolder = Path.Combine(new clsFileManager().funcGetDataFolder(), "Log");
+            Directory.CreateDirectory(varFolder);
             LogLevel varMinLevel = clsFunction.IsEqual(clsFunction.funcGetLoggerType(), "", "LOGRES") ? LogLevel.Warn : LogLevel.Trace;
 
             lock (_Sync)
@@ -38,7 +33,7 @@ namespace srv.fiscal.io
                     if (varConfig.LoggingRules[i].LoggerNamePattern == varName) varConfig.LoggingRules.RemoveAt(i);
                 FileTarget varTarget = new FileTarget(varTargetName)
                 {
-                    FileName = funcGetLogFile(varName),
+                    FileName = Path.Combine(varFolder, varName + ".log"),
                     Layout = "${longdate} ${level:uppercase=true} ${logger} ${message} ${exception:format=tostring}",
                     Encoding = System.Text.Encoding.UTF8
                 };

@@ -1,6 +1,5 @@
 using System;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 using data.fiscal.io;
 using Newtonsoft.Json;
@@ -31,14 +30,8 @@ namespace srv.fiscal.io
             {
                 Configuration varConfig = await new clsDataConfig().funcGetItemByKeyAsync("", true);
                 string varInstallId = clsFunction.IsEmpty(varConfig?.InstallId) ? clsFingerPrint.Get() : varConfig.InstallId;
-                string varBaseUrl = clsFiscalApi.funcGetBaseUrl();
-                if (clsFunction.IsEmpty(varBaseUrl))
-                    throw new InvalidOperationException("URL do serviço não configurada (" + clsFiscalApi.consApiUrlSetting + ").");
-
                 string varBody = JsonConvert.SerializeObject(new { InstallId = varInstallId, Machine = Environment.MachineName, Product = "SERVER" });
-                HttpClient varClient = clsHttpClientManager.Get("fiscal.io.api", new HttpClientHandler());
-                using (HttpResponseMessage varResponse = await varClient.PostAsync(new Uri(new Uri(varBaseUrl), consApiLicense + Uri.EscapeDataString(varInstallId)),
-                    new StringContent(varBody, Encoding.UTF8, "application/json")))
+                using (HttpResponseMessage varResponse = await clsSrvGeral.funcApiPostAsync(consApiLicense + Uri.EscapeDataString(varInstallId), varBody))
                 {
                     string varText = await varResponse.Content.ReadAsStringAsync();
                     JObject varJson = JObject.Parse(varText);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -86,7 +85,7 @@ namespace srv.fiscal.io
             {
                 varListener.Prefixes.Add(varRedirect);
                 varListener.Start();
-                funcOpenBrowser(_Authority + "authorize?client_id=" + Uri.EscapeDataString(_ClientId) + "&response_type=code&redirect_uri=" + Uri.EscapeDataString(varRedirect) +
+                clsHelpService.funcStartBrowser(_Authority + "authorize?client_id=" + Uri.EscapeDataString(_ClientId) + "&response_type=code&redirect_uri=" + Uri.EscapeDataString(varRedirect) +
                     "&scope=" + Uri.EscapeDataString(_Scopes) + "&state=" + varState + "&code_challenge=" + varChallenge + "&code_challenge_method=S256");
 
                 Task<HttpListenerContext> varWait = varListener.GetContextAsync();
@@ -136,15 +135,6 @@ namespace srv.fiscal.io
         private static string funcBase64Url(byte[] pData)
         {
             return Convert.ToBase64String(pData).TrimEnd('=').Replace('+', '-').Replace('/', '_');
-        }
-
-        private static void funcOpenBrowser(string pUrl)
-        {
-            // Mono's shell execute finds no browser, so elsewhere the desktop's opener runs.
-            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
-                Process.Start(new ProcessStartInfo(pUrl) { UseShellExecute = true });
-            else
-                Process.Start(new ProcessStartInfo("xdg-open", "\"" + pUrl + "\"") { UseShellExecute = false });
         }
     }
 }

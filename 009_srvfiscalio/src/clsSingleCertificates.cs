@@ -46,7 +46,7 @@ namespace srv.fiscal.io
                 {
                     try
                     {
-                        varList.Add(new X509Certificate2(Convert.FromBase64String(varItem.Content), varclsSecurity.funcDecryptSymetric(varItem.Password),
+                        varList.Add(new X509Certificate2(varItem.Content.ToArray(), varclsSecurity.funcDecryptSymetric(varItem.Password),
                             X509KeyStorageFlags.Exportable | X509KeyStorageFlags.MachineKeySet));
                     }
                     catch (Exception ex)

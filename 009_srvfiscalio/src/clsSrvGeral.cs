@@ -1,16 +1,23 @@
 using System;
-using System.Globalization;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Newtonsoft.Json.Linq;
 using data.fiscal.io;
 using util.fiscal.io;
 
 namespace srv.fiscal.io
 {
     /// <summary>
-    /// What the service asks about its settings and companies.
+    /// What the service and the manager ask about settings and companies, the lists of the
+    /// screens, the company's certificate and the maker's web service.
     /// </summary>
-    public static partial class clsSrvGeral
+    public static class clsSrvGeral
     {
         public const int consWorkLoadSyncMinutes = 60;
         public const int consLicenseSyncMinutes = 1440;
@@ -74,9 +81,125 @@ namespace srv.fiscal.io
         private static bool funcIsTimeTo(string pLastSync, int pMinutes)
         {
             DateTimeOffset varLast;
-            if (!DateTimeOffset.TryParseExact(clsFunction.funcGetValue(pLastSync).Trim(), "yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture, DateTimeStyles.None, out varLast))
-                return true;
-            return DateTimeOffset.Now >= varLast.AddMinutes(pMinutes);
+            return !clsTaskManager.funcTryGetDate(pLastSync, out varLast) || DateTimeOffset.Now >= varLast.AddMinutes(pMinutes);
+        }
+
+        public const string consServerMachine = "ZALSARIA_SERVER";
+
+        /// <summary>
+        /// The frequency types of a task (FreqType); Frequency counts units of the type.
+        /// </summary>
+        public static List<clsObjectType> funcGetFrequencylList()
+        {
+            return new List<clsObjectType>
+            {
+                new clsObjectType { Value = "MINUTE", Name = "Minuto(s)" },
+                new clsObjectType { Value = "HOURLY", Name = "Hora(s)" },
+                new clsObjectType { Value = "DAILY", Name = "Dia(s)" },
+                new clsObjectType { Value = "WEEKLY", Name = "Semana(s)" },
+                new clsObjectType { Value = "MONTHLY", Name = "Mês(es)" },
+                new clsObjectType { Value = "ONETIME", Name = "Uma única vez" }
+            };
+        }
+
+        /// <summary>
+        /// Where a task or channel runs: the fiscal server, this machine, the machines of the
+        /// program's services and the given machine.
+        /// </summary>
+        public static async Task<List<clsObjectType>> funcGetMachineListAsync(string pMachine)
+        {
+            List<clsObjectType> varList = new List<clsObjectType> { new clsObjectType { Value = consServerMachine, Name = "Fiscal.io Server" } };
+            List<string> varMachineList = (await new clsDataWorkProc().funcGetListAsync()).Select(r => r.SrvName).OrderBy(r => r).ToList();
+            foreach (string varMachine in new[] { Environment.MachineName }.Concat(varMachineList).Concat(new[] { pMachine }))
+            {
+                if (clsFunction.IsEmpty(varMachine) || varMachine == "." || varList.Any(r => clsFunction.IsEqual(r.Value, varMachine, true))) continue;
+                varList.Add(new clsObjectType { Value = varMachine, Name = varMachine });
+            }
+            return varList;
+        }
+
+        /// <summary>
+        /// The database types of the program's database.
+        /// </summary>
+        public static List<clsObjectType> funcGetExtSystDbaTypeList(bool pAddLocal, bool pAddPostgreSql)
+        {
+            List<clsObjectType> varList = new List<clsObjectType> { new clsObjectType { Value = "SQLSRV", Name = "Microsoft SQL Server" } };
+            if (pAddLocal) varList.Add(new clsObjectType { Value = "SQLSRVLOC", Name = "Microsoft SQL Server LocalDB (local)" });
+            if (pAddPostgreSql) varList.Add(new clsObjectType { Value = "POSTGRESQL", Name = "PostgreSQL" });
+            return varList;
+        }
+
+        /// <summary>
+        /// The media of a channel for its proposal: marketplaces only receive, Questor only
+        /// receives what is sent to it.
+        /// </summary>
+        public static List<clsObjectType> funcGetChannelTypeList(string pProposal)
+        {
+            bool varSender = clsFunction.IsEqual(pProposal, "SENDER");
+            List<clsObjectType> varList = new List<clsObjectType>
+            {
+                new clsObjectType { Value = "FOLDER", Name = "Diretório" },
+                new clsObjectType { Value = "FTP", Name = "FTP" },
+                new clsObjectType { Value = "EMAIL", Name = "E-mail" },
+                new clsObjectType { Value = "APIWEB", Name = "API Web (HTTP)" },
+                new clsObjectType { Value = "APISOC", Name = "API Socket" },
+                new clsObjectType { Value = "PLUGIN", Name = "Plugin" }
+            };
+            if (varSender) varList.Add(new clsObjectType { Value = "QUESTOR", Name = "Questor" });
+            varList.Add(new clsObjectType { Value = "OMIE", Name = "Omie" });
+            if (!varSender)
+            {
+                varList.Add(new clsObjectType { Value = "MLIVRE", Name = "Mercado Livre" });
+                varList.Add(new clsObjectType { Value = "BLING", Name = "Bling" });
+            }
+            varList.Add(new clsObjectType { Value = "CDRIVE", Name = "Cloud Drive" });
+            return varList;
+        }
+
+        /// <summary>
+        /// The loaded A1 certificate (with its private key) whose serial is the company's
+        /// Certificado, or null; pRefresh loads the stored certificates again, pOnlyValid leaves
+        /// out an expired one.
+        /// </summary>
+        public static async Task<X509Certificate2> funcGetCertificateAsync(FilialView pclsFilial, bool pRefresh, bool pOnlyValid)
+        {
+            if (pclsFilial == null || clsFunction.IsEmpty(pclsFilial.Certificado)) return null;
+            return (await clsSingleCertificates.Instance.funcGetListAsync(CancellationToken.None,
+                r => clsFunction.IsEqual(r.SerialNumber, pclsFilial.Certificado.Trim(), true) && (!pOnlyValid || r.NotAfter > System.DateTime.Now), pRefresh))
+                .FirstOrDefault();
+        }
+
+        /// <summary>
+        /// GET on the maker's web service (clsFiscalApi base URL): the JSON answered, null when the
+        /// service does not know the path (404). Throws when the service is not set or fails.
+        /// </summary>
+        internal static async Task<JObject> funcApiGetAsync(string pApiPath)
+        {
+            HttpClient varClient = clsHttpClientManager.Get("fiscal.io.api", new HttpClientHandler());
+            using (HttpResponseMessage varResponse = await varClient.GetAsync(funcApiUri(pApiPath)))
+            {
+                if (varResponse.StatusCode == HttpStatusCode.NotFound) return null;
+                string varBody = await varResponse.Content.ReadAsStringAsync();
+                if (!varResponse.IsSuccessStatusCode)
+                    throw new HttpRequestException(pApiPath + ": " + (int)varResponse.StatusCode + " " + varBody);
+                return JObject.Parse(varBody);
+            }
+        }
+
+        /// <summary>
+        /// POST of a JSON body to the maker's web service; the caller reads the answer.
+        /// </summary>
+        internal static Task<HttpResponseMessage> funcApiPostAsync(string pApiPath, string pJson)
+        {
+            return clsHttpClientManager.Get("fiscal.io.api", new HttpClientHandler()).PostAsync(funcApiUri(pApiPath), new StringContent(pJson, Encoding.UTF8, "application/json"));
+        }
+
+        private static Uri funcApiUri(string pApiPath)
+        {
+            string varBaseUrl = clsFiscalApi.funcGetBaseUrl();
+            if (clsFunction.IsEmpty(varBaseUrl))
+                throw new InvalidOperationException("URL do serviço não configurada (" + clsFiscalApi.consApiUrlSetting + ").");
+            return new Uri(new Uri(varBaseUrl), pApiPath);
         }
     }
 }

@@ -9,8 +9,7 @@ namespace srv.fiscal.io
 {
     /// <summary>
     /// Copies the data of a database migration: a table, page by page, from one database to
-    /// another (rows already in the destination are left as they are), and the migration tasks
-    /// that clsDbaWizard scheduled, run by the service after the switch.
+    /// another (rows already in the destination are left as they are).
     /// </summary>
     public class clsTableMigration
     {

@@ -81,7 +81,7 @@ namespace srv.fiscal.io
                 return varclsReturnFunc;
             }
 
-            varclsReturnFunc = await pclsDistIn.funcScanAsync(pDocType, pCNPJ, await clsSrvGeral.funcGetUFCodeAsync(varclsFilial), varCertificate);
+            varclsReturnFunc = await pclsDistIn.funcScanAsync(pDocType, pCNPJ, varclsFilial.Estado, varCertificate);
             varclsReturnFunc.AddMessage(new clsMessage("I", "", varclsReturnFunc.GetValue("Docs") + " documento(s) e " + varclsReturnFunc.GetValue("Events") + " evento(s) novos.", null));
             return varclsReturnFunc;
         }

@@ -132,7 +132,7 @@ namespace srv.fiscal.io
                 DateTimeOffset varNow = DateTimeOffset.Now;
 
                 foreach (TaskAction varTask in (await varclsDataTask.funcGetListByProcTypeAsync(pProcType, funcGetCnpjList(pCnpjInList)))
-                    .Where(t => !clsFunction.IsEqual(t.Action, consScanTask) && funcIsThisMachine(t) && funcIsDue(t, varNow)))
+                    .Where(t => !clsFunction.IsEqual(t.Action, consScanTask, clsChannelManager.consChannelTask) && funcIsThisMachine(t) && funcIsDue(t, varNow)))
                 {
                     clsReturn varclsReturnTask;
                     try

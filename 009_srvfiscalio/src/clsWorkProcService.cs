@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using data.fiscal.io;
+using Microsoft.Win32;
 using NLog;
 using util.fiscal.io;
 
@@ -12,9 +14,10 @@ namespace srv.fiscal.io
 {
     /// <summary>
     /// The services of the program (WorkProc) as Windows services of their machines, through the
-    /// service control manager's command line (sc).
+    /// service control manager's command line (sc): the service of a WorkProc is the program's
+    /// Service.exe (beside the manager) registered under the WorkProc's name.
     /// </summary>
-    public partial class clsWorkProcService
+    public class clsWorkProcService
     {
         private static readonly string[] consStateDesc = { "Não instalado", "Parado", "Iniciando", "Parando", "Em execução", "Continuando", "Pausando", "Pausado" };
 
@@ -23,7 +26,7 @@ namespace srv.fiscal.io
         /// <summary>
         /// Runs sc with the arguments; its output and exit code.
         /// </summary>
-        protected static string funcRunSc(string pArguments, out int pExitCode)
+        private static string funcRunSc(string pArguments, out int pExitCode)
         {
             ProcessStartInfo varInfo = new ProcessStartInfo("sc.exe", pArguments) { UseShellExecute = false, RedirectStandardOutput = true, CreateNoWindow = true };
             using (Process varProcess = Process.Start(varInfo))
@@ -131,7 +134,7 @@ namespace srv.fiscal.io
             try
             {
                 foreach (WorkProc varclsWorkProc in (await new clsDataWorkProc().funcGetListByTypeAsync(pSrvType))
-                    .Where(w => clsFunction.IsEqual(w.SrvName, Environment.MachineName, true) && !clsFunction.IsEqual(w.Name, pServiceName, true)))
+                    .Where(w => funcIsCurrentMachine(w) && !clsFunction.IsEqual(w.Name, pServiceName, true)))
                 {
                     WorkProc varclsLive = funcGetStatus(varclsWorkProc);
                     if (clsFunction.IsEqual(varclsLive.StatCode, clsFunction.funcGetValue(varclsWorkProc.StatCode, "0"))) continue;
@@ -148,6 +151,147 @@ namespace srv.fiscal.io
                 varclsReturnFunc.AddException(ex);
             }
             return varclsReturnFunc;
+        }
+
+        private const string consServiceExe = "Service.exe";
+
+        #region [RECORDS]
+
+        public bool funcIsCurrentMachine(WorkProc pclsWorkProc)
+        {
+            return clsFunction.IsEqual(pclsWorkProc.SrvName, Environment.MachineName, true);
+        }
+
+        /// <summary>
+        /// The ident of a new service: one above the highest of all services (Ident is the key of
+        /// both types), as "001".
+        /// </summary>
+        public async Task<string> funcGetNextAsync(string pSrvType)
+        {
+            long varMax = (await new clsDataWorkProc().funcGetListAsync()).Select(r => clsFunction.funcConvStrToLong(r.Ident)).DefaultIfEmpty(0).Max();
+            return (varMax + 1).ToString("000");
+        }
+
+        /// <summary>
+        /// The Windows service name: FISCAL-WORK-ident (Server) or FISCAL-USER-ident (Local), the
+        /// names that the installer restarts after an upgrade.
+        /// </summary>
+        public string funcGetServiceName(string pSrvType, string pIdent)
+        {
+            return (clsFunction.IsEqual(pSrvType, "Server") ? "FISCAL-WORK-" : "FISCAL-USER-") + pIdent;
+        }
+
+        public Task funcResetBufferAsync()
+        {
+            return new clsDataWorkProc().funcResetBufferAsync();
+        }
+
+        /// <summary>
+        /// False when the Windows service of the name was installed for another database (its
+        /// DBAGUID= is not the one in use); a service not installed is related.
+        /// </summary>
+        public bool funcIsRelatedToThisDba(WorkProc pclsWorkProc)
+        {
+            int varExitCode;
+            Match varBinPath = Regex.Match(funcRunSc("qc \"" + pclsWorkProc.Name + "\"", out varExitCode), @"BINARY_PATH_NAME\s*:\s*(.*)");
+            if (!varBinPath.Success) return true;
+            Match varGuid = Regex.Match(varBinPath.Groups[1].Value, @"DBAGUID=(\S*)");
+            return clsFunction.IsEqual(varGuid.Groups[1].Value, new clsDbaFactory().funcGetDbaGuid(), true);
+        }
+
+        #endregion
+
+        #region [ACTIONS]
+
+        /// <summary>
+        /// Registers the service (automatic start) with the arguments of the database in use.
+        /// </summary>
+        public clsReturn funcInstall(WorkProc pclsWorkProc)
+        {
+            clsDbaFactory varclsDbaFactory = new clsDbaFactory();
+            string varBinPath = "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, consServiceExe) + "\" WORKPROC=" + pclsWorkProc.Name
+                + " DBAGUID=" + varclsDbaFactory.funcGetDbaGuid() + " DBADESC=" + varclsDbaFactory.funcGetDbaDesc() + " DBATYPE=" + varclsDbaFactory.funcGetDbaType()
+                + " DBACONSTR=" + new clsSecurity().funcEncryptTextSymetric(varclsDbaFactory.funcGetDbaCStr(), false) + " DBANAME=" + varclsDbaFactory.funcGetDbaName();
+            return funcRunAction(pclsWorkProc, "create \"" + pclsWorkProc.Name + "\" binPath= \"" + varBinPath.Replace("\"", "\\\"") + "\" start= auto DisplayName= \"Fiscal.io " + pclsWorkProc.Name + "\"", "instalar");
+        }
+
+        public clsReturn funcUninstall(WorkProc pclsWorkProc) { return funcRunAction(pclsWorkProc, "delete \"" + pclsWorkProc.Name + "\"", "remover"); }
+        public clsReturn funcStart(WorkProc pclsWorkProc) { return funcRunAction(pclsWorkProc, "start \"" + pclsWorkProc.Name + "\"", "iniciar"); }
+        public clsReturn funcStop(WorkProc pclsWorkProc) { return funcRunAction(pclsWorkProc, "stop \"" + pclsWorkProc.Name + "\"", "parar"); }
+        public clsReturn funcPause(WorkProc pclsWorkProc) { return funcRunAction(pclsWorkProc, "pause \"" + pclsWorkProc.Name + "\"", "pausar"); }
+        public clsReturn funcContinue(WorkProc pclsWorkProc) { return funcRunAction(pclsWorkProc, "continue \"" + pclsWorkProc.Name + "\"", "continuar"); }
+
+        /// <summary>
+        /// Runs sc; a failure is an error with sc's number and text. The record takes the state
+        /// that the service has afterwards.
+        /// </summary>
+        private clsReturn funcRunAction(WorkProc pclsWorkProc, string pArguments, string pAction)
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+            try
+            {
+                int varExitCode;
+                string varOutput = funcRunSc(pArguments, out varExitCode);
+                Match varFailed = Regex.Match(varOutput, @"FAILED (\d+):\s*(.*)");
+                if (varFailed.Success || varExitCode != 0)
+                    varclsReturnFunc.AddMessage(new clsMessage("E", varFailed.Success ? varFailed.Groups[1].Value : varExitCode.ToString(),
+                        "Não foi possível " + pAction + " o serviço " + pclsWorkProc.Name + ": " + (varFailed.Success ? varFailed.Groups[2].Value.Trim() : varOutput.Trim()), null, ""));
+                else
+                    varclsReturnFunc.ActionDone = true;
+
+                WorkProc varclsStatus = funcGetStatus(pclsWorkProc);
+                pclsWorkProc.StatCode = varclsStatus.StatCode;
+                pclsWorkProc.StatDesc = varclsStatus.StatDesc;
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddException(ex);
+            }
+            return varclsReturnFunc;
+        }
+
+        #endregion
+
+        /// <summary>
+        /// True when some service of the type ("Server"/"Local") is registered; with pOnThisMachine,
+        /// one of this machine.
+        /// </summary>
+        private async Task<bool> funcHasWorkProcAsync(string pSrvType, bool pOnThisMachine)
+        {
+            return (await new clsDataWorkProc().funcGetListByTypeAsync(pSrvType))
+                .Any(r => !pOnThisMachine || funcIsCurrentMachine(r));
+        }
+
+        public Task<bool> funcHasFiscalServerAsync() { return funcHasWorkProcAsync("Server", false); }
+        public Task<bool> funcIsFiscalServerAsync() { return funcHasWorkProcAsync("Server", true); }
+        public Task<bool> funcHasFiscalLocalAsync() { return funcHasWorkProcAsync("Local", false); }
+        public Task<bool> funcIsFiscalLocalAsync() { return funcHasWorkProcAsync("Local", true); }
+
+        private const string consServicesKey = @"SYSTEM\CurrentControlSet\Services";
+
+        /// <summary>
+        /// True when a Windows service of this machine starts with the connection (DBAGUID= in
+        /// its command line, as the service control manager keeps it).
+        /// </summary>
+        public bool funcHasServiceLinked(string pDbaGuid)
+        {
+            if (clsFunction.IsEmpty(pDbaGuid)) return false;
+            try
+            {
+                using (RegistryKey varServices = Registry.LocalMachine.OpenSubKey(consServicesKey))
+                {
+                    if (varServices == null) return false;
+                    return varServices.GetSubKeyNames().Any(n =>
+                    {
+                        using (RegistryKey varService = varServices.OpenSubKey(n))
+                            return clsFunction.funcGetValue(varService?.GetValue("ImagePath"), "").IndexOf("DBAGUID=" + pDbaGuid, StringComparison.OrdinalIgnoreCase) >= 0;
+                    });
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
     }
 }

@@ -53,9 +53,11 @@ namespace screen.fiscal.io
         /// </summary>
         public static string funcHasValidCertificate(string pMessage, data.fiscal.io.FilialView pclsFilial, System.Security.Cryptography.X509Certificates.X509Certificate2 pCertificate)
         {
-            if (pCertificate.NotAfter < DateTime.Now)
+            srv.fiscal.io.clsBaseAssinatura varclsAssinatura = new srv.fiscal.io.clsBaseAssinatura();
+            varclsAssinatura.funcGetData(pCertificate);
+            if (varclsAssinatura.Expired)
                 pMessage += Environment.NewLine + "--> O certificado digital venceu em " + pCertificate.NotAfter.ToString("dd/MM/yyyy") + "!";
-            string varCnpj = System.Text.RegularExpressions.Regex.Match(pCertificate.Subject, @"CN=[^,]*:(\d{14})").Groups[1].Value;
+            string varCnpj = varclsAssinatura.ECNPJ;
             string varFilialCnpj = clsFunction.funcClearSpecialCaracter(pclsFilial?.CNPJ);
             if (varCnpj.Length == 14 && varFilialCnpj.Length == 14 && varCnpj.Substring(0, 8) != varFilialCnpj.Substring(0, 8))
                 pMessage += Environment.NewLine + "--> O certificado digital é de outra empresa (" + clsFunction.funcFormatDoc(varCnpj) + ")!";
