@@ -13,7 +13,8 @@ namespace audit.fiscal.io
     /// Audits a bookkeeping file. Its first line is the header that gives the DocFiscal; it is
     /// stored with its DocId (the same one when the file was audited before, whose findings and
     /// links are then cleared). Each following line is offered to the roles whose funcIsMine takes
-    /// its record; the findings go to the database (DocAudit) and come back in "DocAuditList".
+    /// its record; the findings go to the database (DocAudit) and come back in "DocAuditList",
+    /// those marked PosExec only when the rest of the file did not link their main record.
     /// </summary>
     public abstract class clsAbsDocFile
     {
@@ -98,7 +99,17 @@ namespace audit.fiscal.io
                         }
                     }
 
-                    List<DocAudit> varAuditList = await new clsDataDocAudit().funcGetListByDocIdAsync(varDocFiscal.DocId);
+                    clsDataDocAudit varDataAudit = new clsDataDocAudit();
+                    List<DocAudit> varAuditList = await varDataAudit.funcGetListByDocIdAsync(varDocFiscal.DocId);
+                    // Second look: a document cited before its main record (C100, D100 or C800) is
+                    // no longer missing when this run linked the key by that record further on.
+                    List<DocFiscLink> varLinks = await new clsDataDocFiscLink().funcGetListByDocFiscAsync(varDocFiscal.DocId);
+                    foreach (DocAudit varAudit in varAuditList.Where(r => clsFunction.funcConvStrToBool(r.PosExec) && r.AudRole == "DOC-REFR-WHT-MAIN" &&
+                        varLinks.Any(l => l.DocKey == r.DocKey && clsFunction.IsEqual(l.DocPart, "C100", "D100", "C800"))).ToList())
+                    {
+                        await varDataAudit.funcDeleteAsync(varAudit);
+                        varAuditList.Remove(varAudit);
+                    }
                     varDocFiscal.TErrors = varAuditList.Count(r => r.StaType == "E").ToString();
                     varDocFiscal.TWarnin = varAuditList.Count(r => r.StaType == "W").ToString();
                     await varDataFiscal.funcUpdateAsync(varDocFiscal);

@@ -36,6 +36,14 @@ namespace data.fiscal.io
         }
 
         /// <summary>
+        /// The links of a bookkeeping file.
+        /// </summary>
+        public async Task<List<DocFiscLink>> funcGetListByDocFiscAsync(string pDocFisc)
+        {
+            return await funcGetListWhereAsync("docfisc = @docfisc", new Dictionary<string, object> { { "docfisc", pDocFisc } });
+        }
+
+        /// <summary>
         /// Removes the links of a bookkeeping file (before it is audited again).
         /// </summary>
         public async Task<int> funcDeleteByDocFiscAsync(string pDocFisc)
