@@ -35,7 +35,7 @@ namespace tests
 
         #region [HELPERS]
 
-        private static string funcKey(string pEmit, string pModel, int pNum)
+        internal static string funcKey(string pEmit, string pModel, int pNum)
         {
             string varKey = "35" + "2405" + pEmit + pModel + "001" + pNum.ToString("D9") + "1" + "12345678";
             return varKey + new clsDFeNumService().funcGetDigit(varKey);
@@ -61,7 +61,7 @@ namespace tests
             File.WriteAllText(Path.Combine(_Folder, pName + ".xml"), pXml);
         }
 
-        private static string funcNFe(string pKey, string pEmit, string pDest, int pItems)
+        internal static string funcNFe(string pKey, string pEmit, string pDest, int pItems)
         {
             string varDet = string.Concat(Enumerable.Range(1, pItems).Select(i => "<det nItem=\"" + i + "\"><prod><cProd>P" + i + "</cProd><xProd>ITEM " + i +
                 "</xProd><NCM>84713012</NCM><CFOP>5102</CFOP><qCom>1.0000</qCom><vProd>10.00</vProd></prod><imposto><ICMS><ICMS00><CST>00</CST><vBC>10.00</vBC>" +
@@ -74,7 +74,7 @@ namespace tests
                 "<protNFe versao=\"4.00\"><infProt><chNFe>" + pKey + "</chNFe><cStat>100</cStat></infProt></protNFe></nfeProc>";
         }
 
-        private static string funcCancel(string pKey, string pAutor)
+        internal static string funcCancel(string pKey, string pAutor)
         {
             return "<procEventoNFe xmlns=\"" + consNFe + "\" versao=\"1.00\"><evento versao=\"1.00\"><infEvento Id=\"ID110111" + pKey + "01\"><cOrgao>35</cOrgao>" +
                 "<CNPJ>" + pAutor + "</CNPJ><chNFe>" + pKey + "</chNFe><dhEvento>2024-05-11T09:00:00-03:00</dhEvento><tpEvento>110111</tpEvento><nSeqEvento>1</nSeqEvento>" +
@@ -176,6 +176,10 @@ namespace tests
             funcWrite("b003", funcSummary(varKeyRes, varSupplier));
             funcWrite("b004", funcNFe(funcKey(varSupplier, "55", 901), varSupplier, varA3, 1));
             funcWrite("b005", funcManifest(varKeyRes, varB));
+            // NF-e 102, issued by A to B, and A's cancellation of it: each company's copy is cancelled.
+            string varKeyAB = funcKey(varA, "55", 102);
+            funcWrite("b006", funcNFe(varKeyAB, varA, varB, 1));
+            funcWrite("b007", funcCancel(varKeyAB, varA));
             funcWrite("c001", funcCTe(funcKey(varCarrier, "57", 1), varCarrier, varA, varSupplier));
             funcWrite("c002", funcCTe(funcKey(varCarrier, "57", 2), varCarrier, varSupplier, varB));
             string varUrl = funcStartSefaz();
@@ -200,8 +204,8 @@ namespace tests
             Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
             string varList = varReturn.Messages.First(m => m.Message.StartsWith("INICIO")).Message;
             Assert.True(varList.Contains("'" + varA + "'") && varList.Contains("'" + varB + "'") && !varList.Contains(varA3) && !varList.Contains(varDummy), varList);
-            Assert.Equal(52, await funcCountAsync(varA, "NFe"));
-            Assert.Equal(2, await funcCountAsync(varB, "NFe"));
+            Assert.Equal(53, await funcCountAsync(varA, "NFe"));
+            Assert.Equal(3, await funcCountAsync(varB, "NFe"));
             Assert.Equal(0, await funcCountAsync(varA3, "NFe"));
 
             clsDataDoc varclsDataDoc = new clsDataDoc();
@@ -212,31 +216,42 @@ namespace tests
             Assert.Equal("X", varFirst.HasXml);
             Assert.Equal(2, (await new clsDataDocItem().funcGetListByChaveAsync(varKeysA[51])).Count);
             Assert.Equal("X", (await varclsDataDoc.funcGetItemByKeyAsync(varB, varKeyB)).Emitida);
+            Assert.Equal("X", (await varclsDataDoc.funcGetItemByKeyAsync(varA, varKeyAB)).Canceled);
+            Assert.Equal("X", (await varclsDataDoc.funcGetItemByKeyAsync(varB, varKeyAB)).Canceled);
             Document varSummary = await varclsDataDoc.funcGetItemByKeyAsync(varB, varKeyRes);
             Assert.True(clsFunction.IsEmpty(varSummary.HasXml));
             Assert.Equal("210210", varSummary.ManifCode);
             clsDFeDistInService varclsDistIn = new clsDFeDistInService();
-            Assert.Equal("000000000000053", await varclsDistIn.funcGetLastNsuAsync("NFe", varA));
-            Assert.Equal("000000000000003", await varclsDistIn.funcGetLastNsuAsync("NFe", varB));
+            Assert.Equal("000000000000055", await varclsDistIn.funcGetLastNsuAsync("NFe", varA));
+            Assert.Equal("000000000000005", await varclsDistIn.funcGetLastNsuAsync("NFe", varB));
 
             // The task moved on: not due on the next tick, due again after its interval, and then
             // asks from the stored NSU, storing nothing twice.
             TaskAction varTask = (await new clsDataTaskAction().funcGetListByActionAsync(clsTaskManager.consScanTask, varA)).First(t => t.DocType == "NFe");
-            Assert.StartsWith("OK 52 doc(s), 1 evento(s)", varTask.LastResult);
+            Assert.StartsWith("OK 53 doc(s), ", varTask.LastResult);
             Assert.True(clsTaskManager.funcTryGetDate(varTask.NextRun, out DateTimeOffset varNext) && varNext > DateTimeOffset.Now);
             funcWrite("d001", funcNFe(funcKey(varSupplier, "55", 53), varSupplier, varA, 1));
             await funcMakeDueAsync(varA, varB);
             varReturn = await funcTickAsync(varService, "NFe");
             Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
-            Assert.Equal(53, await funcCountAsync(varA, "NFe"));
-            Assert.Equal(2, await funcCountAsync(varB, "NFe"));
-            Assert.Equal("000000000000054", await varclsDistIn.funcGetLastNsuAsync("NFe", varA));
+            Assert.Equal(54, await funcCountAsync(varA, "NFe"));
+            Assert.Equal(3, await funcCountAsync(varB, "NFe"));
+            Assert.Equal("000000000000056", await varclsDistIn.funcGetLastNsuAsync("NFe", varA));
 
             // CT-e tick: each company's CT-e.
             varReturn = await funcTickAsync(varService, "CTe");
             Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
             Assert.Equal(1, await funcCountAsync(varA, "CTe"));
             Assert.Equal(1, await funcCountAsync(varB, "CTe"));
+
+            // The types the distribution does not serve: their tasks and the tick's warning (which
+            // the tick logs) say so.
+            foreach (string varType in new[] { "NFCe", "MDFe", "CFe", "NFSe" })
+            {
+                varReturn = await funcTickAsync(varService, varType);
+                Assert.Contains(varReturn.Messages, m => m.Type == "W" && m.Message == varType + " " + varA + ": sem serviço de distribuição de " + varType + " para buscar.");
+                Assert.Equal("W sem serviço de distribuição de " + varType + " para buscar.", (await new clsDataTaskAction().funcGetListByActionAsync(clsTaskManager.consScanTask, varA)).First(t => t.DocType == varType).LastResult);
+            }
 
             // The service unreachable: an error for each company, both scanned.
             _Sefaz.Kill();
@@ -247,7 +262,7 @@ namespace tests
             Assert.Contains(varReturn.Messages, m => m.Type == "E" && m.Tag == varB);
             foreach (string varCnpj in new[] { varA, varB })
                 Assert.StartsWith("E ", (await new clsDataTaskAction().funcGetListByActionAsync(clsTaskManager.consScanTask, varCnpj)).First(t => t.DocType == "NFe").LastResult);
-            Assert.Equal(53, await funcCountAsync(varA, "NFe"));
+            Assert.Equal(54, await funcCountAsync(varA, "NFe"));
         }
 
         [Fact]

@@ -67,7 +67,7 @@ namespace tests
             Assert.False(_Load.Value.HasError);
             IPlugin varPlugin = new clsPluginService().funcGetPluginList().Single(p => p.Guid == consGuid);
             clsDataDoc varclsDataDoc = new clsDataDoc();
-            string varCnpj = TestDb.funcNewCnpj(), varOther = TestDb.funcNewCnpj();
+            string varCnpj = TestDb.funcNewCnpj();
             Document varDoc = new Document { Filial = varCnpj, Chave = funcDigits(44), DocType = "NFe" };
             await varclsDataDoc.funcInsertAsync(varDoc);
 
@@ -78,27 +78,20 @@ namespace tests
             Assert.Equal(Environment.UserName, varStored.UsRegFisc);
             Assert.False(varPlugin.ButtonList.Single().funcExecute(new List<Document> { new Document { Filial = varCnpj, Chave = funcDigits(44) } }));
 
-            // Its channel hands over the XML of its folder: only the one of a company of the channel is stored.
-            Channel varChannel = new Channel { ID = Guid.NewGuid().ToString("N"), Name = "P2", Proposal = "RECEIV", Plugin_Guid = consGuid };
-            await new clsDataChannel().funcInsertAsync(varChannel);
-            await new clsDataChannelFilial().funcInsertAsync(new ChannelFilial { ChannelId = varChannel.ID, FilialId = varCnpj });
+            // Its channel, read by the channel's task, hands over the XML of its folder: the
+            // documents of the channel's companies are stored, the others stay.
+            Channel varChannel = await ChannelServiceTests.funcInboundAsync("PLUGIN", c => c.Plugin_Guid = consGuid);
+            List<string> varCompanies = await ChannelServiceTests.funcCompaniesAsync(varChannel);
             string varFolder = Path.Combine(Path.GetTempPath(), "plugin-in-" + varChannel.ID);
             Directory.CreateDirectory(varFolder);
-            string varKey = "352405" + varOther + "55001" + funcDigits(9) + "1" + funcDigits(8) + "0";
-            Func<string, string, string> varNFe = (pKey, pDest) => "<nfeProc xmlns=\"http://www.portalfiscal.inf.br/nfe\" versao=\"4.00\"><NFe><infNFe Id=\"NFe" + pKey +
-                "\" versao=\"4.00\"><ide><mod>55</mod><serie>1</serie><nNF>1</nNF><dhEmi>2024-05-10T10:00:00-03:00</dhEmi><tpNF>1</tpNF></ide><emit><CNPJ>" + varOther +
-                "</CNPJ></emit><dest><CNPJ>" + pDest + "</CNPJ></dest><total><ICMSTot><vNF>10.00</vNF></ICMSTot></total></infNFe></NFe>" +
-                "<protNFe versao=\"4.00\"><infProt><chNFe>" + pKey + "</chNFe><cStat>100</cStat></infProt></protNFe></nfeProc>";
-            File.WriteAllText(Path.Combine(varFolder, "a.xml"), varNFe(varKey, varCnpj));
-            File.WriteAllText(Path.Combine(varFolder, "b.xml"), varNFe(funcDigits(44), TestDb.funcNewCnpj()));
+            Dictionary<string, string> varFiles = ChannelServiceTests.funcFiles(varCompanies, out List<string> varKeys);
+            foreach (var varFile in varFiles) File.WriteAllText(Path.Combine(varFolder, varFile.Key.Replace(".txt", ".xml")), varFile.Value);
             await new clsDataParameter().funcSetAsync("PLUGINEXAMPLE-FOLDER-" + varChannel.ID, varFolder);
 
-            Assert.Equal("1 arquivo(s) recebido(s)", varPlugin.funcExecuteChannelReceiver(varChannel.ID).Message);
-            Document varIn = await varclsDataDoc.funcGetItemByKeyAsync(varCnpj, varKey);
-            Assert.Equal("X", varIn.HasXml);
-            Assert.Equal("10.00", varIn.Valor);
-            Assert.False(File.Exists(Path.Combine(varFolder, "a.xml")));
-            Assert.True(File.Exists(Path.Combine(varFolder, "b.xml")));
+            Assert.Equal("OK Exemplo de plugin: 2 arquivo(s) recebido(s)", (await ChannelServiceTests.funcRunAsync(varChannel)).LastResult);
+            Assert.Equal("X", (await varclsDataDoc.funcGetItemByKeyAsync(varCompanies[0], varKeys[0])).HasXml);
+            Assert.NotNull(await varclsDataDoc.funcGetItemByKeyAsync(varCompanies[1], varKeys[1]));
+            Assert.Equal(new[] { "c.xml", "d.xml" }, Directory.GetFiles(varFolder).Select(Path.GetFileName).OrderBy(f => f));
         }
     }
 }

@@ -991,6 +991,9 @@ namespace Service
                     
                     varclsReturnFunc.AddRange(varReturnTask.Messages);
 
+                    // What each task did (a channel's reading: files read, stored, left).
+                    foreach (clsMessage varMessage in varReturnTask.Messages.Where(m => m.Type == "I")) varclsLogger.Info(varMessage.Message);
+
                     varModulo = "FIM -> OUTRAS TAREFAS DE " + varTaskType + " -> GENERICAS ";
 
                     varclsLogger.Info(varModulo);

@@ -8,10 +8,10 @@ using util.fiscal.io;
 namespace srv.fiscal.io
 {
     /// <summary>
-    /// The channels' side of the service: the scheduled task (TaskAction) of an inbound channel.
-    /// The service has no reader of channels yet: its task runner leaves this action out.
+    /// The channels' side of the service: the scheduled task (TaskAction) of an inbound channel,
+    /// which the task runner hands to the channel's reader (clsChannelManager.Reader.cs).
     /// </summary>
-    public class clsChannelManager
+    public partial class clsChannelManager
     {
         public const string consChannelTask = "CHANNEL";
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using System.Xml.Linq;
 using data.fiscal.io;
 using plugin.fiscal.io;
 using util.fiscal.io;
@@ -98,31 +97,23 @@ namespace srv.fiscal.io
         }
 
         /// <summary>
-        /// Stores the XML as a document of the first party (CNPJ/CPF) of it that is a company of the
-        /// channel (every company when ForAllCompanies).
+        /// Stores the XML as the channel's reader stores what it reads (clsChannelManager).
         /// </summary>
         private static async Task<clsRetFunc> funcSetChannelInAsync(string pChannel, string pXml)
         {
             Channel varChannel = await new clsDataChannel().funcGetItemAsync(false, pChannel);
             if (varChannel == null) return new clsRetFunc { Type = "E", Number = "9999", Message = "Canal " + pChannel + " não encontrado" };
 
-            XElement varRoot = XDocument.Parse(pXml).Root;
-            string varCnpj = null;
-            foreach (string varParty in varRoot.Descendants().Where(x => x.Name.LocalName == "CNPJ" || x.Name.LocalName == "CPF").Select(x => x.Value).Distinct())
+            clsReturn varReturnSave = await clsChannelManager.funcStoreXmlAsync(varChannel, pXml);
+            if (varReturnSave.HasError) return new clsRetFunc { Type = "E", Number = "9999", Message = varReturnSave.FirstErrorMessage() };
+            switch (varReturnSave.GetValue("Result"))
             {
-                if (clsFunction.IsEmpty(varChannel.ForAllCompanies) ? await new clsDataChannelFilial().funcGetItemByKeyAsync(varChannel.ID, varParty) != null
-                    : await new clsDataFilial().funcGetItemByKeyAsync(varParty) != null) { varCnpj = varParty; break; }
+                case clsChannelManager.consStoredNew: return new clsRetFunc { Type = "I", Number = "", Message = "Armazenado" };
+                case clsChannelManager.consStoredOld: return new clsRetFunc { Type = "I", Number = "", Message = "Já armazenado" };
+                case clsChannelManager.consNotChosen: return new clsRetFunc { Type = "E", Number = "9999", Message = "Documento não escolhido no canal" };
+                case clsChannelManager.consForeign: return new clsRetFunc { Type = "E", Number = "9999", Message = "Nenhuma empresa do canal no XML" };
             }
-            if (varCnpj == null) return new clsRetFunc { Type = "E", Number = "9999", Message = "Nenhuma empresa do canal no XML" };
-
-            string varDocType = varRoot.Descendants().Any(x => x.Name.LocalName == "infCte") ? "CTe" : "NFe";
-            clsReturn varReturnSave = await new clsDFeDistInService().funcSaveDocAsync(varDocType, varCnpj, "", pXml);
-            if (varReturnSave.HasError || varReturnSave.HasWarning)
-            {
-                clsMessage varMessage = varReturnSave.Messages.First(m => m.Type == "E" || m.Type == "W");
-                return new clsRetFunc { Type = varMessage.Type, Number = varMessage.Number, Message = varMessage.Message };
-            }
-            return new clsRetFunc { Type = "I", Number = "", Message = (varReturnSave.GetObject<bool>("New") ? "Armazenado na empresa " : "Já armazenado na empresa ") + varCnpj };
+            return new clsRetFunc { Type = "E", Number = "9999", Message = "Não é um XML fiscal" };
         }
 
         #endregion

@@ -29,6 +29,7 @@ namespace srv.fiscal.io
                 case clsTaskScheduler.consBackupDbaTask: return await funcTaskDatabaseAsync(true);
                 case clsTaskScheduler.consBackupSlfTask: return funcTaskBackupSlfProfile();
                 case clsTaskScheduler.consMigrationTask: return await funcTaskMigrationAsync(pTask);
+                case clsChannelManager.consChannelTask: return await new clsChannelManager().funcReadInboundAsync(pTask, _Tracer);
             }
             clsReturn varclsReturnFunc = new clsReturn();
             varclsReturnFunc.AddError("9999", "Tarefa desconhecida: " + pTask.Action, null);

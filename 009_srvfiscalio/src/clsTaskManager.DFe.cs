@@ -44,6 +44,7 @@ namespace srv.fiscal.io
 
                     funcSetNextRun(varTask, varNow);
                     varTask.LastResult = varclsReturnTask.HasError ? "E " + varclsReturnTask.FirstErrorMessage()
+                        : varclsReturnTask.GetObject("Docs") == null ? "W " + varclsReturnTask.FirstWarningMessage()
                         : "OK " + varclsReturnTask.GetValue("Docs") + " doc(s), " + varclsReturnTask.GetValue("Events") + " evento(s)";
                     await varclsDataTask.funcUpdateAsync(varTask);
 
@@ -61,7 +62,7 @@ namespace srv.fiscal.io
 
         /// <summary>
         /// One company: its documents of the type after its last NSU. A type the national
-        /// distribution does not serve (NFCe, MDFe, CFe, NFSe) gives a message only.
+        /// distribution does not serve (NFCe, MDFe, CFe, NFSe) gives a warning only, which the tick logs.
         /// </summary>
         private async Task<clsReturn> funcScanDocAsync(clsDFeDistInService pclsDistIn, string pDocType, string pCNPJ)
         {
@@ -69,7 +70,7 @@ namespace srv.fiscal.io
 
             if (!pclsDistIn.funcHasService(pDocType))
             {
-                varclsReturnFunc.AddMessage(new clsMessage("I", "", "sem serviço de distribuição de " + pDocType + " para buscar.", null));
+                varclsReturnFunc.AddMessage(new clsMessage("W", "", "sem serviço de distribuição de " + pDocType + " para buscar.", null));
                 return varclsReturnFunc;
             }
 

@@ -132,7 +132,7 @@ namespace srv.fiscal.io
                 DateTimeOffset varNow = DateTimeOffset.Now;
 
                 foreach (TaskAction varTask in (await varclsDataTask.funcGetListByProcTypeAsync(pProcType, funcGetCnpjList(pCnpjInList)))
-                    .Where(t => !clsFunction.IsEqual(t.Action, consScanTask, clsChannelManager.consChannelTask) && funcIsThisMachine(t) && funcIsDue(t, varNow)))
+                    .Where(t => !clsFunction.IsEqual(t.Action, consScanTask) && funcIsThisMachine(t) && funcIsDue(t, varNow)))
                 {
                     clsReturn varclsReturnTask;
                     try
@@ -146,7 +146,7 @@ namespace srv.fiscal.io
                     }
 
                     funcSetNextRun(varTask, varNow);
-                    varTask.LastResult = varclsReturnTask.HasError ? "E " + varclsReturnTask.FirstErrorMessage() : "OK";
+                    varTask.LastResult = varclsReturnTask.HasError ? "E " + varclsReturnTask.FirstErrorMessage() : (clsFunction.IsEmpty(varclsReturnTask.GetValue("LastResult")) ? "OK" : varclsReturnTask.GetValue("LastResult"));
                     await varclsDataTask.funcUpdateAsync(varTask);
                     if (clsFunction.IsEqual(varTask.Action, clsTaskScheduler.consMigrationTask))
                         await new clsBatchService().funcDefinePercAsync(varTask.DocType);

@@ -287,9 +287,12 @@ namespace srv.fiscal.io
                     };
 
                     clsDataDocEvent varclsDataEvent = new clsDataDocEvent();
-                    if (await varclsDataEvent.funcGetItemAsync(false, varEvent.Chave, varEvent.TpEvento, varEvent.NSeqEvento) != null) return varclsReturnFunc;
-                    await varclsDataEvent.funcInsertAsync(varEvent);
-                    varNew = true;
+                    // The event is stored once (its key has no branch); each branch's copy of the document gets its effect.
+                    if (await varclsDataEvent.funcGetItemAsync(false, varEvent.Chave, varEvent.TpEvento, varEvent.NSeqEvento) == null)
+                    {
+                        await varclsDataEvent.funcInsertAsync(varEvent);
+                        varNew = true;
+                    }
 
                     Document varDocEvt = await varclsDataDoc.funcGetItemByKeyAsync(pCnpj, varEvent.Chave);
                     if (varDocEvt != null)
@@ -301,7 +304,7 @@ namespace srv.fiscal.io
                     return varclsReturnFunc;
                 }
 
-                Document varDoc = varRootName == "resNFe" ? funcReadSummary(varRoot) : funcReadDocument(varRoot);
+                Document varDoc = funcReadHeader(varRoot);
                 if (varDoc == null)
                 {
                     varclsReturnFunc.AddMessage(new clsMessage("W", "9999", "NSU " + pNsu + ": documento " + varRootName + " não tratado", null));
@@ -346,6 +349,14 @@ namespace srv.fiscal.io
             }
 
             return varclsReturnFunc;
+        }
+
+        /// <summary>
+        /// The header of a document or of its summary (resNFe), or null for other XML.
+        /// </summary>
+        public Document funcReadHeader(XElement pRoot)
+        {
+            return pRoot.Name.LocalName == "resNFe" ? funcReadSummary(pRoot) : funcReadDocument(pRoot);
         }
 
         /// <summary>

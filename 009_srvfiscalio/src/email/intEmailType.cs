@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using util.fiscal.io;
 
@@ -12,5 +13,11 @@ namespace srv.fiscal.io.email
         /// Connects and signs in; with OAuth 2.0 the values OAuth20UserName and OAuth20UserToken.
         /// </summary>
         Task<clsReturn> funcTestConnectionAsync();
+        /// <summary>
+        /// Hands the XML attachments of each message of the inbox to pRead (name, content); a
+        /// message whose XML were all taken is then deleted (DELE) or moved to the mailbox
+        /// [Processados] (MOVE, IMAP), or kept (KEEP).
+        /// </summary>
+        Task<clsReturn> funcReceiveAsync(string pAction, Func<string, byte[], Task<bool>> pRead);
     }
 }

@@ -21,6 +21,9 @@ namespace srv.fiscal.io.ftp
 
         public abstract Task<clsReturn> funcTestConnectionAsync();
         public abstract Task<clsReturn> funcTestDirectoryAsync(string pFolder);
+        public abstract Task<clsReturn> funcReceiveAsync(string pFolder, string pAction, Func<string, byte[], Task<bool>> pRead);
+
+        protected static string funcGetProcessedFolder(string pFolder) { return pFolder.TrimEnd('/') + "/" + clsChannelManager.consProcessed; }
 
         protected string funcGetServer() { return clsFunction.funcGetValue(_Channel.Ftp_Server).Trim(); }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using data.fiscal.io;
 using FluentFTP;
@@ -56,6 +57,34 @@ namespace srv.fiscal.io.ftp
             {
                 return funcFolderError(pFolder, ex);
             }
+        }
+
+        public override async Task<clsReturn> funcReceiveAsync(string pFolder, string pAction, Func<string, byte[], Task<bool>> pRead)
+        {
+            using (AsyncFtpClient varClient = funcGetClient())
+            {
+                try
+                {
+                    await varClient.Connect();
+                }
+                catch (Exception ex)
+                {
+                    return funcConnectError(ex);
+                }
+                if (!await varClient.DirectoryExists(pFolder)) return funcFolderError(pFolder);
+                foreach (FtpListItem varItem in (await varClient.GetListing(pFolder)).Where(i => i.Type == FtpObjectType.File))
+                {
+                    if (!await pRead(varItem.Name, await varClient.DownloadBytes(varItem.FullName, default(System.Threading.CancellationToken)))) continue;
+                    if (clsFunction.IsEqual(pAction, "DELE")) await varClient.DeleteFile(varItem.FullName);
+                    else if (clsFunction.IsEqual(pAction, "MOVE"))
+                    {
+                        await varClient.CreateDirectory(funcGetProcessedFolder(pFolder));
+                        await varClient.MoveFile(varItem.FullName, funcGetProcessedFolder(pFolder) + "/" + varItem.Name, FtpRemoteExists.Overwrite);
+                    }
+                }
+                await varClient.Disconnect();
+            }
+            return new clsReturn();
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using data.fiscal.io;
 using Renci.SshNet;
+using Renci.SshNet.Sftp;
 using util.fiscal.io;
 
 namespace srv.fiscal.io.ftp
@@ -53,6 +55,36 @@ namespace srv.fiscal.io.ftp
             {
                 return funcFolderError(pFolder, ex);
             }
+        }
+
+        public override async Task<clsReturn> funcReceiveAsync(string pFolder, string pAction, Func<string, byte[], Task<bool>> pRead)
+        {
+            using (SftpClient varClient = funcGetClient())
+            {
+                try
+                {
+                    await Task.Run(() => varClient.Connect());
+                }
+                catch (Exception ex)
+                {
+                    return funcConnectError(ex);
+                }
+                if (!varClient.Exists(pFolder) || !varClient.Get(pFolder).IsDirectory) return funcFolderError(pFolder);
+                foreach (SftpFile varFile in (await Task.Run(() => varClient.ListDirectory(pFolder))).Where(f => f.IsRegularFile).ToList())
+                {
+                    if (!await pRead(varFile.Name, await Task.Run(() => varClient.ReadAllBytes(varFile.FullName)))) continue;
+                    if (clsFunction.IsEqual(pAction, "DELE")) varClient.DeleteFile(varFile.FullName);
+                    else if (clsFunction.IsEqual(pAction, "MOVE"))
+                    {
+                        string varTarget = funcGetProcessedFolder(pFolder) + "/" + varFile.Name;
+                        if (!varClient.Exists(funcGetProcessedFolder(pFolder))) varClient.CreateDirectory(funcGetProcessedFolder(pFolder));
+                        if (varClient.Exists(varTarget)) varClient.DeleteFile(varTarget);
+                        varFile.MoveTo(varTarget);
+                    }
+                }
+                varClient.Disconnect();
+            }
+            return new clsReturn();
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -53,9 +54,39 @@ namespace srv.fiscal.io.ftp
         }
 
         /// <summary>
-        /// Opens the session (and lists the folder, when given) in one run of WinSCP.com.
+        /// The files of the folder are fetched into a local folder of their own, handed to pRead,
+        /// and those taken are removed or moved on the server in a second run.
         /// </summary>
-        private async Task<clsReturn> funcRunAsync(string pFolder)
+        public override async Task<clsReturn> funcReceiveAsync(string pFolder, string pAction, Func<string, byte[], Task<bool>> pRead)
+        {
+            string varLocal = Path.Combine(Path.GetTempPath(), "fiscalio-winscp-" + Guid.NewGuid().ToString("N"));
+            string varRemote = pFolder.TrimEnd('/') + "/";
+            Directory.CreateDirectory(varLocal);
+            try
+            {
+                clsReturn varclsReturn = await funcRunAsync(pFolder, "get -filemask=\"|*/\" \"" + varRemote + "*\" \"" + varLocal + Path.DirectorySeparatorChar + "\"");
+                if (varclsReturn.HasError) return varclsReturn;
+                List<string> varCommands = new List<string> { "option batch continue", "mkdir \"" + funcGetProcessedFolder(pFolder) + "\"" };
+                foreach (string varFile in Directory.GetFiles(varLocal))
+                {
+                    string varName = Path.GetFileName(varFile);
+                    if (!await pRead(varName, File.ReadAllBytes(varFile))) continue;
+                    if (clsFunction.IsEqual(pAction, "DELE")) varCommands.Add("rm \"" + varRemote + varName + "\"");
+                    else if (clsFunction.IsEqual(pAction, "MOVE")) varCommands.Add("mv \"" + varRemote + varName + "\" \"" + funcGetProcessedFolder(pFolder) + "/\"");
+                }
+                return varCommands.Count > 2 ? await funcRunAsync(null, varCommands.ToArray()) : varclsReturn;
+            }
+            finally
+            {
+                Directory.Delete(varLocal, true);
+            }
+        }
+
+        /// <summary>
+        /// Opens the session (and lists the folder, when given) and runs the commands in one run
+        /// of WinSCP.com.
+        /// </summary>
+        private async Task<clsReturn> funcRunAsync(string pFolder, params string[] pCommands)
         {
             string varProgram = funcGetProgram();
             if (varProgram == null)
@@ -65,9 +96,9 @@ namespace srv.fiscal.io.ftp
             }
 
             string varHostKey = _Channel.Ftp_Protocol == "WCP-SFTP" || _Channel.Ftp_Protocol == "WCP-SCP" ? " -hostkey=*" : "";
-            string[] varCommands = pFolder == null
-                ? new[] { "open " + funcGetUrl() + varHostKey, "exit" }
-                : new[] { "open " + funcGetUrl() + varHostKey, "ls \"" + pFolder + "\"", "exit" };
+            string[] varCommands = (pFolder == null
+                ? new[] { "open " + funcGetUrl() + varHostKey }
+                : new[] { "open " + funcGetUrl() + varHostKey, "ls \"" + pFolder + "\"" }).Concat(pCommands).Concat(new[] { "exit" }).ToArray();
             ProcessStartInfo varStart = new ProcessStartInfo(varProgram, "/ini=nul /command " + string.Join(" ", varCommands.Select(c => "\"" + c.Replace("\"", "\"\"") + "\"")))
             {
                 UseShellExecute = false,

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using util.fiscal.io;
 
@@ -10,5 +11,10 @@ namespace srv.fiscal.io.ftp
     {
         Task<clsReturn> funcTestConnectionAsync();
         Task<clsReturn> funcTestDirectoryAsync(string pFolder);
+        /// <summary>
+        /// Hands each file of the folder to pRead (name, content); one it takes is then deleted
+        /// (DELE) or moved to the folder's [Processados] (MOVE), or kept (KEEP).
+        /// </summary>
+        Task<clsReturn> funcReceiveAsync(string pFolder, string pAction, Func<string, byte[], Task<bool>> pRead);
     }
 }
