@@ -274,6 +274,59 @@ namespace tests
         }
 
         [Fact]
+        public void M6_TheFolderActionWaitsForTheUserTheAddOnIsOfferedAndTheWebServerKept()
+        {
+            // The example add-on in the Plugins folder, not loaded by this process: the form loads it.
+            PluginTests.funcInstallExample();
+            ((System.Collections.IList)typeof(clsPluginService).GetField("_PluginList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            string varPluginName = "Plugin " + Guid.NewGuid().ToString("N"), varWebName = "Web " + Guid.NewGuid().ToString("N");
+            clsFormDriver.funcRun(d =>
+            {
+                // A new folder channel has no action until the user picks one: the save asks for it.
+                frmChannelItem varFolder = funcOpen(d, null);
+                funcChoose(d, varFolder, "RECEIV", "FOLDER");
+                Assert.Equal(-1, F<ComboBox>(varFolder, "cbFolder_ActionIn").SelectedIndex);
+                F<TextBox>(varFolder, "txFolder_FolderIn").Text = Path.GetTempPath();
+                F<ComboBox>(varFolder, "cbMachine").SelectedValue = Environment.MachineName;
+                funcClick(varFolder, "btSalvar_Click");
+                Assert.Contains("[Ação após processamento do XML] não informada.", d.funcWaitMessage("Operação Cancelada"));
+                Assert.False(varFolder.IsDisposed);
+                varFolder.Close();
+
+                // The add-on is offered for the direction it declares (receiving).
+                frmChannelItem varForm = funcOpen(d, null);
+                ComboBox varPlugin = F<ComboBox>(varForm, "cbPlugin_Guid");
+                funcChoose(d, varForm, "SENDER", "PLUGIN");
+                Assert.DoesNotContain(varPlugin.Items.Cast<clsObjectType>(), i => i.Value == PluginTests.consGuid);
+                funcChoose(d, varForm, "RECEIV", "PLUGIN");
+                Assert.Contains(varPlugin.Items.Cast<clsObjectType>(), i => i.Value == PluginTests.consGuid && i.Name == "Exemplo de plugin");
+                varPlugin.SelectedValue = PluginTests.consGuid;
+                F<TextBox>(varForm, "txName").Text = varPluginName;
+                F<ComboBox>(varForm, "cbMachine").SelectedValue = Environment.MachineName;
+                funcCheckCompanies(varForm);
+                funcSave(d, varForm);
+
+                // An inbound web API with a server typed by the user keeps it.
+                frmChannelItem varWeb = funcOpen(d, null);
+                funcChoose(d, varWeb, "RECEIV", "APIWEB");
+                F<ComboBox>(varWeb, "cbHttpSrvIn_IPAddress").Text = "srv-fiscal";
+                F<TextBox>(varWeb, "txHttpSrvIn_Port").Text = "18581";
+                F<TextBox>(varWeb, "txName").Text = varWebName;
+                F<ComboBox>(varWeb, "cbMachine").SelectedValue = Environment.MachineName;
+                funcSave(d, varWeb);
+            });
+            Channel varWebSaved = funcByName(varWebName);
+            clsFormDriver.funcRun(d =>
+            {
+                frmChannelItem varAgain = funcOpen(d, varWebSaved);
+                Assert.Equal(new[] { "srv-fiscal", "18581" }, new[] { F<ComboBox>(varAgain, "cbHttpSrvIn_IPAddress").Text, F<TextBox>(varAgain, "txHttpSrvIn_Port").Text });
+                varAgain.Close();
+            });
+            Assert.Equal(new[] { "PLUGIN", PluginTests.consGuid, "Receber XML de Exemplo de plugin" }, new[] { funcByName(varPluginName).TypeInt, funcByName(varPluginName).Plugin_Guid, funcByName(varPluginName).Description });
+            Assert.Equal("Receber XML de http://srv-fiscal:18581", varWebSaved.Description);
+        }
+
+        [Fact]
         public void M7_ConnectionTestsAndMarketplaceButtons()
         {
             ChannelServiceTests.funcServers();

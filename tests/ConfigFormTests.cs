@@ -246,7 +246,7 @@ namespace tests
         public void M5_APluginFileIsAddedListedAndRemoved()
         {
             string varSource = Path.Combine(Path.GetTempPath(), "plugin" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".dll");
-            File.Copy(typeof(Newtonsoft.Json.JsonConvert).Assembly.Location, varSource);
+            File.Copy(Path.Combine(PluginTests.funcInstallExample(), "pluginexample.dll"), varSource);
             string varInstalled = Path.Combine(new clsFileManager().funcGetDataFolder(), "Plugins", Path.GetFileName(varSource));
             try
             {
@@ -258,22 +258,22 @@ namespace tests
                     Assert.True(d.funcPump(() => varList.FilteredObjects.Cast<Plugin>().Any(r => r.PlugFile == Path.GetFileName(varSource))));
                     Assert.True(File.Exists(varInstalled));
                     Plugin varPlugin = varList.FilteredObjects.Cast<Plugin>().Single(r => r.PlugFile == Path.GetFileName(varSource));
-                    // Name, version and author come from the file's version data.
-                    Assert.Equal("Json.NET", varPlugin.PlugName);
-                    Assert.Equal("Newtonsoft", varPlugin.PlugAuthor);
+                    // The name is the add-on's own; the version comes from the file's version data.
+                    Assert.Equal("Exemplo de plugin", varPlugin.PlugName);
                     Assert.False(clsFunction.IsEmpty(varPlugin.PlugVersion));
 
-                    // The refresh button lists it too; selecting it shows its file.
+                    // The refresh button lists it too; selecting it shows its file; removing it asks by its name.
                     clsFormDriver.funcCall(varForm, "tsbPlugRefresh_Click", null, EventArgs.Empty);
                     Assert.True(d.funcPump(() => varList.Items.Count > 0 && varList.FilteredObjects.Cast<Plugin>().Any(r => r.PlugFile == varPlugin.PlugFile)));
-                    varList.Items.Cast<ListViewItem>().First(i => i.Text == varPlugin.PlugName).Selected = true;
+                    varList.Items.Cast<ListViewItem>().First(i => ((Plugin)i.Tag).PlugFile == varPlugin.PlugFile).Selected = true;
                     Assert.Contains(varPlugin.PlugFile, F<Label>(varForm, "lbPlugDetail").Text);
+                    clsFormDriver.funcCall(varForm, "tsbPlugDelete_Click", null, EventArgs.Empty);
+                    Assert.Contains("Deseja remover o plugin [ Exemplo de plugin ] ?", d.funcWaitMessage("Deseja remover"));
 
                     clsFormDriver.funcCall(varForm, "funcRemovePluginAsync", varPlugin);
                     Assert.True(d.funcPump(() => !varList.FilteredObjects.Cast<Plugin>().Any(r => r.PlugFile == varPlugin.PlugFile)));
                     Assert.False(File.Exists(varInstalled));
                     varForm.Dispose();
-                    Assert.Empty(d.Messages);
                 });
             }
             finally

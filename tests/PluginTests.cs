@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using data.fiscal.io;
 using plugin.fiscal.io;
@@ -17,21 +18,29 @@ namespace tests
     /// </summary>
     public class PluginTests
     {
-        private const string consGuid = "5b0f6d2e-8c1a-4e7b-9a53-2f4d8e61c0a7";
+        internal const string consGuid = "5b0f6d2e-8c1a-4e7b-9a53-2f4d8e61c0a7";
         private const string consRunsParam = "PLUGINEXAMPLE-RUNS";
-        private static long _RunsBefore;
         private static readonly Lazy<clsReturn> _Load = new Lazy<clsReturn>(() =>
         {
             TestDb.funcUse();
-            _RunsBefore = clsFunction.funcConvStrToLong(new clsDataParameter().funcGetAsync(consRunsParam, false).Result);
+            string varFolder = funcInstallExample();
+            File.WriteAllText(Path.Combine(varFolder, "leiame.dll"), "não é um plugin");
+            File.Copy(typeof(clsReturn).Assembly.Location, Path.Combine(varFolder, "semplugin.dll"), true);
+            return new clsPluginService().funcSyncAsync().Result;
+        });
+
+        /// <summary>
+        /// The example add-on copied into the Plugins folder of the data folder; that folder.
+        /// </summary>
+        internal static string funcInstallExample()
+        {
             DirectoryInfo varDir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!Directory.Exists(Path.Combine(varDir.FullName, "examples"))) varDir = varDir.Parent;
             string varFolder = Path.Combine(new clsFileManager().funcGetDataFolder(), "Plugins");
             Directory.CreateDirectory(varFolder);
             File.Copy(Path.Combine(varDir.FullName, "examples", "pluginexample", "bin", "Debug", "pluginexample.dll"), Path.Combine(varFolder, "pluginexample.dll"), true);
-            File.WriteAllText(Path.Combine(varFolder, "leiame.dll"), "não é um plugin");
-            return new clsPluginService().funcSyncAsync().Result;
-        });
+            return varFolder;
+        }
 
         private static string funcDigits(int pLength)
         {
@@ -42,23 +51,28 @@ namespace tests
         public async Task P1_TheExampleIsLoadedListedForItsDirectionAndItsTaskRunsOnTheSystemTick()
         {
             clsReturn varLoad = _Load.Value;
-            Assert.Contains(varLoad.Messages, m => m.Type == "I" && m.Message == "Plugin carregado: Exemplo de plugin");
             Assert.Contains(varLoad.Messages, m => m.Type == "W" && m.Message.StartsWith("Plugin leiame.dll não carregado"));
+            Assert.Contains(varLoad.Messages, m => m.Type == "W" && m.Message == "Plugin semplugin.dll não carregado: nenhuma classe de IPlugin.");
             Assert.False(varLoad.HasError);
 
-            // The channel form lists it for the directions it declares (receiver only).
+            // Listed for the directions it declares (receiver only).
             List<IPlugin> varList = new clsPluginService().funcGetPluginList().ToList();
-            Assert.Contains(varList.Where(p => p.IsChannelReceiver), p => p.Guid == consGuid);
+            Assert.Contains(varList.Where(p => p.IsChannelReceiver), p => p.Guid == consGuid && p.Name == "Exemplo de plugin");
             Assert.DoesNotContain(varList.Where(p => p.IsChannelSender), p => p.Guid == consGuid);
 
-            // The system-task tick runs its task once per TaskFrequency (60 min); the user tick does not.
-            string varCnpjList = "'" + TestDb.funcNewCnpj() + "'";
+            // Its task, a task of no company, runs once per TaskFrequency (60 min) in the system
+            // tick's run of the tasks of no company; not in a run of companies nor in the user tick.
+            ((System.Collections.IDictionary)typeof(clsPluginService).GetField("_LastTaskRun", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            long varRuns = clsFunction.funcConvStrToLong(await new clsDataParameter().funcGetAsync(consRunsParam, false));
             clsTaskManager varclsTaskManager = new clsTaskManager(null);
-            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.USUARIO, varCnpjList);
-            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, varCnpjList);
-            Assert.Equal((_RunsBefore + 1).ToString(), await new clsDataParameter().funcGetAsync(consRunsParam, false));
-            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, varCnpjList);
-            Assert.Equal((_RunsBefore + 1).ToString(), await new clsDataParameter().funcGetAsync(consRunsParam, false));
+            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.USUARIO, "");
+            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, "'" + TestDb.funcNewCnpj() + "'");
+            Func<Task<long>> varRunsNow = async () => clsFunction.funcConvStrToLong(await new clsDataParameter().funcGetAsync(consRunsParam, false));
+            Assert.Equal(varRuns, await varRunsNow());
+            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, "");
+            Assert.Equal(varRuns + 1, await varRunsNow());
+            await varclsTaskManager.funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, "");
+            Assert.Equal(varRuns + 1, await varRunsNow());
         }
 
         [Fact]

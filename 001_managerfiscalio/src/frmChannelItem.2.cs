@@ -295,7 +295,7 @@ namespace manager.fiscal.io
 		                    {
 		                        // An exception from this assignment is swallowed, and KEEP then
 		                        // stays selected.
-		                        cbFolder_ActionIn.SelectedValue = string.Empty;
+		                        funcSelectValue(cbFolder_ActionIn, string.Empty);
 		                    }
 		                    catch { }
 		                }

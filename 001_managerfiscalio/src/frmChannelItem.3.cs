@@ -337,6 +337,16 @@ namespace manager.fiscal.io
             return true;
         }
 
+        /// <summary>
+        /// Selects the item of the value; an empty value, or one not in the list, leaves none
+        /// selected, as on Windows (Mono's combo would keep an item or take the first one).
+        /// </summary>
+        private static void funcSelectValue(ComboBox pCombo, string pValue)
+        {
+            pCombo.SelectedValue = pValue;
+            if (!clsFunction.IsEqual(clsFunction.funcGetValue(pCombo.SelectedValue), pValue)) pCombo.SelectedIndex = -1;
+        }
+
         private void funcLoadFolderActionIn()
         {
             List<clsObjectType> varItemList = new List<clsObjectType>();
@@ -746,6 +756,7 @@ namespace manager.fiscal.io
             this._TypeList = clsSrvGeral.funcGetChannelTypeList(varProposal);
             funcLoadChannelType();
             funcLoadEmailProtocol(varProposal);
+            funcLoadPluginList(varProposal);
             funcDefineEnabledFields();
         }
 
@@ -775,7 +786,7 @@ namespace manager.fiscal.io
                 {
                     await this.funcPicFeatureCheckAsync(string.Empty);
 
-                    this.cbFolder_ActionIn.SelectedValue = clsFunction.funcGetValue(_clsChannel.Folder_ActionIn, "");
+                    funcSelectValue(this.cbFolder_ActionIn, clsFunction.funcGetValue(_clsChannel.Folder_ActionIn, ""));
                     // The stored action comes back and the start-point fields are hidden before
                     // returning, so the deletion prompt below never runs for a locked KEEP choice.
                     this.lbFolder_PointInit.Visible = this.txFolder_PointInit.Visible = this.ckFolder_RCopyFull.Visible = false;
@@ -799,7 +810,7 @@ namespace manager.fiscal.io
             {
                 // Declining the folder deletion prompt clears the selection and leaves no action
                 // chosen.
-                cbFolder_ActionIn.SelectedValue = string.Empty;
+                funcSelectValue(cbFolder_ActionIn, string.Empty);
             }
         }
 
@@ -818,7 +829,7 @@ namespace manager.fiscal.io
 
                     // The selection is cleared and the full-copy option hidden before returning,
                     // so the deletion prompt below is skipped for a locked KEEP choice.
-                    cbFtp_ActionIn.SelectedValue = string.Empty;
+                    funcSelectValue(cbFtp_ActionIn, string.Empty);
                     this.ckFtp_RCopyFull.Visible = false;
                     return;
                 }

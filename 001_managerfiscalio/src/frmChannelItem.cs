@@ -134,6 +134,8 @@ namespace manager.fiscal.io
             funcLoadFtpProtocol();
             await clsManGeral.funcLoadTagListAsync(cbDocInTagValue);
             funcLoadEmailProtocol(_clsChannel.Proposal);
+            // The add-ons of the Plugins folder that are not loaded yet (added since).
+            await new clsPluginService().funcSyncAsync();
             funcLoadPluginList(_clsChannel.Proposal);
 
             // Each combo set below follows this pattern: if the assignment throws, the combo is
@@ -210,7 +212,7 @@ namespace manager.fiscal.io
             _clsChannel.Folder_ActionIn = clsFunction.funcGetValue(_clsChannel.Folder_ActionIn);
             try
             {
-                cbFolder_ActionIn.SelectedValue = _clsChannel.Folder_ActionIn;
+                funcSelectValue(cbFolder_ActionIn, _clsChannel.Folder_ActionIn);
             }
             catch
             {

@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using data.fiscal.io;
+using plugin.fiscal.io;
 using util.fiscal.io;
 
 namespace srv.fiscal.io
@@ -25,10 +27,13 @@ namespace srv.fiscal.io
                 File.Copy(pFilePath, Path.Combine(funcGetPluginFolder(), varFile), true);
 
                 FileVersionInfo varInfo = FileVersionInfo.GetVersionInfo(pFilePath);
+                // The add-on's own name (IPlugin.Name), else the product's, else the file's.
+                Type varType = null;
+                try { varType = funcGetPluginTypes(Path.Combine(funcGetPluginFolder(), varFile)).FirstOrDefault(); } catch (BadImageFormatException) { }
                 Plugin varclsPlugin = new Plugin
                 {
                     PlugFile = varFile,
-                    PlugName = clsFunction.funcGetValue(varInfo.ProductName, Path.GetFileNameWithoutExtension(varFile)),
+                    PlugName = varType != null ? ((IPlugin)Activator.CreateInstance(varType)).Name : clsFunction.IsEmpty(varInfo.ProductName) ? Path.GetFileNameWithoutExtension(varFile) : varInfo.ProductName,
                     PlugVersion = varInfo.FileVersion,
                     PlugAuthor = varInfo.CompanyName,
                     PlugDesc = varInfo.FileDescription

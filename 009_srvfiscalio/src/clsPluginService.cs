@@ -25,7 +25,7 @@ namespace srv.fiscal.io
 
         /// <summary>
         /// Loads the IPlugin classes of the dlls of the folder (and its sub-folders) that are not
-        /// loaded yet. No add-on is no error; a dll that does not load is a warning.
+        /// loaded yet. No add-on is no error; a dll that does not load or holds none is a warning.
         /// </summary>
         public async Task<clsReturn> funcSyncAsync()
         {
@@ -36,8 +36,10 @@ namespace srv.fiscal.io
                 {
                     try
                     {
-                        foreach (Type varType in Assembly.LoadFrom(varFile).GetTypes()
-                            .Where(t => typeof(IPlugin).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null))
+                        List<Type> varTypes = funcGetPluginTypes(varFile);
+                        if (varTypes.Count == 0)
+                            varclsReturnFunc.AddMessage(new clsMessage("W", "9999", "Plugin " + Path.GetFileName(varFile) + " não carregado: nenhuma classe de IPlugin.", null));
+                        foreach (Type varType in varTypes)
                         {
                             IPlugin varPlugin = (IPlugin)Activator.CreateInstance(varType);
                             lock (_PluginList)
@@ -61,6 +63,12 @@ namespace srv.fiscal.io
                 varclsReturnFunc.AddException(ex);
             }
             return varclsReturnFunc;
+        }
+
+        // The public IPlugin classes of the dll that can be created.
+        private static List<Type> funcGetPluginTypes(string pFile)
+        {
+            return Assembly.LoadFrom(pFile).GetTypes().Where(t => typeof(IPlugin).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).ToList();
         }
 
         public IEnumerable<IPlugin> funcGetPluginList()

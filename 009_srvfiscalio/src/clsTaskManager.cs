@@ -154,7 +154,8 @@ namespace srv.fiscal.io
                     _Tracer?.funcAddTrace(varTask.Action, varTask.TaskId + " " + clsFunction.funcGetValue(varTask.DocType) + " " + clsFunction.funcGetValue(varTask.CNPJ) + ": " + varTask.LastResult);
                     varclsReturnFunc.AddRange(varclsReturnTask);
                 }
-                if (pProcType == clsDataTaskAction.enProcType.SISTEMA) varclsReturnFunc.AddRange(await new clsPluginService().funcExecuteTasksAsync());
+                // The add-ons' tasks are tasks of no company: only the run of those runs them.
+                if (pProcType == clsDataTaskAction.enProcType.SISTEMA && clsFunction.IsEmpty(pCnpjInList)) varclsReturnFunc.AddRange(await new clsPluginService().funcExecuteTasksAsync());
                 varclsReturnFunc.ActionDone = true;
             }
             catch (Exception ex)

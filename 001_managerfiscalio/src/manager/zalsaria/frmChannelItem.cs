@@ -79,10 +79,10 @@ namespace manager.fiscal.io
 			result.Ftp_FolderIn = clsFunction.funcFixFtpFolder(txFtp_FolderIn.Text, false);
 			result.Ftp_ActionIn = (string)cbFtp_ActionIn.SelectedValue;
 			result.Ftp_RCopyFull = clsFunction.funcConvBoolToStr(ckFtp_RCopyFull.Checked);
-			result.HttpSrvIn_IPAddress = (string)cbHttpSrvIn_IPAddress.SelectedValue;
+			result.HttpSrvIn_IPAddress = cbHttpSrvIn_IPAddress.Text;
 			result.HttpSrvIn_Port = txHttpSrvIn_Port.Text;
 			result.HttpSrvOut_Address = txHttpSrvOut_Address.Text;
-			result.SockSrvIn_IPAddress = (string)cbSockSrvIn_IPAddress.SelectedValue;
+			result.SockSrvIn_IPAddress = cbSockSrvIn_IPAddress.Text;
 			result.SockSrvIn_Port = txSockSrvIn_Port.Text;
 			result.SockSrvOut_IPAddress = txSockSrvOut_IPAddress.Text;
 			result.SockSrvOut_Port = txSockSrvOut_Port.Text;
