@@ -10,8 +10,8 @@ namespace srv.fiscal.io
 {
     /// <summary>
     /// The licence of this install at the maker's licence service (clsFiscalApi base URL). What
-    /// the service answered is kept in the global parameter LICENSE-STATUS; an install without a
-    /// licence goes on working as unlicensed.
+    /// the service answered is kept in the global parameter LICENSE-STATUS, ERROR (not granted)
+    /// without an answer; an install without a licence goes on working as unlicensed.
     /// </summary>
     public class clsMetricService
     {
@@ -19,8 +19,8 @@ namespace srv.fiscal.io
         public const string consLicenseOk = "OK";
 
         /// <summary>
-        /// Asks for the licence of this install. A refusal or an unreachable service is a warning,
-        /// or an error with pRaiseError.
+        /// Asks for the licence of this install. A refusal or an unreachable service (the licence
+        /// not granted) is a warning, or an error with pRaiseError; ActionDone only on an answer.
         /// </summary>
         public async Task<clsReturn> funcSyncAsync(bool pRaiseError)
         {
@@ -48,7 +48,9 @@ namespace srv.fiscal.io
             }
             catch (Exception ex)
             {
-                varclsReturnFunc.AddMessage(new clsMessage(varType, "LICENSE", "Serviço de licenças indisponível: " + ex.Message, ex, ""));
+                varclsReturnFunc.AddMessage(new clsMessage(varType, "LICENSE", "Licença de uso não concedida (ERROR): serviço de licenças indisponível: " + ex.Message, ex, ""));
+                try { await new clsDataParameter().funcSetAsync("LICENSE-STATUS", "ERROR", true, false); }
+                catch (Exception exSet) { varclsReturnFunc.AddException(exSet); }
             }
             return varclsReturnFunc;
         }

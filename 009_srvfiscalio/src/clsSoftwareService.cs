@@ -10,19 +10,21 @@ namespace srv.fiscal.io
     public class clsSoftwareService
     {
         /// <summary>
-        /// True when the licence (LICENSE-STATUS, as clsMetricService stored it) is granted;
-        /// without pUseBuffer, or with nothing stored, the licence service is asked first.
+        /// True only when the licence service, asked in this call, grants the licence; a stored
+        /// LICENSE-STATUS of OK is never trusted. With pUseBuffer a stored refusal is false
+        /// without asking; without an answer the licence is not granted.
         /// </summary>
         public async Task<bool> funcHasPayedPlanAsync(object pclsSoftware, bool pUseBuffer)
         {
             clsDataParameter varclsDataParam = new clsDataParameter();
             string varStatus = await varclsDataParam.funcGetAsync("LICENSE-STATUS", false, true, false);
-            if (!pUseBuffer || clsFunction.IsEmpty(varStatus))
+            bool varAnswered = false;
+            if (!pUseBuffer || clsFunction.IsEmpty(varStatus) || clsFunction.IsEqual(varStatus, clsMetricService.consLicenseOk, true))
             {
-                await new clsMetricService().funcSyncAsync(false);
+                varAnswered = (await new clsMetricService().funcSyncAsync(false)).ActionDone;
                 varStatus = await varclsDataParam.funcGetAsync("LICENSE-STATUS", false, true, false);
             }
-            return clsFunction.IsEqual(varStatus, clsMetricService.consLicenseOk, true);
+            return varAnswered && clsFunction.IsEqual(varStatus, clsMetricService.consLicenseOk, true);
         }
     }
 }
