@@ -35,7 +35,7 @@ namespace srv.fiscal.io
 
         /// <summary>
         /// The type of the feature. The service's answer is stored (an unknown feature is removed);
-        /// without an answer the stored type holds, else the feature is locked. pUseBuffer takes
+        /// without an answer the feature is locked, whatever type is stored. pUseBuffer takes
         /// the type already read by this process.
         /// </summary>
         public async Task<string> funcGetFeatTypeAsync(string pFeatExtId, bool pUseBuffer = false)
@@ -47,7 +47,7 @@ namespace srv.fiscal.io
 
             clsDataFeature varclsDataFeature = new clsDataFeature();
             Feature varclsStored = await varclsDataFeature.funcGetItemByExtIdAsync(pFeatExtId);
-            varFeatType = clsFunction.funcGetValue(varclsStored?.FeatType, consFeatLock);
+            varFeatType = consFeatLock;
             try
             {
                 JObject varJson = await clsSrvGeral.funcApiGetAsync("v1/feature/" + Uri.EscapeDataString(pFeatExtId));
@@ -74,7 +74,7 @@ namespace srv.fiscal.io
             }
             catch (Exception)
             {
-                // sem resposta do serviço: vale o tipo guardado
+                // sem resposta do serviço: a funcionalidade fica bloqueada
             }
 
             _FeatTypeList[pFeatExtId] = varFeatType;
