@@ -124,18 +124,21 @@ namespace tests
         }
 
         [Fact]
-        public void FeatureTypeHoldsWithoutTheServiceAndUnknownFeaturesAreDropped()
+        public void WithoutTheServiceTheLicenceIsNotGrantedAndFeaturesAreLockedAndUnknownFeaturesAreDropped()
         {
             clsFeatureService varService = new clsFeatureService();
             Assert.Equal("PAYED-LOCK", varService.funcGetFeatTypeAsync(clsFeatureService.consFeatOmie).Result);
 
-            // The service away: the stored type holds; a feature never seen is locked.
+            // The service away: a stored licence OK or paid type is not trusted; all is locked.
             Environment.SetEnvironmentVariable("FISCALIO_API_URL", "http://127.0.0.1:1/");
+            new clsDataParameter().funcSetAsync("LICENSE-STATUS", "OK", true, false).Wait();
+            Assert.False(new clsSoftwareService().funcHasPayedPlanAsync(null, true).Result);
+            Assert.Equal("ERROR", new clsDataParameter().funcGetAsync("LICENSE-STATUS", false, true, false).Result);
             new clsDataFeature().funcUpdateAsync(new Feature { FeatExtId = clsFeatureService.consFeatOmie, FeatType = "PAYED" }).Wait();
-            Assert.Equal("PAYED", varService.funcGetFeatTypeAsync(clsFeatureService.consFeatOmie).Result);
+            Assert.Equal("LOCK", varService.funcGetFeatTypeAsync(clsFeatureService.consFeatOmie).Result);
             Assert.Equal("LOCK", varService.funcGetFeatTypeAsync("FEAT-" + Guid.NewGuid().ToString("N")).Result);
 
-            // The service back: it says locked again, and a feature it no longer knows is removed.
+            // The service back: its answer (locked) holds, and a feature it no longer knows is removed.
             Environment.SetEnvironmentVariable("FISCALIO_API_URL", _Vendor.BaseUrl);
             Assert.Equal("PAYED-LOCK", varService.funcGetFeatTypeAsync(clsFeatureService.consFeatOmie).Result);
             string varGone = "FEAT-" + Guid.NewGuid().ToString("N");
