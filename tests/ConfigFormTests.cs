@@ -150,12 +150,17 @@ namespace tests
         }
 
         [Fact]
-        public void M5_AdvancedFieldsAreSavedAsTheServiceReadsThem()
+        public async Task M5_AdvancedFieldsAreSavedAsTheServiceReadsThem()
         {
-            // The service reads the user's parameters with the user of its Configuration.
-            new clsDataParameter().funcSetUserName(funcConfig().ID);
+            // The manager on a service's database, working as its profile (as at its start): U1,
+            // the user that the server manager gives its services.
+            SvcRun varRun = new SvcRun();
+            await varRun.funcExecAsync("INSERT INTO configuration (id) VALUES ('U1')");
+            new clsDbaFactory().funcSetDbaCStr(TestDb.funcModel(varRun.DbaName));
+            clsObjectBuffer.funcResetBuffer();
             try
             {
+                Assert.False((await clsManGeral.funcSetProcessUserAsync()).HasError);
                 clsFormDriver.funcRun(d =>
                 {
                     frmConfig varForm = funcOpen(d, frmConfig.enTabConfig.Advanced);
@@ -184,10 +189,20 @@ namespace tests
                     Assert.Equal("08:00", F<MaskedTextBox>(varAgain, "txDFeScanBegin").Text);
                     varAgain.Dispose();
                 });
+
+                // The service of U1 logs every level from its guardian's first tick on.
+                await varRun.funcAddWorkProcAsync("M5", "SVC-M5", varRun.Machine, "4");
+                await varRun.funcSetParamAsync("TaskRunInterval", "", "0.05");
+                Assert.Contains("4  RUNNING", varRun.funcStartDefault("SVC-M5"));
+                await SvcRun.funcWaitAsync(() => Task.FromResult(varRun.funcLog("SVC-M5").Contains(" INFO SVC-M5 ")), "linhas INFO no log do serviço");
             }
             finally
             {
+                new clsDataConfig().funcSetUserName("");
                 new clsDataParameter().funcSetUserName("");
+                TestDb.funcUse();
+                clsObjectBuffer.funcResetBuffer();
+                varRun.Dispose();
             }
         }
 

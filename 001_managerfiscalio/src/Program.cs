@@ -7,8 +7,8 @@ namespace manager.fiscal.io
     static class Program
     {
         /// <summary>
-        /// The manager: sets its start at logon (clsManGeral) and opens the server manager, or with
-        /// /scan the search of past documents.
+        /// The manager: works as the user of its profile, sets its start at logon (clsManGeral) and
+        /// opens the server manager, or with /scan the search of past documents.
         /// </summary>
         [STAThread]
         static void Main(string[] args)
@@ -16,6 +16,7 @@ namespace manager.fiscal.io
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
+            clsManGeral.funcSetProcessUserAsync().GetAwaiter().GetResult();
             clsManGeral.funcSetAutoStartupAsync().GetAwaiter().GetResult();
 
             Application.Run(args.Contains("/scan", StringComparer.OrdinalIgnoreCase) ? (Form)new frmScanManager() : new frmServerManager());

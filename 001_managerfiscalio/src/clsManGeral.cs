@@ -155,6 +155,30 @@ namespace manager.fiscal.io
         }
         #endregion
 
+        #region User of the process
+        /// <summary>
+        /// Makes the user's profile (the Configuration whose ID its services get as SrvUser) the
+        /// user of this process, for the Configuration and the parameters alike.
+        /// </summary>
+        public static async Task<clsReturn> funcSetProcessUserAsync()
+        {
+            clsReturn varclsReturnFunc = new clsReturn();
+
+            try
+            {
+                Configuration varclsProfile = await new clsDataConfig().funcGetItemByKeyAsync("", true);
+                new clsDataConfig().funcSetUserName(varclsProfile.ID);
+                new clsDataParameter().funcSetUserName(varclsProfile.ID);
+            }
+            catch (Exception ex)
+            {
+                varclsReturnFunc.AddException(ex);
+            }
+
+            return varclsReturnFunc;
+        }
+        #endregion
+
         #region SetAutoStartup Local Server (Logon)
         /// <summary>
         /// Sets the NotAutoStartup flag ("S" means do not start at logon), saves it, then adds or
