@@ -91,7 +91,8 @@ namespace data.fiscal.io
                     string varJson = funcGetRegValue("DbaConStrList");
                     _Buffer = clsFunction.IsEmpty(varJson) ? new List<DbaConStrModel>() : JsonConvert.DeserializeObject<List<DbaConStrModel>>(varJson);
                 }
-                return _Buffer.ToList();
+                // Copies: what a caller does to them never reaches the buffer.
+                return _Buffer.Select(r => (DbaConStrModel)r.GetClone()).ToList();
             }
         }
 
@@ -104,7 +105,7 @@ namespace data.fiscal.io
             if (clsFunction.IsEmpty(pModel.DbaGuid)) pModel.DbaGuid = Guid.NewGuid().ToString().ToUpper();
             List<DbaConStrModel> varList = funcLoadDbaConfigBuffer();
             varList.RemoveAll(r => clsFunction.IsEqual(r.DbaGuid, pModel.DbaGuid));
-            varList.Add(pModel);
+            varList.Add((DbaConStrModel)pModel.GetClone());
             lock (_Sync)
             {
                 funcSetRegValue("DbaConStrList", JsonConvert.SerializeObject(varList));
