@@ -11,7 +11,8 @@ namespace data.fiscal.io
     /// <summary>
     /// The database connections of this machine: the one in use (registry values DbaConStr,
     /// DbaType, DbaName, DbaGuid, DbaDesc) and the list of known ones (value DbaConStrList).
-    /// Values are written in both scopes (machine and user) and read machine first.
+    /// Values are written in both scopes (machine and user) and read machine first; the list keeps
+    /// the passwords encrypted (clsSecurity).
     /// </summary>
     public class clsDbaConStr
     {
@@ -90,6 +91,9 @@ namespace data.fiscal.io
                 {
                     string varJson = funcGetRegValue("DbaConStrList");
                     _Buffer = clsFunction.IsEmpty(varJson) ? new List<DbaConStrModel>() : JsonConvert.DeserializeObject<List<DbaConStrModel>>(varJson);
+                    // The list keeps the passwords encrypted; one stored in plain text before stays as it is.
+                    foreach (DbaConStrModel varModel in _Buffer)
+                        try { varModel.DbaPassword = new clsSecurity().funcDecryptSymetric(varModel.DbaPassword, false); } catch (Exception) { }
                 }
                 // Copies: what a caller does to them never reaches the buffer.
                 return _Buffer.Select(r => (DbaConStrModel)r.GetClone()).ToList();
@@ -106,9 +110,11 @@ namespace data.fiscal.io
             List<DbaConStrModel> varList = funcLoadDbaConfigBuffer();
             varList.RemoveAll(r => clsFunction.IsEqual(r.DbaGuid, pModel.DbaGuid));
             varList.Add((DbaConStrModel)pModel.GetClone());
+            List<DbaConStrModel> varStored = varList.Select(r => (DbaConStrModel)r.GetClone()).ToList();
+            varStored.ForEach(r => r.DbaPassword = new clsSecurity().funcEncryptTextSymetric(r.DbaPassword, false));
             lock (_Sync)
             {
-                funcSetRegValue("DbaConStrList", JsonConvert.SerializeObject(varList));
+                funcSetRegValue("DbaConStrList", JsonConvert.SerializeObject(varStored));
                 _Buffer = varList;
             }
             if (pIsCurrent) funcSaveDbaConfigRegedit(pModel);
