@@ -7,6 +7,8 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using data.fiscal.io;
 using manager.fiscal.io;
+using Microsoft.Win32;
+using Newtonsoft.Json;
 using Npgsql;
 using srv.fiscal.io;
 using util.fiscal.io;
@@ -161,12 +163,18 @@ namespace tests
             DbaConStrModel varRegistry = new clsDbaConStr().funcGetDbaConfigRegedit();
             Dictionary<string, object> varTagParam = new Dictionary<string, object> { { "tag", "M9-" + varTag + "-%" } };
 
+            // The manager works as its profile (as at its start), whose proxy is set.
+            Assert.False((await clsManGeral.funcSetProcessUserAsync()).HasError);
+            Configuration varProfile = await new clsDataConfig().funcGetItemByKeyAsync("", false);
+            varProfile.ProxyAddress = "m9-" + varTag + ".local";
+            await new clsDataConfig().funcUpdateAsync(varProfile);
+
             // The second database, empty, added to the machine's list as frmDbaItem saves it.
             DbaConStrModel varDestin = await funcRecreateTest2Async();
             new clsDbaConStr().funcSaveDbaConfigBuffer((DbaConStrModel)varDestin.GetClone(), false);
 
             // The program's data: a company with its profile folder, a channel, a task, a
-            // document, settings and more parameters than the inline limit.
+            // document, settings and more documents than the inline limit.
             FilialView varFilial = await funcNewFilialWithFolderAsync(varTag);
             Channel varChannel = new Channel { ID = "M9-" + varTag, Name = "Canal M9" };
             await new clsDataChannel().funcInsertAsync(varChannel);
@@ -177,8 +185,8 @@ namespace tests
             Configuration varConfig = new Configuration { ID = "ZZ-M9-" + varTag, InstallId = "origem-" + varTag, UserEmail = "" };
             await new clsDataConfig().funcInsertAsync(varConfig);
             using (intDatabase varDba = await funcOpenAsync(varSource))
-                await varDba.funcExecuteAsync("INSERT INTO parameter (parkey, paruser, parvalue) SELECT @tag || g, '', 'x' FROM generate_series(1, 10001) g",
-                    new Dictionary<string, object> { { "tag", "M9-" + varTag + "-" } });
+                await varDba.funcExecuteAsync("INSERT INTO document (filial, chave, doctype) SELECT @filial, @tag || g, 'NFe' FROM generate_series(1, 10001) g",
+                    new Dictionary<string, object> { { "filial", varFilial.CNPJ }, { "tag", "M9-" + varTag + "-" } });
 
 
             List<clsObjWorker> varReports = new List<clsObjWorker>();
@@ -205,17 +213,21 @@ namespace tests
                 Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
                 Assert.Contains(varReports, r => clsFunction.funcGetValue(r.OjbMessage).StartsWith("Processando de [ 1 até "));
 
-                // The batch keeps its scheduled items: the parameter table and the profile folder.
+                // The batch keeps its scheduled items: the document table and the profile folder.
                 BatchHead varBatch = (await new clsDataBatchHead().funcGetListAsync()).Single(b => !varBatchIds.Contains(b.BthId));
                 List<TaskAction> varMigrations = (await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Where(t => t.DocType == varBatch.BthId).ToList();
-                Assert.Contains(varMigrations, t => t.DocKey == "TABLE" && t.CmdStr == "parameter");
+                Assert.Contains(varMigrations, t => t.DocKey == "TABLE" && t.CmdStr == "document");
                 Assert.Contains(varMigrations, t => t.DocKey == "FOLDER" && t.CmdStr == new clsFileManager().funcGetFolderPath(varFilial.CNPJ));
                 Assert.Equal(varMigrations.Count.ToString(), varBatch.BthItems);
 
                 // The settings row the destination has: a field empty in the source keeps its value.
+                // Another profile there comes first.
                 using (intDatabase varDba = await funcOpenAsync(varDestin))
+                {
                     await varDba.funcExecuteAsync("UPDATE configuration SET useremail = @email, installid = 'destino' WHERE id = @id",
                         new Dictionary<string, object> { { "email", "m9@destino" }, { "id", varConfig.ID } });
+                    await varDba.funcExecuteAsync("INSERT INTO configuration (id) VALUES ('0-M9')");
+                }
 
                 varReturn = await varWizard.funcSwitchDatabaseAsync((DbaConStrModel)varDestin.GetClone());
                 Assert.True(varReturn.ActionDone, varReturn.funcGetAllMessageResult(true));
@@ -227,36 +239,66 @@ namespace tests
                 Assert.NotNull(await new clsDataFilial().funcGetItemAsync(false, varFilial.CNPJ));
                 Assert.NotNull(await new clsDataChannel().funcGetItemAsync(false, varChannel.ID));
                 Assert.NotNull(await new clsDataTaskAction().funcGetItemAsync(false, varTask.TaskId));
-                Assert.NotNull(await new clsDataDoc().funcGetItemAsync(false, varDoc.Filial, varDoc.Chave));
                 Configuration varMerged = await new clsDataConfig().funcGetItemAsync(false, varConfig.ID);
                 Assert.Equal("m9@destino", varMerged.UserEmail);
                 Assert.Equal("origem-" + varTag, varMerged.InstallId);
                 Assert.Equal("POSTGRESQL", await new clsDataParameter().funcGetAsync("SOURCE-DBA-TYPE", false, false));
-                Assert.Equal(0, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));
+                Assert.Equal(0, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM document WHERE chave LIKE @tag", varTagParam));
 
-                // The service's system-task tick copies the scheduled table and finishes the batch
-                // (the other tests' system tasks copied along are left out).
+                // The machine's list keeps the moved connection's password encrypted; edited, the
+                // connection shows it and its test succeeds. The settings window shows the profile.
+                DbaConStrModel varMoved = JsonConvert.DeserializeObject<List<DbaConStrModel>>((string)Registry.CurrentUser.OpenSubKey(clsDbaConStr.consRegKey).GetValue("DbaConStrList")).Single(r => r.DbaGuid == varDestin.DbaGuid);
+                Assert.Equal("fiscal", new clsSecurity().funcDecryptSymetric(varMoved.DbaPassword, false));
+                clsFormDriver.funcRun(d =>
+                {
+                    frmDbaItem varEdit = new frmDbaItem(new clsDbaConStr().funcLoadDbaConfigBuffer().Single(r => r.DbaGuid == varDestin.DbaGuid));
+                    varEdit.Show();
+                    Assert.Equal("fiscal", clsFormDriver.funcGet<TextBox>(varEdit, "txDbaPassword").Text);
+                    clsFormDriver.funcCall(varEdit, "btDbaTest_Click", null, EventArgs.Empty);
+                    d.funcWaitMessage("Conexão realizada com sucesso.");
+                    frmConfig varConfigForm = new frmConfig(frmConfig.enTabConfig.ProxyData);
+                    varConfigForm.Show();
+                    Assert.True(d.funcPump(() => clsFormDriver.funcGet<bool>(varConfigForm, "varScreenLoaded")));
+                    Assert.Equal(varProfile.ProxyAddress, clsFormDriver.funcGet<TextBox>(varConfigForm, "txProxyAddress").Text);
+                });
+
+                // The service of this machine, of the profile's user as the server manager gives
+                // it, copies the scheduled table on its system-task tick and finishes the batch (the
+                // other tests' system tasks and services copied along are left out).
                 using (intDatabase varDba = await funcOpenAsync(varDestin))
+                {
                     await varDba.funcExecuteAsync("DELETE FROM taskaction WHERE NOT (action = 'MIGRATION' AND doctype = @id)", new Dictionary<string, object> { { "id", varBatch.BthId } });
-                await new clsTaskManager(null).funcExecuteByServerAsync(clsDataTaskAction.enProcType.SISTEMA, "");
+                    await varDba.funcExecuteAsync("DELETE FROM workproc");
+                }
+                await new clsDataWorkProc().funcInsertAsync(new WorkProc { Ident = "M9", Name = "SVC-M9", SrvType = "Server", SrvName = Environment.MachineName, SrvUser = varProfile.ID, StatCode = "4" });
+                await new clsDataParameter().funcSetAsync("TaskRunInterval", "0.05");
+                foreach (string varDocType in new[] { "NFe", "CTe" }) await new clsDataParameter().funcSetAsync("DFE-DIST-URL-" + varDocType, "http://127.0.0.1:9/");
+                using (SvcRun varRun = new SvcRun(false))
+                {
+                    Assert.Contains("4  RUNNING", varRun.funcStart("SVC-M9", "WORKPROC=SVC-M9 DBATYPE=POSTGRESQL DBACONSTR=" + clsDataGeral.funcGetDbaStrCon(varDestin) + " DBANAME=fiscal_test2"));
+                    await SvcRun.funcWaitAsync(async () => (await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Where(t => t.DocType == varBatch.BthId).All(t => !clsFunction.IsEmpty(t.LastResult)), "migração pelo serviço", 120);
+                }
                 Assert.All((await new clsDataTaskAction().funcGetListByActionAsync("MIGRATION")).Where(t => t.DocType == varBatch.BthId), t => Assert.Equal("OK", t.LastResult));
-                Assert.Equal(10001, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));
+                Assert.Equal(10001, await funcCountAsync(varDestin, "SELECT COUNT(*) FROM document WHERE chave LIKE @tag", varTagParam));
+                Assert.NotNull(await new clsDataDoc().funcGetItemAsync(false, varDoc.Filial, varDoc.Chave));
                 BatchHead varDone = await new clsBatchService().funcDefinePercAsync(varBatch.BthId);
                 Assert.Equal("100", varDone.BthPerc);
 
                 // The old database is untouched.
-                Assert.Equal(10001, await funcCountAsync(varSource, "SELECT COUNT(*) FROM parameter WHERE parkey LIKE @tag", varTagParam));
+                Assert.Equal(10001, await funcCountAsync(varSource, "SELECT COUNT(*) FROM document WHERE chave LIKE @tag", varTagParam));
                 Assert.Equal(1, await funcCountAsync(varSource, "SELECT COUNT(*) FROM configuration WHERE id = @id AND installid = @value AND COALESCE(useremail, '') = ''",
                     new Dictionary<string, object> { { "id", varConfig.ID }, { "value", "origem-" + varTag } }));
             }
             finally
             {
+                new clsDataConfig().funcSetUserName("");
+                new clsDataParameter().funcSetUserName("");
                 new clsDbaConStr().funcSaveDbaConfigRegedit(varRegistry);
                 new clsDbaFactory().funcSetDbaCStr(varSource);
                 clsObjectBuffer.funcResetBuffer();
                 using (intDatabase varDba = await funcOpenAsync(varSource))
                 {
-                    await varDba.funcExecuteAsync("DELETE FROM parameter WHERE parkey LIKE @tag", varTagParam);
+                    await varDba.funcExecuteAsync("DELETE FROM document WHERE chave LIKE @tag", varTagParam);
                 }
                 foreach (BatchHead varBatch in (await new clsDataBatchHead().funcGetListAsync()).Where(b => !varBatchIds.Contains(b.BthId)))
                     await new clsDataBatchHead().funcDeleteAsync(varBatch);
