@@ -178,7 +178,6 @@ namespace tests
                 FilialView varC1 = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EMPRESA M2 UM", Estado = "35", CertifType = "A1" };
                 FilialView varC2 = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EMPRESA M2 DOIS", Estado = "35", CertifType = "A1" };
                 varclsDataFilial.funcInsertAsync(varC1).Wait();
-                varclsDataFilial.funcInsertAsync(varC2).Wait();
                 Func<FilialView, string> funcLink = f => R(() => new clsDataFilial().funcGetItemByKeyAsync(f.CNPJ, false)).WorkProcIdent;
 
                 clsFormDriver.funcRun(d =>
@@ -188,6 +187,20 @@ namespace tests
                         frmServerManager varForm = funcOpen(d);
                         TreeView varTree = F<TreeView>(varForm, "trvObjServer");
                         F<TabControl>(varForm, "TabWorkProc").SelectedTab = F<TabPage>(varForm, "tabServer");
+
+                        // The second company is created from the menu of the services.
+                        varModal.funcAnswer("frmFilial", f =>
+                        {
+                            if (f.Controls.Find("cbCertifType", true)[0].Text != "A1") return false;
+                            f.Controls.Find("txCNPJ", true)[0].Text = varC2.CNPJ;
+                            f.Controls.Find("txNome", true)[0].Text = varC2.Nome;
+                            ((ComboBox)f.Controls.Find("cbEstado", true)[0]).SelectedValue = varC2.Estado;
+                            funcClick(f, "btSalvar_Click");
+                            return true;
+                        });
+                        clsFormDriver.funcCall(varForm, "trvServices_NodeMouseClick", varTree, new TreeNodeMouseClickEventArgs(funcNode(varTree, "workprocess"), MouseButtons.Right, 1, 0, 0));
+                        F<ToolStripMenuItem>(varForm, "tsmCompanyNew").PerformClick();
+                        Assert.True(d.funcPump(() => R(() => new clsDataFilial().funcGetItemByKeyAsync(varC2.CNPJ, false)) != null), "empresa criada pelo menu");
 
                         // Two new services: the next idents, named as the installer expects.
                         foreach (string varIdent in new[] { "001", "002" })

@@ -50,6 +50,7 @@ namespace manager.fiscal.io
             this.tsmWorkProcAddFilial = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmWorkProcDelFilial = new System.Windows.Forms.ToolStripMenuItem();
             this.tsmWorkProcLoadBalance = new System.Windows.Forms.ToolStripMenuItem();
+            this.tsmCompanyNew = new System.Windows.Forms.ToolStripMenuItem();
             this.ImageListObject = new System.Windows.Forms.ImageList(this.components);
             this.tabLocal = new System.Windows.Forms.TabPage();
             this.trvObjLocal = new System.Windows.Forms.TreeView();
@@ -193,9 +194,10 @@ namespace manager.fiscal.io
             this.tsmWorkProcContinue,
             this.tsmWorkProcAddFilial,
             this.tsmWorkProcDelFilial,
-            this.tsmWorkProcLoadBalance});
+            this.tsmWorkProcLoadBalance,
+            this.tsmCompanyNew});
             this.contMenuSrv.Name = "contMenuObject";
-            this.contMenuSrv.Size = new System.Drawing.Size(184, 246);
+            this.contMenuSrv.Size = new System.Drawing.Size(184, 268);
             // 
             // tsmWorkProcNew
             // 
@@ -284,6 +286,14 @@ namespace manager.fiscal.io
             this.tsmWorkProcLoadBalance.Size = new System.Drawing.Size(183, 22);
             this.tsmWorkProcLoadBalance.Text = "Distribuir Empresas";
             this.tsmWorkProcLoadBalance.Click += new System.EventHandler(this.tsmWorkProcLoadBalance_Click);
+            // 
+            // tsmCompanyNew
+            // 
+            this.tsmCompanyNew.Image = global::manager.fiscal.io.Resources.image_add_object;
+            this.tsmCompanyNew.Name = "tsmCompanyNew";
+            this.tsmCompanyNew.Size = new System.Drawing.Size(183, 22);
+            this.tsmCompanyNew.Text = "Nova Empresa";
+            this.tsmCompanyNew.Click += new System.EventHandler(this.tsmCompanyNew_Click);
             // 
             // ImageListObject
             // 
@@ -547,6 +557,7 @@ namespace manager.fiscal.io
         private System.Windows.Forms.ToolStripButton tsbConfiguration;
         private System.Windows.Forms.ToolStripSeparator toolStripSeparator3;
         private System.Windows.Forms.ToolStripMenuItem tsmWorkProcLoadBalance;
+        private System.Windows.Forms.ToolStripMenuItem tsmCompanyNew;
         private System.Windows.Forms.Panel plnMessage;
         private System.Windows.Forms.Label lbProgress;
         private System.Windows.Forms.Label lbProgress01;
