@@ -135,6 +135,15 @@ namespace tests
         }
 
         /// <summary>
+        /// Right-clicks the node; true when the service menu comes to show just these items.
+        /// </summary>
+        private static bool funcMenuFor(clsFormDriver d, frmServerManager pForm, TreeNode pNode, string[] pItems)
+        {
+            clsFormDriver.funcCall(pForm, "trvServices_NodeMouseClick", pNode.TreeView, new TreeNodeMouseClickEventArgs(pNode, MouseButtons.Right, 1, 0, 0));
+            return d.funcPump(() => funcMenuShown(pForm).OrderBy(m => m).SequenceEqual(pItems.OrderBy(m => m)), 5000);
+        }
+
+        /// <summary>
         /// Selects the node and runs the menu item's handler; waits for its message.
         /// </summary>
         private static string funcAct(clsFormDriver d, frmServerManager pForm, TreeNode pNode, string pHandler, string pMessage, int pTimeoutMs = 90000)
@@ -232,9 +241,7 @@ namespace tests
                             varW2.SrvName = varRule.Key == "OTHER" ? "OUTRA-MAQUINA" : Environment.MachineName;
                             W(() => new clsDataWorkProc().funcUpdateAsync(varW2));
                             varTree.SelectedNode = funcSrv("001");
-                            clsFormDriver.funcCall(varForm, "trvServices_NodeMouseClick", varTree, new TreeNodeMouseClickEventArgs(funcSrv("002"), MouseButtons.Right, 1, 0, 0));
-                            Assert.True(d.funcPump(() => funcMenuShown(varForm).OrderBy(m => m).SequenceEqual(varRule.Value.OrderBy(m => m)), 5000),
-                                "StatCode " + varRule.Key + ": " + string.Join(",", funcMenuShown(varForm)));
+                            Assert.True(funcMenuFor(d, varForm, funcSrv("002"), varRule.Value), "StatCode " + varRule.Key + ": " + string.Join(",", funcMenuShown(varForm)));
                             Assert.Same(funcSrv("002"), varTree.SelectedNode);
                         }
                         varW2.StatCode = "0";
@@ -296,6 +303,7 @@ namespace tests
                         funcAct(d, varForm, funcSrv("001"), "tsmWorkProcUnst_Click", "Serviço removido com sucesso.");
                         Assert.Equal("FISCAL-WORK-001 ( Não instalado )", funcSrv("001").Text);
                         Assert.Contains("FAILED 1060", r.funcSc("query FISCAL-WORK-001"));
+                        Assert.True(funcMenuFor(d, varForm, funcSrv("001"), new[] { "tsmWorkProcNew", "tsmWorkProcDel", "tsmWorkProcInst", "tsmWorkProcAddFilial" }), "menu após desinstalar: " + string.Join(",", funcMenuShown(varForm)));
 
                         // The load balance spreads the two companies over the two services.
                         funcAct(d, varForm, funcNode(varTree, "workprocess"), "tsmWorkProcLoadBalance_Click", "Distribuição de carga realizada com sucesso.");

@@ -1272,9 +1272,8 @@ namespace manager.fiscal.io
             {
                 funcShowWorkProcess("Desinstalando serviço do sistema operacional ...");
 
-                // No database update follows the uninstall; only the node text is refreshed from
-                // Windows.
                 varclsReturn = varclsWorkProcServ.funcUninstall(varclsWorkProc);
+                await varclsDataWorkProc.funcUpdateAsync(varclsWorkProc);
             }
             catch (Exception ex)
             {
