@@ -187,6 +187,10 @@ namespace tests
                 FilialView varC1 = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EMPRESA M2 UM", Estado = "35", CertifType = "A1" };
                 FilialView varC2 = new FilialView { CNPJ = TestDb.funcNewCnpj(), Nome = "EMPRESA M2 DOIS", Estado = "35", CertifType = "A1" };
                 varclsDataFilial.funcInsertAsync(varC1).Wait();
+                // A database description of two words reaches the service whole.
+                DbaConStrModel varDba = TestDb.funcModel(r.DbaName);
+                varDba.DbaDesc = "Banco de testes";
+                new clsDbaFactory().funcSetDbaCStr(varDba);
                 Func<FilialView, string> funcLink = f => R(() => new clsDataFilial().funcGetItemByKeyAsync(f.CNPJ, false)).WorkProcIdent;
 
                 clsFormDriver.funcRun(d =>
@@ -281,7 +285,7 @@ namespace tests
                         Assert.Equal("FISCAL-WORK-001 ( Parado )", funcSrv("001").Text);
                         string varQc = r.funcSc("qc FISCAL-WORK-001");
                         string varBinPath = Regex.Match(varQc, @"BINARY_PATH_NAME\s*:\s*(.*)").Groups[1].Value.Trim();
-                        Assert.StartsWith("\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Service.exe") + "\" WORKPROC=FISCAL-WORK-001 DBAGUID=test-" + r.DbaName + " DBADESC=Testes DBATYPE=POSTGRESQL DBACONSTR=", varBinPath);
+                        Assert.StartsWith("\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Service.exe") + "\" WORKPROC=FISCAL-WORK-001 DBAGUID=test-" + r.DbaName + " DBADESC=\"Banco de testes\" DBATYPE=POSTGRESQL DBACONSTR=", varBinPath);
                         Assert.EndsWith(" DBANAME=" + r.DbaName, varBinPath);
                         Assert.Equal(r.ConStr, new clsSecurity().funcDecryptSymetric(Regex.Match(varBinPath, @"DBACONSTR=(\S+)").Groups[1].Value, false));
                         Assert.Contains("AUTO", varQc);
@@ -291,6 +295,7 @@ namespace tests
                         Assert.Equal("FISCAL-WORK-001 ( Em execução )", funcSrv("001").Text);
                         Assert.True(d.funcPump(() => r.funcLog("FISCAL-WORK-001").Contains("Zalsaria-Started"), 60000), "início do serviço no seu log");
                         Assert.DoesNotContain("não encontrado", r.funcLog("FISCAL-WORK-001"));
+                        Assert.Contains("DbaDesc=Banco de testes", r.funcLog("FISCAL-WORK-001"));
                         Assert.Equal("4", R(() => new clsDataWorkProc().funcGetItemByKeyAsync("001")).StatCode);
 
                         funcAct(d, varForm, funcSrv("001"), "tsmWorkProcPause_Click", "Serviço pausado com sucesso.");

@@ -1357,8 +1357,8 @@ namespace Service
 
         #region funcGetValue
         /// <summary>
-        /// Pulls the value of a "KEY=" pair out of one start argument. The value ends at the first
-        /// space after the key, or at the end of the string.
+        /// Pulls the value of a "KEY=" pair out of one start argument. The value ends at the space
+        /// before the next "KEY=", or at the end of the string.
         /// </summary>
         private string funcGetValue(string pStrCont, string pParameter)
         {
@@ -1370,11 +1370,11 @@ namespace Service
             string varValor = string.Empty;
 
             int varPosic = pStrCont.IndexOf(pParameter);
-            // When the value runs to the end of the string there is no space, so IndexOf returns
-            // -1 and this length is negative. The else branch then takes everything from the key
-            // onwards. Example: "WORKPROC=SRV1" has no space, so the result is "WORKPROC=SRV1" and
-            // the next step strips the key, leaving "SRV1".
-            int varTamCont = pStrCont.IndexOf(" ", varPosic) - varPosic;
+            // When no other key follows, the match fails and this length is 0. The else branch then
+            // takes everything from the key onwards, spaces included (DBADESC=Banco local).
+            // Example: "WORKPROC=SRV1 DBAGUID=X" ends before " DBAGUID=", so the result is
+            // "WORKPROC=SRV1" and the next step strips the key, leaving "SRV1".
+            int varTamCont = System.Text.RegularExpressions.Regex.Match(pStrCont.Substring(varPosic), @"\s\S+=").Index;
 
             if (varTamCont > 0)
             {

@@ -210,7 +210,7 @@ namespace srv.fiscal.io
         {
             clsDbaFactory varclsDbaFactory = new clsDbaFactory();
             string varBinPath = "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, consServiceExe) + "\" WORKPROC=" + pclsWorkProc.Name
-                + " DBAGUID=" + varclsDbaFactory.funcGetDbaGuid() + " DBADESC=" + varclsDbaFactory.funcGetDbaDesc() + " DBATYPE=" + varclsDbaFactory.funcGetDbaType()
+                + " DBAGUID=" + varclsDbaFactory.funcGetDbaGuid() + " DBADESC=\"" + varclsDbaFactory.funcGetDbaDesc() + "\" DBATYPE=" + varclsDbaFactory.funcGetDbaType()
                 + " DBACONSTR=" + new clsSecurity().funcEncryptTextSymetric(varclsDbaFactory.funcGetDbaCStr(), false) + " DBANAME=" + varclsDbaFactory.funcGetDbaName();
             return funcRunAction(pclsWorkProc, "create \"" + pclsWorkProc.Name + "\" binPath= \"" + varBinPath.Replace("\"", "\\\"") + "\" start= auto DisplayName= \"Fiscal.io " + pclsWorkProc.Name + "\"", "instalar");
         }
