@@ -291,6 +291,12 @@ namespace tests
                         Assert.Contains("AUTO", varQc);
                         Assert.Equal("1", R(() => new clsDataWorkProc().funcGetItemByKeyAsync("001")).StatCode);
 
+                        // The installed service's connection is locked in its form.
+                        frmDbaItem varDbaItem = new frmDbaItem(varDba);
+                        varDbaItem.Show();
+                        Assert.True(d.funcPump(() => !F<TextBox>(varDbaItem, "txDbaServer").Enabled), "conexão do serviço bloqueada");
+                        varDbaItem.Close();
+
                         funcAct(d, varForm, funcSrv("001"), "tsmWorkProcStart_Click", "Serviço inicializado com sucesso.");
                         Assert.Equal("FISCAL-WORK-001 ( Em execução )", funcSrv("001").Text);
                         Assert.True(d.funcPump(() => r.funcLog("FISCAL-WORK-001").Contains("Zalsaria-Started"), 60000), "início do serviço no seu log");

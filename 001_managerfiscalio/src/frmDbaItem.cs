@@ -183,9 +183,9 @@ namespace manager.fiscal.io {
 
         }
 
-        private void frmDbaItem_Shown(object sender, EventArgs e) {
+        private async void frmDbaItem_Shown(object sender, EventArgs e) {
             // Buscar serviço(os) ligados à esta conexão
-            bool tvarHasService = new srv.fiscal.io.clsWorkProcService().funcHasServiceLinked(_clsDbaConStr.DbaGuid);
+            bool tvarHasService = await new srv.fiscal.io.clsWorkProcService().funcHasServiceLinkedAsync(_clsDbaConStr.DbaGuid);
 
             // When a service uses this connection, the fields that define it are locked. User ID
             // and password stay editable.

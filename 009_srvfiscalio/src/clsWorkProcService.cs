@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using data.fiscal.io;
-using Microsoft.Win32;
 using NLog;
 using util.fiscal.io;
 
@@ -267,26 +266,18 @@ namespace srv.fiscal.io
         public Task<bool> funcHasFiscalLocalAsync() { return funcHasWorkProcAsync("Local", false); }
         public Task<bool> funcIsFiscalLocalAsync() { return funcHasWorkProcAsync("Local", true); }
 
-        private const string consServicesKey = @"SYSTEM\CurrentControlSet\Services";
-
         /// <summary>
-        /// True when a Windows service of this machine starts with the connection (DBAGUID= in
-        /// its command line, as the service control manager keeps it).
+        /// True when a service of this machine (a WorkProc of its name) starts with the connection
+        /// (DBAGUID= in its command line, as the service manager gives it).
         /// </summary>
-        public bool funcHasServiceLinked(string pDbaGuid)
+        public async Task<bool> funcHasServiceLinkedAsync(string pDbaGuid)
         {
             if (clsFunction.IsEmpty(pDbaGuid)) return false;
             try
             {
-                using (RegistryKey varServices = Registry.LocalMachine.OpenSubKey(consServicesKey))
-                {
-                    if (varServices == null) return false;
-                    return varServices.GetSubKeyNames().Any(n =>
-                    {
-                        using (RegistryKey varService = varServices.OpenSubKey(n))
-                            return clsFunction.funcGetValue(varService?.GetValue("ImagePath"), "").IndexOf("DBAGUID=" + pDbaGuid, StringComparison.OrdinalIgnoreCase) >= 0;
-                    });
-                }
+                int varExitCode;
+                return (await new clsDataWorkProc().funcGetListAsync()).Where(funcIsCurrentMachine).Any(w =>
+                    clsFunction.IsEqual(Regex.Match(funcRunSc("qc \"" + w.Name + "\"", out varExitCode), @"BINARY_PATH_NAME\s*:.*DBAGUID=(\S*)").Groups[1].Value, pDbaGuid, true));
             }
             catch (Exception)
             {
