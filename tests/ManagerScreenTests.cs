@@ -106,6 +106,27 @@ namespace tests
             return Messages.Last(m => m.Contains(pText));
         }
 
+        /// <summary>
+        /// Opens the form modal, as its callers do, clicks the button as a user does (its
+        /// DialogResult, then its Click handler) and waits for the message: true when the window is
+        /// still open after it. Then closes it.
+        /// </summary>
+        public bool funcStaysOpen(Form pForm, string pButton, string pMessage)
+        {
+            int varStep = 0;
+            using (System.Windows.Forms.Timer varTimer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                varTimer.Tick += (s, e) =>
+                {
+                    if (varStep == 0) { varStep = 1; funcGet<Button>(pForm, pButton).PerformClick(); }
+                    else if (varStep == 1 && Messages.Any(m => m.Contains(pMessage))) { varStep = 2; pForm.Close(); }
+                };
+                varTimer.Start();
+                pForm.ShowDialog();
+            }
+            return varStep == 2;
+        }
+
         public static object funcCall(object pTarget, string pMethod, params object[] pArgs)
         {
             return pTarget.GetType().GetMethod(pMethod, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(pTarget, pArgs);
@@ -255,6 +276,9 @@ namespace tests
 
             clsFormDriver.funcRun(d =>
             {
+                // Confirming with none checked is refused and the window stays.
+                Assert.True(d.funcStaysOpen(new frmFilialMultiSelect(null), "btConfirmar", "Nenhuma empresa foi selecionada."));
+
                 frmFilialMultiSelect varForm = new frmFilialMultiSelect(null);
                 varForm.Show();
                 ObjectListView varList = clsFormDriver.funcGet<ObjectListView>(varForm, "lsvData");
@@ -272,12 +296,6 @@ namespace tests
                 Assert.Equal(System.Drawing.Color.Red, funcRow(varBeta).SubItems[varEndOf].ForeColor);
                 Assert.Equal("Vencido", funcRow(varGama).SubItems[varEndOf].Text);
                 Assert.Equal(System.Drawing.Color.Red, funcRow(varGama).SubItems[varPlace].ForeColor);
-
-                // Confirming with none checked is refused and the form stays.
-                clsFormDriver.funcCall(varForm, "btConfirmar_Click", null, EventArgs.Empty);
-                d.funcWaitMessage("Nenhuma empresa foi selecionada.");
-                Assert.Equal(DialogResult.None, varForm.DialogResult);
-                Assert.False(varForm.IsDisposed);
 
                 ToolStripTextBox varSearch = clsFormDriver.funcGet<ToolStripTextBox>(varForm, "tstSearchText");
                 varSearch.Text = varTag.ToLower();
@@ -308,15 +326,13 @@ namespace tests
             varModel.DbaPassword = "errada";
             clsFormDriver.funcRun(d =>
             {
+                // Saving untested is refused and the window stays.
+                Assert.True(d.funcStaysOpen(new frmDbaItem(varModel), "btSalvar", "O teste de conexão com o banco de dados não foi realizado"));
+
                 frmDbaItem varForm = new frmDbaItem(varModel);
                 varForm.Show();
                 Button varTest = clsFormDriver.funcGet<Button>(varForm, "btDbaTest");
                 Assert.Equal("POSTGRESQL", clsFormDriver.funcGet<ComboBox>(varForm, "cbDbaType").SelectedValue);
-
-                // Saving untested is refused.
-                clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);
-                d.funcWaitMessage("O teste de conexão com o banco de dados não foi realizado");
-                Assert.False(varForm.IsDisposed);
 
                 clsFormDriver.funcCall(varForm, "btDbaTest_Click", null, EventArgs.Empty);
                 string varError = d.funcWaitMessage("28000");

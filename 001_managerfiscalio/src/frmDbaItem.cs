@@ -63,8 +63,8 @@ namespace manager.fiscal.io {
             if (!clsFunction.funcGetValue((String)btDbaTest.Tag, "").Equals("TESTED")) {
                 tvarMsgErro = "O teste de conexão com o banco de dados não foi realizado !!!";
                 MessageBox.Show(this, tvarMsgErro, "Operação Cancelada.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                // btSalvar has DialogResult.OK, so the click would close the dialog. Resetting to
-                // None keeps it open so the user can run the test.
+                // None keeps the dialog open so the user can run the test. btSalvar has no
+                // DialogResult of its own: under Mono that closes the dialog before this handler runs.
                 DialogResult = DialogResult.None; return;
             }
 
@@ -267,7 +267,6 @@ namespace manager.fiscal.io {
             // 
             // btSalvar
             // 
-            this.btSalvar.DialogResult = DialogResult.OK;
             this.btSalvar.Font = new Font("Verdana", 8.25F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             this.btSalvar.Location = new Point(436, 290);
             this.btSalvar.Name = "btSalvar";

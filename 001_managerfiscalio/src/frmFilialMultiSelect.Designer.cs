@@ -42,7 +42,6 @@ namespace manager.fiscal.io
             // 
             // btConfirmar
             // 
-            this.btConfirmar.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btConfirmar.Font = new System.Drawing.Font("Verdana", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.btConfirmar.Location = new System.Drawing.Point(682, 299);
             this.btConfirmar.Name = "btConfirmar";

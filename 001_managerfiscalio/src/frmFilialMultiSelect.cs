@@ -232,8 +232,8 @@ namespace manager.fiscal.io
             if (lsvData.CheckedObjects.Count <= 0)
             {
                 MessageBox.Show("Nenhuma empresa foi selecionada.", "Fiscal.io Monitor", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                // Setting None here cancels the close that btConfirmar's DialogResult of OK would
-                // otherwise trigger, so the dialog stays open when nothing is checked.
+                // None keeps the dialog open when nothing is checked. btConfirmar has no DialogResult
+                // of its own: under Mono that closes the dialog before this check runs.
                 DialogResult = DialogResult.None;
                 return false;
             }
