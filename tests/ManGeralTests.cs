@@ -166,7 +166,7 @@ namespace tests
                 varDocList.Add(varDoc);
             }
 
-            clsFormDriver.funcRun(d =>
+            Func<clsFormDriver, clsReturn> funcTransferToB = d =>
             {
                 clsReturn varReturn = null;
                 Assert.Equal("frmFilialSingleSelect", funcRunDialog(d, async () => varReturn = await new clsManGeral().funcTransferFilialAsync(varDocList), f =>
@@ -177,6 +177,11 @@ namespace tests
                     clsFormDriver.funcCall(f, "btConfirm_Click", null, EventArgs.Empty);
                     return true;
                 }));
+                return varReturn;
+            };
+            clsFormDriver.funcRun(d =>
+            {
+                clsReturn varReturn = funcTransferToB(d);
                 Assert.False(varReturn.HasMessage(), varReturn.funcGetAllMessageResult(true));
                 Assert.Contains("Documentos transferidos com sucesso!", d.funcWaitMessage(varB.CNPJ));
             });
@@ -189,9 +194,12 @@ namespace tests
                 Assert.Equal(varB.CNPJ, new clsDataDocEvent().funcGetListByChaveAsync(varDoc.Chave).Result.Single().Filial);
             }
 
-            // Moving them again to B moves nothing: they are there already.
-            clsReturn varAgain = new srv.fiscal.io.DFe.clsDFeManager().funcTransferDocsAsync(varDocList, varB).Result;
-            Assert.Equal(2, varAgain.Messages.Count(m => m.Type == "W"));
+            // Moving them again to B moves nothing: they are there already, and the user is told so.
+            clsFormDriver.funcRun(d =>
+            {
+                Assert.Equal(2, funcTransferToB(d).Messages.Count(m => m.Type == "W"));
+                Assert.Contains("já pertence à empresa", d.funcWaitMessage(varDocList[0].Chave));
+            });
         }
 
         [Fact]

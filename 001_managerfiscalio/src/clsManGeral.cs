@@ -589,7 +589,8 @@ namespace manager.fiscal.io
             FilialView varclsFilial = varForm.funcGetFilial();
 
             varclsReturnFunc = await new clsDFeManager().funcTransferDocsAsync(pDocList, varclsFilial);
-            if (varclsReturnFunc.HasError == true)
+            // A warning (a document that belongs to the company already) is no transfer either.
+            if (varclsReturnFunc.HasError == true || varclsReturnFunc.HasWarning == true)
             {
                 clsScreenGeral.funcShowUserMessage(null, varclsReturnFunc, false);
             }
