@@ -162,6 +162,16 @@ namespace tests
             return varTask.Result;
         }
 
+        /// <summary>
+        /// The channel form's network log-on; keeps what its finalizer's cancel throws.
+        /// </summary>
+        private sealed class clsNetworkProbe : clsNetworkService
+        {
+            public static Exception Error;
+            public clsNetworkProbe() : base(@"\\srv\in", consUser, consPassword) { }
+            protected override void Dispose(bool disposing) { try { base.Dispose(disposing); } catch (Exception ex) { Error = ex; } }
+        }
+
         #endregion
 
         [Fact]
@@ -192,6 +202,19 @@ namespace tests
                 funcClick(varMissing, "btSalvar_Click");
                 Assert.Contains("Informe o Diretório de Entrada.", d.funcWaitMessage("Operação Cancelada"));
                 Assert.False(varMissing.IsDisposed);
+                // A network folder with credentials: its log-on (mpr.dll) fails here and the form
+                // says so. The failed log-on leaves its finalizer nothing to cancel: that call's
+                // exception ends the manager (not the test host, which outlives it: hence the probe).
+                F<TextBox>(varMissing, "txFolder_FolderIn").Text = @"\\srv\in";
+                F<TextBox>(varMissing, "txFolder_UserId").Text = consUser;
+                F<ComboBox>(varMissing, "cbFolder_ActionIn").SelectedValue = "MOVE";
+                funcClick(varMissing, "btSalvar_Click");
+                Assert.Contains(@"Falha ao testar o acesso ao diretório \\srv\in", d.funcWaitMessage("Falha ao testar"));
+                Assert.False(varMissing.IsDisposed);
+                Assert.Throws<DllNotFoundException>(() => new clsNetworkProbe());
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                Assert.Null(clsNetworkProbe.Error);
                 varMissing.Close();
 
                 // FTP outbound, e-mail inbound.

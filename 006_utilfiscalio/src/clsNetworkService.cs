@@ -34,8 +34,6 @@ namespace util.fiscal.io
                 return;
             }
 
-            _networkName = pNetworkName;
-
             NetResource v_newServer = new NetResource()
             {
                 Scope = ResourceScope.GlobalNetwork,
@@ -46,6 +44,9 @@ namespace util.fiscal.io
 
             // Flags value 0 is passed to WNetAddConnection2.
             int v_intReturnCode = WNetAddConnection2(v_newServer, pPassword, pUserId, 0);
+            // Named only once the log-on has answered: a call that throws (here mpr.dll itself is
+            // missing) leaves no name, and the finalizer no connection to cancel.
+            _networkName = pNetworkName;
 
             // Code 1219 and any code of zero or below are not treated as errors. Every other code
             // throws a Win32Exception that carries it.
@@ -84,10 +85,10 @@ namespace util.fiscal.io
 
         protected virtual void Dispose(bool disposing)
         {
-            // Forced cancel, so the share is disconnected even if files on it are still open.
-            WNetCancelConnection2(_networkName, 0, true);
             if (!clsFunction.IsEmpty(_networkName))
             {
+                // Forced cancel, so the share is disconnected even if files on it are still open.
+                WNetCancelConnection2(_networkName, 0, true);
                 _serverCache.TryRemove(_networkName, out NetResource v_server);
             }
         }
