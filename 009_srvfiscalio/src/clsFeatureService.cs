@@ -54,7 +54,6 @@ namespace srv.fiscal.io
                 if (varJson == null)
                 {
                     if (varclsStored != null) await varclsDataFeature.funcDeleteAsync(varclsStored);
-                    varFeatType = consFeatLock;
                 }
                 else
                 {
