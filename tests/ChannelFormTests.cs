@@ -343,6 +343,9 @@ namespace tests
             {
                 frmChannelItem varAgain = funcOpen(d, varWebSaved);
                 Assert.Equal(new[] { "srv-fiscal", "18581" }, new[] { F<ComboBox>(varAgain, "cbHttpSrvIn_IPAddress").Text, F<TextBox>(varAgain, "txHttpSrvIn_Port").Text });
+                // Each server combo keeps its own choice.
+                F<ComboBox>(varAgain, "cbSockSrvIn_IPAddress").SelectedIndex = 0;
+                Assert.Equal("srv-fiscal", F<ComboBox>(varAgain, "cbHttpSrvIn_IPAddress").Text);
                 varAgain.Close();
             });
             Assert.Equal(new[] { "PLUGIN", PluginTests.consGuid, "Receber XML de Exemplo de plugin" }, new[] { funcByName(varPluginName).TypeInt, funcByName(varPluginName).Plugin_Guid, funcByName(varPluginName).Description });
@@ -699,6 +702,11 @@ namespace tests
                 varChannel = funcMapped(d, varForm);
                 Assert.Equal(new[] { "OAUTH-PRIVATE", "cliente", "Docs/XML", "Receber XML de Cloud Drive" }, new[] { varChannel.CloudDriveOAuthType, varChannel.CloudDriveClientId, varChannel.CloudDriveFolderIn, varChannel.Description });
                 varForm.Close();
+
+                // A local inbound and a shared outbound folder: the credentials can be entered.
+                frmChannelItem varShare = funcOpen(d, new Channel { ID = "FD-SHARE", Proposal = "SENDER", TypeInt = "FOLDER", Folder_FolderIn = @"C:\in", Folder_FolderOut = @"\\srv\out" });
+                Assert.True(F<TextBox>(varShare, "txFolder_UserId").Enabled);
+                varShare.Close();
             });
         }
     }

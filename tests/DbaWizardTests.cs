@@ -96,6 +96,7 @@ namespace tests
                 ListViewItem varFolderRow = varList.Items.Cast<ListViewItem>().Single(r => (string)r.Tag == "FOLDER-" + varFolder);
                 Assert.StartsWith("Migrar Diretório ...\\SLFProfile", varFolderRow.Text);
                 Assert.Equal("TABLE-TaskAction", varTags.Last());
+                Assert.Single(varTags, t => t.ToLower() == "table-taskaction");
                 Assert.True(varList.Items.Cast<ListViewItem>().All(r => r.SubItems[1].Text == "Não iniciado"));
 
                 // A list that already has rows is left as it is.
@@ -152,6 +153,15 @@ namespace tests
             Assert.Equal(3, varReports.Last().ObjImgIndex);
             Assert.True(varReports.All(r => r.ObjListIndex == 0));
             Assert.Equal(varBatches, (await new clsDataBatchHead().funcGetListAsync()).Count);
+
+            // A run that throws shows its error in the dialog.
+            clsFormDriver.funcRun(d =>
+            {
+                frmLocalMigration varForm = new frmLocalMigration();
+                varForm.Show();
+                clsFormDriver.funcCall(varForm, "backWorkTaskRunner_RunWorkerCompleted", null, new RunWorkerCompletedEventArgs(null, new AggregateException(new Exception("falha LM6")), false));
+                d.funcWaitMessage("falha LM6");
+            });
         }
 
         [Fact]

@@ -209,6 +209,14 @@ namespace tests
                 Assert.Equal(2, clsFormDriver.funcGet<ObjectListView>(varCancel, "lsvWorkFlowType").Items.Count);
                 clsFormDriver.funcCall(varCancel, "btCancelar_Click", null, EventArgs.Empty);
                 Assert.Equal("", varCancel.funcGetWorkFlowType());
+
+                // A row double-clicked, then the window closed: nothing was chosen.
+                frmWorkFlowTypeSelect varClosed = new frmWorkFlowTypeSelect("", null);
+                varClosed.Show();
+                clsFormDriver.funcGet<ObjectListView>(varClosed, "lsvWorkFlowType").Items[0].Selected = true;
+                clsFormDriver.funcCall(varClosed, "ListView_DoubleClick", null, EventArgs.Empty);
+                varClosed.Close();
+                Assert.Equal("", varClosed.funcGetWorkFlowType());
             });
         }
 
@@ -313,6 +321,13 @@ namespace tests
                 Assert.Equal(typeof(FilialView), varChosen.GetType());
                 Assert.Equal(varBeta.CNPJ, varChosen.CNPJ);
                 Assert.Equal(varBeta.Nome, varChosen.Nome);
+
+                // A list handed in is the one offered.
+                frmFilialMultiSelect varSubset = new frmFilialMultiSelect(new List<FilialView> { varAlfa });
+                varSubset.Show();
+                ObjectListView varSubList = clsFormDriver.funcGet<ObjectListView>(varSubset, "lsvData");
+                Assert.True(d.funcPump(() => varSubList.Items.Count > 0));
+                Assert.Equal(new[] { varAlfa.CNPJ }, varSubList.Items.Cast<ListViewItem>().Select(r => ((FilialView)r.Tag).CNPJ).ToArray());
             });
         }
 
@@ -418,6 +433,12 @@ namespace tests
 
                 clsFormDriver.funcCall(varForm, "btnTeste_ClickAsync", null, EventArgs.Empty);
                 d.funcWaitMessage("Teste realizado com sucesso!");
+                // A command edited after its test is untested again.
+                clsFormDriver.funcGet<TextBox>(varForm, "txCommand").Text += " ";
+                clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);
+                Assert.True(d.funcPump(() => d.Messages.Count(m => m.Contains("O teste do comando SQL não foi realizado")) == 2));
+                clsFormDriver.funcCall(varForm, "btnTeste_ClickAsync", null, EventArgs.Empty);
+                Assert.True(d.funcPump(() => d.Messages.Count(m => m.Contains("Teste realizado com sucesso!")) == 2));
                 clsFormDriver.funcGet<NumericUpDown>(varForm, "txFrequencia").Value = 45;
                 clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);
                 d.funcWaitMessage("Tarefa cadastrada com sucesso!");
@@ -430,7 +451,7 @@ namespace tests
                 Assert.Contains("código 3", d.funcWaitMessage("Comando CMD"));
                 clsFormDriver.funcGet<TextBox>(varForm, "txCommand").Text = "echo ok";
                 clsFormDriver.funcCall(varForm, "btnTeste_ClickAsync", null, EventArgs.Empty);
-                Assert.True(d.funcPump(() => d.Messages.Count(m => m.Contains("Teste realizado com sucesso!")) == 2));
+                Assert.True(d.funcPump(() => d.Messages.Count(m => m.Contains("Teste realizado com sucesso!")) == 3));
                 clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);
                 Assert.True(d.funcPump(() => d.Messages.Count(m => m.Contains("Tarefa cadastrada com sucesso!")) == 2));
             });
@@ -451,6 +472,13 @@ namespace tests
                 clsFormDriver.funcGet<TextBox>(varForm, "txCommand").Text = "echo again";
                 clsFormDriver.funcCall(varForm, "btnTeste_ClickAsync", null, EventArgs.Empty);
                 d.funcWaitMessage("Teste realizado com sucesso!");
+                // A save that fails shows its error and the form stays open.
+                new clsDbaFactory().funcSetDbaCStr(TestDb.funcModel("fiscal_test", "errada"));
+                clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);
+                d.funcWaitMessage("Fiscal.io - Erro");
+                TestDb.funcUse();
+                Assert.False(varForm.IsDisposed);
+                Assert.DoesNotContain(d.Messages, m => m.Contains("Tarefa atualizada com sucesso"));
                 clsFormDriver.funcCall(varForm, "btSalvar_Click", null, EventArgs.Empty);
                 d.funcWaitMessage("Tarefa atualizada com sucesso");
             });

@@ -373,6 +373,8 @@ namespace tests
                         Assert.True(d.funcPump(() => funcNode(varTree, "ndWorkFilialItem", varC1.CNPJ) != null), "empresa no serviço local");
                         FilialView varSaved = R(() => new clsDataFilial().funcGetItemByKeyAsync(varC1.CNPJ, false));
                         Assert.Equal(new[] { "S9", "001" }, new[] { varSaved.WorkProcIdent, varSaved.WorkProcLocal });
+                        // No Server service here: the company gets no scan tasks.
+                        Assert.Empty(R(() => new clsDataTaskAction().funcGetListByActionAsync(clsTaskManager.consScanTask, varC1.CNPJ)));
 
                         varTree.SelectedNode = funcNode(varTree, "ndWorkFilialItem", varC1.CNPJ);
                         funcClick(varForm, "tsmWorkProcDelFilial_Click");

@@ -660,12 +660,13 @@ namespace manager.fiscal.io
                 // An existing database is left untouched and counts as success, so repeated runs
                 // do not recreate it.
                 if (await varclsDbaDestin.funcIsDbaExistAsync()) {
+                    await varclsDbaDestin.funcCloseAsync();
                     return varclsReturnFunc;
                 }
 
                 varclsReturnFunc = await varclsDbaDestin.funcCreateDataBaseAsync();
 
-                if (varclsReturnFunc.HasError) { return varclsReturnFunc; }
+                if (varclsReturnFunc.HasError) { await varclsDbaDestin.funcCloseAsync(); return varclsReturnFunc; }
 
                 varclsReturnFunc = await varclsDbaDestin.funcCloseAsync();
 
@@ -794,6 +795,8 @@ namespace manager.fiscal.io
                 if (clsFunction.IsEqual(varclsItemTable.TableName, "DOCLIST", true)) { continue; }
                 if (clsFunction.IsEqual(varclsItemTable.TableName, "BATCHITEM", true)) { continue; }
                 if (clsFunction.IsEqual(varclsItemTable.TableName, "DOCQUEUE", true)) { continue; }
+                // TaskAction is listed once, as the last step below.
+                if (clsFunction.IsEqual(varclsItemTable.TableName, "TASKACTION", true)) { continue; }
 
                 varCounter += 1;
 

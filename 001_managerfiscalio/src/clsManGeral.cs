@@ -27,6 +27,7 @@ namespace manager.fiscal.io
         public static async Task<Boolean> funcMustScanLocalAsync(bool pHasServer)
         {
             var varMustScanLocal = false;
+            var varCacheable = pHasServer;
 
             try
             {
@@ -62,13 +63,20 @@ namespace manager.fiscal.io
                 }
 
             }
+            catch (Exception)
+            {
+                // A failed evaluation is not cached, so the next call evaluates again.
+                varCacheable = false;
+                throw;
+            }
             finally
             {
-                // The cache entry is written in finally, so any exit stores the result under
-                // "ALL", including a false left in place when an exception escapes the lookups.
+                // The cache entry is written in finally, so any evaluation with a server stores its
+                // result under "ALL"; the answer without a server and a failed one are not stored.
                 // TryAdd keeps the first value stored, so later results never replace a cached one
                 // for the life of the process.
-                _MustRunLocalList.TryAdd("ALL", varMustScanLocal);
+                if (varCacheable)
+                    _MustRunLocalList.TryAdd("ALL", varMustScanLocal);
             }
 
             return varMustScanLocal;
@@ -82,6 +90,7 @@ namespace manager.fiscal.io
         public static async Task<Boolean> funcMustScanLocalAsync(Boolean pHasServer, FilialView pclsFilial)
         {
             var varMustScanLocal = false;
+            var varCacheable = pHasServer;
 
             try
             {
@@ -140,13 +149,18 @@ namespace manager.fiscal.io
                     return varMustScanLocal;
                 }
             }
+            catch (Exception)
+            {
+                varCacheable = false;
+                throw;
+            }
             finally
             {
-                if (pclsFilial != null)
+                if (varCacheable && pclsFilial != null)
                 {
                     // Same caching rule per CNPJ: the first computed answer sticks for the whole
                     // process, even if the branch's certificate or settings change later. No entry
-                    // is written when the branch is null.
+                    // is written when the branch is null, without a server or after a failure.
                     _MustRunLocalList.TryAdd(pclsFilial.CNPJ, varMustScanLocal);
                 }
             }
@@ -492,9 +506,8 @@ namespace manager.fiscal.io
             pComboBox.DisplayMember = "Name";
             pComboBox.ValueMember = "Value";
             pComboBox.DataSource = varList;
-            // "2" is not one of this list's values (64, 32, 128, 256), so no item matches this
-            // selection.
-            pComboBox.SelectedValue = "2";
+            // Normal (32) is preselected.
+            pComboBox.SelectedValue = "32";
         }
         #endregion
 
@@ -583,10 +596,12 @@ namespace manager.fiscal.io
             // Only Cancel aborts; any other dialog result goes on to read the selected company.
             if (varForm.ShowDialog().Equals(DialogResult.Cancel))
             {
+                varForm.Dispose();
                 return varclsReturnFunc;
             }
 
             FilialView varclsFilial = varForm.funcGetFilial();
+            varForm.Dispose();
 
             varclsReturnFunc = await new clsDFeManager().funcTransferDocsAsync(pDocList, varclsFilial);
             // A warning (a document that belongs to the company already) is no transfer either.

@@ -159,9 +159,12 @@ namespace manager.fiscal.io
 		            // ----------------------------------------------------------------------------
 		            if (clsFunction.IsEqual(varChannelType, "OMIE"))
 		            {
-		                // Only OMIE sets a minimum of 60 here; no other branch of this method
-		                // changes the minimum, so it stays at 60 after switching to another type.
+		                // OMIE has a minimum of 60; every other type has the form's minimum of 1.
 		                txFrequency.Minimum = 60;
+		            }
+		            else
+		            {
+		                txFrequency.Minimum = 1;
 		            }
 		            // Proposal INBOUND = (RECV)
 		            if (varProposal.Equals("RECEIV"))

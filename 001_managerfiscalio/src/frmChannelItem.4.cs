@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Diagnostics;
+using System.Threading.Tasks;
 using screen.fiscal.io;
 using srv.fiscal.io;
 using util.fiscal.io;
@@ -345,7 +346,7 @@ namespace manager.fiscal.io
         private async void lbkHttpSrvDbaServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor de Banco de Dados...
-            fncOpenDbaWizard();
+            await fncOpenDbaWizard();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -354,7 +355,7 @@ namespace manager.fiscal.io
         private async void lbkHttpSrvFiscalServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor Fiscal...
-            fncOpenFiscalServer();
+            await fncOpenFiscalServer();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -363,7 +364,7 @@ namespace manager.fiscal.io
         private async void lbkSockSrvDbaServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor de Banco de Dados...
-            fncOpenDbaWizard();
+            await fncOpenDbaWizard();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -372,13 +373,13 @@ namespace manager.fiscal.io
         private async void lbkSockSrvFiscalServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor Fiscal...
-            fncOpenFiscalServer();
+            await fncOpenFiscalServer();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
         }
 
-        private async void fncOpenDbaWizard()
+        private async Task fncOpenDbaWizard()
         {
             var varIntDatabase = await new clsDbaFactory().funcGetClassAsync();
             Form frmWizard = new Form();
@@ -400,7 +401,7 @@ namespace manager.fiscal.io
             frmWizard = null;
         }
 
-        private async void fncOpenFiscalServer()
+        private async Task fncOpenFiscalServer()
         {
 
             //Verifica se tem acesso a esta rotina
@@ -445,8 +446,8 @@ namespace manager.fiscal.io
                 return;
 
             // A path starting with a backslash, as in "\\server\share", enables the credential
-            // fields. Both folder boxes drive the same fields, so the box edited last decides.
-            if (clsFunction.funcGetValue(txFolder_FolderOut.Text, "").StartsWith("\\"))
+            // fields. Both folder boxes drive the same fields: either one on a share enables them.
+            if (clsFunction.funcGetValue(txFolder_FolderOut.Text, "").StartsWith("\\") || clsFunction.funcGetValue(txFolder_FolderIn.Text, "").StartsWith("\\"))
             {
                 lbFolder_UserId.Enabled = txFolder_UserId.Enabled = true;
                 lbFolder_Password.Enabled = txFolder_Password.Enabled = true;
@@ -463,7 +464,7 @@ namespace manager.fiscal.io
             if (_IsLoading)
                 return;
 
-            if (clsFunction.funcGetValue(txFolder_FolderIn.Text, "").StartsWith("\\"))
+            if (clsFunction.funcGetValue(txFolder_FolderIn.Text, "").StartsWith("\\") || clsFunction.funcGetValue(txFolder_FolderOut.Text, "").StartsWith("\\"))
             {
                 lbFolder_UserId.Enabled = txFolder_UserId.Enabled = true;
                 lbFolder_Password.Enabled = txFolder_Password.Enabled = true;

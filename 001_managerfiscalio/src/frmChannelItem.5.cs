@@ -596,14 +596,15 @@ namespace manager.fiscal.io
 
         private void lkbCloudDriveDynOut_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            frmDynFolder varfrmDynFolder = new frmDynFolder(this.txCloudDriveFolderOut.Text, enExportScreen.CHANNEL);
+            using (frmDynFolder varfrmDynFolder = new frmDynFolder(this.txCloudDriveFolderOut.Text, enExportScreen.CHANNEL))
+            {
+                // Cancel leaves the output folder text unchanged.
+                if (varfrmDynFolder.ShowDialog().Equals(DialogResult.Cancel)) { return; }
 
-            // Cancel leaves the output folder text unchanged.
-            if (varfrmDynFolder.ShowDialog().Equals(DialogResult.Cancel)) { return; }
+                clsExportData varclsReturnType = varfrmDynFolder.funcGetData();
 
-            clsExportData varclsReturnType = varfrmDynFolder.funcGetData();
-
-            this.txCloudDriveFolderOut.Text = varclsReturnType.DFeFolder;
+                this.txCloudDriveFolderOut.Text = varclsReturnType.DFeFolder;
+            }
         }
 
         #endregion

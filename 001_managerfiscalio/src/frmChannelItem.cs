@@ -236,10 +236,10 @@ namespace manager.fiscal.io
             var varFolderIn = clsFunction.funcGetValue(_clsChannel.Folder_FolderIn);
             var varFolderOut = clsFunction.funcGetValue(_clsChannel.Folder_FolderOut);
 
-            // Any folder path that begins with a backslash enables the credential fields. For
-            // example "\\srv\in" enables them and "C:\in" disables them.
+            // An inbound or outbound folder path that begins with a backslash enables the
+            // credential fields. For example "\\srv\in" enables them and "C:\in" disables them.
             var varNetSite = false;
-            if (varFolderIn.StartsWith(@"\") || varFolderIn.StartsWith(@"\\"))
+            if (varFolderIn.StartsWith(@"\") || varFolderIn.StartsWith(@"\\") || varFolderOut.StartsWith(@"\"))
             {
                 varNetSite = true;
             }
@@ -767,8 +767,8 @@ namespace manager.fiscal.io
 
             cbSockSrvIn_IPAddress.DisplayMember = "Name";
             cbSockSrvIn_IPAddress.ValueMember = "Value";
-            // Both combos bind the same list object, so they share one position in the form's
-            // BindingContext. Moving the selection in one moves the other.
+            // Each combo binds its own copy of the list, so each keeps its own position in the
+            // form's BindingContext.
             cbSockSrvIn_IPAddress.DataSource = varObjList;
             // Clears the first-item selection that binding applies. Saved addresses are later set
             // through Text, so a value missing from the list still shows.
@@ -776,7 +776,7 @@ namespace manager.fiscal.io
 
             cbHttpSrvIn_IPAddress.DisplayMember = "Name";
             cbHttpSrvIn_IPAddress.ValueMember = "Value";
-            cbHttpSrvIn_IPAddress.DataSource = varObjList;
+            cbHttpSrvIn_IPAddress.DataSource = varObjList.ToList();
             cbHttpSrvIn_IPAddress.SelectedIndex = -1;
             return true;
         }

@@ -32,6 +32,7 @@ namespace manager.fiscal.io
         {
             InitializeComponent();
 
+            varFilialList = pFilialList;
             _OnlyAvaliable = pOnlyAvaliable;
             _LoadDummy = pLoadDummy;
 
@@ -426,10 +427,7 @@ namespace manager.fiscal.io
                     // TextMatchFilter both filters the rows and drives the highlight renderer.
                     TextMatchFilter varTextFilter = TextMatchFilter.Contains(lsvData, pSearchText);
 
-                    if (lsvData.DefaultRenderer == null)
-                    {
-                        lsvData.DefaultRenderer = new HighlightTextRenderer(varTextFilter);
-                    }
+                    lsvData.DefaultRenderer = new HighlightTextRenderer(varTextFilter);
 
                     lsvData.AdditionalFilter = varTextFilter;
                     lsvData.CheckObjects(lsvData.FilteredObjects);

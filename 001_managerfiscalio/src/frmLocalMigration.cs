@@ -108,12 +108,17 @@ namespace manager.fiscal.io
         }
         private async void backWorkTaskRunner_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            clsObjWorker varWorker = (clsObjWorker)e.Result;
+            // A faulted worker has no result: its exception is the error shown below.
+            clsObjWorker varWorker = (e.Error == null) ? (clsObjWorker)e.Result : new clsObjWorker { ObjclsReturn = new clsReturn() };
             if (varWorker == null)
             {
                 return;
             }
             clsReturn varclsReturn = varWorker.ObjclsReturn;
+            if (e.Error != null)
+            {
+                varclsReturn.AddException(e.Error);
+            }
             bool varRun = true;
             if (varclsReturn.HasError)
             {

@@ -125,6 +125,7 @@ namespace manager.fiscal.io
             {
                 this.txCertificate.Text = o.FileName;
             }
+            o.Dispose();
         }
 
         private async void btScanDoc_Click(object sender, EventArgs e)
@@ -143,9 +144,12 @@ namespace manager.fiscal.io
                     return;
                 }
                 List<BatchScan> varBatchList = await this.funcGetFormDataAsync();
-                if (!new frmScanConfirm().ShowDialog(this).Equals(DialogResult.OK))
+                using (frmScanConfirm varfrmConfirm = new frmScanConfirm())
                 {
-                    return;
+                    if (!varfrmConfirm.ShowDialog(this).Equals(DialogResult.OK))
+                    {
+                        return;
+                    }
                 }
                 // The certificate list is loaded once before the loop and searched for each batch.
                 List<CertContent> varCertList = new List<CertContent>();
@@ -1262,7 +1266,7 @@ namespace manager.fiscal.io
         private void lbkComercialEmail_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             Process process = new Process {
-                StartInfo = { FileName = "mailto:planos@zentrix.example" }
+                StartInfo = { FileName = "mailto:comercial@zentrix.example" }
             };
             try
             {

@@ -1328,8 +1328,7 @@ namespace manager.fiscal.io
             if (varFilialList == null)
                 return;
 
-            await varclsWorkProcServ.funcHasFiscalServerAsync();
-            bool varHasFiscalServer = true;
+            bool varHasFiscalServer = await varclsWorkProcServ.funcHasFiscalServerAsync();
 
             foreach (FilialView varFilialItem in varFilialList)
             {

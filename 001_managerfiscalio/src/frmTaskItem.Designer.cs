@@ -190,6 +190,7 @@ namespace manager.fiscal.io
             this.cbCommandType.Size = new System.Drawing.Size(450, 21);
             this.cbCommandType.TabIndex = 348;
             this.cbCommandType.SelectedIndexChanged += new System.EventHandler(this.cbSQLorCMD_SelectedIndexChanged);
+            this.cbCommandType.TextChanged += new System.EventHandler(this.txCommand_TextChanged);
             // 
             // txFrequencia
             // 
@@ -318,6 +319,7 @@ namespace manager.fiscal.io
             this.txCommand.Size = new System.Drawing.Size(450, 97);
             this.txCommand.TabIndex = 101;
             this.txCommand.Tag = "";
+            this.txCommand.TextChanged += new System.EventHandler(this.txCommand_TextChanged);
             // 
             // lbComandoSQL
             // 

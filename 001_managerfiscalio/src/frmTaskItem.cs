@@ -69,7 +69,12 @@ namespace manager.fiscal.io
                 else
                     varMensagem = "Tarefa atualizada com sucesso";
 
-                await funcSaveFormDataAsync();
+                // A failed save has shown its error: the form stays open.
+                if ((await funcSaveFormDataAsync()).HasError)
+                {
+                    this.DialogResult = DialogResult.None;
+                    return;
+                }
 
             }
             catch (Exception ex)
@@ -99,8 +104,9 @@ namespace manager.fiscal.io
             string varMensagemInvalidos = "Verifique os campos: " + Environment.NewLine;
 
             // The test button's Tag holds "TESTED" only after a test run that reported no error.
-            // It is cleared when a run starts, when a run fails and when the form is cleared. An
-            // empty Tag here means the current command has no successful test.
+            // It is cleared when a run starts, when a run fails, when the command or its type is
+            // edited and when the form is cleared. An empty Tag here means the current command has
+            // no successful test.
             string varTestResult = (string)btnTeste.Tag;
 
             string varTipo = clsFunction.funcGetValue(cbFrequencyType.SelectedValue, "");
@@ -230,7 +236,7 @@ namespace manager.fiscal.io
                 _taskAction.NextRun = txNextRun.Value.ToString("yyyy-MM-ddTHH:mm:sszzz");
                 _taskAction.Times = txMaxRun.Value.ToString();
 
-                await varclsTaskScheduler.funcAddTaskCustomAsync(_taskAction);
+                varclsReturnFunc.AddRange(await varclsTaskScheduler.funcAddTaskCustomAsync(_taskAction));
             }
             catch (Exception ex)
             {
@@ -337,6 +343,12 @@ namespace manager.fiscal.io
         private void cbSQLorCMD_SelectedIndexChanged(object sender, EventArgs e)
         {
             funcDefineFields();
+        }
+
+        private void txCommand_TextChanged(object sender, EventArgs e)
+        {
+            // A command or command type edited after its test is untested again.
+            btnTeste.Tag = string.Empty;
         }
 
         private void funcLoadTaskData()

@@ -31,7 +31,9 @@ namespace manager.fiscal.io
             _ColumnsLoaded = true;
 
             funcDefineListViewFeatures();
-            funcLoadWorkFlowType(pExclusionList);
+            clsReturn varclsReturn = funcLoadWorkFlowType(pExclusionList);
+            if (varclsReturn.HasError)
+                clsScreenGeral.funcShowUserMessage(null, varclsReturn, false);
 
             // Somente o Administrador poderá atualizar as propriedades de cada campo das telas do Manager
             if (clsFunction.IsAdmin)
@@ -43,6 +45,15 @@ namespace manager.fiscal.io
             // Saving runs when the list handle is destroyed, which comes before the form's
             // Dispose, while the columns still hold their final order.
             lsvWorkFlowType.HandleDestroyed += new EventHandler(lsvWorkFlow_HandleDestroyed);
+            FormClosing += new FormClosingEventHandler(frmWorkFlowTypeSelect_FormClosing);
+        }
+
+        private void frmWorkFlowTypeSelect_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Only Confirmar keeps the selection: a row double-clicked and then the window closed
+            // is a cancel.
+            if (DialogResult != DialogResult.OK)
+                _clsWorkFlowType = null;
         }
 
         /// <summary>
@@ -106,13 +117,16 @@ namespace manager.fiscal.io
                     lsvWorkFlowType.SetObjects(lstWfType);
                 }
 
-                lsvWorkFlowType.EndUpdate();
-                lsvWorkFlowType.ResumeLayout();
             }
             catch (Exception ex)
             {
                 // Failures are collected in the returned object instead of being thrown.
                 clsRet.AddException(ex);
+            }
+            finally
+            {
+                lsvWorkFlowType.EndUpdate();
+                lsvWorkFlowType.ResumeLayout();
             }
             return clsRet;
         }
@@ -206,6 +220,7 @@ namespace manager.fiscal.io
                 this.DialogResult = DialogResult.Cancel;
                 return;
             }
+            this.DialogResult = DialogResult.OK;
             Close();
         }
     }
