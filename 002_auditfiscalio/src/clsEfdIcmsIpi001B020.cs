@@ -35,8 +35,8 @@ namespace audit.fiscal.io
 			public String DocValue;
 		}
 		/// <summary>
-		/// The return value holds only the result of the last check run; findings are written as
-		/// audit entries.
+		/// The return value gathers the messages of every check run; findings are written as audit
+		/// entries.
 		/// </summary>
 		public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, String pDocLine, Int64 pLinePos)
 		{
@@ -74,8 +74,8 @@ namespace audit.fiscal.io
 				{
 					varclsItemList = new List<DocItem>();
 				}
-				varclsReturnFunc = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-				varclsReturnFunc = await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
+				varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
+				varclsReturnFunc.AddRange(await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 				// Situation codes 02 to 05 skip the value and manifest checks and the link save.
 				if (clsFunction.IsEqual(varDocLine.DocSitua, "02", "03", false))
 				{
@@ -85,11 +85,11 @@ namespace audit.fiscal.io
 				{
 					return varclsReturnFunc;
 				}
-				varclsReturnFunc = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-				varclsReturnFunc = await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit);
-				varclsReturnFunc = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-				varclsReturnFunc = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-				varclsReturnFunc = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
+				varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine));
+				varclsReturnFunc.AddRange(await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit));
+				varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+				varclsReturnFunc.AddRange(await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
+				varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 			}
 			catch (Exception lEx)
 			{

@@ -51,8 +51,8 @@ namespace audit.fiscal.io
 			public String DocVlrIPI { get; set; }
 		}
 		/// <summary>
-		/// Each check replaces varclsReturnFunc, so the value returned carries only the result of
-		/// the last step run; findings are recorded through funcAddAuditAsync rather than through
+		/// Each check adds its messages to varclsReturnFunc, so the value returned carries those of
+		/// every step run; findings are recorded through funcAddAuditAsync rather than through
 		/// this return value.
 		/// </summary>
 		public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, String pDocLine, Int64 pLinePos)
@@ -98,8 +98,8 @@ namespace audit.fiscal.io
 				}
 				// Duplicate and status checks run for every situation code, including the ones
 				// that return right after.
-				varclsReturnFunc = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-				varclsReturnFunc = await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
+				varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
+				varclsReturnFunc.AddRange(await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 				// For situation codes 02 to 05 the value, manifest and link checks are skipped, so
 				// no document link is saved for those lines.
 				if (clsFunction.IsEqual(varDocLine.DocSitua, "02", "03", false))
@@ -110,11 +110,11 @@ namespace audit.fiscal.io
 				{
 					return varclsReturnFunc;
 				}
-				varclsReturnFunc = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varclsItemList, varDocLine);
-				varclsReturnFunc = await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit);
-				varclsReturnFunc = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-				varclsReturnFunc = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-				varclsReturnFunc = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
+				varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varclsItemList, varDocLine));
+				varclsReturnFunc.AddRange(await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit));
+				varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+				varclsReturnFunc.AddRange(await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
+				varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 			}
 			catch (Exception lEx)
 			{

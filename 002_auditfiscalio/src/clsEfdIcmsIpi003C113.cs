@@ -65,8 +65,8 @@ namespace audit.fiscal.io
           return varclsReturnFunc;
         }
 
-        // Each step below replaces varclsReturnFunc, so only the last step's result reaches the
-        // caller.
+        // Each step below adds its messages to varclsReturnFunc, so every step's result reaches
+        // the caller.
         varclsReturnFunc = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
 
         Document varclsDoc = varclsReturnFunc.GetObject<Document>("DocHeader");
@@ -84,14 +84,14 @@ namespace audit.fiscal.io
         }
 
         // An empty situation is passed because this line has no situation field.
-        varclsReturnFunc = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
+        varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty));
 
-        varclsReturnFunc = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
+        varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine));
 
-        varclsReturnFunc = await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit);
-        varclsReturnFunc = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-        varclsReturnFunc = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-        varclsReturnFunc = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, "");
+        varclsReturnFunc.AddRange(await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit));
+        varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+        varclsReturnFunc.AddRange(await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
+        varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, ""));
       }
       catch (Exception varException)
       {

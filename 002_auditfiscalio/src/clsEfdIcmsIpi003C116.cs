@@ -41,7 +41,7 @@ namespace audit.fiscal.io
         }
 
         /// <summary>
-        /// Same order as the other records. The returned result is that of the last step that ran.
+        /// Same order as the other records. The returned result gathers those of every step that ran.
         /// </summary>
         public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine,
             long pLinePos)
@@ -86,20 +86,20 @@ namespace audit.fiscal.io
 
                 varclsReturnFunc_funcAbsCheckDocDuplicateAsync =
                     await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, "");
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocDuplicateAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync);
 
                 varclsReturnFunc_funcCheckDocValuesAsync =
                     await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = varclsReturnFunc_funcCheckDocValuesAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync);
 
                 varclsReturnFunc_funcAbsCheckDocInManifestAsync = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocInManifestAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync);
 
                 varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = varclsReturnFunc_funcCheckDocOutManifestAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
 
                 varclsReturnFunc_funcAbsSaveDocLinkAsync = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, "");
-                varclsReturnFunc = varclsReturnFunc_funcAbsSaveDocLinkAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync);
             }
             catch (Exception Exc)
             {

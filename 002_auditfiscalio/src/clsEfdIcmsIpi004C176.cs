@@ -42,7 +42,7 @@ namespace audit.fiscal.io
 
         /// <summary>
         /// Unlike the other records, a missing first document does not stop the run: the second
-        /// reference is still checked. The returned result is that of the last step that ran.
+        /// reference is still checked. The returned result gathers those of every step that ran.
         /// </summary>
         public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine,
             long pLinePos)
@@ -87,22 +87,22 @@ namespace audit.fiscal.io
                     {
                         varclsReturnFunc_funcAbsCheckDocDuplicateAsync_1 =
                             await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, "");
-                        varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocDuplicateAsync_1;
+                        varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync_1);
 
                         varclsReturnFunc_funcCheckDocValuesAsync_1 =
                             await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLineUlti);
-                        varclsReturnFunc = varclsReturnFunc_funcCheckDocValuesAsync_1;
+                        varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync_1);
 
                         varclsReturnFunc_funcAbsCheckDocInManifestAsync_1 =
                             await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                        varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocInManifestAsync_1;
+                        varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync_1);
 
                         varclsReturnFunc_funcCheckDocOutManifestAsync_1 =
                             await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLineUlti);
-                        varclsReturnFunc = varclsReturnFunc_funcCheckDocOutManifestAsync_1;
+                        varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync_1);
 
                         varclsReturnFunc_funcAbsSaveDocLinkAsync_1 = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, "");
-                        varclsReturnFunc = varclsReturnFunc_funcAbsSaveDocLinkAsync_1;
+                        varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync_1);
 
                     }
                 }
@@ -115,7 +115,7 @@ namespace audit.fiscal.io
                 {
                     varclsReturnFunc_funcAbsCheckDocExistAsync_2 = await funcAbsCheckDocExistAsync(pclsFisc, varDocLineReten.DocKey);
                     Document varclsDoc = varclsReturnFunc_funcAbsCheckDocExistAsync_2.GetObject<Document>("DocHeader");
-                    varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocExistAsync_2;
+                    varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocExistAsync_2);
 
                     List<DocItem> varclsItemList = varclsReturnFunc_funcAbsCheckDocExistAsync_2.GetObject<List<DocItem>>("ItemList");
                     if (varclsItemList == null)
@@ -127,19 +127,19 @@ namespace audit.fiscal.io
                    if (varclsDoc != null)
                    {
                        varclsReturnFunc_funcAbsCheckDocDuplicateAsync_2 = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, "");
-                       varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocDuplicateAsync_2;
+                       varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync_2);
 
                        varclsReturnFunc_funcCheckDocValuesAsync_2 = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLineReten);
-                        varclsReturnFunc = varclsReturnFunc_funcCheckDocValuesAsync_2;
+                        varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync_2);
 
                         varclsReturnFunc_funcAbsCheckDocInManifestAsync_2 = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                       varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocInManifestAsync_2;
+                       varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync_2);
 
                        varclsReturnFunc_funcCheckDocOutManifestAsync_2 = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLineReten);
-                       varclsReturnFunc = varclsReturnFunc_funcCheckDocOutManifestAsync_2;
+                       varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync_2);
 
                        varclsReturnFunc_funcAbsSaveDocLinkAsync_2 = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, "");
-                       varclsReturnFunc = varclsReturnFunc_funcAbsSaveDocLinkAsync_2;
+                       varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync_2);
                    }
                 }
 

@@ -31,9 +31,9 @@ namespace audit.fiscal.io
                 List<DocItem> varItens = varReturn.GetObject<List<DocItem>>("ItemList");
                 if (varItens == null) varItens = new List<DocItem>();
                 // DUPLICIDADE
-                varReturn = await this.funcAbsCheckDocDuplicateAsync(pclsFisc, varDoc, string.Empty);
+                varReturn.AddRange(await this.funcAbsCheckDocDuplicateAsync(pclsFisc, varDoc, string.Empty));
                 // SALVA VÍNCULO DO BLOCO C ATUAL, COM BLOCO D DO DOCUMENTO ORIGINADOR (SE DISPONÍVEL)
-                varReturn = await this.funcAbsSaveDocLinkAsync(pclsFisc, varDoc, string.Empty);
+                varReturn.AddRange(await this.funcAbsSaveDocLinkAsync(pclsFisc, varDoc, string.Empty));
                 return varReturn;
             }
             catch (Exception ex)

@@ -53,8 +53,8 @@ namespace audit.fiscal.io
           return varclsReturnFunc;
         }
 
-        // Each step below replaces varclsReturnFunc, so the caller sees only the result of the
-        // last step that ran; earlier results and exceptions are not carried forward.
+        // Each step below adds its messages to varclsReturnFunc, so the caller sees the results
+        // and exceptions of every step that ran.
         varclsReturnFunc = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
 
         Document varclsDoc = varclsReturnFunc.GetObject<Document>("DocHeader");
@@ -77,8 +77,8 @@ namespace audit.fiscal.io
 
         // Duplicate and status checks run before the situation filter, so cancelled or denied
         // receipts are still checked for them.
-        varclsReturnFunc = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-        varclsReturnFunc = await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
+        varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
+        varclsReturnFunc.AddRange(await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 
         // Situations 02, 03, 04 and 05 stop here: values, manifest and link are skipped, and no
         // link is saved for these receipts.
@@ -92,9 +92,9 @@ namespace audit.fiscal.io
           return varclsReturnFunc;
         }
 
-        varclsReturnFunc = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varclsItemList, varDocLine);
-        varclsReturnFunc = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-        varclsReturnFunc = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
+        varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varclsItemList, varDocLine));
+        varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+        varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
       }
       catch (Exception varException)
       {

@@ -61,8 +61,8 @@ namespace audit.fiscal.io
         }
 
         /// <summary>
-        /// Runs the checks in a fixed order. Each step's result replaces the previous one, so the
-        /// returned result reflects the last step that ran, or the exception that stopped the run.
+        /// Runs the checks in a fixed order. Each step's result is added to the returned one, so it
+        /// gathers every step that ran, and the exception that stopped the run.
         /// </summary>
         public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine,
             long pLinePos)
@@ -120,10 +120,10 @@ namespace audit.fiscal.io
                 // Duplicate and status checks run before the situation filter, so cancelled,
                 // denied or refused lines are still checked for these.
                 varclsReturnFunc_funcAbsCheckDocDuplicateAsync = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocDuplicateAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync);
 
                 varclsReturnFunc_funcAbsCheckDocStatusAsync = await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocStatusAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocStatusAsync);
 
                 // Situations 02 and 03 stop here, after the status check, and skip value
                 // comparison and linking.
@@ -139,29 +139,29 @@ namespace audit.fiscal.io
                 }
 
                 varclsReturnFunc_funcCheckDocValuesAsync = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varclsItemList, varDocLine);
-                varclsReturnFunc = varclsReturnFunc_funcCheckDocValuesAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync);
 
                 varclsReturnFunc_funcAbsCheckDocOperEmitAsync = await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit);
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocOperEmitAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocOperEmitAsync);
 
                 varclsReturnFunc_funcAbsCheckDocInManifestAsync = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocInManifestAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync);
 
                 varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc,
                     varDocLine);
-                varclsReturnFunc = varclsReturnFunc_funcCheckDocOutManifestAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
 
                 // The link to this line is saved before the referenced document is checked, so a
                 // failure on the reference does not stop the main document from being linked.
                 varclsReturnFunc_funcAbsSaveDocLinkAsync = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-                varclsReturnFunc = varclsReturnFunc_funcAbsSaveDocLinkAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync);
 
                 // A referenced key is optional. When present, its document gets only the manifest
                 // checks, not a value comparison.
                 if (!(string.IsNullOrEmpty(varDocLine.DocKeyRef)))
                 {
                     varclsReturnFunc_funcAbsCheckDocExistAsync = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKeyRef);
-                    varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocExistAsync;
+                    varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocExistAsync);
                     Document varclsDocRef = varclsReturnFunc_funcAbsCheckDocExistAsync.GetObject<Document>("DocHeader");
 
                     // A missing referenced document ends the run before the final reference check
@@ -179,17 +179,17 @@ namespace audit.fiscal.io
                     
 
                     varclsReturnFunc_funcAbsCheckDocInManifestAsync = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDocRef);
-                    varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocInManifestAsync;
+                    varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync);
 
                     varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutRefManifestAsync(pclsFisc, varclsDocRef);
-                    varclsReturnFunc = varclsReturnFunc_funcCheckDocOutManifestAsync;
+                    varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
 
                 }
 
                 // This runs for every line that reaches this point, with or without a reference.
                 // It flags an issued document that has no D100 link.
                 varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutRefManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc = varclsReturnFunc_funcCheckDocOutManifestAsync;
+                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
 
             }
             catch (Exception Exc)

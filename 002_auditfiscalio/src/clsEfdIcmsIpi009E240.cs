@@ -19,7 +19,7 @@ namespace audit.fiscal.io
         protected override string funcLinePos() => this._LinePos;
 
         /// <summary>
-        /// Every step replaces the result object, so only the final link save outcome reaches the
+        /// Every step adds its messages to the result object, so each step's outcome reaches the
         /// caller; comparison findings are stored by the audit calls.
         /// </summary>
         public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine, long pLinePos)
@@ -49,11 +49,11 @@ namespace audit.fiscal.io
                 {
                     varLstItemDoc = new List<DocItem>();
                 }
-                varclsReturnFunc = await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
-                varclsReturnFunc = await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc = await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty);
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty));
+                varclsReturnFunc.AddRange(await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine));
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+                varclsReturnFunc.AddRange(await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
+                varclsReturnFunc.AddRange(await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty));
             }
             catch (Exception ex)
             {

@@ -19,8 +19,8 @@ namespace audit.fiscal.io
         protected override string funcLinePos() => this._LinePos;
 
         /// <summary>
-        /// Results are overwritten step by step; the caller sees only the final link save result,
-        /// while findings go to the audit store.
+        /// Results are gathered step by step; the caller sees those of every step, while findings
+        /// go to the audit store.
         /// </summary>
         public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine, long pLinePos)
         {
@@ -49,11 +49,11 @@ namespace audit.fiscal.io
                 {
                     varLstItemDoc = new List<DocItem>();
                 }
-                varclsReturnFunc = await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
-                varclsReturnFunc = await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc = await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty);
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty));
+                varclsReturnFunc.AddRange(await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine));
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+                varclsReturnFunc.AddRange(await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
+                varclsReturnFunc.AddRange(await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty));
             }
             catch (Exception ex)
             {

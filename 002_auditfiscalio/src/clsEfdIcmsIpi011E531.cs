@@ -19,8 +19,8 @@ namespace audit.fiscal.io
         protected override string funcLinePos() => this._LinePos;
 
         /// <summary>
-        /// Each step overwrites the previous result, so the returned value reflects only the final
-        /// link save; mismatches are recorded as audit entries along the way.
+        /// Each step adds its messages to the result, so the returned value reflects every step;
+        /// mismatches are recorded as audit entries along the way.
         /// </summary>
         public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine, long pLinePos)
         {
@@ -48,11 +48,11 @@ namespace audit.fiscal.io
                 {
                     varLstItemDoc = new List<DocItem>();
                 }
-                varclsReturnFunc = await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
-                varclsReturnFunc = await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc = await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty);
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty));
+                varclsReturnFunc.AddRange(await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine));
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+                varclsReturnFunc.AddRange(await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
+                varclsReturnFunc.AddRange(await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty));
             }
             catch (Exception ex)
             {

@@ -19,9 +19,8 @@ namespace audit.fiscal.io
         protected override string funcLinePos() => this._LinePos;
 
         /// <summary>
-        /// Steps run in a fixed order and each assignment replaces the previous result, so only the
-        /// outcome of the final link save is returned; findings are recorded through the audit
-        /// calls, not the result.
+        /// Steps run in a fixed order and each adds its messages to the result, so the outcome of
+        /// every step is returned; findings are recorded through the audit calls, not the result.
         /// </summary>
         public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, string pDocLine, long pLinePos)
         {
@@ -50,13 +49,13 @@ namespace audit.fiscal.io
                 {
                     varLstItemDoc = new List<DocItem>();
                 }
-                varclsReturnFunc = await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty);
-                varclsReturnFunc = await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc = await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc = await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, string.Empty));
+                varclsReturnFunc.AddRange(await this.funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine));
+                varclsReturnFunc.AddRange(await base.funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
+                varclsReturnFunc.AddRange(await this.funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
                 // Linking happens last, after every comparison has had a chance to record its
                 // finding.
-                varclsReturnFunc = await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty);
+                varclsReturnFunc.AddRange(await base.funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, string.Empty));
             }
             catch (Exception ex)
             {

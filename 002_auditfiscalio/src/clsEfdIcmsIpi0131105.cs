@@ -29,15 +29,15 @@ namespace audit.fiscal.io
 				List<DocItem> varItens = varReturn.GetObject<List<DocItem>>("ItemList");
 				if (varItens == null) varItens = new List<DocItem>();
 				// DUPLICIDADE
-				varReturn = await this.funcAbsCheckDocDuplicateAsync(pclsFisc, varDoc, string.Empty);
+				varReturn.AddRange(await this.funcAbsCheckDocDuplicateAsync(pclsFisc, varDoc, string.Empty));
 				// CHECA TOTAIS
-				varReturn = await this.funcCheckDocValuesAsync(pclsFisc, varDoc, varDocLine);
+				varReturn.AddRange(await this.funcCheckDocValuesAsync(pclsFisc, varDoc, varDocLine));
 				// CHECA SE ARQUIVO DESTE DOCUMENTO FOI FORMALMENTE RECEBIDO POR ESTE ESTABELECIMENTO
-				varReturn = await this.funcAbsCheckDocInManifestAsync(pclsFisc, varDoc);
+				varReturn.AddRange(await this.funcAbsCheckDocInManifestAsync(pclsFisc, varDoc));
 				// CHECA DOCUMENTO NO PERIODO DE EMISSÃO ALEGADO = PRESENTE NO DOC FISCAL ORIGINADOR
-				varReturn = await this.funcCheckDocOutManifestAsync(pclsFisc, varDoc, varDocLine);
+				varReturn.AddRange(await this.funcCheckDocOutManifestAsync(pclsFisc, varDoc, varDocLine));
 				// SALVA VÍNCULO DO BLOCO C ATUAL, COM BLOCO D DO DOCUMENTO ORIGINADOR (SE DISPONÍVEL)
-				varReturn = await this.funcAbsSaveDocLinkAsync(pclsFisc, varDoc, string.Empty);
+				varReturn.AddRange(await this.funcAbsSaveDocLinkAsync(pclsFisc, varDoc, string.Empty));
 				return varReturn;
 			}
 			catch (Exception ex)
