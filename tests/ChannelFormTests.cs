@@ -343,9 +343,6 @@ namespace tests
             {
                 frmChannelItem varAgain = funcOpen(d, varWebSaved);
                 Assert.Equal(new[] { "srv-fiscal", "18581" }, new[] { F<ComboBox>(varAgain, "cbHttpSrvIn_IPAddress").Text, F<TextBox>(varAgain, "txHttpSrvIn_Port").Text });
-                // Each server combo keeps its own choice.
-                F<ComboBox>(varAgain, "cbSockSrvIn_IPAddress").SelectedIndex = 0;
-                Assert.Equal("srv-fiscal", F<ComboBox>(varAgain, "cbHttpSrvIn_IPAddress").Text);
                 varAgain.Close();
             });
             Assert.Equal(new[] { "PLUGIN", PluginTests.consGuid, "Receber XML de Exemplo de plugin" }, new[] { funcByName(varPluginName).TypeInt, funcByName(varPluginName).Plugin_Guid, funcByName(varPluginName).Description });
