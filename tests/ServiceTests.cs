@@ -260,6 +260,24 @@ namespace tests
         }
 
         [Fact]
+        public void UnhandledExceptionIsLoggedBeforeTheHandlerReturns()
+        {
+            // The runtime ends the process as soon as the handler returns.
+            TestDb.funcUse();
+            clsObjectBuffer.funcResetBuffer();
+            NLog.ILogger varOld = FiscalService.varclsLogger;
+            FiscalService.varclsLogger = new srv.fiscal.io.clsLogService().funcGetLogger("SVC-CRASH");
+            try
+            {
+                FiscalService.CurrentDomain_UnhandledException(null, new UnhandledExceptionEventArgs(new InvalidOperationException("falha fatal"), true));
+                NLog.LogManager.Flush();
+                string varFile = Path.Combine(new clsFileManager().funcGetDataFolder(), "Log", "SVC-CRASH.log");
+                Assert.Contains("falha fatal", File.Exists(varFile) ? File.ReadAllText(varFile) : "");
+            }
+            finally { FiscalService.varclsLogger = varOld; }
+        }
+
+        [Fact]
         public async Task OnStart_PicksTheConnectionByDbaGuidThenDbaConStrThenStoredThenArguments()
         {
             using (SvcRun varRun = new SvcRun(false))

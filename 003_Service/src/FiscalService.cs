@@ -1581,15 +1581,16 @@ namespace Service
         #region FunctionsGlobalException
         /// <summary>
         /// Logs through NLog when a logger exists. Before the logger is created, it writes to the
-        /// Windows Application log instead.
+        /// Windows Application log instead. It returns only once written: after an unhandled
+        /// exception the process ends as soon as the handler returns.
         /// </summary>
-        public static async void funcHandleGlobalException(Exception pclsException, string pSource)
+        public static void funcHandleGlobalException(Exception pclsException, string pSource)
         {
             Configuration varDefault = new Configuration();
 
             try
             {
-                varDefault = await new clsDataConfig().funcGetItemByKeyAsync("", true);
+                varDefault = Task.Run(() => new clsDataConfig().funcGetItemByKeyAsync("", true)).Result;
             }
             catch
             {
