@@ -1468,6 +1468,9 @@ namespace Service
         {
             try
             {
+                // The messages as they are now: the caller goes on adding to its result meanwhile.
+                List<clsMessage> varMessages = pclsReturn.Messages.ToList();
+
                 // Used only for the email in each log line. A failed lookup leaves an empty
                 // configuration.
                 Configuration varDefault = new Configuration();
@@ -1481,7 +1484,7 @@ namespace Service
                     varDefault = new Configuration();
                 }
 
-                foreach (clsMessage item in pclsReturn.Messages)
+                foreach (clsMessage item in varMessages)
                 {
                     // Normalises number, message and type before they are joined into the log
                     // text.
