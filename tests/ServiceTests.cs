@@ -230,8 +230,7 @@ namespace tests
                 Assert.Contains("4  RUNNING", varRun.funcStartDefault("SVC-S5"));
                 await SvcRun.funcWaitAsync(() => Task.FromResult(funcTicks(varRun.funcLog("SVC-S5")) >= consTimers.Length), "primeiros ticks");
 
-                // Paused between two rounds of ticks, so that no tick is running (a running one
-                // restarts its own timer).
+                // Paused between two rounds of ticks, so that no tick is running.
                 int varTicks = -1;
                 await SvcRun.funcWaitAsync(async () => { int varNow = funcTicks(varRun.funcLog("SVC-S5")); bool varQuiet = varNow == varTicks; varTicks = varNow; await Task.Delay(700); return varQuiet; }, "intervalo sem ticks");
                 Assert.Contains("7  PAUSED", varRun.funcSc("pause SVC-S5"));

@@ -35,6 +35,11 @@ namespace Service
 
         private System.Timers.Timer varTimerGuardian = null;
 
+        // The timers whose tick is running, and whether the timers are stopped (pause, shutdown):
+        // a tick that ends then leaves its timer off, and OnContinue starts them.
+        private readonly System.Collections.Concurrent.ConcurrentDictionary<System.Timers.Timer, bool> varTimersRunning = new System.Collections.Concurrent.ConcurrentDictionary<System.Timers.Timer, bool>();
+        private bool varTimersStopped = false;
+
         WorkProc varclsWorkProc = new WorkProc();
 
         data.fiscal.io.clsTraceService varclsTraceService = null;
@@ -525,7 +530,8 @@ namespace Service
                 varTimerTaskSyst.Start();
 
                 // The guardian runs on the same interval as the scans. The scans stop themselves
-                // while running, and the guardian restarts them if they stay off.
+                // while running, and the guardian restarts them if they stay off (a tick that comes
+                // while its scan still runs leaves it be).
                 varTimerGuardian = new System.Timers.Timer(varTaskRunIntervalDec);
                 varTimerGuardian.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckGuardian_Tick);
                 varTimerGuardian.Enabled = true;
@@ -601,6 +607,10 @@ namespace Service
         {
             clsReturn varclsReturnFunc = new clsReturn();
 
+            // A tick that comes while the previous one still runs (its timer started again
+            // meanwhile) leaves it be, so that no two scans of one type overlap.
+            if (!varTimersRunning.TryAdd(varTimerNFeScan, true)) return;
+
             try
             {
                 varclsLogger.Info("timerCheckNFeScan_Tick");
@@ -618,10 +628,16 @@ namespace Service
             }
             finally
             {
+                varTimersRunning.TryRemove(varTimerNFeScan, out _);
+
                 // Restarted in finally so the timer runs again even after an exception in the
-                // scan. The next scan then comes one full interval after this one ends.
-                varTimerNFeScan.Enabled = true;
-                varTimerNFeScan.Start();
+                // scan, unless the service was paused meanwhile. The next scan then comes one full
+                // interval after this one ends.
+                if (!varTimersStopped)
+                {
+                    varTimerNFeScan.Enabled = true;
+                    varTimerNFeScan.Start();
+                }
             }
 
             // Logging happens after the timer restarts, so a slow log write does not delay the
@@ -638,6 +654,8 @@ namespace Service
         {
             clsReturn varclsReturnFunc = new clsReturn();
 
+            if (!varTimersRunning.TryAdd(varTimerNFCeScan, true)) return;
+
             try
             {
                 varclsLogger.Info("timerCheckNFCeScan_Tick");
@@ -653,8 +671,13 @@ namespace Service
             }
             finally
             {
-                varTimerNFCeScan.Enabled = true;
-                varTimerNFCeScan.Start();
+                varTimersRunning.TryRemove(varTimerNFCeScan, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerNFCeScan.Enabled = true;
+                    varTimerNFCeScan.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -668,6 +691,8 @@ namespace Service
         private async void timerCheckCTeScan_Tick(object sender, EventArgs e)
         {
             clsReturn varclsReturnFunc = new clsReturn();
+
+            if (!varTimersRunning.TryAdd(varTimerCTeScan, true)) return;
 
             try
             {
@@ -684,8 +709,13 @@ namespace Service
             }
             finally
             {
-                varTimerCTeScan.Enabled = true;
-                varTimerCTeScan.Start();
+                varTimersRunning.TryRemove(varTimerCTeScan, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerCTeScan.Enabled = true;
+                    varTimerCTeScan.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -699,6 +729,8 @@ namespace Service
         private async void timerCheckMDFeScan_Tick(object sender, EventArgs e)
         {
             clsReturn varclsReturnFunc = new clsReturn();
+
+            if (!varTimersRunning.TryAdd(varTimerMDFeScan, true)) return;
 
             try
             {
@@ -715,8 +747,13 @@ namespace Service
             }
             finally
             {
-                varTimerMDFeScan.Enabled = true;
-                varTimerMDFeScan.Start();
+                varTimersRunning.TryRemove(varTimerMDFeScan, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerMDFeScan.Enabled = true;
+                    varTimerMDFeScan.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -730,6 +767,8 @@ namespace Service
         private async void timerCheckCFeScan_Tick(object sender, EventArgs e)
         {
             clsReturn varclsReturnFunc = new clsReturn();
+
+            if (!varTimersRunning.TryAdd(varTimerCFeScan, true)) return;
 
             try
             {
@@ -746,8 +785,13 @@ namespace Service
             }
             finally
             {
-                varTimerCFeScan.Enabled = true;
-                varTimerCFeScan.Start();
+                varTimersRunning.TryRemove(varTimerCFeScan, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerCFeScan.Enabled = true;
+                    varTimerCFeScan.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -761,6 +805,8 @@ namespace Service
         private async void timerCheckNFSeScan_Tick(object sender, EventArgs e)
         {
             clsReturn varclsReturnFunc = new clsReturn();
+
+            if (!varTimersRunning.TryAdd(varTimerNFSeScan, true)) return;
 
             try
             {
@@ -777,8 +823,13 @@ namespace Service
             }
             finally
             {
-                varTimerNFSeScan.Enabled = true;
-                varTimerNFSeScan.Start();
+                varTimersRunning.TryRemove(varTimerNFSeScan, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerNFSeScan.Enabled = true;
+                    varTimerNFSeScan.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -1017,6 +1068,8 @@ namespace Service
         {
             clsReturn varclsReturnFunc = new clsReturn();
 
+            if (!varTimersRunning.TryAdd(varTimerTaskUser, true)) return;
+
             try
             {
                 varclsLogger.Info("timerCheckTaskUser_Tick");
@@ -1032,8 +1085,13 @@ namespace Service
             }
             finally
             {
-                varTimerTaskUser.Enabled = true;
-                varTimerTaskUser.Start();
+                varTimersRunning.TryRemove(varTimerTaskUser, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerTaskUser.Enabled = true;
+                    varTimerTaskUser.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -1047,6 +1105,8 @@ namespace Service
         private async void timerCheckTaskSyst_Tick(object sender, EventArgs e)
         {
             clsReturn varclsReturnFunc = new clsReturn();
+
+            if (!varTimersRunning.TryAdd(varTimerTaskSyst, true)) return;
 
             try
             {
@@ -1063,8 +1123,13 @@ namespace Service
             }
             finally
             {
-                varTimerTaskSyst.Enabled = true;
-                varTimerTaskSyst.Start();
+                varTimersRunning.TryRemove(varTimerTaskSyst, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerTaskSyst.Enabled = true;
+                    varTimerTaskSyst.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -1078,6 +1143,8 @@ namespace Service
         private async void timerCheckGuardian_Tick(object sender, EventArgs e)
         {
             clsReturn varclsReturnFunc = new clsReturn();
+
+            if (!varTimersRunning.TryAdd(varTimerGuardian, true)) return;
 
             try
             {
@@ -1094,8 +1161,13 @@ namespace Service
             }
             finally
             {
-                varTimerGuardian.Enabled = true;
-                varTimerGuardian.Start();
+                varTimersRunning.TryRemove(varTimerGuardian, out _);
+
+                if (!varTimersStopped)
+                {
+                    varTimerGuardian.Enabled = true;
+                    varTimerGuardian.Start();
+                }
             }
 
             if (varclsReturnFunc.HasError || varclsReturnFunc.HasWarning)
@@ -1174,42 +1246,43 @@ namespace Service
                     await varclsDataParam.funcSetAsync("TimeToSyncWorkLoad", varLastDateTimeSync, true, false);
 
                     //Garante apontamentos caso venha a desligar por algum motivo:
-                    if (!varTimerNFeScan.Enabled)
+                    // (not while the service is paused: OnContinue starts them)
+                    if (!varTimerNFeScan.Enabled && !varTimersStopped)
                     {
                         varTimerNFeScan.Enabled = true;
                         varTimerNFeScan.Start();
                     }
-                    if (!varTimerNFCeScan.Enabled)
+                    if (!varTimerNFCeScan.Enabled && !varTimersStopped)
                     {
                         varTimerNFCeScan.Enabled = true;
                         varTimerNFCeScan.Start();
                     }
-                    if (!varTimerCTeScan.Enabled)
+                    if (!varTimerCTeScan.Enabled && !varTimersStopped)
                     {
                         varTimerCTeScan.Enabled = true;
                         varTimerCTeScan.Start();
                     }
-                    if (!varTimerMDFeScan.Enabled)
+                    if (!varTimerMDFeScan.Enabled && !varTimersStopped)
                     {
                         varTimerMDFeScan.Enabled = true;
                         varTimerMDFeScan.Start();
                     }
-                    if (!varTimerCFeScan.Enabled)
+                    if (!varTimerCFeScan.Enabled && !varTimersStopped)
                     {
                         varTimerCFeScan.Enabled = true;
                         varTimerCFeScan.Start();
                     }
-                    if (!varTimerNFSeScan.Enabled)
+                    if (!varTimerNFSeScan.Enabled && !varTimersStopped)
                     {
                         varTimerNFSeScan.Enabled = true;
                         varTimerNFSeScan.Start();
                     }
-                    if (!varTimerTaskUser.Enabled)
+                    if (!varTimerTaskUser.Enabled && !varTimersStopped)
                     {
                         varTimerTaskUser.Enabled = true;
                         varTimerTaskUser.Start();
                     }
-                    if (!varTimerTaskSyst.Enabled)
+                    if (!varTimerTaskSyst.Enabled && !varTimersStopped)
                     {
                         varTimerTaskSyst.Enabled = true;
                         varTimerTaskSyst.Start();
@@ -1285,7 +1358,8 @@ namespace Service
             {
                 base.OnPause();
 
-                // A scan already running when pause arrives restarts its own timer in finally.
+                // A scan already running when pause arrives leaves its timer off when it ends.
+                varTimersStopped = true;
                 funcStopProcess();
 
                 varclsLogger.Warn("Zalsaria-OnPause");
@@ -1311,6 +1385,7 @@ namespace Service
             {
                 base.OnContinue();
 
+                varTimersStopped = false;
                 funcStartProcess();
 
                 varclsLogger.Warn("Zalsaria-OnContinue");
@@ -1339,6 +1414,7 @@ namespace Service
             {
                 base.OnShutdown();
 
+                varTimersStopped = true;
                 funcStopProcess();
 
                 varclsLogger.Warn("Zalsaria-OnShutdown");
