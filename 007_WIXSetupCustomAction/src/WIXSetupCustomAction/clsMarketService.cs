@@ -83,9 +83,10 @@ namespace WIXSetupCustomAction
                     string varJText = varclsSecurity.funcDecryptSymetric(varContent, false);
                     if (clsFunction.IsEmpty(varJText)) { continue; }
 
-                    // Malformed JSON throws here and aborts the whole scan, so no list is returned
-                    // at all.
-                    Configuration varConfig = JsonConvert.DeserializeObject<Configuration>(varJText);
+                    // Malformed JSON is reported and its file skipped; the other files are still read.
+                    Configuration varConfig = null;
+                    try { varConfig = JsonConvert.DeserializeObject<Configuration>(varJText); }
+                    catch (JsonException ex) { varclsReturnFunc.AddException(ex); continue; }
                     // IDs are kept once each in file order; a missing ID and the literal "MONITOR"
                     // (case-insensitive) are never sent.
                     if (varConfig != null && !clsFunction.IsEmpty(varConfig.ID) && !clsFunction.IsEqual(varConfig.ID, "MONITOR", true) && !varFPList.Contains(varConfig.ID))
