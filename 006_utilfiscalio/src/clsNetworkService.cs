@@ -6,8 +6,8 @@ using System.Runtime.InteropServices;
 namespace util.fiscal.io
 {
     /// <summary>
-    /// Connects to a network share with the given credentials. Dispose, or the finalizer, cancels
-    /// that connection.
+    /// Connects to a network share with the given credentials. Dispose, or the finalizer, of the
+    /// last instance that uses that connection cancels it.
     /// </summary>
     public class clsNetworkService : IDisposable
     {
@@ -19,7 +19,9 @@ namespace util.fiscal.io
         private static extern int WNetCancelConnection2(string name, int flags,
                 bool force);
 
-        private readonly ConcurrentDictionary<string, NetResource> _serverCache = new ConcurrentDictionary<string, NetResource>();
+        // The shares this process connected, and how many instances use each one.
+        private static readonly ConcurrentDictionary<string, NetResource> _serverCache = new ConcurrentDictionary<string, NetResource>();
+        private static readonly ConcurrentDictionary<string, int> _serverUsers = new ConcurrentDictionary<string, int>();
 
         private string _networkName;
 
@@ -30,6 +32,7 @@ namespace util.fiscal.io
 
             if (v_bExists == true)
             {
+                _serverUsers.AddOrUpdate(pNetworkName, 1, (k, n) => n + 1);
                 _networkName = pNetworkName;
                 return;
             }
@@ -44,13 +47,11 @@ namespace util.fiscal.io
 
             // Flags value 0 is passed to WNetAddConnection2.
             int v_intReturnCode = WNetAddConnection2(v_newServer, pPassword, pUserId, 0);
-            // Named only once the log-on has answered: a call that throws (here mpr.dll itself is
-            // missing) leaves no name, and the finalizer no connection to cancel.
-            _networkName = pNetworkName;
 
-            // Code 1219 and any code of zero or below are not treated as errors. Every other code
-            // throws a Win32Exception that carries it.
-            if (v_intReturnCode == 1219 || v_intReturnCode <= 0)
+            // Code 1219 (connected already with other credentials) and any code below zero are not
+            // treated as errors, but that connection is not this instance's to cancel. Every other
+            // code but zero throws a Win32Exception that carries it.
+            if (v_intReturnCode == 1219 || v_intReturnCode < 0)
             {
                 _serverCache.TryGetValue(pNetworkName, out v_server);
             }
@@ -60,7 +61,11 @@ namespace util.fiscal.io
             }
             else
             {
+                // Named only once the log-on has connected: a call that throws (here mpr.dll itself
+                // is missing) or fails leaves no name, and the finalizer no connection to cancel.
+                _networkName = pNetworkName;
                 _serverCache.TryAdd(_networkName, v_newServer);
+                _serverUsers.AddOrUpdate(_networkName, 1, (k, n) => n + 1);
             }
         }
 
@@ -85,10 +90,10 @@ namespace util.fiscal.io
 
         protected virtual void Dispose(bool disposing)
         {
-            if (!clsFunction.IsEmpty(_networkName))
+            if (!clsFunction.IsEmpty(_networkName) && _serverUsers.AddOrUpdate(_networkName, 0, (k, n) => n - 1) <= 0)
             {
-                // Forced cancel, so the share is disconnected even if files on it are still open.
-                WNetCancelConnection2(_networkName, 0, true);
+                // The last user cancels it, not forced: files still open on the share keep it.
+                WNetCancelConnection2(_networkName, 0, false);
                 _serverCache.TryRemove(_networkName, out NetResource v_server);
             }
         }
