@@ -85,8 +85,8 @@ namespace util.fiscal.io
             int v_intWidth = 0;
             int v_intHeight = 0;
 
-            // Bitmap size is the physical desktop resolution. For example, a 1920x1080 display at
-            // 150% scaling still gives 1920x1080.
+            // The physical resolution of the primary display, which DPI scaling does not change. For
+            // example, a 1920x1080 display at 150% scaling still gives 1920x1080.
             using (var v_Graphic = Graphics.FromHwnd(IntPtr.Zero))
             {
                 var v_ptHdc = v_Graphic.GetHdc();
@@ -96,14 +96,21 @@ namespace util.fiscal.io
                 v_Graphic.ReleaseHdc(v_ptHdc);
             }
 
+            // That resolution over the primary screen's bounds is the scale of the copy: the screen
+            // of the process is copied whole, from its own origin, at that scale.
+            double v_dblScaleX = (double)v_intWidth / Screen.PrimaryScreen.Bounds.Width;
+            double v_dblScaleY = (double)v_intHeight / Screen.PrimaryScreen.Bounds.Height;
+            v_intWidth = (int)Math.Round(v_Screen.Bounds.Width * v_dblScaleX);
+            v_intHeight = (int)Math.Round(v_Screen.Bounds.Height * v_dblScaleY);
+
             // create a bitmap of the visible area
             var v_Bitmap = new Bitmap(v_intWidth, v_intHeight);
 
             using (var v_g = Graphics.FromImage(v_Bitmap))
             {
                 v_g.CopyFromScreen(
-                    v_Screen.Bounds.X,
-                    v_Screen.Bounds.Y,
+                    (int)Math.Round(v_Screen.Bounds.X * v_dblScaleX),
+                    (int)Math.Round(v_Screen.Bounds.Y * v_dblScaleY),
                     0,
                     0,
                     v_Bitmap.Size);
