@@ -52,13 +52,16 @@ namespace util.fiscal.io
             if (v_HttpClient == null)
             {
                 // If two threads reach this point for the same id, GetOrAdd keeps the first client
-                // registered and returns it to both threads.
-                v_HttpClient = CreateCore(pHttpHandler);
+                // registered and returns it to both threads; the other client is disposed.
+                HttpClient v_NewClient = CreateCore(pHttpHandler);
 
-                v_HttpClient = GetCore(pClientId, v_HttpClient);
+                // Sent on every request made through this client; set before it is registered, so
+                // once and by this thread only.
+                v_NewClient.DefaultRequestHeaders.Add("ProductVersion", Application.ProductVersion);
 
-                // Sent on every request made through this client.
-                v_HttpClient.DefaultRequestHeaders.Add("ProductVersion", Application.ProductVersion);
+                v_HttpClient = GetCore(pClientId, v_NewClient);
+
+                if (v_HttpClient != v_NewClient) SafeDispose(v_NewClient);
             }
 
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(
