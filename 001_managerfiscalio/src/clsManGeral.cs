@@ -38,8 +38,8 @@ namespace manager.fiscal.io
                     return varMustScanLocal;
                 }
 
-                // Once any call has finished, the "ALL" entry answers every later call, including
-                // ones made after branches were added or changed.
+                // Once a call with a server has evaluated, the "ALL" entry answers every later call
+                // with a server, including ones made after branches were added or changed.
                 if (_MustRunLocalList.TryGetValue("ALL", out varMustScanLocal) == true)
                 {
                     return varMustScanLocal;

@@ -70,7 +70,8 @@ namespace util.fiscal.io
         }
 
         /// <summary>
-        /// Cancels the connection even when Dispose was never called.
+        /// Ends this instance's use of the connection (the last user cancels it) even when Dispose
+        /// was never called.
         /// </summary>
         ~clsNetworkService()
         {
