@@ -120,7 +120,7 @@ namespace tests
         /// </summary>
         public string funcStart(string pName, string pArguments)
         {
-            string varExe = Path.Combine(_Repo, "003_Service", "bin", "Debug", "Service.exe");
+            string varExe = Path.Combine(_Repo, "Service", "bin", "Debug", "Service.exe");
             if (!_Services.Contains(pName))
             {
                 Assert.Contains("SUCCESS", funcSc("create " + pName + " binPath= \"" + varExe + " " + pArguments + "\""));
