@@ -103,7 +103,7 @@ namespace tests
                         clsFormDriver.funcCall(f, "btHire_Click", null, EventArgs.Empty);
                         return funcClose(f);
                     }));
-                    Assert.True(d.funcPump(() => File.Exists(varOpened)));
+                    Assert.True(d.funcPump(() => File.Exists(varOpened) && File.ReadAllText(varOpened).Length > 0));
                     Assert.StartsWith(_Vendor.BaseUrl + "sales/feature/INTEG-QUESTOR?", File.ReadAllText(varOpened));
 
                     // A feature it does not know: locked too, and the plans.
