@@ -404,8 +404,7 @@ namespace Service
 
                 varclsReturnFunc.AddMessage(new clsMessage("I", "", varModulo, null));
 
-                var vclsLoadaCert = clsSingleCertificates.Instance;
-                var varTaskLoadCert = vclsLoadaCert.funcInitializeAsync(false);
+                var varTaskLoadCert = clsSingleCertificates.Instance.funcInitializeAsync(false);
 
                 // Certificate loading is given 30 seconds. If that time passes, an error is
                 // recorded and startup continues without waiting for the result.
@@ -963,8 +962,6 @@ namespace Service
         {
             clsReturn varclsReturnFunc = new clsReturn();
 
-            clsDataFilial varclsDataFilial = new clsDataFilial();
-
             string varModulo = string.Empty;
             string varTaskType = string.Empty;
 
@@ -1190,7 +1187,6 @@ namespace Service
             {
                 clsDataParameter varclsDataParam = new clsDataParameter();
 
-                clsTraceService clsTraceServ = new clsTraceService();
                 clsWorkProcService varclsWorkProcServ = new clsWorkProcService();
                 clsMetricService clsMetricService = new clsMetricService();
                 clsDataFilial varclsDataFilial = new clsDataFilial();
@@ -1611,8 +1607,6 @@ namespace Service
         /// </summary>
         public static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
         {
-            clsReturn varReturn = new clsReturn();
-
             Exception ex = null;
 
             try
@@ -1752,7 +1746,7 @@ namespace Service
 
                 FileInfo varFileInfo = new FileInfo(args.RequestingAssembly.Location);
 
-                string varAssemblyFileNameDll = args.Name.Split(new char[] { ',' })[0] + (".dll".ToLower());
+                string varAssemblyFileNameDll = args.Name.Split(new char[] { ',' })[0] + ".dll";
 
                 varAssemblyFilePath = varFileInfo.Directory.FullName + "\\" + varAssemblyFileNameDll;
                 varAssemblyFilePath = clsFunction.funcFixFilePath(varAssemblyFilePath);
