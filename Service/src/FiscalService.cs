@@ -77,20 +77,20 @@ namespace Service
             #region Coleta Parametros
             try
             {
-                string[] aArgs = null;
+                string[] varArgs = null;
 
                 // Arguments given to the service start take priority. Otherwise the process
                 // command line is used, which also contains the executable path as its first item.
                 if (args.Length != 0)
                 {
-                    aArgs = args;
+                    varArgs = args;
                 }
                 else
                 {
-                    aArgs = Environment.GetCommandLineArgs();
+                    varArgs = Environment.GetCommandLineArgs();
                 }
 
-                foreach (var param in aArgs)
+                foreach (var param in varArgs)
                 {
                     try
                     {
@@ -371,12 +371,12 @@ namespace Service
             {
                 clsDataParameter varclsDataParam = new clsDataParameter();
 
-                string vDbTimeOut = await varclsDataParam.funcGetAsync("DbaCommandTimeOut", false, true, false);
+                string varDbTimeOut = await varclsDataParam.funcGetAsync("DbaCommandTimeOut", false, true, false);
 
                 // When DbaCommandTimeOut is empty, 86400 is used as the command timeout value.
-                vDbTimeOut = clsFunction.IsEmpty(vDbTimeOut) ? "86400" : vDbTimeOut;
+                varDbTimeOut = clsFunction.IsEmpty(varDbTimeOut) ? "86400" : varDbTimeOut;
 
-                clsFunction.funcSetDbaCommandTimeout(clsFunction.funcConvStrToInt(vDbTimeOut));
+                clsFunction.funcSetDbaCommandTimeout(clsFunction.funcConvStrToInt(varDbTimeOut));
 
                 // Runs after the timeout is set so its own database calls already use it.
                 await clsSrvGeral.funcTryToSetParallelProcessAsync();
@@ -441,10 +441,10 @@ namespace Service
 
                 varclsReturnFunc.AddRange(varRetTaskMain);
 
-                var intServerThreadPrior = await new clsDataParameter().funcGetAsync("ServerThreadPrior", true, false, false);
+                var varServerThreadPrior = await new clsDataParameter().funcGetAsync("ServerThreadPrior", true, false, false);
                 // ServerThreadPrior sets the process priority. Normal is passed as the fallback
                 // value. The guardian re-reads it on every tick.
-                clsFunction.funcSetProcessPriority(intServerThreadPrior, ProcessPriorityClass.Normal);
+                clsFunction.funcSetProcessPriority(varServerThreadPrior, ProcessPriorityClass.Normal);
             }
             catch (Exception e)
             {
@@ -455,23 +455,23 @@ namespace Service
             #region Configura Timers
             // The default interval is 300000 ms (5 minutes). It is kept if reading the parameter
             // fails.
-            double varTaskRunIntervalDec = 300000d;
+            double varTaskRunIntervalMs = 300000d;
 
             try
             {
                 clsDataParameter varclsDataParam = new clsDataParameter();
 
-                string vTaskRuntTimeInterval = await varclsDataParam.funcGetAsync("TaskRunInterval", true, true, false);
+                string varTaskRunInterval = await varclsDataParam.funcGetAsync("TaskRunInterval", true, true, false);
                 // An empty or "0" TaskRunInterval falls back to 5 minutes. A zero interval is
                 // never passed to the timers.
-                if (clsFunction.IsEqual(vTaskRuntTimeInterval, "", "0"))
+                if (clsFunction.IsEqual(varTaskRunInterval, "", "0"))
                 {
-                    vTaskRuntTimeInterval = "5";
+                    varTaskRunInterval = "5";
                 }
 
                 // TaskRunInterval is in minutes; timers take milliseconds. Example: "5" gives 5 *
                 // 60000 = 300000 ms, and "0.5" gives 30000 ms.
-                varTaskRunIntervalDec = (clsFunction.funcConvStrToDouble(vTaskRuntTimeInterval) * 60000);
+                varTaskRunIntervalMs = (clsFunction.funcConvStrToDouble(varTaskRunInterval) * 60000);
             }
             catch (Exception e)
             {
@@ -488,42 +488,42 @@ namespace Service
                 
                 // All nine timers share one interval. The first run of each happens one full
                 // interval after start, not immediately.
-                varTimerNFeScan = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerNFeScan = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerNFeScan.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckNFeScan_Tick);
                 varTimerNFeScan.Enabled = true;
                 varTimerNFeScan.Start();
 
-                varTimerNFCeScan = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerNFCeScan = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerNFCeScan.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckNFCeScan_Tick);
                 varTimerNFCeScan.Enabled = true;
                 varTimerNFCeScan.Start();
 
-                varTimerCTeScan = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerCTeScan = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerCTeScan.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckCTeScan_Tick);
                 varTimerCTeScan.Enabled = true;
                 varTimerCTeScan.Start();
 
-                varTimerMDFeScan = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerMDFeScan = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerMDFeScan.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckMDFeScan_Tick);
                 varTimerMDFeScan.Enabled = true;
                 varTimerMDFeScan.Start();
 
-                varTimerCFeScan = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerCFeScan = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerCFeScan.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckCFeScan_Tick);
                 varTimerCFeScan.Enabled = true;
                 varTimerCFeScan.Start();
 
-                varTimerNFSeScan = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerNFSeScan = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerNFSeScan.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckNFSeScan_Tick);
                 varTimerNFSeScan.Enabled = true;
                 varTimerNFSeScan.Start();
 
-                varTimerTaskUser = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerTaskUser = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerTaskUser.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckTaskUser_Tick);
                 varTimerTaskUser.Enabled = true;
                 varTimerTaskUser.Start();
 
-                varTimerTaskSyst = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerTaskSyst = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerTaskSyst.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckTaskSyst_Tick);
                 varTimerTaskSyst.Enabled = true;
                 varTimerTaskSyst.Start();
@@ -531,7 +531,7 @@ namespace Service
                 // The guardian runs on the same interval as the scans. The scans stop themselves
                 // while running, and the guardian restarts them if they stay off (a tick that comes
                 // while its scan still runs leaves it be).
-                varTimerGuardian = new System.Timers.Timer(varTaskRunIntervalDec);
+                varTimerGuardian = new System.Timers.Timer(varTaskRunIntervalMs);
                 varTimerGuardian.Elapsed += new System.Timers.ElapsedEventHandler(timerCheckGuardian_Tick);
                 varTimerGuardian.Enabled = true;
                 varTimerGuardian.Start();
@@ -1016,18 +1016,18 @@ namespace Service
                 GC.Collect();
 
                 // Every "Server" WorkProc sorted by name. The loop below only keeps the last name.
-                var ListbyClassName = (await new clsDataWorkProc().funcGetListByTypeAsync("Server")).OrderBy(r => { return r.Name; });
+                var varServerList = (await new clsDataWorkProc().funcGetListByTypeAsync("Server")).OrderBy(r => { return r.Name; });
 
-                string varLastClassName = string.Empty;
-                foreach (var r in ListbyClassName)
+                string varLastServerName = string.Empty;
+                foreach (var r in varServerList)
                 {
-                    varLastClassName = r.Name;
+                    varLastServerName = r.Name;
                 }
 
                 // Only the server whose name sorts last runs the branch-independent tasks (empty
                 // branch list). This keeps them from running once on every server. A rename or a
                 // new server can move this role.
-                if (clsFunction.IsEqual(FiscalService.varServiceName, varLastClassName))
+                if (clsFunction.IsEqual(FiscalService.varServiceName, varLastServerName))
                 {
                     varModulo = "INICIO -> OUTRAS TAREFAS DE " + varTaskType + " -> GENERICAS ";
 
@@ -1188,7 +1188,7 @@ namespace Service
                 clsDataParameter varclsDataParam = new clsDataParameter();
 
                 clsWorkProcService varclsWorkProcServ = new clsWorkProcService();
-                clsMetricService clsMetricService = new clsMetricService();
+                clsMetricService varclsMetricService = new clsMetricService();
                 clsDataFilial varclsDataFilial = new clsDataFilial();
 
                 var varOldLoggerType = clsFunction.funcGetLoggerType();
@@ -1206,8 +1206,8 @@ namespace Service
                     FiscalService.varclsLogger = new clsLogService().funcGetLogger(FiscalService.varServiceName);
                 }
 
-                var intServerThreadPrior = await new clsDataParameter().funcGetAsync("ServerThreadPrior", true, false, false);
-                clsFunction.funcSetProcessPriority(intServerThreadPrior, ProcessPriorityClass.Normal);
+                var varServerThreadPrior = await new clsDataParameter().funcGetAsync("ServerThreadPrior", true, false, false);
+                clsFunction.funcSetProcessPriority(varServerThreadPrior, ProcessPriorityClass.Normal);
 
                 await clsSingleCertificates.Instance.funcGetListAsync(System.Threading.CancellationToken.None, null, true);
 
@@ -1291,7 +1291,7 @@ namespace Service
                 // this run is stored afterwards.
                 if (clsSrvGeral.funcIsTimeToSyncLicense(varTimeToSyncLicense))
                 {
-                    clsReturn varClsMetricReturn = await clsMetricService.funcSyncAsync(false);
+                    clsReturn varClsMetricReturn = await varclsMetricService.funcSyncAsync(false);
 
                     varclsReturnFunc.AddRange(varClsMetricReturn);
 
@@ -1331,7 +1331,7 @@ namespace Service
         #endregion
         #endregion
 
-        #region onStop
+        #region OnStop
         /// <summary>
         /// Stopping only logs. The timers are not stopped here.
         /// </summary>
@@ -1694,21 +1694,21 @@ namespace Service
         /// </summary>
         private static EventLog funcGetEventLogger()
         {
-            EventLog evtLogger = new EventLog();
+            EventLog varEvtLogger = new EventLog();
 
-            evtLogger.Log = "Application";
-            evtLogger.MachineName = ".";
+            varEvtLogger.Log = "Application";
+            varEvtLogger.MachineName = ".";
 
             if (!String.IsNullOrEmpty(varServiceName))
             {
-                evtLogger.Source = varServiceName;
+                varEvtLogger.Source = varServiceName;
             }
             else
             {
-                evtLogger.Source = "ZALSARIA_SERVICE";
+                varEvtLogger.Source = "ZALSARIA_SERVICE";
             }
 
-            return evtLogger;
+            return varEvtLogger;
         }
         #endregion
 
