@@ -1237,7 +1237,7 @@ namespace Service
                     }
 
                     // Stores when the sync ran so the next due check measures from now.
-                    string varLastDateTimeSync = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz");
+                    string varLastDateTimeSync = DateTime.Now.ToString(clsTaskManager.consDateFormat);
 
                     await varclsDataParam.funcSetAsync("TimeToSyncWorkLoad", varLastDateTimeSync, true, false);
 
@@ -1295,7 +1295,7 @@ namespace Service
 
                     varclsReturnFunc.AddRange(varClsMetricReturn);
 
-                    string varLastDateTimeSync = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz");
+                    string varLastDateTimeSync = DateTime.Now.ToString(clsTaskManager.consDateFormat);
 
                     await varclsDataParam.funcSetAsync("TimeToSyncLicense", varLastDateTimeSync, true, false);
                 }
@@ -1705,7 +1705,7 @@ namespace Service
             }
             else
             {
-                varEvtLogger.Source = "ZALSARIA_SERVICE";
+                varEvtLogger.Source = clsLogService.consDefaultName;
             }
 
             return varEvtLogger;
