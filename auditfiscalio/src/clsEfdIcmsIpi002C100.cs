@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using util.fiscal.io;
 using data.fiscal.io;
-using DocFiscalLink = data.fiscal.io.DocFiscLink; // one type under both names
 
 namespace audit.fiscal.io
 {
@@ -283,7 +282,7 @@ namespace audit.fiscal.io
 				{
 					return varclsReturnFunc;
 				}
-				DocFiscalLink lDocFiscLink = await varclsDataDocFiscLink.funcGetItemByDocTypeDocKeyDocPart(pclsFisc, pclsDoc.Chave, "C113", "", "");
+				DocFiscLink lDocFiscLink = await varclsDataDocFiscLink.funcGetItemByDocTypeDocKeyDocPart(pclsFisc, pclsDoc.Chave, "C113", "", "");
 				if (lDocFiscLink != null)
 				{
 					return varclsReturnFunc;

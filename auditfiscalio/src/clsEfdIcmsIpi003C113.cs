@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using data.fiscal.io;
-using DocFiscalLink = data.fiscal.io.DocFiscLink; // one type under both names
 using util.fiscal.io;
 
 namespace audit.fiscal.io
@@ -178,7 +177,7 @@ namespace audit.fiscal.io
 
         // An issued document cited here must also appear as its own C100 line; without that link a
         // finding is recorded with no compared values.
-        DocFiscalLink varclsDocFiscLink = await varclsDataDocFiscLink.funcGetItemByDocTypeDocKeyDocPart(pclsFisc, pclsDoc.Chave, "C100", "", "");
+        DocFiscLink varclsDocFiscLink = await varclsDataDocFiscLink.funcGetItemByDocTypeDocKeyDocPart(pclsFisc, pclsDoc.Chave, "C100", "", "");
 
         if (varclsDocFiscLink == null)
         {
