@@ -44,20 +44,20 @@ namespace audit.fiscal.io
 			{
 				_LinePos = pLinePos.ToString();
 				strDocLine varDocLine = funcGetDocLine(pDocLine);
-				bool r = false;
+				bool varIsNFe = false;
 				if (clsFunction.funcIsNFe(varDocLine.DocModel))
 				{
-					r = true;
+					varIsNFe = true;
 				}
 				else if (clsFunction.funcIsNFCe(varDocLine.DocModel))
 				{
-					r = true;
+					varIsNFe = true;
 				}
 				else
 				{
-					r = false;
+					varIsNFe = false;
 				}
-				if (r == false)
+				if (varIsNFe == false)
 				{
 					return varclsReturnFunc;
 				}
@@ -198,25 +198,25 @@ namespace audit.fiscal.io
 			return varclsReturnFunc;
 		}
 		/// <summary>
-		/// Because every field of this struct is assigned here, r can be returned without
+		/// Because every field of this struct is assigned here, varDocLine can be returned without
 		/// default(); adding a field without assigning it would stop the code from compiling.
 		/// </summary>
 		private strDocLine funcGetDocLine(String pLine)
 		{
-			strDocLine r;
-			r.IndOper = clsAuditGeral.funcGetValue(pLine, 2);
-			r.IndEmit = clsAuditGeral.funcGetValue(pLine, 3);
-			r.CodPart = clsAuditGeral.funcGetValue(pLine, 4);
-			r.DocModel = clsAuditGeral.funcGetValue(pLine, 5);
-			r.DocSitua = clsAuditGeral.funcGetValue(pLine, 6);
-			r.DocSerie = clsAuditGeral.funcGetValue(pLine, 7);
-			r.DocSerie = r.DocSerie.PadLeft(3, '0');
-			r.DocNum = clsAuditGeral.funcGetValue(pLine, 8);
-			r.DocNum = r.DocNum.PadLeft(9, '0');
-			r.DocKey = clsAuditGeral.funcGetValue(pLine, 9);
-			r.DocDate = clsAuditGeral.funcGetValue(pLine, 10);
-			r.DocValue = clsAuditGeral.funcGetValue(pLine, 12);
-			return r;
+			strDocLine varDocLine;
+			varDocLine.IndOper = clsAuditGeral.funcGetValue(pLine, 2);
+			varDocLine.IndEmit = clsAuditGeral.funcGetValue(pLine, 3);
+			varDocLine.CodPart = clsAuditGeral.funcGetValue(pLine, 4);
+			varDocLine.DocModel = clsAuditGeral.funcGetValue(pLine, 5);
+			varDocLine.DocSitua = clsAuditGeral.funcGetValue(pLine, 6);
+			varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 7);
+			varDocLine.DocSerie = varDocLine.DocSerie.PadLeft(3, '0');
+			varDocLine.DocNum = clsAuditGeral.funcGetValue(pLine, 8);
+			varDocLine.DocNum = varDocLine.DocNum.PadLeft(9, '0');
+			varDocLine.DocKey = clsAuditGeral.funcGetValue(pLine, 9);
+			varDocLine.DocDate = clsAuditGeral.funcGetValue(pLine, 10);
+			varDocLine.DocValue = clsAuditGeral.funcGetValue(pLine, 12);
+			return varDocLine;
 		}
 		private String _LinePos = String.Empty;
 	}

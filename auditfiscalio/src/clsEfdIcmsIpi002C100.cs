@@ -63,20 +63,20 @@ namespace audit.fiscal.io
 				// through funcLinePos.
 				_LinePos = pLinePos.ToString();
 				strDocLine varDocLine = funcGetDocLine(pDocLine);
-				bool r = false;
+				bool varIsNFe = false;
 				if (clsFunction.funcIsNFe(varDocLine.DocModel))
 				{
-					r = true;
+					varIsNFe = true;
 				}
 				else if (clsFunction.funcIsNFCe(varDocLine.DocModel))
 				{
-					r = true;
+					varIsNFe = true;
 				}
 				else
 				{
-					r = false;
+					varIsNFe = false;
 				}
-				if (r == false)
+				if (varIsNFe == false)
 				{
 					return varclsReturnFunc;
 				}
@@ -305,34 +305,34 @@ namespace audit.fiscal.io
 		{
 			// default() is needed because the struct has auto-properties, which must all be
 			// assigned before the struct can be returned.
-			strDocLine r = default(strDocLine);
-			r.IndOper = clsAuditGeral.funcGetValue(pLine, 2);
-			r.IndEmit = clsAuditGeral.funcGetValue(pLine, 3);
-			r.CodPart = clsAuditGeral.funcGetValue(pLine, 4);
-			r.DocModel = clsAuditGeral.funcGetValue(pLine, 5);
-			r.DocSitua = clsAuditGeral.funcGetValue(pLine, 6);
-			r.DocSerie = clsAuditGeral.funcGetValue(pLine, 7);
+			strDocLine varDocLine = default(strDocLine);
+			varDocLine.IndOper = clsAuditGeral.funcGetValue(pLine, 2);
+			varDocLine.IndEmit = clsAuditGeral.funcGetValue(pLine, 3);
+			varDocLine.CodPart = clsAuditGeral.funcGetValue(pLine, 4);
+			varDocLine.DocModel = clsAuditGeral.funcGetValue(pLine, 5);
+			varDocLine.DocSitua = clsAuditGeral.funcGetValue(pLine, 6);
+			varDocLine.DocSerie = clsAuditGeral.funcGetValue(pLine, 7);
 			// Padding here and in funcCheckDocValuesAsync must use the same widths, or every
 			// series and number would be reported as different.
-			r.DocSerie = r.DocSerie.PadLeft(3, '0');
-			r.DocNum = clsAuditGeral.funcGetValue(pLine, 8);
-			r.DocNum = r.DocNum.PadLeft(9, '0');
-			r.DocKey = clsAuditGeral.funcGetValue(pLine, 9);
-			r.DocDate = clsAuditGeral.funcGetValue(pLine, 10);
-			r.DocValue = clsAuditGeral.funcGetValue(pLine, 12);
-			r.DocVlrMerc = clsAuditGeral.funcGetValue(pLine, 16);
-			r.DocIndPag = clsAuditGeral.funcGetValue(pLine, 13);
-			r.DocIndFrt = clsAuditGeral.funcGetValue(pLine, 17);
-			r.DocVlrDesc = clsAuditGeral.funcGetValue(pLine, 14);
-			r.DocVlrFrt = clsAuditGeral.funcGetValue(pLine, 18);
-			r.DocVlrSeg = clsAuditGeral.funcGetValue(pLine, 19);
-			r.DocVlrOutr = clsAuditGeral.funcGetValue(pLine, 20);
-			r.DocVlrBcIcms = clsAuditGeral.funcGetValue(pLine, 21);
-			r.DocVlrIcms = clsAuditGeral.funcGetValue(pLine, 22);
-			r.DocVlrBcSt = clsAuditGeral.funcGetValue(pLine, 23);
-			r.DocVlrTotSt = clsAuditGeral.funcGetValue(pLine, 24);
-			r.DocVlrIPI = clsAuditGeral.funcGetValue(pLine, 25);
-			return r;
+			varDocLine.DocSerie = varDocLine.DocSerie.PadLeft(3, '0');
+			varDocLine.DocNum = clsAuditGeral.funcGetValue(pLine, 8);
+			varDocLine.DocNum = varDocLine.DocNum.PadLeft(9, '0');
+			varDocLine.DocKey = clsAuditGeral.funcGetValue(pLine, 9);
+			varDocLine.DocDate = clsAuditGeral.funcGetValue(pLine, 10);
+			varDocLine.DocValue = clsAuditGeral.funcGetValue(pLine, 12);
+			varDocLine.DocVlrMerc = clsAuditGeral.funcGetValue(pLine, 16);
+			varDocLine.DocIndPag = clsAuditGeral.funcGetValue(pLine, 13);
+			varDocLine.DocIndFrt = clsAuditGeral.funcGetValue(pLine, 17);
+			varDocLine.DocVlrDesc = clsAuditGeral.funcGetValue(pLine, 14);
+			varDocLine.DocVlrFrt = clsAuditGeral.funcGetValue(pLine, 18);
+			varDocLine.DocVlrSeg = clsAuditGeral.funcGetValue(pLine, 19);
+			varDocLine.DocVlrOutr = clsAuditGeral.funcGetValue(pLine, 20);
+			varDocLine.DocVlrBcIcms = clsAuditGeral.funcGetValue(pLine, 21);
+			varDocLine.DocVlrIcms = clsAuditGeral.funcGetValue(pLine, 22);
+			varDocLine.DocVlrBcSt = clsAuditGeral.funcGetValue(pLine, 23);
+			varDocLine.DocVlrTotSt = clsAuditGeral.funcGetValue(pLine, 24);
+			varDocLine.DocVlrIPI = clsAuditGeral.funcGetValue(pLine, 25);
+			return varDocLine;
 		}
 		private String _LinePos = String.Empty;
 	}

@@ -21,7 +21,7 @@ namespace audit.fiscal.io
 		}
 		public async Task<clsReturn> funcExecuteAsync(DocFiscal pclsFisc, String pDocLine, Int64 pLinePos)
 		{
-			clsReturn r = new clsReturn();
+			clsReturn varclsReturnFunc = new clsReturn();
 			try
 			{
 				// The catch is empty, so the method always returns an empty result.
@@ -31,7 +31,7 @@ namespace audit.fiscal.io
 			{
 
 			}
-			return r;
+			return varclsReturnFunc;
 		}
 
 		public String funcGetProposal()
