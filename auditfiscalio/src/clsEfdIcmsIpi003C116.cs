@@ -49,12 +49,6 @@ namespace audit.fiscal.io
             clsReturn varclsReturnFunc = new clsReturn();
             try
             {
-                clsReturn varclsReturnFunc_funcAbsCheckDocExistAsync;
-                clsReturn varclsReturnFunc_funcAbsCheckDocDuplicateAsync;
-                clsReturn varclsReturnFunc_funcCheckDocValuesAsync;
-                clsReturn varclsReturnFunc_funcAbsCheckDocInManifestAsync;
-                clsReturn varclsReturnFunc_funcCheckDocOutManifestAsync;
-                clsReturn varclsReturnFunc_funcAbsSaveDocLinkAsync;
                 _LinePos = pLinePos.ToString();
 
                 strDocLine varDocLine = funcGetDocLine(pDocLine);
@@ -66,10 +60,8 @@ namespace audit.fiscal.io
                     return varclsReturnFunc;
                 }
 
-                varclsReturnFunc_funcAbsCheckDocExistAsync =
-                    await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
-                Document varclsDoc = varclsReturnFunc_funcAbsCheckDocExistAsync.GetObject<Document>("DocHeader");
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocExistAsync;
+                varclsReturnFunc = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
+                Document varclsDoc = varclsReturnFunc.GetObject<Document>("DocHeader");
 
                 // A missing stored document ends the run after the existence check.
                 if (varclsDoc == null)
@@ -78,28 +70,21 @@ namespace audit.fiscal.io
                 }
 
                 List<DocItem> varclsItemList =
-                    varclsReturnFunc_funcAbsCheckDocExistAsync.GetObject<List<DocItem>>("ItemList");
+                    varclsReturnFunc.GetObject<List<DocItem>>("ItemList");
                 if (varclsItemList == null)
                 {
                     varclsItemList = new List<DocItem>();
                 }
 
-                varclsReturnFunc_funcAbsCheckDocDuplicateAsync =
-                    await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, "");
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync);
+                varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, ""));
 
-                varclsReturnFunc_funcCheckDocValuesAsync =
-                    await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync);
+                varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLine));
 
-                varclsReturnFunc_funcAbsCheckDocInManifestAsync = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync);
+                varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
 
-                varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
+                varclsReturnFunc.AddRange(await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
 
-                varclsReturnFunc_funcAbsSaveDocLinkAsync = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, "");
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync);
+                varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, ""));
             }
             catch (Exception Exc)
             {

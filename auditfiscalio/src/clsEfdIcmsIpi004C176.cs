@@ -50,32 +50,17 @@ namespace audit.fiscal.io
             clsReturn varclsReturnFunc = new clsReturn();
             try
             {
-                clsReturn varclsReturnFunc_funcAbsCheckDocExistAsync_1;
-                clsReturn varclsReturnFunc_funcAbsCheckDocDuplicateAsync_1;
-                clsReturn varclsReturnFunc_funcCheckDocValuesAsync_1;
-                clsReturn varclsReturnFunc_funcAbsCheckDocInManifestAsync_1;
-                clsReturn varclsReturnFunc_funcCheckDocOutManifestAsync_1;
-                clsReturn varclsReturnFunc_funcAbsSaveDocLinkAsync_1;
-                clsReturn varclsReturnFunc_funcAbsCheckDocExistAsync_2;
-                clsReturn varclsReturnFunc_funcAbsCheckDocDuplicateAsync_2;
-                clsReturn varclsReturnFunc_funcCheckDocValuesAsync_2;
-                clsReturn varclsReturnFunc_funcAbsCheckDocInManifestAsync_2;
-                clsReturn varclsReturnFunc_funcCheckDocOutManifestAsync_2;
-                clsReturn varclsReturnFunc_funcAbsSaveDocLinkAsync_2;
                 _LinePos = pLinePos.ToString();
 
                 strDocLine varDocLineUlti = funcGetDocLineUltim(pDocLine);
 
                 if (clsFunction.funcIsNFe(varDocLineUlti.DocModel))
                 {
-                    varclsReturnFunc_funcAbsCheckDocExistAsync_1 =
-                        await funcAbsCheckDocExistAsync(pclsFisc, varDocLineUlti.DocKey);
-                    Document varclsDoc =
-                        varclsReturnFunc_funcAbsCheckDocExistAsync_1.GetObject<Document>("DocHeader");
-                    varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocExistAsync_1;
+                    varclsReturnFunc = await funcAbsCheckDocExistAsync(pclsFisc, varDocLineUlti.DocKey);
+                    Document varclsDoc = varclsReturnFunc.GetObject<Document>("DocHeader");
 
                     List<DocItem> varclsItemList =
-                        varclsReturnFunc_funcAbsCheckDocExistAsync_1.GetObject<List<DocItem>>("ItemList");
+                        varclsReturnFunc.GetObject<List<DocItem>>("ItemList");
                     if (varclsItemList == null)
                     {
                         varclsItemList = new List<DocItem>();
@@ -85,24 +70,15 @@ namespace audit.fiscal.io
                     // reference only.
                     if (varclsDoc != null)
                     {
-                        varclsReturnFunc_funcAbsCheckDocDuplicateAsync_1 =
-                            await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, "");
-                        varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync_1);
+                        varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, ""));
 
-                        varclsReturnFunc_funcCheckDocValuesAsync_1 =
-                            await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLineUlti);
-                        varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync_1);
+                        varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLineUlti));
 
-                        varclsReturnFunc_funcAbsCheckDocInManifestAsync_1 =
-                            await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                        varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync_1);
+                        varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
 
-                        varclsReturnFunc_funcCheckDocOutManifestAsync_1 =
-                            await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLineUlti);
-                        varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync_1);
+                        varclsReturnFunc.AddRange(await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLineUlti));
 
-                        varclsReturnFunc_funcAbsSaveDocLinkAsync_1 = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, "");
-                        varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync_1);
+                        varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, ""));
 
                     }
                 }
@@ -113,11 +89,11 @@ namespace audit.fiscal.io
 
                 if (clsFunction.funcIsNFe(varDocLineReten.DocModel))
                 {
-                    varclsReturnFunc_funcAbsCheckDocExistAsync_2 = await funcAbsCheckDocExistAsync(pclsFisc, varDocLineReten.DocKey);
-                    Document varclsDoc = varclsReturnFunc_funcAbsCheckDocExistAsync_2.GetObject<Document>("DocHeader");
-                    varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocExistAsync_2);
+                    clsReturn varclsReturnReten = await funcAbsCheckDocExistAsync(pclsFisc, varDocLineReten.DocKey);
+                    Document varclsDoc = varclsReturnReten.GetObject<Document>("DocHeader");
+                    varclsReturnFunc.AddRange(varclsReturnReten);
 
-                    List<DocItem> varclsItemList = varclsReturnFunc_funcAbsCheckDocExistAsync_2.GetObject<List<DocItem>>("ItemList");
+                    List<DocItem> varclsItemList = varclsReturnReten.GetObject<List<DocItem>>("ItemList");
                     if (varclsItemList == null)
                     {
                         varclsItemList = new List<DocItem>();
@@ -126,20 +102,15 @@ namespace audit.fiscal.io
 
                    if (varclsDoc != null)
                    {
-                       varclsReturnFunc_funcAbsCheckDocDuplicateAsync_2 = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, "");
-                       varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync_2);
+                       varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, ""));
 
-                       varclsReturnFunc_funcCheckDocValuesAsync_2 = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLineReten);
-                        varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync_2);
+                       varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varDocLineReten));
 
-                        varclsReturnFunc_funcAbsCheckDocInManifestAsync_2 = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                       varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync_2);
+                        varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
 
-                       varclsReturnFunc_funcCheckDocOutManifestAsync_2 = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLineReten);
-                       varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync_2);
+                       varclsReturnFunc.AddRange(await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLineReten));
 
-                       varclsReturnFunc_funcAbsSaveDocLinkAsync_2 = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, "");
-                       varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync_2);
+                       varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, ""));
                    }
                 }
 

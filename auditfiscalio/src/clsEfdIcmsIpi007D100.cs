@@ -71,14 +71,6 @@ namespace audit.fiscal.io
             try
             {
                 bool r_funcIsCTe=false;
-                clsReturn varclsReturnFunc_funcAbsCheckDocExistAsync;
-                clsReturn varclsReturnFunc_funcAbsCheckDocDuplicateAsync;
-                clsReturn varclsReturnFunc_funcAbsCheckDocStatusAsync;
-                clsReturn varclsReturnFunc_funcCheckDocValuesAsync;
-                clsReturn varclsReturnFunc_funcAbsCheckDocOperEmitAsync;
-                clsReturn varclsReturnFunc_funcAbsCheckDocInManifestAsync;
-                clsReturn varclsReturnFunc_funcCheckDocOutManifestAsync;
-                clsReturn varclsReturnFunc_funcAbsSaveDocLinkAsync;
                 _LinePos = pLinePos.ToString();
 
                 strDocLine varDocLine = funcGetDocLine(pDocLine);
@@ -101,9 +93,8 @@ namespace audit.fiscal.io
                     return varclsReturnFunc;
                 }
 
-                varclsReturnFunc_funcAbsCheckDocExistAsync = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
-                varclsReturnFunc = varclsReturnFunc_funcAbsCheckDocExistAsync;
-                Document varclsDoc = varclsReturnFunc_funcAbsCheckDocExistAsync.GetObject<Document>("DocHeader");
+                varclsReturnFunc = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKey);
+                Document varclsDoc = varclsReturnFunc.GetObject<Document>("DocHeader");
                 // With no stored document there is nothing to compare, so the result of the
                 // existence check is returned as it is.
                 if (varclsDoc == null)
@@ -111,7 +102,7 @@ namespace audit.fiscal.io
                     return varclsReturnFunc;
                 }
 
-                List<DocItem> varclsItemList = varclsReturnFunc_funcAbsCheckDocExistAsync.GetObject<List<DocItem>>("ItemList");
+                List<DocItem> varclsItemList = varclsReturnFunc.GetObject<List<DocItem>>("ItemList");
                 if (varclsItemList == null)
                 {
                     varclsItemList = new List<DocItem>();
@@ -119,11 +110,9 @@ namespace audit.fiscal.io
 
                 // Duplicate and status checks run before the situation filter, so cancelled,
                 // denied or refused lines are still checked for these.
-                varclsReturnFunc_funcAbsCheckDocDuplicateAsync = await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocDuplicateAsync);
+                varclsReturnFunc.AddRange(await funcAbsCheckDocDuplicateAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 
-                varclsReturnFunc_funcAbsCheckDocStatusAsync = await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocStatusAsync);
+                varclsReturnFunc.AddRange(await funcAbsCheckDocStatusAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 
                 // Situations 02 and 03 stop here, after the status check, and skip value
                 // comparison and linking.
@@ -138,31 +127,25 @@ namespace audit.fiscal.io
                     return varclsReturnFunc;
                 }
 
-                varclsReturnFunc_funcCheckDocValuesAsync = await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varclsItemList, varDocLine);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocValuesAsync);
+                varclsReturnFunc.AddRange(await funcCheckDocValuesAsync(pclsFisc, varclsDoc, varclsItemList, varDocLine));
 
-                varclsReturnFunc_funcAbsCheckDocOperEmitAsync = await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocOperEmitAsync);
+                varclsReturnFunc.AddRange(await funcAbsCheckDocOperEmitAsync(pclsFisc, varclsDoc, varDocLine.IndOper, varDocLine.IndEmit));
 
-                varclsReturnFunc_funcAbsCheckDocInManifestAsync = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync);
+                varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDoc));
 
-                varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc,
-                    varDocLine);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
+                varclsReturnFunc.AddRange(await funcCheckDocOutManifestAsync(pclsFisc, varclsDoc, varDocLine));
 
                 // The link to this line is saved before the referenced document is checked, so a
                 // failure on the reference does not stop the main document from being linked.
-                varclsReturnFunc_funcAbsSaveDocLinkAsync = await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsSaveDocLinkAsync);
+                varclsReturnFunc.AddRange(await funcAbsSaveDocLinkAsync(pclsFisc, varclsDoc, varDocLine.DocSitua));
 
                 // A referenced key is optional. When present, its document gets only the manifest
                 // checks, not a value comparison.
                 if (!(string.IsNullOrEmpty(varDocLine.DocKeyRef)))
                 {
-                    varclsReturnFunc_funcAbsCheckDocExistAsync = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKeyRef);
-                    varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocExistAsync);
-                    Document varclsDocRef = varclsReturnFunc_funcAbsCheckDocExistAsync.GetObject<Document>("DocHeader");
+                    clsReturn varclsReturnRef = await funcAbsCheckDocExistAsync(pclsFisc, varDocLine.DocKeyRef);
+                    varclsReturnFunc.AddRange(varclsReturnRef);
+                    Document varclsDocRef = varclsReturnRef.GetObject<Document>("DocHeader");
 
                     // A missing referenced document ends the run before the final reference check
                     // on the main document.
@@ -171,25 +154,22 @@ namespace audit.fiscal.io
                         return varclsReturnFunc;
                     }
 
-                    List<DocItem> varclsItemListRef = varclsReturnFunc_funcAbsCheckDocExistAsync.GetObject<List<DocItem>>("ItemList");
+                    List<DocItem> varclsItemListRef = varclsReturnRef.GetObject<List<DocItem>>("ItemList");
                     if (varclsItemListRef == null)
                     {
                         varclsItemListRef = new List<DocItem>();
                     }
                     
 
-                    varclsReturnFunc_funcAbsCheckDocInManifestAsync = await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDocRef);
-                    varclsReturnFunc.AddRange(varclsReturnFunc_funcAbsCheckDocInManifestAsync);
+                    varclsReturnFunc.AddRange(await funcAbsCheckDocInManifestAsync(pclsFisc, varclsDocRef));
 
-                    varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutRefManifestAsync(pclsFisc, varclsDocRef);
-                    varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
+                    varclsReturnFunc.AddRange(await funcCheckDocOutRefManifestAsync(pclsFisc, varclsDocRef));
 
                 }
 
                 // This runs for every line that reaches this point, with or without a reference.
                 // It flags an issued document that has no D100 link.
-                varclsReturnFunc_funcCheckDocOutManifestAsync = await funcCheckDocOutRefManifestAsync(pclsFisc, varclsDoc);
-                varclsReturnFunc.AddRange(varclsReturnFunc_funcCheckDocOutManifestAsync);
+                varclsReturnFunc.AddRange(await funcCheckDocOutRefManifestAsync(pclsFisc, varclsDoc));
 
             }
             catch (Exception Exc)
