@@ -70,25 +70,25 @@ namespace audit.fiscal.io
             clsReturn varclsReturnFunc = new clsReturn();
             try
             {
-                bool r_funcIsCTe=false;
+                bool varIsTransport=false;
                 _LinePos = pLinePos.ToString();
 
                 strDocLine varDocLine = funcGetDocLine(pDocLine);
 
                 // The model must be a transport ticket, a transport service ticket or a bus
                 // ticket; any other model returns an empty result.
-                r_funcIsCTe = clsFunction.funcIsCTe(varDocLine.DocModel);
-                if  (!(r_funcIsCTe))
+                varIsTransport = clsFunction.funcIsCTe(varDocLine.DocModel);
+                if  (!(varIsTransport))
                 {
-                    r_funcIsCTe = clsFunction.funcIsCTeOs(varDocLine.DocModel);
+                    varIsTransport = clsFunction.funcIsCTeOs(varDocLine.DocModel);
                 }
-                if  (!(r_funcIsCTe))
+                if  (!(varIsTransport))
                 {
-                    r_funcIsCTe = clsFunction.funcIsBPe(varDocLine.DocModel);
+                    varIsTransport = clsFunction.funcIsBPe(varDocLine.DocModel);
                 }
             
                 
-                if (!(r_funcIsCTe))
+                if (!(varIsTransport))
                 {
                     return varclsReturnFunc;
                 }
