@@ -59,13 +59,13 @@ namespace audit.fiscal.io
                 {
                     throw new Exception("Regra não encontrada. " + pAudRole);
                 }
-                string vIssuedDoc = string.Empty;
+                string varIssuedDoc = string.Empty;
                 // Marks the finding as tied to a document issued by the branch whenever the key
                 // text contains the branch identifier anywhere, so any key embedding that
                 // identifier counts as issued.
                 if (pObjKey.Contains(pclsFisc.Filial))
                 {
-                    vIssuedDoc = "X";
+                    varIssuedDoc = "X";
                 }
                 DocAudit varclsAudit = new DocAudit()
                 {
@@ -78,7 +78,7 @@ namespace audit.fiscal.io
                     PosExec = clsFunction.funcConvBoolToStr(pPosExec),
                     FisValue = pFisValue,
                     DocValue = pDocValue,
-                    Emitida = vIssuedDoc
+                    Emitida = varIssuedDoc
                 };
                 await varclsDataDocAudit.funcInsertAsync(varclsAudit);
             }
@@ -94,7 +94,7 @@ namespace audit.fiscal.io
         /// Compares the situation code from the books with the stored document state. Situation
         /// codes outside the listed ones record nothing.
         /// </summary>
-        protected async Task<clsReturn> funcAbsCheckDocStatusAsync(DocFiscal pclsFisc, Document pclsDoc, string DocSitua)
+        protected async Task<clsReturn> funcAbsCheckDocStatusAsync(DocFiscal pclsFisc, Document pclsDoc, string pDocSitua)
         {
             clsReturn varclsReturnFunc = new clsReturn();
                         
@@ -103,7 +103,7 @@ namespace audit.fiscal.io
                 // Situation codes 00, 01 and 08 are treated as an approved record in the books;
                 // any stored document state other than approved raises a mismatch finding, with
                 // the books value first and the stored value second.
-                if (clsFunction.IsEqual(DocSitua, "00", "01", "08"))
+                if (clsFunction.IsEqual(pDocSitua, "00", "01", "08"))
                 {
                     // Each branch accepts either the internal Canceled flag or the authority
                     // status code, so a document with only one of them filled is still classified.
@@ -130,7 +130,7 @@ namespace audit.fiscal.io
                         await funcAddAuditAsync(pclsFisc, pclsDoc.Chave, "DOC-REJE-FISC-APRV", "Aprovado", "Rejeitado");
                     }
                 }
-                else if (clsFunction.IsEqual(DocSitua, "02", "03"))
+                else if (clsFunction.IsEqual(pDocSitua, "02", "03"))
                 {
                     // An empty Canceled flag means approved here, so documents with no flag but a
                     // non approved cStat still fall into this branch.
@@ -156,7 +156,7 @@ namespace audit.fiscal.io
                         await funcAddAuditAsync(pclsFisc, pclsDoc.Chave, "DOC-REJE-FISC-CANC", "Cancelado", "Rejeitado");
                     }
                 }
-                else if (clsFunction.IsEqual(DocSitua, "04"))
+                else if (clsFunction.IsEqual(pDocSitua, "04"))
                 {
                     if (clsFunction.IsEqual(pclsDoc.Canceled, "") ||
                         clsFunction.IsEqual(pclsDoc.cStat, "100"))
@@ -178,7 +178,7 @@ namespace audit.fiscal.io
                         await funcAddAuditAsync(pclsFisc, pclsDoc.Chave, "DOC-REJE-FISC-DENE", "Denegado", "Rejeitado");
                     }
                 }
-                else if (clsFunction.IsEqual(DocSitua, "05"))
+                else if (clsFunction.IsEqual(pDocSitua, "05"))
                 {
                     if (clsFunction.IsEqual(pclsDoc.Canceled, "") ||
                         clsFunction.IsEqual(pclsDoc.cStat, "100"))
@@ -202,7 +202,7 @@ namespace audit.fiscal.io
                         await funcAddAuditAsync(pclsFisc, pclsDoc.Chave, "DOC-REJE-FISC-INUT", "Inutilizado", "Rejeitado");
                     }
                 }
-                else if (clsFunction.IsEqual(DocSitua, "06"))
+                else if (clsFunction.IsEqual(pDocSitua, "06"))
                 {
                     if (clsFunction.IsEqual(pclsDoc.Canceled, "X") ||
                         clsFunction.IsEqual(pclsDoc.cStat, "101"))
@@ -427,31 +427,31 @@ namespace audit.fiscal.io
                 {
                     await funcAddAuditAsync(pclsFisc, pDocKey, "FISC-ERROR-DOCKEY", string.Empty, string.Empty);
                 }
-                Document vclsDoc = await varclsDataDoc.funcGetItemByKeyAsync(pclsFisc.Filial, pDocKey);
+                Document varclsDoc = await varclsDataDoc.funcGetItemByKeyAsync(pclsFisc.Filial, pDocKey);
                 // Without a stored document no further checks are possible, and the result carries
                 // no DocHeader or ItemList values; callers must allow for their absence.
-                if (vclsDoc == null)
+                if (varclsDoc == null)
                 {
                     await funcAddAuditAsync(pclsFisc, pDocKey, "DOC-NOT-FOUND", string.Empty, string.Empty);
                     return varclsReturnFunc;
                 }
-                else if (!clsFunction.IsEmpty(vclsDoc.XmlError) &&
-                    clsFunction.IsEmpty(vclsDoc.FisIoApi))
+                else if (!clsFunction.IsEmpty(varclsDoc.XmlError) &&
+                    clsFunction.IsEmpty(varclsDoc.FisIoApi))
                 {
                     await funcAddAuditAsync(pclsFisc, pDocKey, "DOC-ERROR-XMLJUR", string.Empty, string.Empty);
                 }
-                if (clsFunction.IsEmpty(vclsDoc.HasXml))
+                if (clsFunction.IsEmpty(varclsDoc.HasXml))
                 {
                     await funcAddAuditAsync(pclsFisc, pDocKey, "XML-NOT-FOUND", string.Empty, string.Empty);
                 }
                 List<DocItem> varclsItemList = new List<DocItem>();
                 // Items are loaded only for small-business issuers, the only case where the ICMS
                 // credit total needs them; otherwise ItemList is an empty list.
-                if (!clsFunction.IsEmpty(vclsDoc.IndSimplesNac))
+                if (!clsFunction.IsEmpty(varclsDoc.IndSimplesNac))
                 {
-                    varclsItemList = await varclsDataDocItem.funcGetListByChaveAsync(vclsDoc.Chave);
+                    varclsItemList = await varclsDataDocItem.funcGetListByChaveAsync(varclsDoc.Chave);
                 }
-                varclsReturnFunc.AddValue(new clsValue("DocHeader", vclsDoc));
+                varclsReturnFunc.AddValue(new clsValue("DocHeader", varclsDoc));
                 varclsReturnFunc.AddValue(new clsValue("ItemList", varclsItemList));
             }
             catch(Exception e)
@@ -524,8 +524,8 @@ namespace audit.fiscal.io
         /// </summary>
         protected class clsSimplesIcms
         {
-            public string IcmsBase { get; set; } = String.Empty;
-            public string IcmsValor { get; set; } = String.Empty;
+            public string IcmsBase { get; set; } = string.Empty;
+            public string IcmsValor { get; set; } = string.Empty;
         }
         /// <summary>
         /// Sums the small-business ICMS credit over the items. Items with no positive credit add
@@ -535,8 +535,8 @@ namespace audit.fiscal.io
         protected clsSimplesIcms funcSimplesIcmsData(Document pclsDoc, List<DocItem> pclsItemList)
         {
             clsSimplesIcms varclsSimples = new clsSimplesIcms();
-            double vBaseIcms = 0;
-            double vValorIcms = 0;
+            double varBaseIcms = 0;
+            double varValorIcms = 0;
             // Non-small-business documents return the empty strings from the initializer, not "0".
             if (clsFunction.IsEmpty(pclsDoc.IndSimplesNac))
             {
@@ -544,23 +544,23 @@ namespace audit.fiscal.io
             }
             foreach(DocItem varclsItem in pclsItemList)
             {
-                double vValorItemCredSN = clsFunction.funcConvStrToDouble(varclsItem.ICMSCredSnValor, false);
-                if (vValorItemCredSN <= 0)
+                double varValorItemCredSN = clsFunction.funcConvStrToDouble(varclsItem.ICMSCredSnValor, false);
+                if (varValorItemCredSN <= 0)
                 {
                     continue;
                 }
-                vValorIcms += vValorItemCredSN;
-                double vBaseItemSN = clsFunction.funcConvStrToDouble(varclsItem.ICMSBase, false);
-                if (vBaseItemSN <= 0)
+                varValorIcms += varValorItemCredSN;
+                double varBaseItemSN = clsFunction.funcConvStrToDouble(varclsItem.ICMSBase, false);
+                if (varBaseItemSN <= 0)
                 {
-                    vBaseItemSN = clsFunction.funcConvStrToDouble(varclsItem.vProd, false);
+                    varBaseItemSN = clsFunction.funcConvStrToDouble(varclsItem.vProd, false);
                 }
-                vBaseIcms += vBaseItemSN;
+                varBaseIcms += varBaseItemSN;
             }
             // ToString uses the current culture, so the decimal separator follows the running
             // thread's culture.
-            varclsSimples.IcmsBase = vBaseIcms.ToString();
-            varclsSimples.IcmsValor = vValorIcms.ToString();
+            varclsSimples.IcmsBase = varBaseIcms.ToString();
+            varclsSimples.IcmsValor = varValorIcms.ToString();
             return varclsSimples;
         }
     }
