@@ -25,19 +25,19 @@ namespace manager.fiscal.io
 			Channel result = pclsChannel.GetClone();
 			// Null or empty selections become string.Empty, so the Equals calls below run on a
 			// string even when nothing is selected.
-			string text = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text))
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text = string.Empty;
+				varType = string.Empty;
 			}
-			string text2 = (string)cbProposal.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varProposal = (string)cbProposal.SelectedValue;
+			if (clsFunction.IsEmpty(varProposal))
 			{
-				text2 = string.Empty;
+				varProposal = string.Empty;
 			}
-			result.Proposal = text2;
+			result.Proposal = varProposal;
 			// Only receiving channels store the form's frequency. Every other proposal stores "0".
-			if (text2.Equals("RECEIV"))
+			if (varProposal.Equals("RECEIV"))
 			{
 				result.Frequency = txFrequency.Value.ToString();
 			}
@@ -45,11 +45,11 @@ namespace manager.fiscal.io
 			{
 				result.Frequency = "0";
 			}
-			result.TypeInt = text;
-			string text3 = (string)cbMachine.SelectedValue;
+			result.TypeInt = varType;
+			string varMachine = (string)cbMachine.SelectedValue;
 			// The server choice and a named machine are exclusive. The server sets RunOnServer to
 			// "X" and blanks Machine, and any other value clears RunOnServer.
-			if (clsFunction.IsEqual(text3, "ZALSARIA_SERVER"))
+			if (clsFunction.IsEqual(varMachine, "ZALSARIA_SERVER"))
 			{
 				result.RunOnServer = "X";
 				result.Machine = string.Empty;
@@ -57,7 +57,7 @@ namespace manager.fiscal.io
 			else
 			{
 				result.RunOnServer = string.Empty;
-				result.Machine = text3;
+				result.Machine = varMachine;
 			}
 			result.Folder_FolderOut = txFolder_FolderOut.Text;
 			result.Folder_FolderIn = txFolder_FolderIn.Text;
@@ -113,7 +113,7 @@ namespace manager.fiscal.io
 			result.OmieAppKey = txOmieAppKey.Text;
 			result.OmieAppSecret = txOmieAppSecret.Text;
 			result.MLivreEmail = txMLivreEmail.Text;
-			// The marketplace user ID and tokens come from the status labels' Tag, not from a text
+			// The marketplace user ID and tokens come from the status labels' Tag, not from a varType
 			// box. A label with no Tag stores null.
 			result.MLivreUserId = (string)lbMLivreStatus01.Tag;
 			result.MLivreToken = (string)lbMLivreStatus02.Tag;
@@ -122,7 +122,7 @@ namespace manager.fiscal.io
 			result.BlingToken = (string)lbBlingStatus02.Tag;
 			result.CloudDriveOAuthType = clsFunction.funcGetValue(cbCloudDriveOAuthType.SelectedValue, "");
 			// The public OAuth type always stores the fixed client ID. The tenant comes from the
-			// text box in both branches.
+			// varType box in both branches.
 			if (clsFunction.IsEqual(result.CloudDriveOAuthType, "OAUTH-PUBLIC"))
 			{
 				result.CloudDriveClientId = "YOUR_CLIENT_ID";
@@ -178,80 +178,80 @@ namespace manager.fiscal.io
 			result.DocOutConembFile = clsFunction.funcConvBoolToStr(ckDocOutConembFile.Checked);
 			result.DocOutNotFisFile = clsFunction.funcConvBoolToStr(ckDocOutNotFisFile.Checked);
 			result.WorkFlowIdent = clsFunction.funcGetValue(cbWorkFlow.SelectedValue, "");
-			if (text2.Equals("RECEIV") && text.Equals("FOLDER"))
+			if (varProposal.Equals("RECEIV") && varType.Equals("FOLDER"))
 			{
 				result.Description = "Receber XML de " + result.Folder_FolderIn;
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("FTP"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("FTP"))
 			{
 				result.Description = "Receber XML de " + result.Ftp_FolderIn;
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("EMAIL"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("EMAIL"))
 			{
 				result.Description = "Receber XML de " + result.Email_UserId;
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("APIWEB"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("APIWEB"))
 			{
 				result.Description = "Receber XML de http://" + result.HttpSrvIn_IPAddress + ":" + result.HttpSrvIn_Port;
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("APISOC"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("APISOC"))
 			{
 				result.Description = "Receber XML de " + result.SockSrvIn_IPAddress + ":" + result.SockSrvIn_Port;
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("PLUGIN"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("PLUGIN"))
 			{
-				// Uses the combo's display text, not the GUID stored in Plugin_Guid.
+				// Uses the combo's display varType, not the GUID stored in Plugin_Guid.
 				result.Description = "Receber XML de " + cbPlugin_Guid.Text;
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("MLIVRE"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("MLIVRE"))
 			{
 				result.Description = "Receber XML de Mercado Livre";
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("BLING"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("BLING"))
 			{
 				result.Description = "Receber XML de Bling";
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("OMIE"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("OMIE"))
 			{
 				result.Description = "Receber XML de Omie";
 			}
-			else if (text2.Equals("RECEIV") && text.Equals("CDRIVE"))
+			else if (varProposal.Equals("RECEIV") && varType.Equals("CDRIVE"))
 			{
 				result.Description = "Receber XML de Cloud Drive";
 			}
-			else if (text2.Equals("SENDER") && text.Equals("FOLDER"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("FOLDER"))
 			{
 				result.Description = "Enviar XML para " + result.Folder_FolderOut;
 			}
-			else if (text2.Equals("SENDER") && text.Equals("FTP"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("FTP"))
 			{
 				result.Description = "Enviar XML para " + result.Ftp_FolderOut;
 			}
-			else if (text2.Equals("SENDER") && text.Equals("EMAIL"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("EMAIL"))
 			{
 				result.Description = "Enviar XML para " + result.Email_MailBox;
 			}
-			else if (text2.Equals("SENDER") && text.Equals("APIWEB"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("APIWEB"))
 			{
 				result.Description = "Enviar XML para " + result.HttpSrvOut_Address;
 			}
-			else if (text2.Equals("SENDER") && text.Equals("APISOC"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("APISOC"))
 			{
 				result.Description = "Enviar XML para " + result.SockSrvOut_IPAddress + ":" + result.SockSrvOut_Port;
 			}
-			else if (text2.Equals("SENDER") && text.Equals("PLUGIN"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("PLUGIN"))
 			{
 				result.Description = "Enviar XML para " + cbPlugin_Guid.Text;
 			}
-			else if (text2.Equals("SENDER") && text.Equals("QUESTOR"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("QUESTOR"))
 			{
 				result.Description = "Enviar XML para Questor SYN";
 			}
-			else if (text2.Equals("SENDER") && text.Equals("OMIE"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("OMIE"))
 			{
 				result.Description = "Enviar XML para Omie";
 			}
-			else if (text2.Equals("SENDER") && text.Equals("CDRIVE"))
+			else if (varProposal.Equals("SENDER") && varType.Equals("CDRIVE"))
 			{
 				result.Description = "Enviar XML para Cloud Drive";
 			}
@@ -268,93 +268,93 @@ namespace manager.fiscal.io
         /// </summary>
         private bool funcValidaEmailData(bool pTest)
 		{
-			string text = string.Empty;
-			string text2 = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varMsg = string.Empty;
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text2 = string.Empty;
+				varType = string.Empty;
 			}
-			string text3 = (string)cbProposal.SelectedValue;
-			if (clsFunction.IsEmpty(text3))
+			string varProposal = (string)cbProposal.SelectedValue;
+			if (clsFunction.IsEmpty(varProposal))
 			{
-				text3 = string.Empty;
+				varProposal = string.Empty;
 			}
-			if (!text2.Equals("EMAIL"))
+			if (!varType.Equals("EMAIL"))
 			{
 				return true;
 			}
 			if (clsFunction.IsEmpty(cbEmail_Protocol.Text))
 			{
-				text = text + Environment.NewLine + "--> O Protocolo não foi informado !!!";
+				varMsg = varMsg + Environment.NewLine + "--> O Protocolo não foi informado !!!";
 			}
 			if (ckEmail_OAuth20.Checked)
 			{
 				if (clsFunction.IsEmpty(txEmail_UrlEndpoint.Text))
 				{
-					text = text + Environment.NewLine + "--> O EndPoint não foi informado !!!";
+					varMsg = varMsg + Environment.NewLine + "--> O EndPoint não foi informado !!!";
 				}
 				if (clsFunction.IsEmpty(txEmail_ClientId.Text))
 				{
-					text = text + Environment.NewLine + "--> O Client ID não foi informada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> O Client ID não foi informada !!!";
 				}
 				// OAuth 2.0 needs at least one scope in the channel scope list.
 				if (_ChannelScopeList.Count <= 0) 
 				{
-					text = text + Environment.NewLine + "--> A Lista de Escopos não foi informada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> A Lista de Escopos não foi informada !!!";
 				}
-				if (text3.Equals("SENDER") && clsFunction.IsEmpty(txEmail_From.Text))
+				if (varProposal.Equals("SENDER") && clsFunction.IsEmpty(txEmail_From.Text))
 				{
-					text = text + Environment.NewLine + "--> A Caixa de E-mail ( Origem ) não foi informada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> A Caixa de E-mail ( Origem ) não foi informada !!!";
 				}
-				if (text3.Equals("SENDER") && txEmail_From.Text.ToLower().Contains("@doc.example"))
+				if (varProposal.Equals("SENDER") && txEmail_From.Text.ToLower().Contains("@doc.example"))
 				{
-					text = text + Environment.NewLine + "--> O Email de Origem não pode conter o domínio '@doc.example'. Esse domínio deve ser utilizado apenas para recebimento de e-mails !!!";
+					varMsg = varMsg + Environment.NewLine + "--> O Email de Origem não pode conter o domínio '@doc.example'. Esse domínio deve ser utilizado apenas para recebimento de e-mails !!!";
 				}
-				if (text3.Equals("SENDER") && clsFunction.IsEmpty(txEmail_MailBox.Text))
+				if (varProposal.Equals("SENDER") && clsFunction.IsEmpty(txEmail_MailBox.Text))
 				{
-					text = text + Environment.NewLine + "--> A Caixa de E-mail ( Destinatário ) não foi informada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> A Caixa de E-mail ( Destinatário ) não foi informada !!!";
 				}
 				// On save, the OAuth user name and token must both be filled, which the message
 				// ties to a prior connection test.
 				if (!pTest && (clsFunction.IsEmpty(_OAuth20UserName) || clsFunction.IsEmpty(_OAuth20UserToken)))
 				{
-					text = text + Environment.NewLine + "--> Faça um teste de conexão antes de salvar os dados !!!";
+					varMsg = varMsg + Environment.NewLine + "--> Faça um teste de conexão antes de salvar os dados !!!";
 				}
 			}
 			else if (!ckEmail_OAuthPublic.Checked)
 			{
-				if (text3.Equals("RECEIV"))
+				if (varProposal.Equals("RECEIV"))
 				{
 					if (clsFunction.IsEmpty(txEmail_ServerIn.Text))
 					{
-						text = text + Environment.NewLine + "--> O Servidor de Entrada não foi informado !!!";
+						varMsg = varMsg + Environment.NewLine + "--> O Servidor de Entrada não foi informado !!!";
 					}
 					if (clsFunction.Contains(txEmail_ServerIn.Text, "@"))
 					{
-						text = text + Environment.NewLine + "--> O endereço do Servidor de Entrada não deve conter o caractere '@'. Verifique e insira apenas o domínio do servidor (exemplo: imap.seuprovedor.com).";
+						varMsg = varMsg + Environment.NewLine + "--> O endereço do Servidor de Entrada não deve conter o caractere '@'. Verifique e insira apenas o domínio do servidor (exemplo: imap.seuprovedor.com).";
 					}
 					if (clsFunction.IsEmpty(txEmail_PortIn.Text))
 					{
-						text = text + Environment.NewLine + "--> A Porta para o Servidor de Entrada não foi informada !!!";
+						varMsg = varMsg + Environment.NewLine + "--> A Porta para o Servidor de Entrada não foi informada !!!";
 					}
 					if (clsFunction.IsEmpty((string)cbEmail_ActionIn.SelectedValue))
 					{
-						text = text + Environment.NewLine + "--> A ação após receber os e-mails não foi informada !!!";
+						varMsg = varMsg + Environment.NewLine + "--> A ação após receber os e-mails não foi informada !!!";
 					}
 				}
-				else if (text3.Equals("SENDER"))
+				else if (varProposal.Equals("SENDER"))
 				{
 					if (clsFunction.IsEmpty(txEmail_ServerOut.Text))
 					{
-						text = text + Environment.NewLine + "--> O Servidor de Saída não foi informado !!!";
+						varMsg = varMsg + Environment.NewLine + "--> O Servidor de Saída não foi informado !!!";
 					}
 					if (clsFunction.Contains(txEmail_ServerOut.Text, "@"))
 					{
-						text = text + Environment.NewLine + "--> O endereço do Servidor de Saída não deve conter o caractere '@'. Verifique e insira apenas o domínio do servidor (exemplo: smtp.seuprovedor.com).";
+						varMsg = varMsg + Environment.NewLine + "--> O endereço do Servidor de Saída não deve conter o caractere '@'. Verifique e insira apenas o domínio do servidor (exemplo: smtp.seuprovedor.com).";
 					}
 					if (clsFunction.IsEmpty(txEmail_PortOut.Text))
 					{
-						text = text + Environment.NewLine + "--> A Porta para o Servidor de Saída não foi informada !!!";
+						varMsg = varMsg + Environment.NewLine + "--> A Porta para o Servidor de Saída não foi informada !!!";
 					}
 					// A separate origin address is required only when the user ID is not itself a
 					// valid e-mail address.
@@ -362,36 +362,36 @@ namespace manager.fiscal.io
 					{
 						if (clsFunction.IsEmpty(txEmail_From.Text))
 						{
-							text = text + Environment.NewLine + "--> O Email de Origem não foi informado !!!";
+							varMsg = varMsg + Environment.NewLine + "--> O Email de Origem não foi informado !!!";
 						}
 						if (txEmail_From.Text.ToLower().Contains("@doc.example"))
 						{
-							text = text + Environment.NewLine + "--> O Email de Origem não pode conter o domínio '@doc.example'. Esse domínio deve ser utilizado apenas para recebimento de e-mails !!!";
+							varMsg = varMsg + Environment.NewLine + "--> O Email de Origem não pode conter o domínio '@doc.example'. Esse domínio deve ser utilizado apenas para recebimento de e-mails !!!";
 						}
 					}
 					if (clsFunction.IsEmpty(txEmail_MailBox.Text))
 					{
-						text = text + Environment.NewLine + "--> A Caixa de E-mail ( Destinatário ) não foi informada !!!";
+						varMsg = varMsg + Environment.NewLine + "--> A Caixa de E-mail ( Destinatário ) não foi informada !!!";
 					}
 				}
 				// The user and password are required for both directions. A sending user ID is
 				// also held to the receive-only domain rule.
 				if (clsFunction.IsEmpty(txEmail_UserId.Text))
 				{
-					text = text + Environment.NewLine + "--> O Usuário de E-mail não foi informado !!!";
+					varMsg = varMsg + Environment.NewLine + "--> O Usuário de E-mail não foi informado !!!";
 				}
-				if (text3.Equals("SENDER") && txEmail_UserId.Text.ToLower().Contains("@doc.example"))
+				if (varProposal.Equals("SENDER") && txEmail_UserId.Text.ToLower().Contains("@doc.example"))
 				{
-					text = text + Environment.NewLine + "--> O Email de Origem não pode conter o domínio '@doc.example'. Esse domínio deve ser utilizado apenas para recebimento de e-mails !!!";
+					varMsg = varMsg + Environment.NewLine + "--> O Email de Origem não pode conter o domínio '@doc.example'. Esse domínio deve ser utilizado apenas para recebimento de e-mails !!!";
 				}
 				if (clsFunction.IsEmpty(txEmail_Password.Text))
 				{
-					text = text + Environment.NewLine + "--> A Senha não foi informada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> A Senha não foi informada !!!";
 				}
 			}
-			if (!clsFunction.IsEmpty(text))
+			if (!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do Canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do Canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			return true;
@@ -403,55 +403,55 @@ namespace manager.fiscal.io
 		/// </summary>
 		private bool funcValidaFtpData()
 		{
-			string text = string.Empty;
-			string text2 = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varMsg = string.Empty;
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text2 = string.Empty;
+				varType = string.Empty;
 			}
-			string text3 = (string)cbProposal.SelectedValue;
-			if (clsFunction.IsEmpty(text3))
+			string varProposal = (string)cbProposal.SelectedValue;
+			if (clsFunction.IsEmpty(varProposal))
 			{
-				text3 = string.Empty;
+				varProposal = string.Empty;
 			}
-			if (!text2.Equals("FTP"))
+			if (!varType.Equals("FTP"))
 			{
 				return true;
 			}
 			if (clsFunction.IsEmpty(cbFtp_Protocol.Text))
 			{
-				text = text + Environment.NewLine + "--> O Protocolo não foi informado !!!";
+				varMsg = varMsg + Environment.NewLine + "--> O Protocolo não foi informado !!!";
 			}
 			if (clsFunction.IsEmpty(txFtp_Server.Text))
 			{
-				text = text + Environment.NewLine + "--> O Servidor não foi informado !!!";
+				varMsg = varMsg + Environment.NewLine + "--> O Servidor não foi informado !!!";
 			}
 			if (clsFunction.IsEmpty(txFtp_Port.Text))
 			{
-				text = text + Environment.NewLine + "--> A Porta não foi informada !!!";
+				varMsg = varMsg + Environment.NewLine + "--> A Porta não foi informada !!!";
 			}
 			if (clsFunction.IsEmpty(txFtp_UserId.Text))
 			{
-				text = text + Environment.NewLine + "--> O Usuário não foi informado !!!";
+				varMsg = varMsg + Environment.NewLine + "--> O Usuário não foi informado !!!";
 			}
 			if (clsFunction.IsEmpty(txFtp_Password.Text))
 			{
-				text = text + Environment.NewLine + "--> A Senha não foi informada !!!";
+				varMsg = varMsg + Environment.NewLine + "--> A Senha não foi informada !!!";
 			}
-			if (text3.Equals("RECEIV"))
+			if (varProposal.Equals("RECEIV"))
 			{
 				if (clsFunction.IsEmpty(txFtp_FolderIn.Text))
 				{
-					text = text + Environment.NewLine + "--> Informe o Diretório de Entrada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> Informe o Diretório de Entrada !!!";
 				}
 			}
-			else if (text3.Equals("SENDER") && clsFunction.IsEmpty(txFtp_FolderOut.Text))
+			else if (varProposal.Equals("SENDER") && clsFunction.IsEmpty(txFtp_FolderOut.Text))
 			{
-				text = text + Environment.NewLine + "--> Informe o Diretório de Saida !!!";
+				varMsg = varMsg + Environment.NewLine + "--> Informe o Diretório de Saida !!!";
 			}
-			if (!clsFunction.IsEmpty(text))
+			if (!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do Canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do Canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			return true;
@@ -463,50 +463,50 @@ namespace manager.fiscal.io
 		/// </summary>
 		private bool funcValidaChannelData()
 		{
-			string text = string.Empty;
-			string text2 = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varMsg = string.Empty;
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text2 = string.Empty;
+				varType = string.Empty;
 			}
-			string text3 = (string)cbProposal.SelectedValue;
-			if (clsFunction.IsEmpty(text3))
+			string varProposal = (string)cbProposal.SelectedValue;
+			if (clsFunction.IsEmpty(varProposal))
 			{
-				text3 = string.Empty;
+				varProposal = string.Empty;
 			}
-			string text4 = (string)cbMachine.SelectedValue;
-			if (clsFunction.IsEmpty(text4))
+			string varMachine = (string)cbMachine.SelectedValue;
+			if (clsFunction.IsEmpty(varMachine))
 			{
-				text4 = string.Empty;
+				varMachine = string.Empty;
 			}
-			if (clsFunction.IsEmpty(text3))
+			if (clsFunction.IsEmpty(varProposal))
 			{
-				text = text + Environment.NewLine + "--> Informe o objetivo do canal !!!";
+				varMsg = varMsg + Environment.NewLine + "--> Informe o objetivo do canal !!!";
 			}
-			if (clsFunction.IsEmpty(text2))
+			if (clsFunction.IsEmpty(varType))
 			{
-				text = text + Environment.NewLine + "--> Informe a meio de integração do canal !!!";
+				varMsg = varMsg + Environment.NewLine + "--> Informe a meio de integração do canal !!!";
 			}
-			if (text3.Equals("RECEIV"))
+			if (varProposal.Equals("RECEIV"))
 			{
 				if (clsFunction.IsEmpty(txFrequency.Value.ToString()))
 				{
-					text = text + Environment.NewLine + "--> Informe a frequência de execução do canal !!!";
+					varMsg = varMsg + Environment.NewLine + "--> Informe a frequência de execução do canal !!!";
 				}
 			}
-			if (clsFunction.IsEmpty(text4))
+			if (clsFunction.IsEmpty(varMachine))
 			{
-				text = text + Environment.NewLine + "--> Informe o local que o canal será executado !!!";
+				varMsg = varMsg + Environment.NewLine + "--> Informe o local que o canal será executado !!!";
 			}
 			// Names of 200 or more characters are rejected. A 199-character name passes, and a
 			// 200-character one fails.
 			if (txName.Text.Length > 199)
 			{
-				text = text + Environment.NewLine + "--> O nome do canal deve ter menos de 200 caracteres !!!";
+				varMsg = varMsg + Environment.NewLine + "--> O nome do canal deve ter menos de 200 caracteres !!!";
 			}
-			if (!clsFunction.IsEmpty(text))
+			if (!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			return true;
@@ -518,58 +518,58 @@ namespace manager.fiscal.io
 		/// </summary>
 		private bool funcValidaFolderData()
 		{
-			string text = string.Empty;
-			string text2 = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varMsg = string.Empty;
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text2 = string.Empty;
+				varType = string.Empty;
 			}
-			string text3 = (string)cbProposal.SelectedValue;
-			if (clsFunction.IsEmpty(text3))
+			string varProposal = (string)cbProposal.SelectedValue;
+			if (clsFunction.IsEmpty(varProposal))
 			{
-				text3 = string.Empty;
+				varProposal = string.Empty;
 			}
-			if (!text2.Equals("FOLDER"))
+			if (!varType.Equals("FOLDER"))
 			{
 				return true;
 			}
-			string text4 = string.Empty;
+			string varFolder = string.Empty;
 			new clsFileManager();
-			if (text3.Equals("RECEIV"))
+			if (varProposal.Equals("RECEIV"))
 			{
 				if (clsFunction.IsEmpty(txFolder_FolderIn.Text))
 				{
-					text = text + Environment.NewLine + "--> Informe o Diretório de Entrada.";
+					varMsg = varMsg + Environment.NewLine + "--> Informe o Diretório de Entrada.";
 				}
 				else
 				{
 					// Holds the folder that the access test below will use.
-					text4 = clsFunction.funcGetFolderPath(txFolder_FolderIn.Text);
+					varFolder = clsFunction.funcGetFolderPath(txFolder_FolderIn.Text);
 				}
 				if (clsFunction.IsEmpty(clsFunction.funcGetValue(cbFolder_ActionIn.SelectedValue, "")))
 				{
-					text = text + Environment.NewLine + "--> [Ação após processamento do XML] não informada.";
+					varMsg = varMsg + Environment.NewLine + "--> [Ação após processamento do XML] não informada.";
 				}
 			}
-			else if (text3.Equals("SENDER"))
+			else if (varProposal.Equals("SENDER"))
 			{
 				if (clsFunction.IsEmpty(txFolder_FolderOut.Text))
 				{
-					text = text + Environment.NewLine + "--> Informe o Diretório de Saida.";
+					varMsg = varMsg + Environment.NewLine + "--> Informe o Diretório de Saida.";
 				}
 				else
 				{
-					text4 = clsFunction.funcGetFolderPath(txFolder_FolderOut.Text);
+					varFolder = clsFunction.funcGetFolderPath(txFolder_FolderOut.Text);
 				}
 				// When the feature flag holds "LOCK", output paths containing '#' are refused.
 				if (varFeatDynFolder.Contains("LOCK") && txFolder_FolderOut.Text.Contains("#"))
 				{
-					text = text + Environment.NewLine + "--> A sua versão não permite caminhos dinâmicos.";
+					varMsg = varMsg + Environment.NewLine + "--> A sua versão não permite caminhos dinâmicos.";
 				}
 			}
-			if (!clsFunction.IsEmpty(text))
+			if (!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do Canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do Canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			// The access test copies the fiscal file into the folder and deletes it again. It runs
@@ -577,29 +577,29 @@ namespace manager.fiscal.io
 			// folders and anonymous shares are not tested.
 			string fiscalFile = new clsFileManager().funcGetFiscalFile();
 			FileInfo fileInfo = new FileInfo(fiscalFile);
-			string pDestFile = clsFunction.funcFixFilePath(text4 + "\\" + fileInfo.Name);
-			if (text4.StartsWith("\\") && !clsFunction.IsEmpty(txFolder_UserId.Text))
+			string varDestFile = clsFunction.funcFixFilePath(varFolder + "\\" + fileInfo.Name);
+			if (varFolder.StartsWith("\\") && !clsFunction.IsEmpty(txFolder_UserId.Text))
 			{
 				try
 				{
 					// The network session is opened with the typed credentials and disposed after
 					// the copy and delete. File.Copy does not overwrite, so an existing file with
 					// the same name also fails the test.
-					using (new clsNetworkService(text4, txFolder_UserId.Text, txFolder_Password.Text))
+					using (new clsNetworkService(varFolder, txFolder_UserId.Text, txFolder_Password.Text))
 					{
-						File.Copy(fiscalFile, pDestFile);
-						File.Delete(pDestFile);
+						File.Copy(fiscalFile, varDestFile);
+						File.Delete(varDestFile);
 					}
 				}
 				catch (Exception ex)
 				{
-					text = text + Environment.NewLine + "--> Falha ao testar o acesso ao diretório " + text4;
-					text = text + Environment.NewLine + "--> " + ex.Message;
+					varMsg = varMsg + Environment.NewLine + "--> Falha ao testar o acesso ao diretório " + varFolder;
+					varMsg = varMsg + Environment.NewLine + "--> " + ex.Message;
 				}
 			}
-			if (!clsFunction.IsEmpty(text))
+			if (!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do Canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do Canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			return true;
@@ -611,50 +611,50 @@ namespace manager.fiscal.io
 		/// </summary>
 		private bool funcValidaSockSrvData()
 		{
-			string text = string.Empty;
-			string text2 = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varMsg = string.Empty;
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text2 = string.Empty;
+				varType = string.Empty;
 			}
-			string text3 = (string)cbProposal.SelectedValue;
-			if (clsFunction.IsEmpty(text3))
+			string varProposal = (string)cbProposal.SelectedValue;
+			if (clsFunction.IsEmpty(varProposal))
 			{
-				text3 = string.Empty;
+				varProposal = string.Empty;
 			}
-			if (!text2.Equals("APISOC"))
+			if (!varType.Equals("APISOC"))
 			{
 				return true;
 			}
-			if (text3.Equals("RECEIV"))
+			if (varProposal.Equals("RECEIV"))
 			{
 				if (clsFunction.IsEmpty(cbSockSrvIn_IPAddress.Text))
 				{
-					text = text + Environment.NewLine + "--> O Servidor não foi informado !!!";
+					varMsg = varMsg + Environment.NewLine + "--> O Servidor não foi informado !!!";
 				}
 				if (clsFunction.IsEmpty(txSockSrvIn_Port.Text))
 				{
-					text = text + Environment.NewLine + "--> A Porta não foi informada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> A Porta não foi informada !!!";
 				}
 			}
-			else if (text3.Equals("SENDER"))
+			else if (varProposal.Equals("SENDER"))
 			{
 				if (clsFunction.IsEmpty(txSockSrvOut_IPAddress.Text))
 				{
-					text = text + Environment.NewLine + "--> O Servidor não foi informado !!!";
+					varMsg = varMsg + Environment.NewLine + "--> O Servidor não foi informado !!!";
 				}
 				if (clsFunction.IsEmpty(txSockSrvOut_Port.Text))
 				{
-					text = text + Environment.NewLine + "--> A Porta não foi informada !!!";
+					varMsg = varMsg + Environment.NewLine + "--> A Porta não foi informada !!!";
 				}
 				if (varFeatDynFolder.Contains("LOCK") && txFolder_FolderOut.Text.Contains("#"))
 				{
-					text = text + Environment.NewLine + "--> A sua versão não permite caminhos dinâmicos.";
+					varMsg = varMsg + Environment.NewLine + "--> A sua versão não permite caminhos dinâmicos.";
 				}
 			}
-			if (!clsFunction.IsEmpty(text))
+			if (!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do Canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do Canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			return true;
@@ -665,23 +665,23 @@ namespace manager.fiscal.io
 		/// </summary>
 		private bool funcValidaPluginData()
 		{
-			string text = string.Empty;
-			string text2 = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varMsg = string.Empty;
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text2 = string.Empty;
+				varType = string.Empty;
 			}
-			if (!text2.Equals("PLUGIN"))
+			if (!varType.Equals("PLUGIN"))
 			{
 				return true;
 			}
 			if (clsFunction.IsEmpty(cbPlugin_Guid.Text))
 			{
-				text = text + Environment.NewLine + "--> Informe a extensão para entrega dos arquivos !!!";
+				varMsg = varMsg + Environment.NewLine + "--> Informe a extensão para entrega dos arquivos !!!";
 			}
-			if(!clsFunction.IsEmpty(text))
+			if(!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do Canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do Canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			return true;
@@ -692,23 +692,23 @@ namespace manager.fiscal.io
 		/// </summary>
 		private bool funcValidaQuestorData()
 		{
-			string text = string.Empty;
-			string text2 = (string)cbTypeInt.SelectedValue;
-			if (clsFunction.IsEmpty(text2))
+			string varMsg = string.Empty;
+			string varType = (string)cbTypeInt.SelectedValue;
+			if (clsFunction.IsEmpty(varType))
 			{
-				text2 = string.Empty;
+				varType = string.Empty;
 			}
-			if (!clsFunction.IsEqual(text2, "QUESTOR"))
+			if (!clsFunction.IsEqual(varType, "QUESTOR"))
 			{
 				return true;
 			}
 			if (clsFunction.IsEmpty(txQuestorIdent.Text))
 			{
-				text = text + Environment.NewLine + "--> Informe O CNPJ ou CPF com licença do Questor Fiscal !!!";
+				varMsg = varMsg + Environment.NewLine + "--> Informe O CNPJ ou CPF com licença do Questor Fiscal !!!";
 			}
-			if (!clsFunction.IsEmpty(text))
+			if (!clsFunction.IsEmpty(varMsg))
 			{
-				MessageBox.Show("Confirme os dados do Canal antes de continuar" + text, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+				MessageBox.Show("Confirme os dados do Canal antes de continuar" + varMsg, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 				return false;
 			}
 			return true;
