@@ -64,8 +64,7 @@ namespace manager.fiscal.io
 			result.Folder_SubDirIn = clsFunction.funcConvBoolToStr(ckFolder_SubDirIn.Checked);
 			result.Folder_ActionIn = (string)cbFolder_ActionIn.SelectedValue;
 			result.Folder_RCopyFull = clsFunction.funcConvBoolToStr(ckFolder_RCopyFull.Checked);
-			DateTime value = txFolder_PointInit.Value;
-			result.Folder_PointInit = value.ToString("yyyy-MM-ddTHH:mm:ss");
+			result.Folder_PointInit = txFolder_PointInit.Value.ToString("yyyy-MM-ddTHH:mm:ss");
 			result.Folder_UserId = txFolder_UserId.Text;
 			result.Folder_Password = txFolder_Password.Text;
 			result.Ftp_Protocol = (string)cbFtp_Protocol.SelectedValue;
@@ -534,7 +533,6 @@ namespace manager.fiscal.io
 				return true;
 			}
 			string varFolder = string.Empty;
-			new clsFileManager();
 			if (varProposal.Equals("RECEIV"))
 			{
 				if (clsFunction.IsEmpty(txFolder_FolderIn.Text))
