@@ -59,10 +59,10 @@ namespace manager.fiscal.io
             if (_IsLoading)
                 return;
 
-            funcDefineEventFilterFiedls();
+            funcDefineEventFilterFields();
         }
 
-        private void funcDefineEventFilterFiedls()
+        private void funcDefineEventFilterFields()
         {
             //Define se habilita o filtro para consulta de documentos externos...
             if (ckNFeEvt.Checked ||
@@ -253,7 +253,7 @@ namespace manager.fiscal.io
             if (_IsLoading)
                 return;
 
-            funcDefineOutFileFiedls();
+            funcDefineOutFileFields();
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace manager.fiscal.io
         /// checked. The chained assignment sets Checked to false and then Enabled to false. The
         /// layout link follows whether either file option is enabled.
         /// </summary>
-        private void funcDefineOutFileFiedls()
+        private void funcDefineOutFileFields()
         {
              var varProposal = (string)cbProposal.SelectedValue;
 
@@ -346,7 +346,7 @@ namespace manager.fiscal.io
         private async void lbkHttpSrvDbaServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor de Banco de Dados...
-            await fncOpenDbaWizard();
+            await funcOpenDbaWizard();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -355,7 +355,7 @@ namespace manager.fiscal.io
         private async void lbkHttpSrvFiscalServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor Fiscal...
-            await fncOpenFiscalServer();
+            await funcOpenFiscalServer();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -364,7 +364,7 @@ namespace manager.fiscal.io
         private async void lbkSockSrvDbaServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor de Banco de Dados...
-            await fncOpenDbaWizard();
+            await funcOpenDbaWizard();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -373,13 +373,13 @@ namespace manager.fiscal.io
         private async void lbkSockSrvFiscalServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor Fiscal...
-            await fncOpenFiscalServer();
+            await funcOpenFiscalServer();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
         }
 
-        private async Task fncOpenDbaWizard()
+        private async Task funcOpenDbaWizard()
         {
             var varIntDatabase = await new clsDbaFactory().funcGetClassAsync();
             Form frmWizard = new Form();
@@ -401,7 +401,7 @@ namespace manager.fiscal.io
             frmWizard = null;
         }
 
-        private async Task fncOpenFiscalServer()
+        private async Task funcOpenFiscalServer()
         {
 
             //Verifica se tem acesso a esta rotina
@@ -868,7 +868,7 @@ namespace manager.fiscal.io
             // afterwards from the final state.
             await funCheckBoxFeatureAsync(ckCFeSatDoc, clsFeatureService.consFeatScanDocCFeOut);
             //Habilita ou desabilita a criação de arquivos internos do sistema...
-            funcDefineOutFileFiedls();
+            funcDefineOutFileFields();
         }
 
         private async void ckCFeSatEvt_CheckedChanged(object sender, EventArgs e)
@@ -879,7 +879,7 @@ namespace manager.fiscal.io
             // The feature check may uncheck the box, so the event filter fields are recomputed
             // afterwards from the final state.
             await funCheckBoxFeatureAsync(ckCFeSatEvt, clsFeatureService.consFeatScanDocCFeOut);
-            funcDefineEventFilterFiedls();
+            funcDefineEventFilterFields();
         }
 
         private async void picCFeSATDocLock_Click(object sender, EventArgs e)

@@ -255,11 +255,11 @@ namespace manager.fiscal.io
 		            /* 
 		             * Define campos customizados do Filtro de eventos
 		             */
-		            funcDefineEventFilterFiedls();
+		            funcDefineEventFilterFields();
 		            /* 
 		             * Define campos customizados da Geração de arquivo
 		             */
-		            funcDefineOutFileFiedls();
+		            funcDefineOutFileFields();
 		            // ------------------------
 		            // Enable/Disable features
 		            // ------------------------
@@ -1066,19 +1066,19 @@ namespace manager.fiscal.io
         /// any other edit keeps the old tasks. For example, FOLDER/RECEIV/KEEP saved as
         /// FOLDER/SENDER/KEEP gives true, while a changed FTP action alone gives false.
         /// </summary>
-        private bool funcMustClearOldTasks(Channel pOldChannel, Channel pNewChanel)
+        private bool funcMustClearOldTasks(Channel pOldChannel, Channel pNewChannel)
         {
             bool varResult = false;
             // Garante que se trocar o tipo de canal (inbound, folder, ...) ele limpa as tasks antigas
-            if (!clsFunction.IsEqual(pOldChannel.TypeInt, pNewChanel.TypeInt))
+            if (!clsFunction.IsEqual(pOldChannel.TypeInt, pNewChannel.TypeInt))
             {
                 varResult = true;
             }
-            else if (!clsFunction.IsEqual(pOldChannel.Proposal, pNewChanel.Proposal))
+            else if (!clsFunction.IsEqual(pOldChannel.Proposal, pNewChannel.Proposal))
             {
                 varResult = true;
             }
-            else if (!clsFunction.IsEqual(pOldChannel.Folder_ActionIn, pNewChanel.Folder_ActionIn))
+            else if (!clsFunction.IsEqual(pOldChannel.Folder_ActionIn, pNewChannel.Folder_ActionIn))
             {
                 varResult = true;
             }
