@@ -705,9 +705,8 @@ namespace manager.fiscal.io
         }
 
         /// <summary>
-        /// Unchecking any single company clears "for all companies". A NewValue of 0 is
-        /// CheckState.Unchecked. _IsLoading is raised so that handlers checking it ignore that
-        /// change.
+        /// Unchecking any single company clears "for all companies". _IsLoading is raised so that
+        /// handlers checking it ignore that change.
         /// </summary>
         private void lstCompanies_ItemCheck(object sender, ItemCheckEventArgs e)
         {
@@ -718,7 +717,7 @@ namespace manager.fiscal.io
             //Define quando vai rodar o evento novamente...
             _IsLoading = true;
 
-            if((int)e.NewValue == 0)
+            if(e.NewValue == CheckState.Unchecked)
             {
                 ckForAllCompanies.CheckState = CheckState.Unchecked;
             }
