@@ -639,7 +639,7 @@ namespace manager.fiscal.io
 
             if (varclsReturnFunc.HasError)
             {
-                clsMessage varclsMessage = new clsMessage("E", "999", "O teste de conexão falhou. Por favor, revise os parâmetros de conexão.", (Exception)null, "");
+                clsMessage varclsMessage = new clsMessage("E", "999", "O teste de conexão falhou. Por favor, revise os parâmetros de conexão.", null, "");
                 // The generic failure text goes in at position 0 so it is listed before the
                 // detailed messages.
                 varclsReturnFunc.AddMessage(0, varclsMessage);
