@@ -569,9 +569,9 @@ namespace manager.fiscal.io
                 return;
 
 
-            frmExtSystManager frmWorkFlow = new frmExtSystManager();
-            frmWorkFlow.ShowDialog(this);
-            frmWorkFlow.Dispose();
+            frmExtSystManager frmExtSyst = new frmExtSystManager();
+            frmExtSyst.ShowDialog(this);
+            frmExtSyst.Dispose();
 
             // Held true while the list is reloaded and the selection restored, so
             // cbDocOutRecycle_SelectedIndexChanged does not count clicks or offer the sale for
@@ -640,11 +640,11 @@ namespace manager.fiscal.io
             // The action is captured before the action list reloads for the protocol and written
             // back (MOVE when the protocol does not offer it). _IsLoading keeps the action handler
             // quiet during both steps.
-            var varActionOut = clsFunction.funcGetValue(cbFtp_ActionIn.SelectedValue, "");
+            var varActionIn = clsFunction.funcGetValue(cbFtp_ActionIn.SelectedValue, "");
             _IsLoading = true;
             funcLoadFtpActionIn(clsFunction.funcGetValue(cbFtp_Protocol.SelectedValue, ""));
 
-            try { cbFtp_ActionIn.SelectedValue = varActionOut; }
+            try { cbFtp_ActionIn.SelectedValue = varActionIn; }
             catch { cbFtp_ActionIn.SelectedIndex = -1; }
             if (cbFtp_ActionIn.SelectedIndex < 0) cbFtp_ActionIn.SelectedValue = "MOVE";
 
@@ -939,9 +939,9 @@ namespace manager.fiscal.io
                 varclsReturnFunc = await varclsService.funcRequest(varRequestAuth); 
                 varRequested = true;
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                varclsReturnFunc.AddException(e1);
+                varclsReturnFunc.AddException(ex);
             }
             finally
             {
@@ -1011,9 +1011,9 @@ namespace manager.fiscal.io
                 // default browser.
                 varclsProcess.Start();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                varclsReturnFunc.AddException(e1);
+                varclsReturnFunc.AddException(ex);
             }
             finally
             {

@@ -178,9 +178,9 @@ namespace manager.fiscal.io
 
                 // The returned request URL is started through the shell so the user completes
                 // authorization in the browser.
-                Process p = new Process();
-                p.StartInfo.FileName = varclsResult.RequestUrl;
-                p.Start();
+                Process varclsProcess = new Process();
+                varclsProcess.StartInfo.FileName = varclsResult.RequestUrl;
+                varclsProcess.Start();
             }
             catch (Exception ex)
             {
@@ -528,9 +528,9 @@ namespace manager.fiscal.io
                 // Any exception becomes the generic message "999" under CLOUDDRIVECONNECT, with
                 // the exception attached.
                 Cursor.Current = System.Windows.Forms.Cursors.Default;
-                String varMsg999 = "O teste de conexão falhou. Por favor, revise os parâmetros cadastrados para conexão.";
+                String varMensagem = "O teste de conexão falhou. Por favor, revise os parâmetros cadastrados para conexão.";
 
-                varclsReturnFunc.AddMessage(new clsMessage("E", "999", varMsg999, ex, "CLOUDDRIVECONNECT"));
+                varclsReturnFunc.AddMessage(new clsMessage("E", "999", varMensagem, ex, "CLOUDDRIVECONNECT"));
             }
             finally
             {
@@ -601,9 +601,9 @@ namespace manager.fiscal.io
                 // Cancel leaves the output folder text unchanged.
                 if (varfrmDynFolder.ShowDialog().Equals(DialogResult.Cancel)) { return; }
 
-                clsExportData varclsReturnType = varfrmDynFolder.funcGetData();
+                clsExportData varExportData = varfrmDynFolder.funcGetData();
 
-                this.txCloudDriveFolderOut.Text = varclsReturnType.DFeFolder;
+                this.txCloudDriveFolderOut.Text = varExportData.DFeFolder;
             }
         }
 
