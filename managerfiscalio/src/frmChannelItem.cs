@@ -719,12 +719,7 @@ namespace manager.fiscal.io
         private async void funcLoadCompaniesAsync()
         {
             lstCompanies.Items.Clear();
-            var varIsSender = false;
-            if (_IsSender)
-            {
-                varIsSender = true;
-            }
-            var varCompanyList = await _clsDataFilial.funcGetListAsync(true, varIsSender);
+            var varCompanyList = await _clsDataFilial.funcGetListAsync(true, _IsSender);
             foreach (var varCompany in varCompanyList)
             {
                 var varItem = new ListViewItem(varCompany.CNPJView);
@@ -735,7 +730,7 @@ namespace manager.fiscal.io
                 {
                     varItem.Checked = true;
                 }
-                else if (await _clsDataChannelFilial.funcGetItemByKeyAsync(_clsChannel.ID, ((Filial)varCompany).CNPJ) != null)
+                else if (await _clsDataChannelFilial.funcGetItemByKeyAsync(_clsChannel.ID, varCompany.CNPJ) != null)
                 {
                     varItem.Checked = true;
                 }
