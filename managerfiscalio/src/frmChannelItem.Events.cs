@@ -59,10 +59,10 @@ namespace manager.fiscal.io
             if (_IsLoading)
                 return;
 
-            funcDefineEventFilterFiedls();
+            funcDefineEventFilterFields();
         }
 
-        private void funcDefineEventFilterFiedls()
+        private void funcDefineEventFilterFields()
         {
             //Define se habilita o filtro para consulta de documentos externos...
             if (ckNFeEvt.Checked ||
@@ -253,7 +253,7 @@ namespace manager.fiscal.io
             if (_IsLoading)
                 return;
 
-            funcDefineOutFileFiedls();
+            funcDefineOutFileFields();
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace manager.fiscal.io
         /// checked. The chained assignment sets Checked to false and then Enabled to false. The
         /// layout link follows whether either file option is enabled.
         /// </summary>
-        private void funcDefineOutFileFiedls()
+        private void funcDefineOutFileFields()
         {
              var varProposal = (string)cbProposal.SelectedValue;
 
@@ -346,7 +346,7 @@ namespace manager.fiscal.io
         private async void lbkHttpSrvDbaServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor de Banco de Dados...
-            await fncOpenDbaWizard();
+            await funcOpenDbaWizard();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -355,7 +355,7 @@ namespace manager.fiscal.io
         private async void lbkHttpSrvFiscalServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor Fiscal...
-            await fncOpenFiscalServer();
+            await funcOpenFiscalServer();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -364,7 +364,7 @@ namespace manager.fiscal.io
         private async void lbkSockSrvDbaServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor de Banco de Dados...
-            await fncOpenDbaWizard();
+            await funcOpenDbaWizard();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
@@ -373,13 +373,13 @@ namespace manager.fiscal.io
         private async void lbkSockSrvFiscalServer_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             //Abre o Wizard para configuração do Servidor Fiscal...
-            await fncOpenFiscalServer();
+            await funcOpenFiscalServer();
 
             //Carrega a lista de endereços disponíveis...
             await funcLoadIPAddressAsync();
         }
 
-        private async Task fncOpenDbaWizard()
+        private async Task funcOpenDbaWizard()
         {
             var varIntDatabase = await new clsDbaFactory().funcGetClassAsync();
             Form frmWizard = new Form();
@@ -401,7 +401,7 @@ namespace manager.fiscal.io
             frmWizard = null;
         }
 
-        private async Task fncOpenFiscalServer()
+        private async Task funcOpenFiscalServer()
         {
 
             //Verifica se tem acesso a esta rotina
@@ -569,9 +569,9 @@ namespace manager.fiscal.io
                 return;
 
 
-            frmExtSystManager frmWorkFlow = new frmExtSystManager();
-            frmWorkFlow.ShowDialog(this);
-            frmWorkFlow.Dispose();
+            frmExtSystManager frmExtSyst = new frmExtSystManager();
+            frmExtSyst.ShowDialog(this);
+            frmExtSyst.Dispose();
 
             // Held true while the list is reloaded and the selection restored, so
             // cbDocOutRecycle_SelectedIndexChanged does not count clicks or offer the sale for
@@ -640,11 +640,11 @@ namespace manager.fiscal.io
             // The action is captured before the action list reloads for the protocol and written
             // back (MOVE when the protocol does not offer it). _IsLoading keeps the action handler
             // quiet during both steps.
-            var varActionOut = clsFunction.funcGetValue(cbFtp_ActionIn.SelectedValue, "");
+            var varActionIn = clsFunction.funcGetValue(cbFtp_ActionIn.SelectedValue, "");
             _IsLoading = true;
             funcLoadFtpActionIn(clsFunction.funcGetValue(cbFtp_Protocol.SelectedValue, ""));
 
-            try { cbFtp_ActionIn.SelectedValue = varActionOut; }
+            try { cbFtp_ActionIn.SelectedValue = varActionIn; }
             catch { cbFtp_ActionIn.SelectedIndex = -1; }
             if (cbFtp_ActionIn.SelectedIndex < 0) cbFtp_ActionIn.SelectedValue = "MOVE";
 
@@ -705,9 +705,8 @@ namespace manager.fiscal.io
         }
 
         /// <summary>
-        /// Unchecking any single company clears "for all companies". A NewValue of 0 is
-        /// CheckState.Unchecked. _IsLoading is raised so that handlers checking it ignore that
-        /// change.
+        /// Unchecking any single company clears "for all companies". _IsLoading is raised so that
+        /// handlers checking it ignore that change.
         /// </summary>
         private void lstCompanies_ItemCheck(object sender, ItemCheckEventArgs e)
         {
@@ -718,7 +717,7 @@ namespace manager.fiscal.io
             //Define quando vai rodar o evento novamente...
             _IsLoading = true;
 
-            if((int)e.NewValue == 0)
+            if(e.NewValue == CheckState.Unchecked)
             {
                 ckForAllCompanies.CheckState = CheckState.Unchecked;
             }
@@ -868,7 +867,7 @@ namespace manager.fiscal.io
             // afterwards from the final state.
             await funCheckBoxFeatureAsync(ckCFeSatDoc, clsFeatureService.consFeatScanDocCFeOut);
             //Habilita ou desabilita a criação de arquivos internos do sistema...
-            funcDefineOutFileFiedls();
+            funcDefineOutFileFields();
         }
 
         private async void ckCFeSatEvt_CheckedChanged(object sender, EventArgs e)
@@ -879,7 +878,7 @@ namespace manager.fiscal.io
             // The feature check may uncheck the box, so the event filter fields are recomputed
             // afterwards from the final state.
             await funCheckBoxFeatureAsync(ckCFeSatEvt, clsFeatureService.consFeatScanDocCFeOut);
-            funcDefineEventFilterFiedls();
+            funcDefineEventFilterFields();
         }
 
         private async void picCFeSATDocLock_Click(object sender, EventArgs e)
@@ -940,9 +939,9 @@ namespace manager.fiscal.io
                 varclsReturnFunc = await varclsService.funcRequest(varRequestAuth); 
                 varRequested = true;
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                varclsReturnFunc.AddException(e1);
+                varclsReturnFunc.AddException(ex);
             }
             finally
             {
@@ -1012,9 +1011,9 @@ namespace manager.fiscal.io
                 // default browser.
                 varclsProcess.Start();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                varclsReturnFunc.AddException(e1);
+                varclsReturnFunc.AddException(ex);
             }
             finally
             {
