@@ -101,12 +101,12 @@ namespace tests
 
             clsReturn varBackup = await varclsTask.funcExecuteAsync(new TaskAction { Action = clsTaskScheduler.consBackupDbaTask });
             Assert.False(varBackup.HasError, varBackup.funcGetAllMessageResult(true));
-            string varFile = varBackup.FirstclsMessage().Message.Replace("Cópia de segurança: ", "");
+            string varFile = varBackup.FirstMessage().Message.Replace("Cópia de segurança: ", "");
             Assert.True(new FileInfo(varFile).Length > 0);
 
             clsReturn varReindex = await varclsTask.funcExecuteAsync(new TaskAction { Action = clsTaskScheduler.consReindexTask });
             Assert.False(varReindex.HasError, varReindex.funcGetAllMessageResult(true));
-            Assert.StartsWith("Índices reconstruídos", varReindex.FirstclsMessage().Message);
+            Assert.StartsWith("Índices reconstruídos", varReindex.FirstMessage().Message);
         }
 
         private static TaskAction funcTask(string pFreqType, string pFrequency, string pNextRun, string pTimes = "")

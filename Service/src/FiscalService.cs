@@ -1570,8 +1570,8 @@ namespace Service
 
                     string varMessageInfo = item.Number + " - " + item.Message + Environment.NewLine;
 
-                    varMessageInfo += clsFunction.funcGetExceptionMessage("", item.TExpection) + Environment.NewLine;
-                    varMessageInfo += clsFunction.funcGetExceptionStackTrace("", item.TExpection);
+                    varMessageInfo += clsFunction.funcGetExceptionMessage("", item.Exception) + Environment.NewLine;
+                    varMessageInfo += clsFunction.funcGetExceptionStackTrace("", item.Exception);
 
                     // Only type "E" is logged as Error. "S", "I", "W" and any other type are
                     // logged as Warn.

@@ -1550,7 +1550,7 @@ namespace manager.fiscal.io
 
             // A warning result shows only the first message. The selected tab is reloaded whatever
             // the outcome.
-            clsMessage varFirstMessage = varclsReturn.FirstclsMessage();
+            clsMessage varFirstMessage = varclsReturn.FirstMessage();
 
             if (varclsReturn.HasError)
             {

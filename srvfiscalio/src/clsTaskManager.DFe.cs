@@ -49,7 +49,7 @@ namespace srv.fiscal.io
                     await varclsDataTask.funcUpdateAsync(varTask);
 
                     _Tracer?.funcAddTrace(pTaskCode, pDocType + " " + varTask.CNPJ + ": " + varTask.LastResult);
-                    varclsReturnFunc.AddRange(varclsReturnTask.Messages.Select(m => new clsMessage(m.Type, m.Number, pDocType + " " + varTask.CNPJ + ": " + m.Message, m.TExpection, varTask.CNPJ)));
+                    varclsReturnFunc.AddRange(varclsReturnTask.Messages.Select(m => new clsMessage(m.Type, m.Number, pDocType + " " + varTask.CNPJ + ": " + m.Message, m.Exception, varTask.CNPJ)));
                 }
                 varclsReturnFunc.ActionDone = true;
             }

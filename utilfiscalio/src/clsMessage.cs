@@ -10,7 +10,7 @@ namespace util.fiscal.io
         public string Type { get; set; }
         public string Number { get; set; }
         public string Message { get; set; }
-        public Exception TExpection { get; set; }
+        public Exception Exception { get; set; }
         public string Tag { get; set; }
 
         public clsMessage(string pType, string pNumber, string pMessage, Exception pException = null, string pTag = "")
@@ -18,7 +18,7 @@ namespace util.fiscal.io
             Type = pType ?? string.Empty;
             Number = pNumber ?? string.Empty;
             Message = pMessage ?? string.Empty;
-            TExpection = pException;
+            Exception = pException;
             Tag = pTag ?? string.Empty;
         }
     }

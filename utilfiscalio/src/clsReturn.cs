@@ -72,7 +72,7 @@ namespace util.fiscal.io
             return _Messages.Any(m => m.Number == pNumber);
         }
 
-        public clsMessage FirstclsMessage()
+        public clsMessage FirstMessage()
         {
             return _Messages.FirstOrDefault();
         }
