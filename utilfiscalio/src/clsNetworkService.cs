@@ -27,10 +27,9 @@ namespace util.fiscal.io
 
         public clsNetworkService(string pNetworkName, string pUserId, string pPassword)
         {
-            NetResource v_server = new NetResource();
-            bool v_bExists = _serverCache.TryGetValue(pNetworkName, out v_server);
+            NetResource v_server;
 
-            if (v_bExists == true)
+            if (_serverCache.TryGetValue(pNetworkName, out v_server))
             {
                 _serverUsers.AddOrUpdate(pNetworkName, 1, (k, n) => n + 1);
                 _networkName = pNetworkName;

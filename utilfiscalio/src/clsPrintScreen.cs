@@ -61,8 +61,7 @@ namespace util.fiscal.io
                 return v_Img;
             }
 
-            v_Img = CaptureWindow(GetDesktopWindow());
-            return v_Img;
+            return CaptureWindow(GetDesktopWindow());
         }
 
         /// <summary>
@@ -106,9 +105,9 @@ namespace util.fiscal.io
             // create a bitmap of the visible area
             var v_Bitmap = new Bitmap(v_intWidth, v_intHeight);
 
-            using (var v_g = Graphics.FromImage(v_Bitmap))
+            using (var v_Graphics = Graphics.FromImage(v_Bitmap))
             {
-                v_g.CopyFromScreen(
+                v_Graphics.CopyFromScreen(
                     (int)Math.Round(v_Screen.Bounds.X * v_dblScaleX),
                     (int)Math.Round(v_Screen.Bounds.Y * v_dblScaleY),
                     0,
