@@ -59,7 +59,7 @@ namespace util.fiscal.io
                 // once and by this thread only.
                 v_NewClient.DefaultRequestHeaders.Add("ProductVersion", Application.ProductVersion);
 
-                v_HttpClient = GetCore(pClientId, v_NewClient);
+                v_HttpClient = GetOrAddCore(pClientId, v_NewClient);
 
                 if (v_HttpClient != v_NewClient) SafeDispose(v_NewClient);
             }
@@ -140,7 +140,7 @@ namespace util.fiscal.io
         /// </summary>
         /// <param name="pClientId">Id da aplicação</param>
         /// <param name="pHttpClient">HTTPCLIENT a ser incluso na memória</param>
-        private static HttpClient GetCore(string pClientId, HttpClient pHttpClient)
+        private static HttpClient GetOrAddCore(string pClientId, HttpClient pHttpClient)
         {
             return _HttpClientList.GetOrAdd(pClientId, pHttpClient);
         }

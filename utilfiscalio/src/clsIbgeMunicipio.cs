@@ -87,9 +87,9 @@ namespace util.fiscal.io
             try
             {
                 Assembly v_assembly = typeof(clsIbgeMunicipio).Assembly;
-                const string v_resource = "util.fiscal.io.Resources.ibge_municipios.json";
+                const string consResource = "util.fiscal.io.Resources.ibge_municipios.json";
 
-                using (Stream v_stream = v_assembly.GetManifestResourceStream(v_resource))
+                using (Stream v_stream = v_assembly.GetManifestResourceStream(consResource))
                 {
                     if (v_stream == null)
                         return v_map;
