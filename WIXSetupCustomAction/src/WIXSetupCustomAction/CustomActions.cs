@@ -21,7 +21,7 @@ namespace WIXSetupCustomAction
         [CustomAction]
         public static ActionResult funcCommitted(Session pSession)
         {
-            var varRegra = new clsReturn();
+            var varclsReturn = new clsReturn();
             var varBaseDir = string.Empty;
 
             try
@@ -52,23 +52,23 @@ namespace WIXSetupCustomAction
                 // Quoted because the install folder may contain spaces.
                 var varTaskPath = @"""" + varBaseDir + @"\Updater.exe""";
                 varTaskPath = clsFunction.funcFixFilePath(varTaskPath);
-                varRegra = varclsUpdaterService.funcCreate(varTaskPath);
+                varclsReturn = varclsUpdaterService.funcCreate(varTaskPath);
             }
             catch (Exception ex)
             {
-                varRegra.AddException(ex);
+                varclsReturn.AddException(ex);
             }// try
 
 
 
             // Messages from funcCreate or the exception are logged, then cleared so they are not
             // repeated by the next step.
-            if (varRegra.HasMessage())
+            if (varclsReturn.HasMessage())
             {
-                pSession.Log(varRegra.funcGetAllMessageResult(true));
-            }//if (varRegra.HasMessage())
+                pSession.Log(varclsReturn.funcGetAllMessageResult(true));
+            }//if (varclsReturn.HasMessage())
 
-            varRegra.Clear();
+            varclsReturn.Clear();
             pSession.Log("End of : Install Tasker FISCAL-MONITOR-UPDATER");
 
 
@@ -80,23 +80,23 @@ namespace WIXSetupCustomAction
                 var varclsMarketService = new clsMarketService();
                 // Task.Run moves the call off the installer thread before blocking on Result, so
                 // the async work does not wait on the blocked thread's context.
-                varRegra = Task.Run(() => varclsMarketService.funcInstallAsync().Result).Result;
+                varclsReturn = Task.Run(() => varclsMarketService.funcInstallAsync().Result).Result;
             }
             catch (Exception ex)
             {
-                // If Task.Run throws, varRegra keeps the object from the previous step, which was
+                // If Task.Run throws, varclsReturn keeps the object from the previous step, which was
                 // cleared above.
-                varRegra.AddException(ex);
+                varclsReturn.AddException(ex);
             }// try
 
 
 
-            if (varRegra.HasMessage())
+            if (varclsReturn.HasMessage())
             {
-                pSession.Log(varRegra.funcGetAllMessageResult(true));
-            }//if (varRegra.HasMessage())
+                pSession.Log(varclsReturn.funcGetAllMessageResult(true));
+            }//if (varclsReturn.HasMessage())
 
-            varRegra.Clear();
+            varclsReturn.Clear();
             pSession.Log("End of : Remove Market Uninstaller Date");
 
 
@@ -112,27 +112,27 @@ namespace WIXSetupCustomAction
 
                 foreach (var varItem in varPathDesktop)
                 {
-                    var varDekstopLink = clsFunction.funcFixFilePath(varItem + @"\" + "Monitor de Documentos Fiscais.lnk");
-                    if (System.IO.File.Exists(varDekstopLink)==true)
+                    var varDesktopLink = clsFunction.funcFixFilePath(varItem + @"\" + "Monitor de Documentos Fiscais.lnk");
+                    if (System.IO.File.Exists(varDesktopLink)==true)
                     {
-                        System.IO.File.Delete(varDekstopLink);
+                        System.IO.File.Delete(varDesktopLink);
                     }
                 }//foreach(var varItem in varPathDesktop)
 
             }
             catch (Exception ex)
             {
-                // varRegra is not cleared after the previous step, so any message it still holds
+                // varclsReturn is not cleared after the previous step, so any message it still holds
                 // is logged again here along with any new error.
-                varRegra.AddException(ex);
+                varclsReturn.AddException(ex);
             }// try
 
 
 
-            if (varRegra.HasMessage())
+            if (varclsReturn.HasMessage())
             {
-                pSession.Log(varRegra.funcGetAllMessageResult(true));
-            }//if (varRegra.HasMessage())
+                pSession.Log(varclsReturn.funcGetAllMessageResult(true));
+            }//if (varclsReturn.HasMessage())
 
             pSession.Log("End of : Remove Older Desktop link");
 
@@ -159,32 +159,32 @@ namespace WIXSetupCustomAction
             var varServiceList = new ServiceController[0];
             try { varServiceList = ServiceController.GetServices(); }
             catch (Exception ex) { pSession.Log("Erro ao listar os serviços. " + ex.Message); }
-            foreach (var varServc in varServiceList)
+            foreach (var varService in varServiceList)
             {
                 // Names are normalized so the match below never gets null.
-                var varscName = clsFunction.funcGetValue(varServc.ServiceName, "");
+                var varServiceName = clsFunction.funcGetValue(varService.ServiceName, "");
                 try
                 {
                     // Only services whose names match either fiscal marker are started; all others
                     // are skipped.
-                    var varIsFiscalService = clsFunction.Contains(varscName, "FISCAL-WORK", "FISCAL-USER");
+                    var varIsFiscalService = clsFunction.Contains(varServiceName, "FISCAL-WORK", "FISCAL-USER");
                     if (varIsFiscalService == false)
                     {
                         continue;
                     }//if (varIsFiscalService==false)
 
-                    varServc.Start();
+                    varService.Start();
                     // Waits at most 10 seconds; a timeout throws and is logged like a start
                     // failure, and the loop goes on.
-                    varServc.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(10));
+                    varService.WaitForStatus(ServiceControllerStatus.Running, TimeSpan.FromSeconds(10));
                 }
                 catch (Exception ex)
                 {
-                    var varError = "Erro ao iniciar o serviço " + varscName;
+                    var varError = "Erro ao iniciar o serviço " + varServiceName;
                     varError = varError + ". " + ex.Message;
                     pSession.Log(varError);
                 }
-            }//foreach (var varServc in varServiceList)
+            }//foreach (var varService in varServiceList)
 
             return ActionResult.Success;
         }
@@ -197,28 +197,28 @@ namespace WIXSetupCustomAction
         [CustomAction]
         public static ActionResult funcUninstall(Session pSession)
         {
-            var varRegra = new clsReturn();
+            var varclsReturn = new clsReturn();
 
             //----> TASK FISCAL - Updater
             pSession.Log("Begin of : Remove Tasker FISCAL-MONITOR-UPDATER");
             try
             {
                 var varclsUpdaterService = new clsUpdaterService();
-                varRegra = varclsUpdaterService.funcDelete();
+                varclsReturn = varclsUpdaterService.funcDelete();
             }
             catch (Exception ex)
             {
-                varRegra.AddException(ex);
+                varclsReturn.AddException(ex);
             }// try
 
 
 
-            if (varRegra.HasMessage())
+            if (varclsReturn.HasMessage())
             {
-                pSession.Log(varRegra.funcGetAllMessageResult(true));
-            }//if (varRegra.HasMessage())
+                pSession.Log(varclsReturn.funcGetAllMessageResult(true));
+            }//if (varclsReturn.HasMessage())
 
-            varRegra.Clear();
+            varclsReturn.Clear();
             pSession.Log("End of : Remove Tasker FISCAL-MONITOR-UPDATER");
 
 
@@ -231,21 +231,21 @@ namespace WIXSetupCustomAction
                 var varclsMarketService = new clsMarketService();
                 // Same blocking pattern as the install report, so the installer waits until the
                 // report finishes or fails.
-                varRegra = Task.Run(() => varclsMarketService.funcUninstallAsync().Result).Result;
+                varclsReturn = Task.Run(() => varclsMarketService.funcUninstallAsync().Result).Result;
             }
             catch (Exception ex)
             {
-                varRegra.AddException(ex);
+                varclsReturn.AddException(ex);
             }// try
 
 
 
-            if (varRegra.HasMessage())
+            if (varclsReturn.HasMessage())
             {
-                pSession.Log(varRegra.funcGetAllMessageResult(true));
-            }//if (varRegra.HasMessage())
+                pSession.Log(varclsReturn.funcGetAllMessageResult(true));
+            }//if (varclsReturn.HasMessage())
 
-            varRegra.Clear();
+            varclsReturn.Clear();
             pSession.Log("End of : Add Market Uninstaller Date");
 
 
