@@ -24,7 +24,7 @@ namespace WIXSetupCustomAction
 
         public static async System.Threading.Tasks.Task<HttpClient> funcGetHttpClientAsync(string pUrl, System.Net.SecurityProtocolType pProtoc, bool pUseBuffer)
         {
-            HttpClient result = null;
+            HttpClient varHttpClient = null;
             try
             {
                 //** Permitir um único acesso por vez para evitar erros na memória *//
@@ -62,10 +62,10 @@ namespace WIXSetupCustomAction
                 }//if (pUseBuffer == false)
 
 
-                result = clsHttpClientManager.Get(varKey);
+                varHttpClient = clsHttpClientManager.Get(varKey);
                 // ServicePointManager.SecurityProtocol is process-wide, so setting it here also
                 // affects every other request in the process, not just this client.
-                if (result == null)
+                if (varHttpClient == null)
                 {
                     //Timeout 2 minutos/120 segundos
                     System.Net.ServicePointManager.SecurityProtocol = pProtoc;
@@ -73,11 +73,11 @@ namespace WIXSetupCustomAction
                     // Uses the current Windows user's credentials for an authenticating proxy.
                     varwProxy.Credentials = System.Net.CredentialCache.DefaultCredentials; //Autenticacao da proxy
                     var varwHandler = new HttpClientHandler { Proxy = varwProxy };
-                    result = clsHttpClientManager.Get(varKey, varwHandler);
+                    varHttpClient = clsHttpClientManager.Get(varKey, varwHandler);
                     // Timeout is set only on a newly built client; a cached one keeps whatever it
                     // already has.
-                    result.Timeout = TimeSpan.FromSeconds(120);
-                }//if (result==null)
+                    varHttpClient.Timeout = TimeSpan.FromSeconds(120);
+                }//if (varHttpClient==null)
 
 
             }
@@ -88,7 +88,7 @@ namespace WIXSetupCustomAction
                 _semaphore.Release();//Liberar para nova execucao
             }//try
 
-            return result;
+            return varHttpClient;
         }
 
 
@@ -99,10 +99,10 @@ namespace WIXSetupCustomAction
         public static List<System.Net.SecurityProtocolType> funcGetWebProtList(string pUrlService, bool pUserBuffer = true)
         {
             var varUri = new Uri(pUrlService);
-            var Host = varUri.Host;
+            var varHost = varUri.Host;
             var varWebProtoc = string.Empty;
             var varProtocList = new List<System.Net.SecurityProtocolType>();
-            var varkey = "API-PROTOCOL-" + Host;
+            var varkey = "API-PROTOCOL-" + varHost;
 
 
             try
