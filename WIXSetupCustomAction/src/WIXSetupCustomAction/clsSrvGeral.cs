@@ -33,12 +33,12 @@ namespace WIXSetupCustomAction
                     // Polls the free count once a second before waiting, so a caller may still
                     // queue on WaitAsync if another thread takes the permit between the check and
                     // the wait.
-                    var varpendentes = _semaphore.CurrentCount;
-                    if (varpendentes <= 0)
+                    var varFreeCount = _semaphore.CurrentCount;
+                    if (varFreeCount <= 0)
                     {
                         await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(1));
                         continue;
-                    }//if (varpendentes<=0)
+                    }//if (varFreeCount<=0)
 
                     await _semaphore.WaitAsync();
                     break;
@@ -47,12 +47,12 @@ namespace WIXSetupCustomAction
 
 
                 //Buscar e/ou Criar HttpClient
-                var varuri = new Uri(pUrl);
-                var varhost = varuri.Host;
+                var varUri = new Uri(pUrl);
+                var varHost = varUri.Host;
 
                 // One client per host and protocol pair, e.g. a host with Tls12 gives the key
                 // "<host>-Tls12".
-                var varKey = string.Format("{0}-{1}", varhost, pProtoc);
+                var varKey = string.Format("{0}-{1}", varHost, pProtoc);
 
                 if (pUseBuffer == false)
                 {
@@ -102,7 +102,7 @@ namespace WIXSetupCustomAction
             var varHost = varUri.Host;
             var varWebProtoc = string.Empty;
             var varProtocList = new List<System.Net.SecurityProtocolType>();
-            var varkey = "API-PROTOCOL-" + varHost;
+            var varKey = "API-PROTOCOL-" + varHost;
 
 
             try
@@ -112,7 +112,7 @@ namespace WIXSetupCustomAction
                 {
                     // Nothing in this method writes to _ProtocList, so the cache only has an entry
                     // if other code fills it.
-                    _ProtocList.TryGetValue(varkey, out varWebProtoc);
+                    _ProtocList.TryGetValue(varKey, out varWebProtoc);
                 }//if (pUserBuffer)
 
             }
