@@ -85,9 +85,9 @@ namespace util.fiscal.io
             // afterwards.
             lock (_HttpClientList)
             {
-                foreach (var v_httpClient in _HttpClientList.Values)
+                foreach (var v_HttpClient in _HttpClientList.Values)
                 {
-                    SafeDispose(v_httpClient);
+                    SafeDispose(v_HttpClient);
                 }
                 _HttpClientList.Clear();
             }
@@ -115,9 +115,9 @@ namespace util.fiscal.io
                 return;
 
             // Only a registered client is disposed. An unknown id does nothing.
-            if (_HttpClientList.TryRemove(pClientId, out HttpClient v_httpClient))
+            if (_HttpClientList.TryRemove(pClientId, out HttpClient v_HttpClient))
             {
-                SafeDispose(v_httpClient);
+                SafeDispose(v_HttpClient);
             }
         }
 
