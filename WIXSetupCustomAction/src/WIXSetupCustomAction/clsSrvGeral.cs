@@ -24,7 +24,7 @@ namespace WIXSetupCustomAction
 
         public static async System.Threading.Tasks.Task<HttpClient> funcGetHttpClientAsync(string pUrl, System.Net.SecurityProtocolType pProtoc, bool pUseBuffer)
         {
-            HttpClient result = null;
+            HttpClient varHttpClient = null;
             try
             {
                 //** Permitir um único acesso por vez para evitar erros na memória *//
@@ -33,12 +33,12 @@ namespace WIXSetupCustomAction
                     // Polls the free count once a second before waiting, so a caller may still
                     // queue on WaitAsync if another thread takes the permit between the check and
                     // the wait.
-                    var varpendentes = _semaphore.CurrentCount;
-                    if (varpendentes <= 0)
+                    var varFreeCount = _semaphore.CurrentCount;
+                    if (varFreeCount <= 0)
                     {
                         await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(1));
                         continue;
-                    }//if (varpendentes<=0)
+                    }//if (varFreeCount<=0)
 
                     await _semaphore.WaitAsync();
                     break;
@@ -47,12 +47,12 @@ namespace WIXSetupCustomAction
 
 
                 //Buscar e/ou Criar HttpClient
-                var varuri = new Uri(pUrl);
-                var varhost = varuri.Host;
+                var varUri = new Uri(pUrl);
+                var varHost = varUri.Host;
 
                 // One client per host and protocol pair, e.g. a host with Tls12 gives the key
                 // "<host>-Tls12".
-                var varKey = string.Format("{0}-{1}", varhost, pProtoc);
+                var varKey = string.Format("{0}-{1}", varHost, pProtoc);
 
                 if (pUseBuffer == false)
                 {
@@ -62,10 +62,10 @@ namespace WIXSetupCustomAction
                 }//if (pUseBuffer == false)
 
 
-                result = clsHttpClientManager.Get(varKey);
+                varHttpClient = clsHttpClientManager.Get(varKey);
                 // ServicePointManager.SecurityProtocol is process-wide, so setting it here also
                 // affects every other request in the process, not just this client.
-                if (result == null)
+                if (varHttpClient == null)
                 {
                     //Timeout 2 minutos/120 segundos
                     System.Net.ServicePointManager.SecurityProtocol = pProtoc;
@@ -73,11 +73,11 @@ namespace WIXSetupCustomAction
                     // Uses the current Windows user's credentials for an authenticating proxy.
                     varwProxy.Credentials = System.Net.CredentialCache.DefaultCredentials; //Autenticacao da proxy
                     var varwHandler = new HttpClientHandler { Proxy = varwProxy };
-                    result = clsHttpClientManager.Get(varKey, varwHandler);
+                    varHttpClient = clsHttpClientManager.Get(varKey, varwHandler);
                     // Timeout is set only on a newly built client; a cached one keeps whatever it
                     // already has.
-                    result.Timeout = TimeSpan.FromSeconds(120);
-                }//if (result==null)
+                    varHttpClient.Timeout = TimeSpan.FromSeconds(120);
+                }//if (varHttpClient==null)
 
 
             }
@@ -88,7 +88,7 @@ namespace WIXSetupCustomAction
                 _semaphore.Release();//Liberar para nova execucao
             }//try
 
-            return result;
+            return varHttpClient;
         }
 
 
@@ -99,10 +99,10 @@ namespace WIXSetupCustomAction
         public static List<System.Net.SecurityProtocolType> funcGetWebProtList(string pUrlService, bool pUserBuffer = true)
         {
             var varUri = new Uri(pUrlService);
-            var Host = varUri.Host;
+            var varHost = varUri.Host;
             var varWebProtoc = string.Empty;
             var varProtocList = new List<System.Net.SecurityProtocolType>();
-            var varkey = "API-PROTOCOL-" + Host;
+            var varKey = "API-PROTOCOL-" + varHost;
 
 
             try
@@ -112,7 +112,7 @@ namespace WIXSetupCustomAction
                 {
                     // Nothing in this method writes to _ProtocList, so the cache only has an entry
                     // if other code fills it.
-                    _ProtocList.TryGetValue(varkey, out varWebProtoc);
+                    _ProtocList.TryGetValue(varKey, out varWebProtoc);
                 }//if (pUserBuffer)
 
             }
