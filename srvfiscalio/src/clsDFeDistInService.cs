@@ -52,8 +52,8 @@ namespace srv.fiscal.io
                 Versao = "1.00", Operation = "cteDistDFeInteresse", DadosMsg = "cteDadosMsg" } }
         };
 
-        private readonly clsDataParameter varclsDataParameter = new clsDataParameter();
-        private readonly clsDFeCodes varclsDFeCodes = new clsDFeCodes();
+        private readonly clsDataParameter _clsDataParam = new clsDataParameter();
+        private readonly clsDFeCodes _clsDFeCodes = new clsDFeCodes();
 
         #region [SETTINGS]
 
@@ -83,19 +83,19 @@ namespace srv.fiscal.io
         /// </summary>
         public async Task<string> funcGetUrlAsync(string pDocType)
         {
-            string varUrl = await varclsDataParameter.funcGetAsync(consUrlParam + pDocType, false);
+            string varUrl = await _clsDataParam.funcGetAsync(consUrlParam + pDocType, false);
             return clsFunction.IsEmpty(varUrl) ? _ServiceList[pDocType].Url : varUrl;
         }
 
         public async Task<string> funcGetLastNsuAsync(string pDocType, string pCnpj)
         {
-            string varNsu = await varclsDataParameter.funcGetAsync(consNsuParam + pDocType + "-" + pCnpj, false);
+            string varNsu = await _clsDataParam.funcGetAsync(consNsuParam + pDocType + "-" + pCnpj, false);
             return clsFunction.IsEmpty(varNsu) ? new string('0', 15) : varNsu;
         }
 
         public async Task funcSetLastNsuAsync(string pDocType, string pCnpj, string pNsu)
         {
-            await varclsDataParameter.funcSetAsync(consNsuParam + pDocType + "-" + pCnpj, clsFunction.funcConvStrToLong(pNsu).ToString("D15"));
+            await _clsDataParam.funcSetAsync(consNsuParam + pDocType + "-" + pCnpj, clsFunction.funcConvStrToLong(pNsu).ToString("D15"));
         }
 
         #endregion
@@ -298,7 +298,7 @@ namespace srv.fiscal.io
                     if (varDocEvt != null)
                     {
                         if (clsFunction.IsEqual(varEvent.TpEvento, clsDFeCodes.consCancel)) { varDocEvt.Canceled = "X"; varDocEvt.cStat = "101"; }
-                        else if (varclsDFeCodes.IsManifest(varEvent.TpEvento) && clsFunction.IsEqual(varEvent.AutorID, pCnpj)) varDocEvt.ManifCode = varEvent.TpEvento;
+                        else if (_clsDFeCodes.IsManifest(varEvent.TpEvento) && clsFunction.IsEqual(varEvent.AutorID, pCnpj)) varDocEvt.ManifCode = varEvent.TpEvento;
                         await varclsDataDoc.funcUpdateAsync(varDocEvt);
                     }
                     return varclsReturnFunc;
