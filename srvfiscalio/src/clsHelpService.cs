@@ -69,12 +69,12 @@ namespace srv.fiscal.io
             funcOpenBrowser(funcGetHelpUrl(pTopic));
         }
 
-        private static void funcOpenBrowser(string varUrl)
+        private static void funcOpenBrowser(string pUrl)
         {
-            if (clsFunction.IsEmpty(varUrl)) return;
+            if (clsFunction.IsEmpty(pUrl)) return;
             try
             {
-                funcStartBrowser(varUrl);
+                funcStartBrowser(pUrl);
             }
             catch (Exception) { /* sem navegador: nada a abrir */ }
         }

@@ -138,10 +138,10 @@ namespace srv.fiscal.io
                     WorkProc varclsLive = funcGetStatus(varclsWorkProc);
                     if (clsFunction.IsEqual(varclsLive.StatCode, clsFunction.funcGetValue(varclsWorkProc.StatCode, "0"))) continue;
 
-                    string varModulo = "Serviço " + varclsWorkProc.Name + ": cadastrado como " + clsFunction.funcGetValue(varclsWorkProc.StatDesc, varclsWorkProc.StatCode)
+                    string varMessage = "Serviço " + varclsWorkProc.Name + ": cadastrado como " + clsFunction.funcGetValue(varclsWorkProc.StatDesc, varclsWorkProc.StatCode)
                         + ", nesta máquina " + varclsLive.StatDesc + " (" + varclsLive.StatCode + ").";
-                    pLogger?.Warn(varModulo);
-                    varclsReturnFunc.AddMessage(new clsMessage("W", "GUARDIAN", varModulo, null));
+                    pLogger?.Warn(varMessage);
+                    varclsReturnFunc.AddMessage(new clsMessage("W", "GUARDIAN", varMessage, null));
                 }
                 varclsReturnFunc.ActionDone = true;
             }
