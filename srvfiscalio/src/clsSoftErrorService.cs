@@ -18,7 +18,7 @@ namespace srv.fiscal.io
             {
                 ErrId = Guid.NewGuid().ToString(),
                 ErrSource = pSource,
-                ErrDate = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz"),
+                ErrDate = DateTime.Now.ToString(clsTaskManager.consDateFormat),
                 ErrMachine = Environment.MachineName,
                 ErrType = pclsReturn.HasError ? "E" : pclsReturn.HasWarning ? "W" : "I",
                 ErrText = string.Join(Environment.NewLine, pclsReturn.Messages.Select(m => m.Type + " " + m.Number + " - " + m.Message))
