@@ -12,7 +12,7 @@ namespace data.fiscal.io
 
         public async Task<int> funcDeleteByUserAsync(string pUserId)
         {
-            return await funcExecuteAsync("DELETE FROM useraccess WHERE userid = @userid", new Dictionary<string, object> { { "userid", pUserId } });
+            return await funcExecuteAsync("DELETE FROM " + _Meta.TableName + " WHERE userid = @userid", new Dictionary<string, object> { { "userid", pUserId } });
         }
     }
 }
