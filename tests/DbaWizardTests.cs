@@ -257,7 +257,7 @@ namespace tests
 
                 // The machine's list keeps the moved connection's password encrypted; edited, the
                 // connection shows it and its test succeeds. The settings window shows the profile.
-                DbaConStrModel varMoved = JsonConvert.DeserializeObject<List<DbaConStrModel>>((string)Registry.CurrentUser.OpenSubKey(clsDbaConStr.consRegKey).GetValue("DbaConStrList")).Single(r => r.DbaGuid == varDestin.DbaGuid);
+                DbaConStrModel varMoved = JsonConvert.DeserializeObject<List<DbaConStrModel>>((string)Registry.CurrentUser.OpenSubKey(clsFunction.consRegKey).GetValue("DbaConStrList")).Single(r => r.DbaGuid == varDestin.DbaGuid);
                 Assert.Equal("fiscal", new clsSecurity().funcDecryptSymetric(varMoved.DbaPassword, false));
                 clsFormDriver.funcRun(d =>
                 {

@@ -16,8 +16,6 @@ namespace data.fiscal.io
     /// </summary>
     public class clsDbaConStr
     {
-        public const string consRegKey = @"SOFTWARE\fiscal.io";
-
         private static List<DbaConStrModel> _Buffer;
         private static readonly object _Sync = new object();
 
@@ -29,7 +27,7 @@ namespace data.fiscal.io
             {
                 try
                 {
-                    using (RegistryKey varKey = varRoot.OpenSubKey(consRegKey))
+                    using (RegistryKey varKey = varRoot.OpenSubKey(clsFunction.consRegKey))
                     {
                         string varValue = varKey?.GetValue(pName) as string;
                         if (!clsFunction.IsEmpty(varValue)) return varValue;
@@ -46,7 +44,7 @@ namespace data.fiscal.io
             {
                 try
                 {
-                    using (RegistryKey varKey = varRoot.CreateSubKey(consRegKey))
+                    using (RegistryKey varKey = varRoot.CreateSubKey(clsFunction.consRegKey))
                     {
                         varKey.SetValue(pName, pValue ?? string.Empty);
                     }
