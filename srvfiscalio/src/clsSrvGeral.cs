@@ -165,7 +165,7 @@ namespace srv.fiscal.io
         {
             if (pclsFilial == null || clsFunction.IsEmpty(pclsFilial.Certificado)) return null;
             return (await clsSingleCertificates.Instance.funcGetListAsync(CancellationToken.None,
-                r => clsFunction.IsEqual(r.SerialNumber, pclsFilial.Certificado.Trim(), true) && (!pOnlyValid || r.NotAfter > System.DateTime.Now), pRefresh))
+                r => clsFunction.IsEqual(r.SerialNumber, pclsFilial.Certificado.Trim(), true) && (!pOnlyValid || r.NotAfter > DateTime.Now), pRefresh))
                 .FirstOrDefault();
         }
 
