@@ -119,7 +119,7 @@ namespace srv.fiscal.io
         }
 
         /// <summary>
-        /// The database types of the program's database.
+        /// The database types of a connection: the program's database or an external system's.
         /// </summary>
         public static List<clsObjectType> funcGetExtSystDbaTypeList(bool pAddLocal, bool pAddPostgreSql)
         {
