@@ -119,7 +119,7 @@ namespace srv.fiscal.io
         }
 
         /// <summary>
-        /// The database types of the program's database.
+        /// The database types of a connection: the program's database or an external system's.
         /// </summary>
         public static List<clsObjectType> funcGetExtSystDbaTypeList(bool pAddLocal, bool pAddPostgreSql)
         {
@@ -165,7 +165,7 @@ namespace srv.fiscal.io
         {
             if (pclsFilial == null || clsFunction.IsEmpty(pclsFilial.Certificado)) return null;
             return (await clsSingleCertificates.Instance.funcGetListAsync(CancellationToken.None,
-                r => clsFunction.IsEqual(r.SerialNumber, pclsFilial.Certificado.Trim(), true) && (!pOnlyValid || r.NotAfter > System.DateTime.Now), pRefresh))
+                r => clsFunction.IsEqual(r.SerialNumber, pclsFilial.Certificado.Trim(), true) && (!pOnlyValid || r.NotAfter > DateTime.Now), pRefresh))
                 .FirstOrDefault();
         }
 
