@@ -115,17 +115,17 @@ namespace manager.fiscal.io
 
         private void btCertificate_Click(object sender, EventArgs e)
         {
-            OpenFileDialog o = new OpenFileDialog {
+            OpenFileDialog varDialog = new OpenFileDialog {
                 InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                 Multiselect = false,
                 Filter = "Todos (*.*;)|*.*",
                 Title = "Informe o certificado que deseja importar"
             };
-            if (o.ShowDialog() == DialogResult.OK)
+            if (varDialog.ShowDialog() == DialogResult.OK)
             {
-                this.txCertificate.Text = o.FileName;
+                this.txCertificate.Text = varDialog.FileName;
             }
-            o.Dispose();
+            varDialog.Dispose();
         }
 
         private async void btScanDoc_Click(object sender, EventArgs e)
@@ -136,7 +136,7 @@ namespace manager.fiscal.io
             // This becomes true once at least one request has been sent and stored. The success
             // message depends on it, so declining every duplicate or skipping every batch shows
             // nothing.
-            bool flag = false;
+            bool varHasSaved = false;
             try
             {
                 if (!(await this.funcCheckDataAsync()))
@@ -167,7 +167,7 @@ namespace manager.fiscal.io
                         continue;
                     }
                     string password = string.Empty;
-                    string str2 = string.Empty;
+                    string varCertContent = string.Empty;
                     if (this._HasFiscalServer)
                     {
                         FilialView varclsFilial = await new clsDataFilial().funcGetItemByKeyAsync(varBatchScan.BtsComIdnt, false);
@@ -179,7 +179,7 @@ namespace manager.fiscal.io
                             continue;
                         }
                         password = content.Password;
-                        str2 = varclsSecurity.funcEncryptBytesSymetric(content.Content.ToArray(), true);
+                        varCertContent = varclsSecurity.funcEncryptBytesSymetric(content.Content.ToArray(), true);
                     }
                     else
                     {
@@ -189,25 +189,25 @@ namespace manager.fiscal.io
                             // The certificate file is read again for every batch.
                             // funcCheckDataAsync already checked that it exists and opens with the
                             // typed password.
-                            using (FileStream stream2 = System.IO.File.OpenRead(this.txCertificate.Text))
+                            using (FileStream varFileStream = System.IO.File.OpenRead(this.txCertificate.Text))
                             {
-                                stream2.CopyTo(stream);
+                                varFileStream.CopyTo(stream);
                             }
-                            str2 = varclsSecurity.funcEncryptBytesSymetric(stream.ToArray(), true);
+                            varCertContent = varclsSecurity.funcEncryptBytesSymetric(stream.ToArray(), true);
                         }
                     }
-                    clsBatchScanService service = new clsBatchScanService((Configuration) null);
+                    clsBatchScanService service = new clsBatchScanService(null);
                     // Each request gets its own BtsId just before sending. BtsRootKey, set once
                     // per click in funcGetFormDataAsync, ties together all batches from the same
                     // click.
                     varBatchScan.BtsId = Guid.NewGuid().ToString().ToUpper();
-                    clsReturn varclsReturnNFe = await service.funcSendDataAsync(varBatchScan, str2, password);
+                    clsReturn varclsReturnNFe = await service.funcSendDataAsync(varBatchScan, varCertContent, password);
                     if (!varclsReturnNFe.HasError)
                     {
                         // What gets stored is the object returned by the service, not the local
                         // varBatchScan.
                         await varclsDataBatchScan.funcInsertAsync((BatchScan) varclsReturnNFe.GetObject("Object"));
-                        flag = true;
+                        varHasSaved = true;
                     }
                     // Messages are collected even when the send succeeded. Only HasError decides
                     // whether they are shown.
@@ -228,7 +228,7 @@ namespace manager.fiscal.io
             {
                 clsScreenGeral.funcShowUserMessage(this, varclsReturnFunc, false);
             }
-            else if (flag)
+            else if (varHasSaved)
             {
                 string message = "Busca do passado registrada com sucesso!" + Environment.NewLine + Environment.NewLine;
                 message = message + "Em alguns minutos o processamento será iniciado." + Environment.NewLine + Environment.NewLine;
@@ -241,75 +241,75 @@ namespace manager.fiscal.io
 
         private async Task<bool> funcCheckDataAsync()
         {
-            string str = string.Empty;
+            string varMessage = string.Empty;
             if (!this.ckContractAccept.Checked)
             {
-                str = str + Environment.NewLine + "--> Confirme que está de acordo com o contrato de prestação de serviço!";
+                varMessage = varMessage + Environment.NewLine + "--> Confirme que está de acordo com o contrato de prestação de serviço!";
             }
             if (this.cbCompany.SelectedIndex == -1)
             {
-                str = str + Environment.NewLine + "--> A empresa não foi informada!";
+                varMessage = varMessage + Environment.NewLine + "--> A empresa não foi informada!";
             }
             if (string.IsNullOrEmpty(this.txBeginDateMonth.Text))
             {
-                str = str + Environment.NewLine + "--> O mês de inicío não foi informado!";
+                varMessage = varMessage + Environment.NewLine + "--> O mês de inicío não foi informado!";
             }
             if (string.IsNullOrEmpty(this.txBeginDateYear.Text))
             {
-                str = str + Environment.NewLine + "--> O ano de inicío não foi informado!";
+                varMessage = varMessage + Environment.NewLine + "--> O ano de inicío não foi informado!";
             }
             if (string.IsNullOrEmpty(this.txEndDateMonth.Text))
             {
-                str = str + Environment.NewLine + "--> O mês de fim não foi informado!";
+                varMessage = varMessage + Environment.NewLine + "--> O mês de fim não foi informado!";
             }
             if (string.IsNullOrEmpty(this.txEndDateYear.Text))
             {
-                str = str + Environment.NewLine + "--> O ano de fim não foi informado!";
+                varMessage = varMessage + Environment.NewLine + "--> O ano de fim não foi informado!";
             }
-            string str2 = this.txBeginDateYear.Text + this.txBeginDateMonth.Text + "01";
-            // str3 is the last day of the end month: take the 1st, add one month, subtract one
+            string varBeginDate = this.txBeginDateYear.Text + this.txBeginDateMonth.Text + "01";
+            // varEndDate is the last day of the end month: take the 1st, add one month, subtract one
             // day. For end month 02, the 1st of month 03 minus one day gives the 28th or the 29th.
             DateTime time = clsFunction.funcGetDate(this.txEndDateYear.Text + this.txEndDateMonth.Text + "01");
-            string str3 = time.AddMonths(1).AddDays(-1.0).ToString("yyyyMMdd");
+            string varEndDate = time.AddMonths(1).AddDays(-1.0).ToString("yyyyMMdd");
             // These are ordinal string comparisons of yyyyMMdd text. They order like dates only
             // when the year has four digits and the month has two, as in 20150101 against
             // 20181231.
-            if (str2.CompareTo(str3) > 0)
+            if (varBeginDate.CompareTo(varEndDate) > 0)
             {
-                str = str + Environment.NewLine + "--> O período de início não pode ser superior ao final!";
+                varMessage = varMessage + Environment.NewLine + "--> O período de início não pode ser superior ao final!";
             }
             time = clsFunction.funcGetDate(string.Format("{0:yyyyMM}01", DateTime.Now));
-            string str4 = time.AddMonths(1).AddDays(-1.0).ToString("yyyyMMdd");
-            if (str3.CompareTo(str4) > 0)
+            string varMonthEnd = time.AddMonths(1).AddDays(-1.0).ToString("yyyyMMdd");
+            if (varEndDate.CompareTo(varMonthEnd) > 0)
             {
-                str = str + Environment.NewLine + "--> O período de fim não pode ser superior ao atual!";
+                varMessage = varMessage + Environment.NewLine + "--> O período de fim não pode ser superior ao atual!";
             }
             // The cutoff is today minus 90 days plus one month. With today the 15th of month 6,
             // that is the 17th of month 3 and then the 17th of month 4. An end month of 3 passes
             // because its last day, the 31st, falls before that. An end month of 4 is refused
             // because its 30th falls after it.
-            string str5 = DateTime.Now.AddDays(-90.0).AddMonths(1).ToString("yyyyMMdd");
-            if (str3.CompareTo(str5) > 0)
+            string varCutoffDate = DateTime.Now.AddDays(-90.0).AddMonths(1).ToString("yyyyMMdd");
+            if (varEndDate.CompareTo(varCutoffDate) > 0)
             {
-                str = (str + Environment.NewLine + "--> A busca até 90 dias atrás já feita gratuitamente pelo Monitor !") + Environment.NewLine + "--> Utilize a busca do passado para períodos inferiores a 90 dias!";
+                varMessage = (varMessage + Environment.NewLine + "--> A busca até 90 dias atrás já feita gratuitamente pelo Monitor !") + Environment.NewLine + "--> Utilize a busca do passado para períodos inferiores a 90 dias!";
             }
             if (!(this.ckNFeDoc.Checked || this.ckCTeDoc.Checked))
             {
-                str = str + Environment.NewLine + "--> O tipo de documento não foi informado!";
+                varMessage = varMessage + Environment.NewLine + "--> O tipo de documento não foi informado!";
             }
             if (!this._HasFiscalServer)
             {
                 if (string.IsNullOrEmpty(this.txCertificate.Text))
                 {
-                    str = str + Environment.NewLine + "--> O certificado digital não foi informado!";
+                    varMessage = varMessage + Environment.NewLine + "--> O certificado digital não foi informado!";
                 }
                 else if (!File.Exists(this.txCertificate.Text))
                 {
-                    str = str + Environment.NewLine + "--> O certificado digital informado não existe!";
+                    varMessage = varMessage + Environment.NewLine + "--> O certificado digital informado não existe!";
                 }
                 if (string.IsNullOrEmpty(this.txPassword.Text))
                 {
-                    str = str + Environment.NewLine + "--> A senha do certificado não foi informada!";
+                    varMessage = varMessage + Environment.NewLine + "--> A senha do certificado não foi informada!";
                 }
                 try
                 {
@@ -320,18 +320,18 @@ namespace manager.fiscal.io
                     // The company list offers "ALL" only when _HasFiscalServer is true, and this
                     // branch runs only when it is false, so the value here is a branch CNPJ.
                     string varComId = clsFunction.funcGetValue(this.cbCompany.SelectedValue, "");
-                    str = clsScreenGeral.funcHasValidCertificate(str, await new clsDataFilial().funcGetItemByKeyAsync(varComId, false), varCertificate);
+                    varMessage = clsScreenGeral.funcHasValidCertificate(varMessage, await new clsDataFilial().funcGetItemByKeyAsync(varComId, false), varCertificate);
                 }
                 catch (Exception)
                 {
-                    str = str + Environment.NewLine + "--> A senha do certificado digital não é valida!";
+                    varMessage = varMessage + Environment.NewLine + "--> A senha do certificado digital não é valida!";
                 }
             }
             // All problems are collected and shown together, and any one of them cancels the
             // submit.
-            if (!string.IsNullOrEmpty(str))
+            if (!string.IsNullOrEmpty(varMessage))
             {
-                MessageBox.Show(this, "Confirme os dados para continuar" + str, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                MessageBox.Show(this, "Confirme os dados para continuar" + varMessage, "Operação Cancelada", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 return false;
             }
             return true;
@@ -346,15 +346,15 @@ namespace manager.fiscal.io
             {
                 return true;
             }
-            string str = clsFunction.funcGetDate(pclsBatchScan.BtsBeginDate).ToString("MM/yyyy");
-            string str2 = clsFunction.funcGetDate(pclsBatchScan.BtsEndDate).ToString("MM/yyyy");
-            string text = "Atenção! Já existe uma solicitação para " + pclsBatchScan.BtsDocType + " com estes parâmetros.";
-            text = text + Environment.NewLine + Environment.NewLine;
-            text = text + "Empresa : " + pclsBatchScan.BtsComIdnt + " - " + pclsBatchScan.BtsComDesc + Environment.NewLine;
-            text = text + "Período : " + str + " a " + str2;
-            text = text + Environment.NewLine + Environment.NewLine;
-            text = text + "Mesmo assim deseja continuar com a solicitação?";
-            DialogResult result = MessageBox.Show(this, text, "Pergunta", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+            string varBeginMonth = clsFunction.funcGetDate(pclsBatchScan.BtsBeginDate).ToString("MM/yyyy");
+            string varEndMonth = clsFunction.funcGetDate(pclsBatchScan.BtsEndDate).ToString("MM/yyyy");
+            string varMessage = "Atenção! Já existe uma solicitação para " + pclsBatchScan.BtsDocType + " com estes parâmetros.";
+            varMessage = varMessage + Environment.NewLine + Environment.NewLine;
+            varMessage = varMessage + "Empresa : " + pclsBatchScan.BtsComIdnt + " - " + pclsBatchScan.BtsComDesc + Environment.NewLine;
+            varMessage = varMessage + "Período : " + varBeginMonth + " a " + varEndMonth;
+            varMessage = varMessage + Environment.NewLine + Environment.NewLine;
+            varMessage = varMessage + "Mesmo assim deseja continuar com a solicitação?";
+            DialogResult result = MessageBox.Show(this, varMessage, "Pergunta", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
             if (result.Equals(DialogResult.Yes))
             {
                 return true;
@@ -428,16 +428,16 @@ namespace manager.fiscal.io
                 FilialView varclsFilial = await new clsDataFilial().funcGetItemByKeyAsync(varComId, false);
                 varFilialList.Add(varclsFilial);
             }
-            string str2 = Guid.NewGuid().ToString().ToUpper();
-            List<BatchScan> list2 = new List<BatchScan>();
-            foreach (FilialView filial2 in varFilialList)
+            string varRootKey = Guid.NewGuid().ToString().ToUpper();
+            List<BatchScan> varBatchList = new List<BatchScan>();
+            foreach (FilialView varclsFilial in varFilialList)
             {
                 DateTime time;
                 BatchScan item = new BatchScan {
-                    BtsRootKey = str2,
-                    BtsComIdnt = filial2.CNPJ,
-                    BtsComDesc = filial2.NomeView,
-                    BtsUfCode = filial2.Estado
+                    BtsRootKey = varRootKey,
+                    BtsComIdnt = varclsFilial.CNPJ,
+                    BtsComDesc = varclsFilial.NomeView,
+                    BtsUfCode = varclsFilial.Estado
                 };
                 item.BtsBeginDate = this.txBeginDateYear.Text + this.txBeginDateMonth.Text + "01";
                 time = clsFunction.funcGetDate(this.txEndDateYear.Text + this.txEndDateMonth.Text + "01").AddMonths(1);
@@ -449,18 +449,18 @@ namespace manager.fiscal.io
                 {
                     // Each document type gets its own clone, so setting BtsDocType does not change
                     // the other entry.
-                    BatchScan item1 = (BatchScan) item.Clone();
-                    item1.BtsDocType = "NFe";
-                    list2.Add(item1);
+                    BatchScan varBatchNFe = (BatchScan) item.Clone();
+                    varBatchNFe.BtsDocType = "NFe";
+                    varBatchList.Add(varBatchNFe);
                 }
                 if (this.ckCTeDoc.Checked)
                 {
-                    BatchScan item2 = (BatchScan) item.Clone();
-                    item2.BtsDocType = "CTe";
-                    list2.Add(item2);
+                    BatchScan varBatchCTe = (BatchScan) item.Clone();
+                    varBatchCTe.BtsDocType = "CTe";
+                    varBatchList.Add(varBatchCTe);
                 }
             }
-            return list2;
+            return varBatchList;
         }
 
         private async void funcLoadBatchsAsync(bool pSyncData)
@@ -481,8 +481,8 @@ namespace manager.fiscal.io
                 {
                     continue;
                 }
-                string text = clsFunction.funcFormatDoc(varclsFilial.CNPJView) + " - " + varclsFilial.NomeView;
-                item = this.lstBatchs.Items.Add(text);
+                string varDescription = clsFunction.funcFormatDoc(varclsFilial.CNPJView) + " - " + varclsFilial.NomeView;
+                item = this.lstBatchs.Items.Add(varDescription);
                 item.Tag = varBatchScan;
                 item.SubItems.Add(clsFunction.funcGetDate(varBatchScan.BtsBeginDate).ToString("dd.MM.yyyy"));
                 item.SubItems.Add(clsFunction.funcGetDate(varBatchScan.BtsEndDate).ToString("dd.MM.yyyy"));
@@ -517,9 +517,9 @@ namespace manager.fiscal.io
             }
             foreach (FilialView filial in varFilialList)
             {
-                string text = clsFunction.funcFormatDoc(filial.CNPJView) + " - " + filial.NomeView;
+                string varDescription = clsFunction.funcFormatDoc(filial.CNPJView) + " - " + filial.NomeView;
                 // Dictionary.Add throws if two branches share the same CNPJ.
-                dictionary.Add(filial.CNPJ, text);
+                dictionary.Add(filial.CNPJ, varDescription);
             }
             this.cbCompany.ValueMember = "Key";
             this.cbCompany.DisplayMember = "Value";
@@ -531,7 +531,7 @@ namespace manager.fiscal.io
         private async Task funcSyncServerDataAsync()
         {
             // The state of each request (payment, search, download) comes from the service.
-            clsReturn varclsReturn = await new clsBatchScanService((Configuration) null).funcSyncDataAsync();
+            clsReturn varclsReturn = await new clsBatchScanService(null).funcSyncDataAsync();
             if (varclsReturn.HasError)
             {
                 clsScreenGeral.funcShowUserMessage(this, varclsReturn, false);
