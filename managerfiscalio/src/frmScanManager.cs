@@ -189,7 +189,7 @@ namespace manager.fiscal.io
                             // The certificate file is read again for every batch.
                             // funcCheckDataAsync already checked that it exists and opens with the
                             // typed password.
-                            using (FileStream varFileStream = System.IO.File.OpenRead(this.txCertificate.Text))
+                            using (FileStream varFileStream = File.OpenRead(this.txCertificate.Text))
                             {
                                 varFileStream.CopyTo(stream);
                             }
@@ -201,17 +201,17 @@ namespace manager.fiscal.io
                     // per click in funcGetFormDataAsync, ties together all batches from the same
                     // click.
                     varBatchScan.BtsId = Guid.NewGuid().ToString().ToUpper();
-                    clsReturn varclsReturnNFe = await service.funcSendDataAsync(varBatchScan, varCertContent, password);
-                    if (!varclsReturnNFe.HasError)
+                    clsReturn varclsReturnSend = await service.funcSendDataAsync(varBatchScan, varCertContent, password);
+                    if (!varclsReturnSend.HasError)
                     {
                         // What gets stored is the object returned by the service, not the local
                         // varBatchScan.
-                        await varclsDataBatchScan.funcInsertAsync((BatchScan) varclsReturnNFe.GetObject("Object"));
+                        await varclsDataBatchScan.funcInsertAsync((BatchScan) varclsReturnSend.GetObject("Object"));
                         varHasSaved = true;
                     }
                     // Messages are collected even when the send succeeded. Only HasError decides
                     // whether they are shown.
-                    varclsReturnFunc.AddRange(varclsReturnNFe.Messages);
+                    varclsReturnFunc.AddRange(varclsReturnSend.Messages);
                 }
             }
             catch (Exception exception)
