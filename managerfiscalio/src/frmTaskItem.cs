@@ -44,7 +44,7 @@ namespace manager.fiscal.io
 
         private void btClose_Click(object sender, EventArgs e)
         {
-            funcClearAsync();
+            funcClear();
             this.Close();
         }
 
@@ -55,7 +55,7 @@ namespace manager.fiscal.io
 
             try
             {
-                if (!funcFormValidationAsync())
+                if (!funcFormValidation())
                 {
                     // Setting DialogResult to None keeps a modal dialog open, so the user can
                     // correct the fields.
@@ -88,7 +88,7 @@ namespace manager.fiscal.io
             {
                 System.Windows.Forms.MessageBox.Show(varMensagem, "Gerenciador de Tarefas",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
-                funcClearAsync();
+                funcClear();
                 this.Close();
             }
         }
@@ -98,7 +98,7 @@ namespace manager.fiscal.io
         /// one. It shows a warning only when something failed. It returns true when every check
         /// passes.
         /// </summary>
-        private bool funcFormValidationAsync()
+        private bool funcFormValidation()
         {
             string varMensagem = string.Empty;
             string varMensagemInvalidos = "Verifique os campos: " + Environment.NewLine;
@@ -166,7 +166,7 @@ namespace manager.fiscal.io
         /// This resets every control to its first item or to empty and drops the current task
         /// object. A later save therefore starts from a fresh TaskAction.
         /// </summary>
-        private void funcClearAsync()
+        private void funcClear()
         {
             txDescricao.Text = string.Empty;
             cbMachine.SelectedIndex = 0;
@@ -253,14 +253,14 @@ namespace manager.fiscal.io
 
         private void btCancelar_Click(object sender, EventArgs e)
         {
-            funcClearAsync();
+            funcClear();
             this.Close();
         }
 
         private async void btnTeste_ClickAsync(object sender, EventArgs e)
         {
             clsReturn varclsReturnFunc = new clsReturn();
-            clsTaskFunction _clsTask = new clsTaskFunction(_clsTracer);
+            clsTaskFunction varclsTask = new clsTaskFunction(_clsTracer);
 
             try
             {
@@ -282,7 +282,7 @@ namespace manager.fiscal.io
                 btnTeste.Tag = string.Empty;
                 // The test sends only the command type and command text that were just copied into
                 // the task.
-                clsReturn varResult = await _clsTask.funcTaskCustomAsync(_taskAction);
+                clsReturn varResult = await varclsTask.funcTaskCustomAsync(_taskAction);
 
                 varclsReturnFunc.AddRange(varResult.Messages);
             }
