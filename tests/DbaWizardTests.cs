@@ -221,7 +221,7 @@ namespace tests
 
                 varReturn = await varWizard.funcExecuteMigrationAsync((DbaConStrModel)varDestin.GetClone(), varTags);
                 Assert.False(varReturn.HasError, varReturn.funcGetAllMessageResult(true));
-                Assert.Contains(varReports, r => clsFunction.funcGetValue(r.OjbMessage).StartsWith("Processando de [ 1 até "));
+                Assert.Contains(varReports, r => clsFunction.funcGetValue(r.ObjMessage).StartsWith("Processando de [ 1 até "));
 
                 // The batch keeps its scheduled items: the document table and the profile folder.
                 BatchHead varBatch = (await new clsDataBatchHead().funcGetListAsync()).Single(b => !varBatchIds.Contains(b.BthId));

@@ -405,7 +405,7 @@ namespace manager.fiscal.io
                         ObjListIndex = this._ListIndex,
 
                         ObjImgIndex = 1,
-                        OjbMessage = "Processando tarefa ..."
+                        ObjMessage = "Processando tarefa ..."
                     };
 
                     this._clsBackWorker.ReportProgress(0, varclsObjWorker);
@@ -483,17 +483,17 @@ namespace manager.fiscal.io
                     // progress.
                     if (varclsReturn.HasWarning)
                     {
-                        varclsObjWorker.OjbMessage = varclsReturn.FirstWarningMessage();
+                        varclsObjWorker.ObjMessage = varclsReturn.FirstWarningMessage();
                         varclsObjWorker.ObjImgIndex = 4;
                     }
                     else if (varclsReturn.HasError)
                     {
-                        varclsObjWorker.OjbMessage = varclsReturn.FirstErrorMessage();
+                        varclsObjWorker.ObjMessage = varclsReturn.FirstErrorMessage();
                         varclsObjWorker.ObjImgIndex = 3;
                     }
                     else
                     {
-                        varclsObjWorker.OjbMessage = "Processado com sucesso.";
+                        varclsObjWorker.ObjMessage = "Processado com sucesso.";
                         varclsObjWorker.ObjImgIndex = 2;
                     }
 
@@ -562,7 +562,7 @@ namespace manager.fiscal.io
                 ObjListIndex = this._ListIndex,
 
                 ObjImgIndex = 1,
-                OjbMessage = varStrMessage
+                ObjMessage = varStrMessage
             };
 
             this._clsBackWorker.ReportProgress(0, varclsObjWorker);
@@ -636,7 +636,7 @@ namespace manager.fiscal.io
                     ObjListIndex = 0,
 
                     ObjImgIndex = 1,
-                    OjbMessage = "Processando tarefa ..."
+                    ObjMessage = "Processando tarefa ..."
                 };
 
                 // Progress for row 0 is reported only when the list contains a CREATEDBA step.
@@ -700,17 +700,17 @@ namespace manager.fiscal.io
 
                 if (varclsReturnFunc.HasWarning)
                 {
-                    varclsObjWorker.OjbMessage = varclsReturnFunc.FirstWarningMessage();
+                    varclsObjWorker.ObjMessage = varclsReturnFunc.FirstWarningMessage();
                     varclsObjWorker.ObjImgIndex = 4;
                 }
                 else if (varclsReturnFunc.HasError)
                 {
-                    varclsObjWorker.OjbMessage = varclsReturnFunc.FirstErrorMessage();
+                    varclsObjWorker.ObjMessage = varclsReturnFunc.FirstErrorMessage();
                     varclsObjWorker.ObjImgIndex = 3;
                 }
                 else
                 {
-                    varclsObjWorker.OjbMessage = "Processado com sucesso.";
+                    varclsObjWorker.ObjMessage = "Processado com sucesso.";
                     varclsObjWorker.ObjImgIndex = 2;
                 }
 
@@ -964,15 +964,15 @@ namespace manager.fiscal.io
             return varclsReturnFunc;
         }
 
-        private string funcGetExceptionMessage(Exception _prtException)
+        private string funcGetExceptionMessage(Exception pException)
         {
             string varRetMessage = string.Empty;
 
-            if (_prtException == null) { return varRetMessage; }
+            if (pException == null) { return varRetMessage; }
 
-            varRetMessage = _prtException.Message;
+            varRetMessage = pException.Message;
 
-            varRetMessage += " - " + funcGetExceptionMessage(_prtException.InnerException);
+            varRetMessage += " - " + funcGetExceptionMessage(pException.InnerException);
 
             return varRetMessage;
         }
@@ -995,13 +995,13 @@ namespace manager.fiscal.io
                 varPageRows = string.Format("{0} até {1} ] ...", pStartPoint + 1, pTotalRows);
             }
 
-            clsObjWorker varclsObjWokker = new clsObjWorker()
+            clsObjWorker varclsObjWorker = new clsObjWorker()
             {
-                OjbMessage = "Processando de [ " + varPageRows,
+                ObjMessage = "Processando de [ " + varPageRows,
                 ObjListIndex = pListIndex,
             };
 
-            this._clsBackWorker.ReportProgress(0, varclsObjWokker);
+            this._clsBackWorker.ReportProgress(0, varclsObjWorker);
         }
 
         private void funcMigrationStatusProcess(object sender, srv.fiscal.io.MigrationStatusProcessEventArgs e)
@@ -1010,7 +1010,7 @@ namespace manager.fiscal.io
             {
                 clsObjWorker varclsObjWorker = new clsObjWorker();
 
-                varclsObjWorker.OjbMessage = e.Message;
+                varclsObjWorker.ObjMessage = e.Message;
                 varclsObjWorker.ObjListIndex = e.ObjIndex;
 
                 this._clsBackWorker.ReportProgress(0, varclsObjWorker);

@@ -11,6 +11,6 @@ namespace manager.fiscal.io
         public clsReturn ObjclsReturn { get; set; }
         public int ObjListIndex { get; set; }
         public int ObjImgIndex { get; set; }
-        public string OjbMessage { get; set; }
+        public string ObjMessage { get; set; }
     }
 }

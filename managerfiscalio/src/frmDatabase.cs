@@ -176,7 +176,7 @@ namespace manager.fiscal.io
             {
                 clsObjWorker varWorker = (clsObjWorker)e.UserState;
                 ListViewItem varViewItem = lsvProcess.Items[varWorker.ObjListIndex];
-                varViewItem.SubItems[1].Text = varWorker.OjbMessage;
+                varViewItem.SubItems[1].Text = varWorker.ObjMessage;
                 varViewItem.ImageIndex = varWorker.ObjImgIndex;
                 varViewItem.Selected = true;
                 varViewItem.EnsureVisible();

@@ -93,7 +93,7 @@ namespace manager.fiscal.io
             {
                 clsObjWorker varWorker = (clsObjWorker)e.UserState;
                 ListViewItem varViewItem = lsvProcess.Items[varWorker.ObjListIndex];
-                varViewItem.SubItems[1].Text = varWorker.OjbMessage;
+                varViewItem.SubItems[1].Text = varWorker.ObjMessage;
                 // ObjImgIndex indexes imgLibrary: 0 schedule, 1 working, 2 ok, 3 error, 4 process
                 // done.
                 varViewItem.ImageIndex = varWorker.ObjImgIndex;
