@@ -162,7 +162,6 @@ namespace manager.fiscal.io
 
             lsvData.SuspendLayout();
 
-            clsDataTaskAction varclsDataTaskAction = new clsDataTaskAction();
             // SetObjects replaces the whole list, including any earlier check state.
             lsvData.SetObjects(varLtvFilialList);
 
@@ -285,9 +284,9 @@ namespace manager.fiscal.io
                 return;
             }
 
-            ObjectListView varLtvClientsList = (ObjectListView)sender;
+            ObjectListView varListView = (ObjectListView)sender;
 
-            if (varLtvClientsList == null)
+            if (varListView == null)
             {
                 return;
             }
@@ -300,7 +299,7 @@ namespace manager.fiscal.io
 
             // The registry key is the form name, list name, column name and a suffix, joined by
             // '-'.
-            string varRegister = this.Name + "-" + varLtvClientsList.Name + "-" + varColumnName + "-Order";
+            string varRegister = this.Name + "-" + varListView.Name + "-" + varColumnName + "-Order";
 
             clsFunction.funcSetRegisterValue(varRegister, e.NewDisplayIndex.ToString());
         }
@@ -312,14 +311,14 @@ namespace manager.fiscal.io
                 return;
             }
 
-            ObjectListView varLtvClientsList = (ObjectListView)sender;
+            ObjectListView varListView = (ObjectListView)sender;
 
-            if (varLtvClientsList == null)
+            if (varListView == null)
             {
                 return;
             }
 
-            OLVColumn varColumn = (OLVColumn)varLtvClientsList.Columns[e.ColumnIndex];
+            OLVColumn varColumn = (OLVColumn)varListView.Columns[e.ColumnIndex];
             string varColumnName = clsScreenGeral.funcGetColumnName(varColumn);
 
             if (string.IsNullOrEmpty(varColumnName))
@@ -327,7 +326,7 @@ namespace manager.fiscal.io
                 return;
             }
 
-            string varRegister = this.Name + "-" + varLtvClientsList.Name + "-" + varColumnName + "-Width";
+            string varRegister = this.Name + "-" + varListView.Name + "-" + varColumnName + "-Width";
 
             clsFunction.funcSetRegisterValue(varRegister, varColumn.Width.ToString());
         }
@@ -389,7 +388,7 @@ namespace manager.fiscal.io
             else
             {
                 string varcleanedSearchTerm = string.Empty;
-                bool IsNumeric = false;
+                bool varIsNumeric = false;
 
                 // Expressão regular para verificar se a string pSearchText não contém letras
                 string regexPattern = @"\d*[a-zA-Z]+";
@@ -397,14 +396,14 @@ namespace manager.fiscal.io
                 // Verificar se pSearchText não contém letras usando Regex.IsMatch
                 if (!Regex.IsMatch(pSearchText, regexPattern))
                 {
-                    IsNumeric = true;
+                    varIsNumeric = true;
                     // Non-digits are stripped from both the search text and the CNPJ, so
                     // "12.345/0001" searches for "123450001"; input with no digits, like "./-",
                     // leaves an empty term that matches every row.
                     varcleanedSearchTerm = funcRemoveFormatting(pSearchText);
                 }
 
-                if (IsNumeric)
+                if (varIsNumeric)
                 {
                     lsvData.AdditionalFilter = new ModelFilter(delegate (object modelObject)
                     {
@@ -457,10 +456,10 @@ namespace manager.fiscal.io
             {
                 // Every column's getters are cleared while rows are checked or unchecked; the
                 // finally block always restores them, including after the early return.
-                foreach (var varDoc in lsvData.AllColumns)
+                foreach (var varColumn in lsvData.AllColumns)
                 {
-                    varDoc.AspectGetter = null;
-                    varDoc.ImageGetter = null;
+                    varColumn.AspectGetter = null;
+                    varColumn.ImageGetter = null;
                 }
 
                 // The header checkbox does not update row checkboxes by itself, so only the rows
