@@ -44,7 +44,7 @@ namespace manager.fiscal.io
 
             // Saving runs when the list handle is destroyed, which comes before the form's
             // Dispose, while the columns still hold their final order.
-            lsvWorkFlowType.HandleDestroyed += new EventHandler(lsvWorkFlow_HandleDestroyed);
+            lsvWorkFlowType.HandleDestroyed += new EventHandler(lsvWorkFlowType_HandleDestroyed);
             FormClosing += new FormClosingEventHandler(frmWorkFlowTypeSelect_FormClosing);
         }
 
@@ -67,7 +67,7 @@ namespace manager.fiscal.io
             return _clsWorkFlowType.Value;
         }
 
-        private void lsvWorkFlow_HandleDestroyed(object sender, EventArgs e)
+        private void lsvWorkFlowType_HandleDestroyed(object sender, EventArgs e)
         {
             // IMPORTANTE: TEMOS QUE SALVAR AS CONFIGURAÇÕES DAS COLUNAS ANTES DO EVENTO "DISPOSE" E/OU "CLOSE" DA TELA!
             if (!_ColumnsLoaded || lsvWorkFlowType == null) return;
@@ -82,22 +82,22 @@ namespace manager.fiscal.io
             pListView.ColumnReordered += ObjListView_ColumnReordered;
             pListView.ColumnWidthChanged += ObjListView_ColumnWidthChanged;
 
-            foreach (OLVColumn olvc in pListView.AllColumns)
+            foreach (OLVColumn varColumn in pListView.AllColumns)
             {
-                olvc.VisibilityChanged += OlvColumn_VisibilityChanged;
+                varColumn.VisibilityChanged += OlvColumn_VisibilityChanged;
             }
         }
 
         public clsReturn funcLoadWorkFlowType(List<WorkFlow> pExclusionList)
         {
-            clsReturn clsRet = new clsReturn();
+            clsReturn varclsReturn = new clsReturn();
             try
             {
                 lsvWorkFlowType.BeginUpdate();
                 lsvWorkFlowType.SuspendLayout();
 
                 // 1. Carregamos a lista completa
-                List<clsObjectType> lstWfType = varclsDataWorkFlow.funcGetEfpIcmsIpiFlowTypeListDesc();
+                List<clsObjectType> varWfTypeList = varclsDataWorkFlow.funcGetEfpIcmsIpiFlowTypeListDesc();
 
                 // 2. Se a lista de exclusão foi fornecida e não está vazia
                 if (pExclusionList != null && pExclusionList.Any())
@@ -106,7 +106,7 @@ namespace manager.fiscal.io
                     HashSet<string> excludedWorkTypes = new HashSet<string>(pExclusionList.Select(workflow => workflow.WorkType));
 
                     // Filtramos a lista original, mantendo apenas os itens cujo Value não está no HashSet de exclusão
-                    List<clsObjectType> filteredWfTypeList = lstWfType.Where(item => !excludedWorkTypes.Contains(item.Value)).ToList();
+                    List<clsObjectType> filteredWfTypeList = varWfTypeList.Where(item => !excludedWorkTypes.Contains(item.Value)).ToList();
 
                     // Atualizamos a lista a ser exibida com os itens filtrados
                     lsvWorkFlowType.SetObjects(filteredWfTypeList);
@@ -114,21 +114,21 @@ namespace manager.fiscal.io
                 else
                 {
                     // Se a lista de exclusão não foi fornecida ou está vazia, exibimos todos os itens
-                    lsvWorkFlowType.SetObjects(lstWfType);
+                    lsvWorkFlowType.SetObjects(varWfTypeList);
                 }
 
             }
             catch (Exception ex)
             {
                 // Failures are collected in the returned object instead of being thrown.
-                clsRet.AddException(ex);
+                varclsReturn.AddException(ex);
             }
             finally
             {
                 lsvWorkFlowType.EndUpdate();
                 lsvWorkFlowType.ResumeLayout();
             }
-            return clsRet;
+            return varclsReturn;
         }
 
         private void funcDefineListViewFeatures()
@@ -146,60 +146,60 @@ namespace manager.fiscal.io
         {
             if (!_ColumnsLoaded) return;
 
-            var list = (ObjectListView)sender;
-            if (list == null) return;
+            var varListView = (ObjectListView)sender;
+            if (varListView == null) return;
 
             // IMPORTANTE: NÃO PODEMOS USAR "Name" PORQUE EM ALGUNS CASOS A ORDEM ALTERADA É SALVA SEM NOME, OU SEJA, TEMOS UM VALOR NULO.
-            string strColumnName = clsScreenGeral.funcGetColumnName((OLVColumn)e.Header);
-            if (String.IsNullOrEmpty(strColumnName)) return;
+            string varColumnName = clsScreenGeral.funcGetColumnName((OLVColumn)e.Header);
+            if (String.IsNullOrEmpty(varColumnName)) return;
 
             // The key joins form name, list name and column name, so the same column on another
             // form or list is stored separately. Example: column "Tipo" moved to position 0 stores
             // "0" under "frmWorkFlowTypeSelect-lsvWorkFlowType-Tipo-Order".
-            clsFunction.funcSetRegisterValue($"{Name}-{list.Name}-{strColumnName}-Order", e.NewDisplayIndex.ToString(), false);
+            clsFunction.funcSetRegisterValue($"{Name}-{varListView.Name}-{varColumnName}-Order", e.NewDisplayIndex.ToString(), false);
         }
 
         private void ObjListView_ColumnWidthChanged(object sender, ColumnWidthChangedEventArgs e)
         {
             if (!_ColumnsLoaded) return;
 
-            var list = (ObjectListView)sender;
-            if (list == null) return;
+            var varListView = (ObjectListView)sender;
+            if (varListView == null) return;
 
-            var clmTemp = (OLVColumn)list.Columns[e.ColumnIndex];
-            string strColumnName = clsScreenGeral.funcGetColumnName(clmTemp);
-            if (String.IsNullOrEmpty(strColumnName)) return;
+            var varColumn = (OLVColumn)varListView.Columns[e.ColumnIndex];
+            string varColumnName = clsScreenGeral.funcGetColumnName(varColumn);
+            if (String.IsNullOrEmpty(varColumnName)) return;
 
-            clsFunction.funcSetRegisterValue($"{Name}-{list.Name}-{strColumnName}-Width", clmTemp.Width.ToString(), false);
+            clsFunction.funcSetRegisterValue($"{Name}-{varListView.Name}-{varColumnName}-Width", varColumn.Width.ToString(), false);
         }
 
         private void OlvColumn_VisibilityChanged(object sender, EventArgs e)
         {
             if (!_ColumnsLoaded) return;
 
-            var clmTemp = (OLVColumn)sender;
-            if (clmTemp == null) return;
+            var varColumn = (OLVColumn)sender;
+            if (varColumn == null) return;
 
-            string strColumnName = clsScreenGeral.funcGetColumnName(clmTemp);
+            string varColumnName = clsScreenGeral.funcGetColumnName(varColumn);
             // A column that is not attached to a list falls back to this form's list, so the key
             // still gets a list name.
-            var lstRef = clmTemp.ListView;
-            if (lstRef == null)
-                lstRef = lsvWorkFlowType;
+            var varListView = varColumn.ListView;
+            if (varListView == null)
+                varListView = lsvWorkFlowType;
 
-            if (lstRef == null) return;
-            if (String.IsNullOrEmpty(strColumnName)) return;
+            if (varListView == null) return;
+            if (String.IsNullOrEmpty(varColumnName)) return;
 
             // A hidden column stores "X", and a visible one stores an empty string instead of
             // removing the key.
-            string strKey = $"{Name}-{lstRef.Name}-{strColumnName}-Hidden";
-            if (!clmTemp.IsVisible)
+            string varRegister = $"{Name}-{varListView.Name}-{varColumnName}-Hidden";
+            if (!varColumn.IsVisible)
             {
-                clsFunction.funcSetRegisterValue(strKey, "X", false);
+                clsFunction.funcSetRegisterValue(varRegister, "X", false);
                 return;
             }
 
-            clsFunction.funcSetRegisterValue(strKey, String.Empty, false);
+            clsFunction.funcSetRegisterValue(varRegister, String.Empty, false);
         }
 
         private void btCancelar_Click(object sender, EventArgs e)
