@@ -56,30 +56,30 @@ namespace manager.fiscal.io {
         }
 
         private void btSalvar_Click(object sender, EventArgs e) {
-            String tvarMsgErro = string.Empty;
+            String varMsgErro = string.Empty;
 
             // Saving is allowed only after a successful connection test, which sets the test
             // button's Tag to "TESTED". A failed test clears that Tag again.
             if (!clsFunction.funcGetValue((String)btDbaTest.Tag, "").Equals("TESTED")) {
-                tvarMsgErro = "O teste de conexão com o banco de dados não foi realizado !!!";
-                MessageBox.Show(this, tvarMsgErro, "Operação Cancelada.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                varMsgErro = "O teste de conexão com o banco de dados não foi realizado !!!";
+                MessageBox.Show(this, varMsgErro, "Operação Cancelada.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 // None keeps the dialog open so the user can run the test. btSalvar has no
                 // DialogResult of its own: under Mono that closes the dialog before this handler runs.
                 DialogResult = DialogResult.None; return;
             }
 
             // Save parameters
-            var clsConStr = funcGetFormData();
+            var varclsConStr = funcGetFormData();
             // funcGetFormData leaves a plain connection string here. It is replaced with the
             // encrypted form before the record is buffered.
-            clsConStr.DbaConStr = _clsSecurity.funcEncryptTextSymetric(clsDataGeral.funcGetDbaStrCon(clsConStr), false);
-            _clsService.funcSaveDbaConfigBuffer(clsConStr, false);
+            varclsConStr.DbaConStr = _clsSecurity.funcEncryptTextSymetric(clsDataGeral.funcGetDbaStrCon(varclsConStr), false);
+            _clsService.funcSaveDbaConfigBuffer(varclsConStr, false);
 
-            var tvarclsDbaFactory = new clsDbaFactory();
+            var varclsDbaFactory = new clsDbaFactory();
             // The factory's active connection string is replaced only when the edited record is
             // the connection the factory currently uses, matched by Guid.
-            if (clsFunction.IsEqual(clsConStr.DbaGuid, tvarclsDbaFactory.funcGetDbaGuid())) {
-                tvarclsDbaFactory.funcSetDbaCStr(clsConStr);
+            if (clsFunction.IsEqual(varclsConStr.DbaGuid, varclsDbaFactory.funcGetDbaGuid())) {
+                varclsDbaFactory.funcSetDbaCStr(varclsConStr);
             }
 
             Close();
@@ -87,18 +87,18 @@ namespace manager.fiscal.io {
 
         private DbaConStrModel funcGetFormData() {
             // Works on a clone, so testing or reading the form never alters _clsDbaConStr.
-            DbaConStrModel clsConStr = (DbaConStrModel)_clsDbaConStr.GetClone();
-            clsConStr.DbaDesc = txDbaDesc.Text;
-            clsConStr.DbaType = (String)cbDbaType.SelectedValue;
-            clsConStr.DbaServer = txDbaServer.Text;
-            clsConStr.DbaService = txDbaService.Text;
-            clsConStr.DbaPort = txDbaPort.Text;
-            clsConStr.DbaUserId = txDbaUserId.Text;
-            clsConStr.DbaPassword = txDbaPassword.Text;
-            clsConStr.DbaName = txDbaName.Text;
-            clsConStr.DbaAddStr = txDbaAddStr.Text;
-            clsConStr.DbaConStr = clsDataGeral.funcGetDbaStrCon(clsConStr);
-            return clsConStr;
+            DbaConStrModel varclsConStr = (DbaConStrModel)_clsDbaConStr.GetClone();
+            varclsConStr.DbaDesc = txDbaDesc.Text;
+            varclsConStr.DbaType = (String)cbDbaType.SelectedValue;
+            varclsConStr.DbaServer = txDbaServer.Text;
+            varclsConStr.DbaService = txDbaService.Text;
+            varclsConStr.DbaPort = txDbaPort.Text;
+            varclsConStr.DbaUserId = txDbaUserId.Text;
+            varclsConStr.DbaPassword = txDbaPassword.Text;
+            varclsConStr.DbaName = txDbaName.Text;
+            varclsConStr.DbaAddStr = txDbaAddStr.Text;
+            varclsConStr.DbaConStr = clsDataGeral.funcGetDbaStrCon(varclsConStr);
+            return varclsConStr;
         }
 
         // ---------------------------------------------------------------------------------------------
@@ -106,17 +106,17 @@ namespace manager.fiscal.io {
         private async void btDbaTest_Click(object sender, EventArgs e) {
             clsReturn varclsReturnFunc = new clsReturn();
 
-            DbaConStrModel clsDbaConStr = this.funcGetFormData();
-            var tvarclsDbaFactory = new clsDbaFactory();
+            DbaConStrModel varclsDbaConStr = this.funcGetFormData();
+            var varclsDbaFactory = new clsDbaFactory();
 
             try {
                 Application.UseWaitCursor = true;
                 // The handler is async void. Disabling the button stops a second test from
                 // starting while the first is awaited.
                 btDbaTest.Enabled = false;
-                using (data.fiscal.io.intDatabase varclsDatabase = await tvarclsDbaFactory.funcGetClassAsync(clsDbaConStr.DbaType, clsDbaConStr.DbaConStr, txDbaName.Text, clsDbaConStr.DbaGuid )) {
-                    clsReturn tvarclsReturn = await varclsDatabase.funcOpenAsync();
-                    varclsReturnFunc.AddRange(tvarclsReturn.Messages);
+                using (data.fiscal.io.intDatabase varclsDatabase = await varclsDbaFactory.funcGetClassAsync(varclsDbaConStr.DbaType, varclsDbaConStr.DbaConStr, txDbaName.Text, varclsDbaConStr.DbaGuid )) {
+                    clsReturn varclsReturn = await varclsDatabase.funcOpenAsync();
+                    varclsReturnFunc.AddRange(varclsReturn.Messages);
                 }
             }
             catch (Exception ex) {
@@ -148,11 +148,11 @@ namespace manager.fiscal.io {
         }
 
         private void cbDbaType_SelectedIndexChanged(object sender, EventArgs e) {
-            string tvarDbaType = (String)cbDbaType.SelectedValue;
-            tvarDbaType = clsFunction.funcGetValue(tvarDbaType, "");
+            string varDbaType = (String)cbDbaType.SelectedValue;
+            varDbaType = clsFunction.funcGetValue(varDbaType, "");
 
             // Oracle uses the SID field; every other type uses the database name field.
-            if (tvarDbaType.Equals("ORACLE")) {
+            if (varDbaType.Equals("ORACLE")) {
                 lbDbaService.Visible = txDbaService.Visible = true;
                 lbDbaName.Visible = txDbaName.Visible = false;
             }
@@ -163,18 +163,18 @@ namespace manager.fiscal.io {
 
             // Defaults fill only empty fields, so values the user typed survive a type change.
             if (clsFunction.IsEmpty(txDbaPort.Text)) { 
-                txDbaPort.Text = clsDataGeral.funcGetDbaPort(tvarDbaType); 
+                txDbaPort.Text = clsDataGeral.funcGetDbaPort(varDbaType); 
             }
             
             if (clsFunction.IsEmpty(txDbaUserId.Text)) { 
-                txDbaUserId.Text = clsDataGeral.funcGetDbaUserId(tvarDbaType); 
+                txDbaUserId.Text = clsDataGeral.funcGetDbaUserId(varDbaType); 
             }
 
 
             // Only a new record (empty Guid) gets its database name reset on each type change.
             // Existing records keep their stored name.
             if (clsFunction.IsEmpty(_clsDbaConStr.DbaGuid)) { 
-                if (tvarDbaType.Equals("SQLSRVLOC")) { 
+                if (varDbaType.Equals("SQLSRVLOC")) { 
                     txDbaName.Text = "zalsariadba";
                 } else {
                     txDbaName.Text = "zalsaria_monitor";
@@ -185,14 +185,14 @@ namespace manager.fiscal.io {
 
         private async void frmDbaItem_Shown(object sender, EventArgs e) {
             // Buscar serviço(os) ligados à esta conexão
-            bool tvarHasService = await new srv.fiscal.io.clsWorkProcService().funcHasServiceLinkedAsync(_clsDbaConStr.DbaGuid);
+            bool varHasService = await new srv.fiscal.io.clsWorkProcService().funcHasServiceLinkedAsync(_clsDbaConStr.DbaGuid);
 
             // When a service uses this connection, the fields that define it are locked. User ID
             // and password stay editable.
-            txDbaDesc.Enabled = cbDbaType.Enabled = !tvarHasService;
-            txDbaServer.Enabled = txDbaPort.Enabled = !tvarHasService;
-            txDbaName.Enabled = txDbaService.Enabled = !tvarHasService;
-            txDbaAddStr.Enabled = !tvarHasService;
+            txDbaDesc.Enabled = cbDbaType.Enabled = !varHasService;
+            txDbaServer.Enabled = txDbaPort.Enabled = !varHasService;
+            txDbaName.Enabled = txDbaService.Enabled = !varHasService;
+            txDbaAddStr.Enabled = !varHasService;
         }
 
         // ---------------------------------------------------------------------------------------------
