@@ -41,7 +41,7 @@ namespace tests
 
         private static ConcurrentDictionary<string, bool> funcGetScanCache()
         {
-            return (ConcurrentDictionary<string, bool>)typeof(clsManGeral).GetField("_MustRunLocalList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            return (ConcurrentDictionary<string, bool>)typeof(clsManGeral).GetField("_MustScanLocalList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         }
 
         private static T funcWait<T>(clsFormDriver d, Task<T> pTask)

@@ -16,7 +16,7 @@ namespace manager.fiscal.io
 {
     public class clsManGeral
     {
-        private static ConcurrentDictionary<String, Boolean> _MustRunLocalList = new ConcurrentDictionary<string, bool>();
+        private static ConcurrentDictionary<String, Boolean> _MustScanLocalList = new ConcurrentDictionary<string, bool>();
 
         #region MustScanLocal
         /// <summary>
@@ -40,7 +40,7 @@ namespace manager.fiscal.io
 
                 // Once a call with a server has evaluated, the "ALL" entry answers every later call
                 // with a server, including ones made after branches were added or changed.
-                if (_MustRunLocalList.TryGetValue("ALL", out varMustScanLocal) == true)
+                if (_MustScanLocalList.TryGetValue("ALL", out varMustScanLocal) == true)
                 {
                     return varMustScanLocal;
                 }
@@ -76,7 +76,7 @@ namespace manager.fiscal.io
                 // TryAdd keeps the first value stored, so later results never replace a cached one
                 // for the life of the process.
                 if (varCacheable)
-                    _MustRunLocalList.TryAdd("ALL", varMustScanLocal);
+                    _MustScanLocalList.TryAdd("ALL", varMustScanLocal);
             }
 
             return varMustScanLocal;
@@ -107,7 +107,7 @@ namespace manager.fiscal.io
 
                 // A cached answer for this CNPJ skips all the checks below, including the
                 // certificate lookups.
-                if (_MustRunLocalList.TryGetValue(pclsFilial.CNPJ, out varMustScanLocal) == true)
+                if (_MustScanLocalList.TryGetValue(pclsFilial.CNPJ, out varMustScanLocal) == true)
                 {
                     return varMustScanLocal;
                 }
@@ -161,7 +161,7 @@ namespace manager.fiscal.io
                     // Same caching rule per CNPJ: the first computed answer sticks for the whole
                     // process, even if the branch's certificate or settings change later. No entry
                     // is written when the branch is null, without a server or after a failure.
-                    _MustRunLocalList.TryAdd(pclsFilial.CNPJ, varMustScanLocal);
+                    _MustScanLocalList.TryAdd(pclsFilial.CNPJ, varMustScanLocal);
                 }
             }
 
