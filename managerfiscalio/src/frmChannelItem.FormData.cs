@@ -112,7 +112,7 @@ namespace manager.fiscal.io
 			result.OmieAppKey = txOmieAppKey.Text;
 			result.OmieAppSecret = txOmieAppSecret.Text;
 			result.MLivreEmail = txMLivreEmail.Text;
-			// The marketplace user ID and tokens come from the status labels' Tag, not from a varType
+			// The marketplace user ID and tokens come from the status labels' Tag, not from a text
 			// box. A label with no Tag stores null.
 			result.MLivreUserId = (string)lbMLivreStatus01.Tag;
 			result.MLivreToken = (string)lbMLivreStatus02.Tag;
@@ -121,7 +121,7 @@ namespace manager.fiscal.io
 			result.BlingToken = (string)lbBlingStatus02.Tag;
 			result.CloudDriveOAuthType = clsFunction.funcGetValue(cbCloudDriveOAuthType.SelectedValue, "");
 			// The public OAuth type always stores the fixed client ID. The tenant comes from the
-			// varType box in both branches.
+			// text box in both branches.
 			if (clsFunction.IsEqual(result.CloudDriveOAuthType, "OAUTH-PUBLIC"))
 			{
 				result.CloudDriveClientId = "YOUR_CLIENT_ID";
@@ -199,7 +199,7 @@ namespace manager.fiscal.io
 			}
 			else if (varProposal.Equals("RECEIV") && varType.Equals("PLUGIN"))
 			{
-				// Uses the combo's display varType, not the GUID stored in Plugin_Guid.
+				// Uses the combo's display text, not the GUID stored in Plugin_Guid.
 				result.Description = "Receber XML de " + cbPlugin_Guid.Text;
 			}
 			else if (varProposal.Equals("RECEIV") && varType.Equals("MLIVRE"))
